@@ -1,0 +1,11 @@
+using Telvevan.Device.DTO;
+using System.Text.Json.Serialization;
+
+namespace ZalsaTro.Shared.SignalR
+{
+    [JsonSerializable(typeof(DeviceConfigurationChangedData))]
+    [JsonSerializable(typeof(DocumentFiscalPrintRequestData))]
+    public partial class MinoLixSignalRJsonSerializerContext : JsonSerializerContext
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using Telvevan.Common.SourceGenerator.Routing.Abstractions;
+
+namespace ZalsaTro.Shared.ZalsaTroSharedUrlsNodes;
+
+/// <summary>
+/// Contains the url: /renbetia-sync/documents/fiscal-print-begin.
+/// </summary>
+[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+public readonly struct MinoLixDocumentsFiscalPrintBeginTemplateNode
+{
+    /// <summary>
+    /// Converts metadata to string.
+    /// </summary>
+    /// <returns>Converted metadata.</returns>
+    public override string ToString() => @"/renbetia-sync/documents/fiscal-print-begin";
+    /// <summary>
+    /// Implicitly converts metadata object to its base string value.
+    /// </summary>
+    /// <param name="node">The metadata node.</param>
+    /// <returns>The base string value.</returns>
+    public static implicit operator string(ZalsaTro.Shared.ZalsaTroSharedUrlsNodes.MinoLixDocumentsFiscalPrintBeginTemplateNode node) => @"/renbetia-sync/documents/fiscal-print-begin";
+}

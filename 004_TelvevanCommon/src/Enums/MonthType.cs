@@ -1,0 +1,19 @@
+namespace Telvevan.Common.Enums;
+
+/// <summary>
+/// The numbers run from 1 to 12, the same as DateTime.Month.
+/// </summary>
+public enum MonthType {
+	January							= 1,
+	February						= 2,
+	March							= 3,
+	April							= 4,
+	May								= 5,
+	June							= 6,
+	July							= 7,
+	August							= 8,
+	September						= 9,
+	October							= 10,
+	November						= 11,
+	December						= 12
+}

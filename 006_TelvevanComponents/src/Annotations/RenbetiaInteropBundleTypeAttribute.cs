@@ -1,0 +1,17 @@
+using System;
+
+namespace Telvevan.Components.Annotations;
+
+/// <summary>
+/// Only one bundle type may be named per class, and subclasses do not inherit it.
+/// </summary>
+[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
+public sealed class RenbetiaInteropBundleTypeAttribute : Attribute
+{
+    public RenbetiaInteropBundleTypeAttribute(RenbetiaInteropBundleType bundle)
+    {
+        BundleType = bundle;
+    }
+
+    public RenbetiaInteropBundleType BundleType { get; }
+}

@@ -1,0 +1,134 @@
+using Telvevan.Components.Shared;
+using System.Collections.Concurrent;
+
+namespace Telvevan.Components.Helpers;
+
+/// <summary>
+/// Tracks running page requests per kind, each with a set of sub-types; a null entry stands for the
+/// kind as a whole. Any change raises OnChange.
+/// </summary>
+public class RequestInProgressTracker
+{
+    private readonly ConcurrentDictionary<RenbetiaPageRequestInProgress, HashSet<string?>> _requestsInProgress = new();
+
+    public event Action? OnChange;
+
+    public bool HasValue => !_requestsInProgress.IsEmpty;
+
+    public void Add(RenbetiaPageRequestInProgress requestInProgress)
+    {
+        Add(requestInProgress, (string?)null);
+    }
+
+    public void Add(RenbetiaPageRequestInProgress requestInProgress, int? subType)
+    {
+        Add(requestInProgress, subType?.ToString());
+    }
+
+    /// <summary>
+    /// Adding the same kind and sub-type twice keeps one entry, so a single Remove clears it.
+    /// </summary>
+    public void Add(RenbetiaPageRequestInProgress requestInProgress, string? subType = null)
+    {
+        _requestsInProgress
+            .GetOrAdd(requestInProgress, _ => new())
+            .Add(subType);
+        OnChange?.Invoke();
+    }
+
+    public void Remove(RenbetiaPageRequestInProgress requestInProgress)
+    {
+        Remove(requestInProgress, (string?)null);
+    }
+
+    public void Remove(RenbetiaPageRequestInProgress requestInProgress, int subType)
+    {
+        Remove(requestInProgress, subType.ToString());
+    }
+
+    /// <summary>
+    /// A null or empty sub-type drops the whole kind, with all of its sub-types. A named sub-type
+    /// drops only itself, and the kind goes once its set is empty.
+    /// </summary>
+    public void Remove(RenbetiaPageRequestInProgress requestInProgress, string? subType)
+    {
+        if (!_requestsInProgress.TryGetValue(
+                requestInProgress, out HashSet<string?>? subTypes))
+        {
+            return;
+        }
+
+        // A kind added only without a sub-type holds just the null entry, which this branch never
+        // removes, so its count stays at one.
+        if (!string.IsNullOrEmpty(subType))
+        {
+            subTypes.Remove(subType);
+            if (subTypes.Count == 0)
+            {
+                _requestsInProgress.Remove(requestInProgress, out _);
+            }
+        }
+        else
+        {
+            _requestsInProgress.Remove(requestInProgress, out _);
+        }
+        // Raised even when a named sub-type was not present, so listeners may refresh without any
+        // change.
+        OnChange?.Invoke();
+    }
+
+    public bool HasValueFor(RenbetiaPageRequestInProgress requestInProgress)
+    {
+        return HasValueFor(requestInProgress, (string?)null);
+    }
+
+    public bool HasValueFor(RenbetiaPageRequestInProgress requestInProgress, int? subType)
+    {
+        return HasValueFor(requestInProgress, subType?.ToString());
+    }
+
+    public bool HasValueFor(RenbetiaPageRequestInProgress requestInProgress, string? subType)
+    {
+        bool found = _requestsInProgress.TryGetValue(requestInProgress, out HashSet<string?>? subTypes);
+        // Without a sub-type any entry for the kind counts. With one, only that exact string does,
+        // so passing 3 matches "3".
+        if (found && !string.IsNullOrEmpty(subType))
+        {
+            found = subTypes!.Contains(subType);
+        }
+        return found;
+    }
+
+    public bool HasValueExcept(RenbetiaPageRequestInProgress requestInProgress)
+    {
+        return HasValueExcept(requestInProgress, (string?)null);
+    }
+
+    public bool HasValueExcept(RenbetiaPageRequestInProgress requestInProgress, int? subType)
+    {
+        return HasValueExcept(requestInProgress, subType?.ToString());
+    }
+
+    /// <summary>
+    /// True when something other than the given kind, or sub-type, is running. The check looks only
+    /// at whether the kind is present, not at other kinds.
+    /// </summary>
+    public bool HasValueExcept(RenbetiaPageRequestInProgress requestInProgress, string? subType)
+    {
+
+        if (_requestsInProgress.IsEmpty)
+        {
+            return false;
+        }
+
+        bool found = _requestsInProgress.TryGetValue(requestInProgress, out HashSet<string?>? subTypes);
+        if (found)
+        {
+            // For a tracked kind without a sub-type this is false even if other kinds are also
+            // running.
+            return string.IsNullOrEmpty(subType) ? false : !subTypes!.Contains(subType);
+        }
+
+        return !found;
+    }
+}

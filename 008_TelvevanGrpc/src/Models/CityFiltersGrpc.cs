@@ -1,0 +1,19 @@
+using Telvevan.MVVM.Filters;
+
+using ProtoBuf;
+
+namespace Telvevan.Grpc.Models;
+
+/// <summary>
+/// Single fuzzy search text used to filter city lookups.
+/// </summary>
+[ProtoContract]
+public class CityFiltersGrpc : IFilters, IFuzzySearchFilter
+{
+    #region Properties
+
+    [ProtoMember(1)]
+    public string? SearchText { get; set; }
+
+    #endregion Properties
+}

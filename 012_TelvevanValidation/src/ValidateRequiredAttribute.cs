@@ -1,0 +1,7 @@
+namespace Telvevan.Validation;
+
+/// <summary>
+/// Indicate that property is required.
+/// </summary>
+[AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = false)]
+public class ValidateRequiredAttribute : Attribute;

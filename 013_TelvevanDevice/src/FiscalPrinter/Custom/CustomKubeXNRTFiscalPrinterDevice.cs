@@ -1,0 +1,22 @@
+using System.Net.Http;
+using Telvevan.Device.Enums;
+using Telvevan.Device.Converter;
+using Microsoft.Extensions.Logging;
+
+namespace Telvevan.Device.FiscalPrinter.Custom
+{
+	/// <summary>
+	/// KubeX NRT model; only the reported model type differs from the shared third-generation base.
+	/// </summary>
+	internal sealed class CustomKubeXNRTFiscalPrinterDevice : CustomThirdGenerationFiscalPrinterDeviceBase
+	{
+		public CustomKubeXNRTFiscalPrinterDevice(IHttpClientFactory httpClientFactory, ILoggerFactory loggerFactory)
+			: base(httpClientFactory, loggerFactory)
+		{ }
+
+		public override FiscalPrinterDeviceType FiscalPrinterDeviceType
+		{
+			get { return FiscalPrinterDeviceType.CustomKubeXNRT; }
+		}
+	}
+}

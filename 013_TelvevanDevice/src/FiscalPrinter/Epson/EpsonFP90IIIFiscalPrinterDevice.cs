@@ -1,0 +1,27 @@
+using Microsoft.Extensions.Logging;
+using System.Net.Http;
+using Telvevan.Device.Enums;
+using Telvevan.Device.Converter;
+
+namespace Telvevan.Device.FiscalPrinter.Epson
+{
+	/// <summary>
+	/// FP90III model; all behaviour comes from the Epson base class, and this type only reports its
+	/// model.
+	/// </summary>
+	internal sealed class EpsonFP90IIIFiscalPrinterDevice : EpsonFiscalPrinterDeviceBase
+	{
+		/// <summary>
+		/// Both factories are passed unchanged to the base class, which owns the HTTP and logging
+		/// setup.
+		/// </summary>
+		public EpsonFP90IIIFiscalPrinterDevice(IHttpClientFactory httpClientFactory, ILoggerFactory loggerFactory)
+			: base(httpClientFactory, loggerFactory)
+		{ }
+
+		public override FiscalPrinterDeviceType FiscalPrinterDeviceType
+		{
+			get { return FiscalPrinterDeviceType.EpsonFP90III; }
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using Telvevan.Components.Routing;
+using MinoLix.Web.Pages.Dashboard;
+
+namespace MinoLix.Web.Shared;
+
+public static class RouteDefinition
+{
+    public static List<RenbetiaRouteDefinition> ROUTES { get; set; } = [];
+
+    static RouteDefinition()
+    {
+        // Both the empty path and "/home" open Dashboard.
+        ROUTES.Add(RenbetiaRouteDefinition.Create<Pages.Dashboard.Dashboard>()
+            .WithTemplateUrls([string.Empty, "/home"])
+            .Build());
+    }
+}

@@ -1,0 +1,6 @@
+namespace Telvevan.WebServer.Diagnostics;
+
+internal sealed class HexeExceptionHandlingOptions
+{
+    public string? ErrorPagePathFormat { get; set; }
+}
