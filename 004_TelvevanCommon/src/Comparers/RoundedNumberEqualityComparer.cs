@@ -29,6 +29,6 @@ public partial class RoundedNumberEqualityComparer<T> : IEqualityComparer<T> whe
 	}
 
 	public int GetHashCode([DisallowNull] T obj) {
-		return EqualityComparer<T>.Default.GetHashCode(obj);
+		return EqualityComparer<T>.Default.GetHashCode(T.Round(obj, _decimals));
 	}
 } //class RoundedNumberEqualityComparer

@@ -46,7 +46,7 @@ public static partial class DateTimeHelper
     /// <summary>
     /// Converts the DateTime to unix time seconds, taking into account adjustments required to <see cref="DateTime.Kind"/>.
     /// </summary>
-    public static long ToUnixTimeSeconds(DateTime dateTime)
+    public static long ToUnixTimeSeconds(this DateTime dateTime)
     {
         return ToUnixTimeSeconds(dateTime, TimeZoneInfo.Local);
     }

@@ -226,7 +226,7 @@ public static class FileHelper
     /// <param name="chunkSize"></param>
     /// <param name="cancellationToken"></param>
     /// <returns></returns>
-    public static async IAsyncEnumerable<byte[]> SplitIntoChunksAsync(Stream stream, int chunkSize = 8192, [EnumeratorCancellation] CancellationToken cancellationToken = default)
+    public static async IAsyncEnumerable<byte[]> SplitIntoChunksAsync(this Stream stream, int chunkSize = 8192, [EnumeratorCancellation] CancellationToken cancellationToken = default)
     {
         var buffer = new byte[chunkSize].AsMemory();
         // The chunk count comes from stream.Length, so the stream must support Length and is read

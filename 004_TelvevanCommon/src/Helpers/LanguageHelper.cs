@@ -96,7 +96,7 @@ public static class LanguageHelper
     /// <param name="defaultLanguage">Default language (optional)</param>
     /// <returns>Language type</returns>
     [return: NotNullIfNotNull(nameof(defaultLanguage))]
-    public static LanguageType? ConvertToLanguageType(CultureInfo cultureInfo, LanguageType? defaultLanguage = LanguageType.English)
+    public static LanguageType? ConvertToLanguageType(this CultureInfo cultureInfo, LanguageType? defaultLanguage = LanguageType.English)
     {
         // Only the neutral language is compared, so any region of a supported language matches,
         // e.g. "en-GB" maps to English.

@@ -65,7 +65,7 @@ public static class NumberHelper
     return value * (percentage / 100);
   }
 
-  public static decimal Round(decimal value, int decimals, NumberRoundingType roundingType, bool forceScale = false)
+  public static decimal Round(decimal value, int decimals, NumberRoundingType roundingType = NumberRoundingType.Mathematic, bool forceScale = false)
   {
     decimal returnValue = Math.Round(value, decimals, ConvertCurrencyRoundToCSharpMathEnum(roundingType));
 

@@ -145,6 +145,7 @@ public static class ObjectHelper
         var dateTime = options.DateTimeConversionType switch
         {
           DateTimeObjectConversionModeType.AsUnixSeconds => DateTimeHelper.FromUnixTimeSeconds(Convert.ToInt64(value, CultureInfo.InvariantCulture)),
+          DateTimeObjectConversionModeType.DateTospaceT => ParseDateTime(value.Replace(' ', 'T'), options.ForceUtcDateTime),
           _ => ParseDateTime(value, options.ForceUtcDateTime),
         };
 
@@ -523,6 +524,7 @@ public static class ObjectHelper
     return options.DateTimeConversionType switch
     {
       DateTimeObjectConversionModeType.AsUnixSeconds => DateTimeHelper.ToUnixTimeSeconds(value).ToString(CultureInfo.InvariantCulture),
+      DateTimeObjectConversionModeType.DateTospaceT => value.ToStringISO8601().Replace('T', ' '),
       _ => value.ToStringISO8601(),
     };
   }

@@ -359,7 +359,7 @@ namespace Telvevan.Common.Helpers
 			return 1.0f - editDistance / (float)length;
 		}
 
-		public static string Truncate(string value, int length, bool useEllipsis = false, string ellipsis = "...")
+		public static string Truncate(this string value, int length, bool useEllipsis = false, string ellipsis = "...")
 		{
 			if (length <= 0)
 			{
@@ -395,7 +395,7 @@ namespace Telvevan.Common.Helpers
 			return $"{methodName} - {sourceFilePath}:{line}";
 		}
 
-		public static IEnumerable<string> SplitIntoLines(string value, int maxCharactersPerLine)
+		public static IEnumerable<string> SplitIntoLines(this string value, int maxCharactersPerLine)
 		{
 			if (maxCharactersPerLine <= 0)
 			{

@@ -15,6 +15,6 @@ public static class IServiceCollectionExtensions
     /// Sets up localization services in the <see cref="IServiceCollection" />.
     /// </summary>
     public static IServiceCollection AddRenbetiaLocalization(this IServiceCollection services) =>
-        AddLogging(AddLocalization(services))
+        services.AddLocalization().AddLogging()
             .ReplaceService<IStringLocalizerFactory, RenbetiaResourceManagerStringLocalizerFactory>();
 }

@@ -136,7 +136,7 @@ public abstract partial class ClientBase : IClient
             RequestUri = GetRequestUri(requestEndpoint),
             Content = jsonTypeInfo is not null
                 ? JsonContent.Create(@params, jsonTypeInfo)
-                : JsonContent.Create(@params, options: RenbetiaJsonSerializerOptions.Default)
+                : JsonContent.Create(@params, options: HexeJsonSerializerOptions.Default)
         };
 
         return SendRequestAndParseResponseAsync<TData>(requestMessage, cancellationToken);
@@ -222,7 +222,7 @@ public abstract partial class ClientBase : IClient
             Content = @params is not null
                 ? jsonTypeInfo is not null
                     ? JsonContent.Create(@params, jsonTypeInfo)
-                    : JsonContent.Create(@params, options: RenbetiaJsonSerializerOptions.Default)
+                    : JsonContent.Create(@params, options: HexeJsonSerializerOptions.Default)
                 : null
         };
 
@@ -250,7 +250,7 @@ public abstract partial class ClientBase : IClient
             RequestUri = GetRequestUri(requestEndpoint),
             Content = jsonTypeInfo is not null
                 ? JsonContent.Create(@params, jsonTypeInfo)
-                : JsonContent.Create(@params, options: RenbetiaJsonSerializerOptions.Default)
+                : JsonContent.Create(@params, options: HexeJsonSerializerOptions.Default)
         };
 
         return SendRequestAndParseResponseAsync<TData>(requestMessage, cancellationToken);
@@ -277,7 +277,7 @@ public abstract partial class ClientBase : IClient
             RequestUri = GetRequestUri(requestEndpoint),
             Content = jsonTypeInfo is not null
                 ? JsonContent.Create(@params, jsonTypeInfo)
-                : JsonContent.Create(@params, options: RenbetiaJsonSerializerOptions.Default)
+                : JsonContent.Create(@params, options: HexeJsonSerializerOptions.Default)
         };
 
         return SendRequestAndParseResponseAsync<TData>(requestMessage, cancellationToken);
@@ -428,7 +428,7 @@ public abstract partial class ClientBase : IClient
             var jsonTypeInfo = GetJsonTypeInfo<TData>();
             var result = jsonTypeInfo is not null
                 ? await responseMessage.Content.ReadFromJsonAsync(jsonTypeInfo, cancellationToken)
-                : await responseMessage.Content.ReadFromJsonAsync<TData>(RenbetiaJsonSerializerOptions.Default, cancellationToken);
+                : await responseMessage.Content.ReadFromJsonAsync<TData>(HexeJsonSerializerOptions.Default, cancellationToken);
 
             return Result.Success(result);
         }

@@ -25,4 +25,8 @@ public enum EntityConfigurationParameterValueType
 	PaymentMode = 16,
 	ApiKey = 17,
 	Item = 18,
+	/// <summary>
+	/// Holds no value of its own: its Parameters are the child definitions, stored as values of their own.
+	/// </summary>
+	Folder = 19,
 }

@@ -1,4 +1,4 @@
-using Telvevan.Common.Helpers.CryptographyHelper.Hashing;
+using static Telvevan.Common.Helpers.CryptographyHelper.Hashing;
 using Telvevan.Common.Web.Jwt;
 
 using Microsoft.Extensions.Logging;
@@ -76,10 +76,10 @@ internal partial class InternalApiClient :
             {
                 // Genera nuovo token
                 token = _jwtService.GenerateToken(
-                    key: _options.TokenSecret,
+                    secretKey: _options.TokenSecret,
                     issuer: null, // non gestito per il momento
                     audiences: [_options.BaseUrl],
-                    expiresAt: DateTime.UtcNow.AddMinutes(_options.TokenExpirationMinutes),
+                    expires: DateTime.UtcNow.AddMinutes(_options.TokenExpirationMinutes),
                     claims: [..(_tokenClaims ?? []),
                         new Claim(ClaimTypes.NameIdentifier, _applicationName)]
                 );

@@ -1,0 +1,48 @@
+using System.ComponentModel.DataAnnotations;
+using Telvevan.Common.Models;
+using Telvevan.Validation;
+
+namespace MinoLix.Tests.Validation;
+
+public class ValidationAttributeTests
+{
+	private static string? Error(ValidationAttribute attribute, object? value) =>
+		attribute.GetValidationResult(value, new ValidationContext(new object()))?.ErrorMessage;
+
+	private static readonly DateOnly Day = new(2025, 3, 1);
+
+	[Fact]
+	public void ValidRange_ChecksBoundsOrderAndRequiredEnds()
+	{
+		var plain = new ValidateValidRangeAttribute();
+		var both = new ValidateValidRangeAttribute { RequireBothValues = true };
+		Assert.Null(Error(plain, new DateRange { Start = Day, End = Day }));
+		Assert.Null(Error(plain, new DateRange { Start = Day }));
+		Assert.Null(Error(plain, null));
+		Assert.Equal("Range is not valid", Error(plain, new DateTimeRange { Start = DateTime.Now, End = DateTime.Now.AddDays(-1) }));
+		Assert.Equal("Range is not valid", Error(plain, new TimeRange()));
+		Assert.Equal("Range is not valid", Error(both, new DateRange { Start = Day }));
+		Assert.NotNull(Error(plain, "2025-03-01"));
+
+		// The generic form takes any IRange<T>, and null is not a range.
+		var generic = new ValidateValidRangeAttribute<DateOnly> { RequireBothValues = true };
+		Assert.Null(Error(generic, new DateRange { Start = Day, End = Day.AddDays(1) }));
+		Assert.Equal("Range is not valid", Error(generic, new DateRange { End = Day }));
+		Assert.Equal("Range is not valid", Error(generic, new DateRange { Start = Day.AddDays(1), End = Day }));
+		Assert.Equal("The type to validate isn't a range", Error(generic, null));
+	}
+
+	[Fact]
+	public void PositiveNumberAndDefinedEnum_RejectZeroNegativeAndUndefinedValues()
+	{
+		var positive = new ValidatePositiveNumberAttribute();
+		Assert.All(new object?[] { 1, 2L, 0.5d, 0.1f, 0.01m, null }, value => Assert.Null(Error(positive, value)));
+		Assert.All(new object[] { 0, -1L, -0.5d, 0m, "1" }, value => Assert.NotNull(Error(positive, value)));
+
+		var defined = new ValidateDefinedEnumAttribute();
+		Assert.Null(Error(defined, DayOfWeek.Monday));
+		Assert.Null(Error(defined, new[] { DayOfWeek.Monday, DayOfWeek.Sunday }));
+		Assert.Equal("The value '9' must be one of the values defined by the enum 'DayOfWeek'.", Error(defined, (DayOfWeek)9));
+		Assert.NotNull(Error(defined, new[] { DayOfWeek.Monday, (DayOfWeek)(-1) }));
+	}
+}
