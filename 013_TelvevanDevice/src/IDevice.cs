@@ -1,5 +1,4 @@
 using Telvevan.Common.Models;
-using Telvevan.Device.DTO;
 using Telvevan.Device.Enums;
 using System.Threading;
 using System.Threading.Tasks;

@@ -18,8 +18,8 @@ public static class IServiceCollectionExtensions
     public static IServiceCollection AddHexeDbContext<
         [DynamicallyAccessedMembers(LinkerFlags.EFCORE)] TContext,
         [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.PublicConstructors)] TMigrationManager>(
-        this IServiceCollection services, HexeDbContextOptions options, Action<DbContextOptionsBuilder> configureDbContextOptions)
-        where TContext : HexeDbContext
+        this IServiceCollection services, RenbetiaDbContextOptions options, Action<DbContextOptionsBuilder> configureDbContextOptions)
+        where TContext : RenbetiaDbContext
         where TMigrationManager : class, IDatabaseMigrationManager<TContext>
     {
         if (options.EnableContextPool)
@@ -52,7 +52,7 @@ public static class IServiceCollectionExtensions
         return services;
     }
 
-    private static void SetupDbContextOptions(HexeDbContextOptions options, DbContextOptionsBuilder dbContextOptionsBuilder,
+    private static void SetupDbContextOptions(RenbetiaDbContextOptions options, DbContextOptionsBuilder dbContextOptionsBuilder,
         Action<DbContextOptionsBuilder> configureDbContextOptions)
     {
         // The library's settings and UTC interceptor are applied first, so the caller's callback

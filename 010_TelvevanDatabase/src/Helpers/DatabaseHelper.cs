@@ -68,7 +68,7 @@ public static class DatabaseHelper
 			{
 				await ExecuteUnderRetryPolicyAsync(
 					policyBuilder, 
-					action: async () => await contextMigration.ApplyMigrationsAsync(isDatabaseJustCreated),
+					action: async () => await contextMigration.ApplyMigrationsAsync(isDatabaseJustCreated, CancellationToken.None),
 					logger: logger,
 					contextName: contextName);
 			}

@@ -17,69 +17,69 @@ public record FiscalPrinterDeviceDefinition(FiscalPrinterDeviceType Type)
     public static IReadOnlyDictionary<FiscalPrinterDeviceType, FiscalPrinterDeviceDefinition> DEVICES { get; } =
         new List<FiscalPrinterDeviceDefinition>
             {
-                new (FiscalPrinterDeviceType.CustomJSmartRT)
+                new (FiscalPrinterDeviceType.CUSTOM_JSmart_RT)
                 {
                     // Every call builds a new array, so models never share parameter instances.
                     // Changing one model's parameters leaves the others untouched.
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomJSmartNRT)
+                new (FiscalPrinterDeviceType.CUSTOM_JSmart_N_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomBigPlusRT)
+                new (FiscalPrinterDeviceType.CUSTOM_Big_Plus_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomBigPlusNRT)
+                new (FiscalPrinterDeviceType.CUSTOM_Big_Plus_N_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomK3FRT)
+                new (FiscalPrinterDeviceType.CUSTOM_K3_F_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomK3NRT)
+                new (FiscalPrinterDeviceType.CUSTOM_K3_N_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomQ3XFRT)
+                new (FiscalPrinterDeviceType.CUSTOM_Q3X_F_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomQ3XNRT)
+                new (FiscalPrinterDeviceType.CUSTOM_Q3X_N_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomKubeXFRT)
+                new (FiscalPrinterDeviceType.CUSTOM_KubeX_F_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomKubeXNRT)
+                new (FiscalPrinterDeviceType.CUSTOM_KubeX_N_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomVKP80IIIFRT)
+                new (FiscalPrinterDeviceType.CUSTOM_VKP80III_F_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomP3NRT)
+                new (FiscalPrinterDeviceType.CUSTOM_P3_N_RT)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomFusionK)
+                new (FiscalPrinterDeviceType.CUSTOM_Fusion_K)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.CustomFusionN)
+                new (FiscalPrinterDeviceType.CUSTOM_Fusion_N)
                 {
                     Parameters = GetCustomThirdGenerationDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.EpsonFP81II)
+                new (FiscalPrinterDeviceType.EPSON_FP_81_II)
                 {
                     Parameters = GetEpsonFPDeviceParameters()
                 },
-                new (FiscalPrinterDeviceType.EpsonFP90III)
+                new (FiscalPrinterDeviceType.EPSON_FP_90_III)
                 {
                     Parameters = GetEpsonFPDeviceParameters()
                 }
@@ -89,25 +89,25 @@ public record FiscalPrinterDeviceDefinition(FiscalPrinterDeviceType Type)
     public EntityConfigurationParameterDefinition[] Parameters { get; init; } = [];
 
     /// <summary>
-    /// Parameter tree shared by all Custom models. Parameters 1 and 4 are structures: 1 groups a
-    /// bool with an integer choice of 1 to 12, and 4 groups a Guid with an integer choice of 1 to
-    /// 13.
+    /// Parameter tree shared by all Custom models. Parameters 1 and 4 are folders: 1 groups a
+    /// VAT code with a single selection of 1 to 12, and 4 groups a payment mode with a single
+    /// selection of 1 to 13.
     /// </summary>
     private static EntityConfigurationParameterDefinition[] GetCustomThirdGenerationDeviceParameters() =>
     [
         new(0),
         new(1)
         {
-            ValueType = EntityConfigurationParameterValueType.Structure,
+            ValueType = EntityConfigurationParameterValueType.Folder,
             Parameters =
             [
                 new(2)
                 {
-                    ValueType = EntityConfigurationParameterValueType.Bool
+                    ValueType = EntityConfigurationParameterValueType.VatCode
                 },
                 new(3)
                 {
-                    ValueType = EntityConfigurationParameterValueType.Integer,
+                    ValueType = EntityConfigurationParameterValueType.SingleSelection,
                     Values = Enumerable.Range(1, 12).Select(i => new EntityConfigurationParameterValueDefinition
                     {
                         Description = i.ToString(),
@@ -118,16 +118,16 @@ public record FiscalPrinterDeviceDefinition(FiscalPrinterDeviceType Type)
         },
         new(4)
         {
-            ValueType = EntityConfigurationParameterValueType.Structure,
+            ValueType = EntityConfigurationParameterValueType.Folder,
             Parameters =
             [
                 new(5)
                 {
-                    ValueType = EntityConfigurationParameterValueType.Guid
+                    ValueType = EntityConfigurationParameterValueType.PaymentMode
                 },
                 new(6)
                 {
-                    ValueType = EntityConfigurationParameterValueType.Integer,
+                    ValueType = EntityConfigurationParameterValueType.SingleSelection,
                     Values = Enumerable.Range(1, 13).Select(i => new EntityConfigurationParameterValueDefinition
                     {
                         Description = i.ToString(),
@@ -147,16 +147,16 @@ public record FiscalPrinterDeviceDefinition(FiscalPrinterDeviceType Type)
         new(0),
         new(1)
         {
-            ValueType = EntityConfigurationParameterValueType.Structure,
+            ValueType = EntityConfigurationParameterValueType.Folder,
             Parameters =
             [
                 new(2)
                 {
-                    ValueType = EntityConfigurationParameterValueType.Bool
+                    ValueType = EntityConfigurationParameterValueType.VatCode
                 },
                 new(3)
                 {
-                    ValueType = EntityConfigurationParameterValueType.Integer,
+                    ValueType = EntityConfigurationParameterValueType.SingleSelection,
                     Values = Enumerable.Range(1, 99).Select(i => new EntityConfigurationParameterValueDefinition
                     {
                         Description = i.ToString(),
@@ -167,16 +167,16 @@ public record FiscalPrinterDeviceDefinition(FiscalPrinterDeviceType Type)
         },
         new(4)
         {
-            ValueType = EntityConfigurationParameterValueType.Structure,
+            ValueType = EntityConfigurationParameterValueType.Folder,
             Parameters =
             [
                 new(5)
                 {
-                    ValueType = EntityConfigurationParameterValueType.Guid
+                    ValueType = EntityConfigurationParameterValueType.PaymentMode
                 },
                 new(6)
                 {
-                    ValueType = EntityConfigurationParameterValueType.Integer,
+                    ValueType = EntityConfigurationParameterValueType.SingleSelection,
                     Values = Enumerable.Range(0, 6).Select(i => new EntityConfigurationParameterValueDefinition
                     {
                         Description = i.ToString(),

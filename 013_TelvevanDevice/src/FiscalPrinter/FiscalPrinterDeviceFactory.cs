@@ -22,22 +22,22 @@ internal class FiscalPrinterDeviceFactory(IServiceProvider serviceProvider) : IF
         // switch and DEVICES have to be kept in step.
         var type = deviceType switch
         {
-            FiscalPrinterDeviceType.CustomJSmartRT => typeof(CustomJSmartRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomJSmartNRT => typeof(CustomJSmartNRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomBigPlusRT => typeof(CustomBigPlusRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomBigPlusNRT => typeof(CustomBigPlusNRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomK3FRT => typeof(CustomK3FRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomK3NRT => typeof(CustomK3NRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomQ3XFRT => typeof(CustomQ3XFRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomQ3XNRT => typeof(CustomQ3XNRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomKubeXFRT => typeof(CustomKubeXFRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomKubeXNRT => typeof(CustomKubeXNRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomVKP80IIIFRT => typeof(CustomVKP80IIIFRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomP3NRT => typeof(CustomP3NRTFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomFusionK => typeof(CustomFusionKFiscalPrinterDevice),
-            FiscalPrinterDeviceType.CustomFusionN => typeof(CustomFusionNFiscalPrinterDevice),
-            FiscalPrinterDeviceType.EpsonFP81II => typeof(EpsonFP81IIFiscalPrinterDevice),
-            FiscalPrinterDeviceType.EpsonFP90III => typeof(EpsonFP90IIIFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_JSmart_RT => typeof(CustomJSmartRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_JSmart_N_RT => typeof(CustomJSmartNRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_Big_Plus_RT => typeof(CustomBigPlusRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_Big_Plus_N_RT => typeof(CustomBigPlusNRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_K3_F_RT => typeof(CustomK3FRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_K3_N_RT => typeof(CustomK3NRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_Q3X_F_RT => typeof(CustomQ3XFRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_Q3X_N_RT => typeof(CustomQ3XNRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_KubeX_F_RT => typeof(CustomKubeXFRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_KubeX_N_RT => typeof(CustomKubeXNRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_VKP80III_F_RT => typeof(CustomVKP80IIIFRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_P3_N_RT => typeof(CustomP3NRTFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_Fusion_K => typeof(CustomFusionKFiscalPrinterDevice),
+            FiscalPrinterDeviceType.CUSTOM_Fusion_N => typeof(CustomFusionNFiscalPrinterDevice),
+            FiscalPrinterDeviceType.EPSON_FP_81_II => typeof(EpsonFP81IIFiscalPrinterDevice),
+            FiscalPrinterDeviceType.EPSON_FP_90_III => typeof(EpsonFP90IIIFiscalPrinterDevice),
             _ => throw new InvalidOperationException($"Unable to create fiscal printer device for type '{deviceType}'")
         };
 

@@ -1,5 +1,4 @@
 using Telvevan.Device.Enums;
-using Telvevan.Device.DTO;
 using Telvevan.Common.Models;
 using System.Threading.Tasks;
 using System;

@@ -1,6 +1,7 @@
 using System.Collections.Immutable;
 using Telvevan.Common.Extensions;
 using Telvevan.MVVM.Abstractions;
+using Telvevan.MVVM.Models;
 
 namespace Telvevan.MVVM.Extensions;
 

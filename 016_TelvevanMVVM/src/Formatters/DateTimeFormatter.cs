@@ -1,4 +1,3 @@
-using Telvevan.Common.Constants;
 using Telvevan.Common.Extensions;
 using Telvevan.Common.Models;
 using System.Diagnostics.CodeAnalysis;

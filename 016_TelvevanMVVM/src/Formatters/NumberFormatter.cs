@@ -1,7 +1,6 @@
 using Telvevan.Common.Extensions;
 using Telvevan.Common.Helpers;
 using Telvevan.Common.Models;
-using Telvevan.Common.Resources;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Numerics;

@@ -123,22 +123,22 @@ public static class AnalyticsLabelHelper
             string numericPart = formula[..^1];
             if (float.TryParse(numericPart, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out float percentageValue))
             {
-                // Returns AmountValueType.Percent
-                return ((decimal)percentageValue, AmountValueType.Percent);
+                // Returns AmountValueType.Percentage
+                return ((decimal)percentageValue, AmountValueType.Percentage);
             }
             else
             {
                 // An unparsable percentage yields zero instead of throwing, unlike an unparsable
                 // amount, which throws below.
-                return (decimal.Zero, AmountValueType.Percent);
+                return (decimal.Zero, AmountValueType.Percentage);
             }
         }
 
         // Scenario B: Absolute amount/quantity (e.g., "1500.00" or "-50.25")
         if (decimal.TryParse(formula, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out decimal amountValue))
         {
-            // Returns AmountValueType.Amount
-            return (amountValue, AmountValueType.Amount);
+            // Returns AmountValueType.Value
+            return (amountValue, AmountValueType.Value);
         }
 
         // Scenario C: Unrecognizable formatting fallback
@@ -153,8 +153,8 @@ public static class AnalyticsLabelHelper
     {
         return type switch
         {
-            AmountValueType.Amount => CurrencyFormatter.Format(amount, 2, removeSymbol: true, culture: System.Globalization.CultureInfo.InvariantCulture),
-            AmountValueType.Percent => NumberFormatter.Format(amount, 2, percentageSymbol: "%", culture: System.Globalization.CultureInfo.InvariantCulture),
+            AmountValueType.Value => CurrencyFormatter.Format(amount, 2, removeSymbol: true, culture: System.Globalization.CultureInfo.InvariantCulture),
+            AmountValueType.Percentage => NumberFormatter.Format(amount, 2, suffix: "%", culture: System.Globalization.CultureInfo.InvariantCulture),
             _ => string.Empty
         };
     }

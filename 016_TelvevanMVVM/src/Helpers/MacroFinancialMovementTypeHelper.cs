@@ -25,7 +25,7 @@ public class MacroFinancialMovementTypeHelper
             ? MacroFinancialMovementType.Incoming
             : MacroFinancialMovementType.Outgoing;
         // Only Negative flips the direction; every other sign keeps it.
-        if (sign == SignType.Negative)
+        if (sign == SignType.Minus)
         {
             return direction == MacroFinancialMovementType.Outgoing
                 ? MacroFinancialMovementType.Incoming

@@ -25,7 +25,7 @@ public static class PaymentScheduleDirectionHelper
             ? PaymentScheduleDirection.Incoming
             : PaymentScheduleDirection.Outgoing;
         // Every sign other than Negative leaves the direction as it is.
-        if (sign == SignType.Negative)
+        if (sign == SignType.Minus)
         {
             return direction == PaymentScheduleDirection.Outgoing
                 ? PaymentScheduleDirection.Incoming

@@ -1,5 +1,4 @@
 using Telvevan.CheckChanges;
-using Telvevan.CheckChanges.SourceGenerator;
 using System.Text.Json.Serialization;
 
 namespace Telvevan.MVVM.Models

@@ -1,5 +1,4 @@
 using Telvevan.CheckChanges;
-using Telvevan.CheckChanges.SourceGenerator;
 using Telvevan.MVVM.Enums;
 using System.Text.Json.Serialization;
 

@@ -1,5 +1,4 @@
 using Telvevan.CheckChanges;
-using Telvevan.CheckChanges.SourceGenerator;
 using Telvevan.Common.Enums;
 using Telvevan.MVVM.Abstractions;
 using System.Text.Json.Serialization;

@@ -301,7 +301,7 @@ namespace Telvevan.Entity.Configuration.Helpers
         /// <param name="validate">Optional delegate to validate the converted value. If validation fails, the method returns <c>false</c>.</param>
         /// <param name="converter">Optional delegate to convert the string value to type <typeparamref name="T"/>. If not provided, uses default type conversion.</param>
         /// <returns><c>true</c> if the configuration value exists, was successfully converted, and passed validation (if specified); otherwise, <c>false</c>.</returns>
-        public static bool TryGetConfigurationValue<T>(IEnumerable<EntityConfigurationValue> configurationValues, int parameterType, [NotNullWhen(true)] out T? value, Func<T, bool>? validate = null, Func<string, T?>? converter = null)
+        public static bool TryGetConfigurationValue<T>(this IEnumerable<EntityConfigurationValue> configurationValues, int parameterType, [NotNullWhen(true)] out T? value, Func<T, bool>? validate = null, Func<string, T?>? converter = null)
         {
             // value stays default on every false path that comes before conversion.
             value = default;
@@ -313,7 +313,7 @@ namespace Telvevan.Entity.Configuration.Helpers
             // result is only checked for null below.
             if (converter is not null)
                 value = converter.Invoke(configurationValue);
-            else if (!ObjectHelper.TryConvertFromString(configurationValue, ref value))
+            else if (!ObjectHelper.TryConvertFromString(configurationValue, out value))
                 return false;
 
             // This also rejects a converter that returns null, which keeps the NotNullWhen(true)
@@ -338,7 +338,7 @@ namespace Telvevan.Entity.Configuration.Helpers
         /// <param name="parentIdentifier">Optional parent identifier to prepend to the list identifier for nested hierarchies.</param>
         /// <param name="groupDivider">The character used to separate hierarchy levels in group identifiers. Default is <see cref="DEFAULT_DIVIDER"/>.</param>
         /// <returns>An enumerable of configuration values grouped by their subgroup identifier, or an empty enumerable if no matching group is found.</returns>
-        public static IEnumerable<IGrouping<string, EntityConfigurationValue>> GetGroupedEntityConfigurationValues(IEnumerable<EntityConfigurationValue> configurationValues, int listConfigurationParameterType, out string? listIdentifier, string? parentIdentifier = null, char groupDivider = DEFAULT_DIVIDER)
+        public static IEnumerable<IGrouping<string, EntityConfigurationValue>> GetGroupedEntityConfigurationValues(this IEnumerable<EntityConfigurationValue> configurationValues, int listConfigurationParameterType, out string? listIdentifier, string? parentIdentifier = null, char groupDivider = DEFAULT_DIVIDER)
         {
             listIdentifier = null;
             string? listIdentifierValue = configurationValues.FirstOrDefault(configurationValue => configurationValue.ConfigurationParameterType == listConfigurationParameterType)?.Value;

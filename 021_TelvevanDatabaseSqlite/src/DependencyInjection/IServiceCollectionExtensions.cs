@@ -31,7 +31,7 @@ public static class IServiceCollectionExtensions
 
         // The lambda captures the connection string and options, so it runs each time context
         // options are built rather than once at registration.
-        services.AddRenbetiaDbContext<TContext, TMigrationManager>(options, dbContextOptionsBuilder => SetupDbContextOptions(dbContextOptionsBuilder, connectionString, options));
+        services.AddHexeDbContext<TContext, TMigrationManager>(options, dbContextOptionsBuilder => SetupDbContextOptions(dbContextOptionsBuilder, connectionString, options));
 
         return services;
     }

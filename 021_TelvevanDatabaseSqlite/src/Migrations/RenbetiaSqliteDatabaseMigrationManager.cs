@@ -7,7 +7,7 @@ using Microsoft.Extensions.Logging;
 namespace Telvevan.Database.Sqlite.Migrations;
 
 public abstract class RenbetiaSqliteDatabaseMigrationManager<TContext>(TContext context, ILogger logger)
-    : RenbetiaDatabaseMigrationManager<TContext, SqliteConnection, SqliteCommand, SqliteParameter>(context, logger)
+    : HexeDatabaseMigrationManager<TContext, SqliteConnection, SqliteCommand, SqliteParameter>(context, logger)
     where TContext : DbContext
 {
     private const int DATABASE_VERSION_RECORD_ID = 1;

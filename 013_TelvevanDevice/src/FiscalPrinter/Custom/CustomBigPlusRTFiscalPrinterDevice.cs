@@ -1,6 +1,5 @@
 using System.Net.Http;
 using Telvevan.Device.Enums;
-using Telvevan.Device.Converter;
 using Microsoft.Extensions.Logging;
 
 namespace Telvevan.Device.FiscalPrinter.Custom
@@ -21,7 +20,7 @@ namespace Telvevan.Device.FiscalPrinter.Custom
 		/// </summary>
 		public override FiscalPrinterDeviceType FiscalPrinterDeviceType
 		{
-			get { return FiscalPrinterDeviceType.CustomBigPlusRT; }
+			get { return FiscalPrinterDeviceType.CUSTOM_Big_Plus_RT; }
 		}
 	}
 }

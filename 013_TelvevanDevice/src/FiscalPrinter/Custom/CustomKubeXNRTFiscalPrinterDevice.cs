@@ -1,6 +1,5 @@
 using System.Net.Http;
 using Telvevan.Device.Enums;
-using Telvevan.Device.Converter;
 using Microsoft.Extensions.Logging;
 
 namespace Telvevan.Device.FiscalPrinter.Custom
@@ -16,7 +15,7 @@ namespace Telvevan.Device.FiscalPrinter.Custom
 
 		public override FiscalPrinterDeviceType FiscalPrinterDeviceType
 		{
-			get { return FiscalPrinterDeviceType.CustomKubeXNRT; }
+			get { return FiscalPrinterDeviceType.CUSTOM_KubeX_N_RT; }
 		}
 	}
 }

@@ -1,9 +1,5 @@
 using System.Text.Json;
-using Telvevan.Device.DTO;
 using Telvevan.Device.Enums;
-using Telvevan.Device.Exceptions;
-using Telvevan.Device.FiscalPrinter.DTO;
-using Telvevan.Device.FiscalPrinter.Enums;
 using Telvevan.Entity.Configuration.DTO;
 using Microsoft.Extensions.Logging;
 using System.Net.Http;
@@ -24,8 +20,8 @@ namespace Telvevan.Device.FiscalPrinter.Custom
 		}
 
 		/// <summary>
-		/// Reported as CustomHungary, which is the value callers see when choosing a device type.
+		/// Reported as CUSTOM_VKP80III_F_RT, the model the factory creates this class for.
 		/// </summary>
-		public override FiscalPrinterDeviceType FiscalPrinterDeviceType => FiscalPrinterDeviceType.CustomHungary;
+		public override FiscalPrinterDeviceType FiscalPrinterDeviceType => FiscalPrinterDeviceType.CUSTOM_VKP80III_F_RT;
 	}
 }

@@ -26,7 +26,7 @@ namespace Telvevan.Device.FiscalPrinter.Custom
         private readonly ILogger _logger;
 
         public abstract FiscalPrinterDeviceType FiscalPrinterDeviceType { get; }
-        public DeviceConnectionType ConnectionType => DeviceConnectionType.Tcp;
+        public DeviceConnectionType ConnectionType => DeviceConnectionType.Network;
 
         protected CustomThirdGenerationFiscalPrinterDeviceBase(IHttpClientFactory httpClientFactory, ILoggerFactory loggerFactory)
         {
@@ -206,12 +206,12 @@ namespace Telvevan.Device.FiscalPrinter.Custom
                 contents.Add(GetPaymentElement(documentPaymentMode.Description, documentPaymentMode.Amount, fiscalPrinterPaymentModeIndex.Value));
             }
 
-            // Only subtracting variations of type Payment or Set are sent, as a payment on the
+            // Only subtracting amount-to-pay or rounding variations are sent, as a payment on the
             // fixed mode index 14. Other document variations add nothing here.
             foreach (var paymentVariation in document.Variations)
             {
-                if (paymentVariation.Type is DocumentAmountVariationType.Payment or DocumentAmountVariationType.Set
-                    && paymentVariation.Sign == SignType.Subtract)
+                if (paymentVariation.Type is DocumentAmountVariationType.TotalAmountToPayIncreaseOrDecrease or DocumentAmountVariationType.Rounding
+                    && paymentVariation.Sign == SignType.Minus)
                 {
                     contents.Add(GetPaymentElement("Sconto a pagare", paymentVariation.GrossComputedAmount, SCONTO_A_PAGARE_PAYMENT_MODE_INDEX));
                 }
@@ -410,7 +410,7 @@ namespace Telvevan.Device.FiscalPrinter.Custom
 
         internal static XElement GetFiscalLineSellVariationElement(string description, decimal totalAmount, SignType sign, int? department = default, int? vatIndex = default) =>
             new("printRecItemAdjustment",
-                new XAttribute("adjustmentType", sign == SignType.Add ? "2" : "3"),
+                new XAttribute("adjustmentType", sign == SignType.Plus ? "2" : "3"),
                 new XAttribute("description", (description ?? string.Empty).Truncate(22)),
                 new XAttribute("amount", ToStringAmount(Math.Abs(totalAmount))),
                 new XAttribute("idVat", vatIndex?.ToString() ?? string.Empty),

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Logging;
 using System.Net.Http;
 using Telvevan.Device.Enums;
-using Telvevan.Device.Converter;
 
 namespace Telvevan.Device.FiscalPrinter.Epson
 {
@@ -21,7 +20,7 @@ namespace Telvevan.Device.FiscalPrinter.Epson
 
 		public override FiscalPrinterDeviceType FiscalPrinterDeviceType
 		{
-			get { return FiscalPrinterDeviceType.EpsonFP90III; }
+			get { return FiscalPrinterDeviceType.EPSON_FP_90_III; }
 		}
 	}
 }

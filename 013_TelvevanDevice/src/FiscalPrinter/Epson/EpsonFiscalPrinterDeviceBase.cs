@@ -33,7 +33,7 @@ internal abstract partial class EpsonFiscalPrinterDeviceBase : IFiscalPrinterDev
     private static readonly XNamespace SOAP_NAMESPACE = "http://schemas.xmlsoap.org/soap/envelope/";
 
     public abstract FiscalPrinterDeviceType FiscalPrinterDeviceType { get; }
-    public DeviceConnectionType ConnectionType => DeviceConnectionType.LOCAL_NETWORK;
+    public DeviceConnectionType ConnectionType => DeviceConnectionType.Network;
 
     #region Constructors / Methods exposed
 
@@ -126,7 +126,7 @@ internal abstract partial class EpsonFiscalPrinterDeviceBase : IFiscalPrinterDev
 
                 // The VAT mapping value is a string and must parse as an integer department. A
                 // missing or unparsable mapping aborts the document.
-                if (_configuration.VatCodeMappings.TryGetValue(documentDetail.VatCodeId.Value, out var departmentValue) && Int32.TryConvertFromString(departmentValue, out int departmentInt))
+                if (_configuration.VatCodeMappings.TryGetValue(documentDetail.VatCodeId.Value, out var departmentValue) && ObjectHelper.TryConvertFromString(departmentValue, out int departmentInt))
                 {
                     department = departmentInt;
                 }
@@ -160,9 +160,9 @@ internal abstract partial class EpsonFiscalPrinterDeviceBase : IFiscalPrinterDev
 
         foreach (var variation in document.Variations)
         {
-            // Only outstanding-amount and rounding variations become subtotal adjustments. Every
+            // Only amount-to-pay and rounding variations become subtotal adjustments. Every
             // other document-level variation type is left off the receipt.
-            if (variation.Type == DocumentAmountVariationType.OUTSTANDING_AMOUNT || variation.Type == DocumentAmountVariationType.ROUND)
+            if (variation.Type == DocumentAmountVariationType.TotalAmountToPayIncreaseOrDecrease || variation.Type == DocumentAmountVariationType.Rounding)
             {
                 documentElementContents.Add(GetSubtotalAdjustmentElement(variation.Description!, variation.GrossComputedAmount, variation.Sign));
             }
@@ -189,7 +189,7 @@ internal abstract partial class EpsonFiscalPrinterDeviceBase : IFiscalPrinterDev
 
                 // The payment mapping value is a string and must parse as an integer. A missing or
                 // non-numeric mapping stops the whole receipt, and nothing is sent.
-                if (_configuration.PaymentModeMappings.TryGetValue(documentPayment.PaymentModeId, out var paymentTypeValue) && Int32.TryConvertFromString(paymentTypeValue, out int paymentTypeInt))
+                if (_configuration.PaymentModeMappings.TryGetValue(documentPayment.PaymentModeId, out var paymentTypeValue) && ObjectHelper.TryConvertFromString(paymentTypeValue, out int paymentTypeInt))
                 {
                     paymentType = paymentTypeInt;
                 }
@@ -413,7 +413,7 @@ internal abstract partial class EpsonFiscalPrinterDeviceBase : IFiscalPrinterDev
 
         // The adjustment type depends on both the sign and whether the adjustment applies per
         // department.
-        if (sign == SignType.POSITIVE)
+        if (sign == SignType.Plus)
         {
             adjustmentType = isPerDepartment ? 8 : 5;
         }
@@ -470,7 +470,7 @@ internal abstract partial class EpsonFiscalPrinterDeviceBase : IFiscalPrinterDev
     {
         return new XElement("printRecSubtotalAdjustment",
             new XAttribute("operator", DEFAULT_OPERATOR),
-            new XAttribute("adjustmentType", sign == SignType.POSITIVE ? 7 : 2),
+            new XAttribute("adjustmentType", sign == SignType.Plus ? 7 : 2),
             new XAttribute("description", StringHelper.Truncate(description ?? String.Empty, MAX_DESCRIPTION_CHARS, false)),
             new XAttribute("amount", ToStringAmount(Math.Abs(amount))),
             new XAttribute("justification", DEFAULT_JUSTIFICATION)

@@ -1,0 +1,7 @@
+using Telvevan.Common.Models;
+
+namespace Telvevan.MVVM.Abstractions;
+
+public interface ILookupItem<TIdentifier> : ILookupItem, IIdentificable<TIdentifier>
+{
+}
