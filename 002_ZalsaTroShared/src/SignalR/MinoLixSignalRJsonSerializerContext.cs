@@ -1,4 +1,3 @@
-using Telvevan.Device.DTO;
 using System.Text.Json.Serialization;
 
 namespace ZalsaTro.Shared.SignalR

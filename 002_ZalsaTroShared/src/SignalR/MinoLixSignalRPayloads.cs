@@ -1,4 +1,3 @@
-using Telvevan.Device.DTO;
 using System.Threading.Tasks;
 
 namespace ZalsaTro.Shared.SignalR

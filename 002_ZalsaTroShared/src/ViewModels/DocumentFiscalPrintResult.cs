@@ -1,4 +1,3 @@
-using Telvevan.Device.DTO;
 
 namespace ZalsaTro.Shared.ViewModels
 {

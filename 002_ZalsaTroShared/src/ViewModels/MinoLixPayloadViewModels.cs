@@ -1,4 +1,3 @@
-using Telvevan.Device.DTO;
 using Telvevan.MVVM.Abstractions;
 using Telvevan.MVVM.Enums;
 using Telvevan.MVVM.ViewModels;

@@ -1,4 +1,3 @@
-using Telvevan.Common.SourceGenerator.Routing.Abstractions;
 
 namespace ZalsaTro.Shared.ZalsaTroSharedUrlsNodes;
 
