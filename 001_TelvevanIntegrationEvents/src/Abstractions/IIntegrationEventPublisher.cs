@@ -5,7 +5,7 @@ using System.Collections.Concurrent;
 
 namespace Telvevan.IntegrationEvents.Abstractions;
 
-internal interface IIntegrationEventPublisher : IStartupConfigurable
+public interface IIntegrationEventPublisher : IStartupConfigurable
 {
     /// <summary>
     /// Replies received so far, keyed by event id.

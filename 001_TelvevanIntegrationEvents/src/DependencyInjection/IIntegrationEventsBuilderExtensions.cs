@@ -1,3 +1,6 @@
+using Telvevan.Common.Hosting.Startup;
+using Telvevan.IntegrationEvents.Abstractions;
+using Telvevan.IntegrationEvents.EventBus;
 using Telvevan.IntegrationEvents.EventBus.RabbitMQ;
 using Telvevan.IntegrationEvents.EventBus.RabbitMQ.Queue;
 using Microsoft.Extensions.DependencyInjection;
@@ -25,5 +28,34 @@ public static class IIntegrationEventsBuilderExtensions
         builder.Services.AddHostedService<RabbitMQIntegrationEventsReceiver>();
 
         return new IntegrationEventsReceiverBuilder(builder.Services);
+    }
+
+    public static IIntegrationEventsBuilder AddPublisher(this IIntegrationEventsBuilder builder, string eventBusConnectionString)
+    {
+        // The counterpart of AddReceiver: its own client under the "publisher" key.
+        builder.Services.AddRabbitMQClient(eventBusConnectionString, options =>
+        {
+            options.EnableHealthChecks = builder.Options.EnableHealthChecks;
+
+            options.EnableTracing = builder.Options.EnableTracing;
+        }, connectionFactoryOptions =>
+        {
+            connectionFactoryOptions.ClientProvidedName = builder.Options.EventBusOptions.UniqueClientName;
+        }, RabbitMQOptions.Constants.KEYED_PUBLISHER_CONNECTION_KEY);
+
+        // One publisher instance, configured at startup (channel, reply queue and its consumer)
+        // before anyone awaiting IStartupServicesConfigurationBackgroundService.CompleteTask
+        // publishes.
+        builder.Services.AddSingleton<RabbitMQIntegrationEventsPublisher>();
+        builder.Services.AddSingleton<IIntegrationEventPublisher>(serviceProvider => serviceProvider.GetRequiredService<RabbitMQIntegrationEventsPublisher>());
+        builder.Services.AddSingleton<IStartupConfigurable>(serviceProvider => serviceProvider.GetRequiredService<RabbitMQIntegrationEventsPublisher>());
+        builder.Services.AddStartupServiceConfigurations();
+
+        if (builder.Options.PublisherOptions.CheckForPendingEvents)
+        {
+            builder.Services.AddHostedService<IntegrationEventRepliesConfirmationService>();
+        }
+
+        return builder;
     }
 }

@@ -1,7 +1,11 @@
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Options;
 using OpenTelemetry.Metrics;
 using OpenTelemetry.Trace;
+using Telvevan.Caching.Threading;
+using Telvevan.Common.Threading;
 using ZiggyCreatures.Caching.Fusion;
 using ZiggyCreatures.Caching.Fusion.Backplane.StackExchangeRedis;
 using ZiggyCreatures.Caching.Fusion.OpenTelemetry;
@@ -94,6 +98,50 @@ public static class IServiceCollectionExtensions
                     options.RedisConnectionString,
                     tags: ["ready"]);
         }
+
+        return services;
+    }
+
+    /// <summary>
+    /// Registers the Redis <see cref="IDistributedLockFactory"/>; it opens its own connection on
+    /// first use.
+    /// </summary>
+    public static IServiceCollection AddDistributedLock(
+        this IServiceCollection services,
+        string redisConnectionString,
+        Action<DistributedLockFactoryOptions>? configure = null)
+    {
+        var options = new DistributedLockFactoryOptions();
+        configure?.Invoke(options);
+
+        services.TryAddSingleton(TimeProvider.System);
+        services.AddSingleton<IDistributedLockFactory>(serviceProvider => new RedisDistributedLockFactory(
+            redisConnectionString,
+            options,
+            serviceProvider.GetRequiredService<TimeProvider>(),
+            serviceProvider.GetRequiredService<ILoggerFactory>()));
+
+        return services;
+    }
+
+    /// <summary>
+    /// Registers a Redis fixed-window <see cref="IRateLimitChecker"/> keyed by <paramref name="name"/>,
+    /// with the named <see cref="RateLimitCheckerOptions"/> (slots per window, window length).
+    /// </summary>
+    public static IServiceCollection AddRateLimitChecker(
+        this IServiceCollection services,
+        string redisConnectionString,
+        string name,
+        Action<RateLimitCheckerOptions> configure)
+    {
+        services.Configure(name, configure);
+        services.TryAddSingleton(TimeProvider.System);
+        services.AddKeyedSingleton<IRateLimitChecker>(name, (serviceProvider, _) => new RedisFixedWindowRateLimitChecker(
+            redisConnectionString,
+            name,
+            serviceProvider.GetRequiredService<TimeProvider>(),
+            serviceProvider.GetRequiredService<ILogger<RedisFixedWindowRateLimitChecker>>(),
+            serviceProvider.GetRequiredService<IOptionsMonitor<RateLimitCheckerOptions>>()));
 
         return services;
     }

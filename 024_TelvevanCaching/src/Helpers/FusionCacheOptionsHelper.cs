@@ -14,9 +14,9 @@ public static class FusionCacheOptionsHelper
     {
         var options = new FusionCacheEntryOptions(duration)
             .SetFailSafe(
-                isFailSafeEnabled: true,
-                failSafeMaxDuration: duration * 2.0,
-                failSafeThrottleDuration: null)
+                isEnabled: true,
+                maxDuration: duration * 2.0,
+                throttleDuration: null)
             .SetFactoryTimeouts(
                 factorySoftTimeout ?? TimeSpan.FromMilliseconds(100));
 

@@ -5,9 +5,9 @@ namespace Telvevan.IntegrationEvents.EventBus.RabbitMQ.Queue;
 /// <summary>
 /// Declares the shared exchange and the queues that participants read from.
 /// </summary>
-internal class RabbitMQQueueHelper
+internal static class RabbitMQQueueHelper
 {
-    public static async Task SetupChannelAsync(IChannel channel, ushort? prefetchCount, CancellationToken cancellationToken)
+    public static async Task SetupChannelAsync(this IChannel channel, ushort? prefetchCount = null, CancellationToken cancellationToken = default)
     {
         if (prefetchCount is not null)
         {
@@ -24,12 +24,12 @@ internal class RabbitMQQueueHelper
     /// <summary>
     /// Queues are durable unless the caller asks otherwise.
     /// </summary>
-    public static Task CreateQueueAsync(IChannel channel, string queueName, CancellationToken cancellationToken)
+    public static Task CreateQueueAsync(this IChannel channel, string queueName, CancellationToken cancellationToken)
     {
         return CreateQueueAsync(channel, queueName, durable: true, cancellationToken);
     }
 
-    public static async Task CreateQueueAsync(IChannel channel, string queueName, bool durable, CancellationToken cancellationToken)
+    public static async Task CreateQueueAsync(this IChannel channel, string queueName, bool durable, CancellationToken cancellationToken)
     {
         // Never exclusive or auto-deleted, so a queue outlives the connection that declared it and
         // keeps messages while no consumer is attached.

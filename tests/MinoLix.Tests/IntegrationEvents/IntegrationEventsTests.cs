@@ -1,0 +1,153 @@
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json.Serialization;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Diagnostics.HealthChecks;
+using Microsoft.Extensions.Hosting;
+using Telvevan.Common.Hosting.Startup;
+using Telvevan.IntegrationEvents.Abstractions;
+using Telvevan.IntegrationEvents.DependencyInjection;
+using Telvevan.IntegrationEvents.Enums;
+using Telvevan.IntegrationEvents.EventBus.RabbitMQ;
+using Telvevan.IntegrationEvents.EventBus.RabbitMQ.Queue;
+using Telvevan.IntegrationEvents.Models;
+
+namespace MinoLix.Tests.IntegrationEvents;
+
+public class OrderPlaced : IntegrationEvent
+{
+	public string? OrderNumber { get; init; }
+}
+
+[JsonSerializable(typeof(OrderPlaced))]
+internal partial class IntegrationEventsTestJsonContext : JsonSerializerContext;
+
+public class HandledEvents : ConcurrentQueue<OrderPlaced>;
+
+public class OrderPlacedHandler(HandledEvents handled) : IIntegrationEventHandler<OrderPlaced>
+{
+	public ValueTask HandleAsync(OrderPlaced integrationEvent, CancellationToken cancellationToken)
+	{
+		handled.Enqueue(integrationEvent);
+		return ValueTask.CompletedTask;
+	}
+}
+
+// Runs against the RabbitMQ server on 127.0.0.1:5672 (guest/guest). Each host is one participant
+// that publishes and handles OrderPlaced; the participants' queues outlive a run, so every check
+// looks for its own event id.
+public class IntegrationEventsTests
+{
+	private const string Amqp = "amqp://guest:guest@127.0.0.1:5672";
+
+	private static async Task<IHost> StartParticipantAsync(IntegrationEventParticipantType participant)
+	{
+		var builder = Host.CreateEmptyApplicationBuilder(new());
+		builder.Services.AddSingleton<HandledEvents>();
+		builder.Services
+			.AddIntegrationEventsCore(builder.Configuration, o =>
+			{
+				o.ParticipantType = participant;
+				o.RegisterTypes(typeof(OrderPlaced).Assembly, IntegrationEventsTestJsonContext.Default);
+			})
+			.AddPublisher(Amqp)
+			.AddReceiver(Amqp)
+			.AddSubscription<OrderPlaced, OrderPlacedHandler>();
+		var host = builder.Build();
+		await host.StartAsync();
+		// Publishing needs the publisher's startup configuration; routing needs the receiver's bindings.
+		await host.Services.GetRequiredService<IStartupServicesConfigurationBackgroundService>().CompleteTask;
+		await host.Services.GetServices<IHostedService>().OfType<RabbitMQIntegrationEventsReceiver>().Single().ExecuteTask!;
+		return host;
+	}
+
+	private static async Task WaitUntilAsync(Func<bool> condition)
+	{
+		using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(15));
+		while (!condition())
+			await Task.Delay(50, timeout.Token);
+	}
+
+	private static bool Handled(IHost host, OrderPlaced sent)
+		=> host.Services.GetRequiredService<HandledEvents>().Any(e => e.IntegrationEventId == sent.IntegrationEventId && e.OrderNumber == sent.OrderNumber);
+
+	[Fact]
+	public async Task PublishedEvent_IsHandledByTheSubscribedHandler()
+	{
+		using var accounting = await StartParticipantAsync(IntegrationEventParticipantType.Accounting);
+		using var analytics = await StartParticipantAsync(IntegrationEventParticipantType.Analytics);
+
+		var sent = new OrderPlaced { OrderNumber = "A-1" };
+		await accounting.Services.GetRequiredService<IIntegrationEventPublisher>().PublishAsync(sent, CancellationToken.None);
+
+		// A broadcast reaches every subscribed participant, the publisher's own queue included.
+		await WaitUntilAsync(() => Handled(analytics, sent) && Handled(accounting, sent));
+		await accounting.StopAsync();
+		await analytics.StopAsync();
+	}
+
+	[Fact]
+	public async Task TargetedEvent_ReachesOnlyItsReceiver_AndItsReplyComesBack()
+	{
+		using var accounting = await StartParticipantAsync(IntegrationEventParticipantType.Accounting);
+		using var analytics = await StartParticipantAsync(IntegrationEventParticipantType.Analytics);
+		using var logging = await StartParticipantAsync(IntegrationEventParticipantType.Logging);
+		var publisher = accounting.Services.GetRequiredService<IIntegrationEventPublisher>();
+
+		var sent = new OrderPlaced { OrderNumber = "T-1" };
+		await publisher.PublishAsync(sent, IntegrationEventParticipantType.Analytics, CancellationToken.None);
+
+		await WaitUntilAsync(() => publisher.IntegrationEventRepliesReceived.ContainsKey(sent.IntegrationEventId));
+		var reply = publisher.IntegrationEventRepliesReceived[sent.IntegrationEventId];
+		Assert.Equal(IntegrationEventParticipantType.Analytics, reply.ParticipantType);
+		Assert.True(Handled(analytics, sent));
+		await Task.Delay(500);
+		Assert.False(Handled(logging, sent));
+		Assert.False(Handled(accounting, sent));
+
+		// Confirming acknowledges the reply and clears it.
+		await publisher.ConfirmIntegrationEventRepliesAsync([new() { IntegrationEventId = reply.IntegrationEventId, ParticipantType = reply.ParticipantType, DeliveryTags = [.. reply.DeliveryTags] }], CancellationToken.None);
+		Assert.False(publisher.IntegrationEventRepliesReceived.ContainsKey(sent.IntegrationEventId));
+		await Task.WhenAll(accounting.StopAsync(), analytics.StopAsync(), logging.StopAsync());
+	}
+
+	[Fact]
+	public async Task HealthCheck_IsHealthy_ThenUnhealthyOnceTheServerIsUnreachable()
+	{
+		// A loopback relay to the server that the test can cut.
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		var relayed = new ConcurrentBag<TcpClient>();
+		_ = Task.Run(async () =>
+		{
+			while (true)
+			{
+				var client = await listener.AcceptTcpClientAsync();
+				var server = new TcpClient();
+				await server.ConnectAsync(IPAddress.Loopback, 5672);
+				relayed.Add(client);
+				relayed.Add(server);
+				_ = client.GetStream().CopyToAsync(server.GetStream());
+				_ = server.GetStream().CopyToAsync(client.GetStream());
+			}
+		});
+
+		var services = new ServiceCollection().AddLogging();
+		services.AddRabbitMQClient($"amqp://guest:guest@127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}", o => o.MaxConnectRetryCount = 0);
+		await using var provider = services.BuildServiceProvider();
+		var healthChecks = provider.GetRequiredService<HealthCheckService>();
+
+		var report = await healthChecks.CheckHealthAsync();
+		Assert.Equal(HealthStatus.Healthy, report.Entries["rabbitmq"].Status);
+
+		listener.Stop();
+		foreach (var connection in relayed)
+			connection.Dispose();
+
+		using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(15));
+		while ((report = await healthChecks.CheckHealthAsync(timeout.Token)).Status != HealthStatus.Unhealthy)
+			await Task.Delay(100, timeout.Token);
+		Assert.NotNull(report.Entries["rabbitmq"].Exception);
+	}
+}
