@@ -197,10 +197,10 @@ public static class XmlRpcSerializer
                 // Items are then added through its public Add method via reflection.
                 if (collectionType is not null)
                 {
-                    var collectionInstance = Activator.CreateInstance(collectionType);
+                    var collectionInstance = Activator.CreateInstance(xmlRpcBindPropertyInfo.PropertyInfo.PropertyType);
                     xmlRpcBindPropertyInfo.PropertyInfo.SetValue(objectInstance, collectionInstance);
 
-                    var addMethodInfo = collectionType.GetMethod(nameof(IList.Add), BindingFlags.Instance | BindingFlags.Public);
+                    var addMethodInfo = xmlRpcBindPropertyInfo.PropertyInfo.PropertyType.GetMethod(nameof(IList.Add), BindingFlags.Instance | BindingFlags.Public);
 
                     addAction = (item, _) => addMethodInfo.Invoke(collectionInstance, [item]);
                 }
@@ -763,6 +763,10 @@ public static class XmlRpcSerializer
                         if (reader.NodeType == XmlNodeType.Element && reader.Name == "name")
                         {
                             memberName = reader.ReadElementContentAsString();
+                            // The read leaves the reader on the next node: a <value> right after </name> is read here,
+                            // since the loop's Read would step over it.
+                            if (reader.NodeType == XmlNodeType.Element && reader.Name == "value")
+                                entries[memberName] = ReadValue(reader);
                         }
                         else if (reader.NodeType == XmlNodeType.Element && reader.Name == "value")
                         {

@@ -1,0 +1,43 @@
+using System.Security.Claims;
+using System.Text;
+using Microsoft.Extensions.DependencyInjection;
+using Telvevan.Common.Web.Jwt;
+
+namespace MinoLix.Tests.Common;
+
+public class JwtTokenServiceTests
+{
+	private const string SECRET = "a-secret-of-at-least-thirty-two-bytes!";
+
+	private static readonly IJwtTokenService _jwt = new ServiceCollection().AddJwt().BuildServiceProvider().GetRequiredService<IJwtTokenService>();
+
+	[Fact]
+	public void GeneratedToken_ValidatesWithItsClaimsIssuerAndAudience()
+	{
+		var token = _jwt.GenerateToken(SECRET, "minolix", ["https://api"], DateTime.UtcNow.AddMinutes(5),
+			[new Claim(ClaimTypes.NameIdentifier, "agent"), new Claim("role", "")]);
+
+		Assert.True(_jwt.TryValidateToken(token, SECRET, "minolix", ["other", "https://api"], out var claims));
+		// "exp" and "nbf" are not user claims, and a claim with an empty value is not written.
+		Assert.Equal([(ClaimTypes.NameIdentifier, "agent")], claims.Select(c => (c.Type, c.Value)));
+		Assert.True(_jwt.TryValidateToken(token, SECRET, "", [], out _));
+
+		Assert.False(_jwt.TryValidateToken(token, SECRET, "MinoLix", [], out _));
+		Assert.False(_jwt.TryValidateToken(token, SECRET, "", ["other"], out _));
+	}
+
+	[Fact]
+	public void Validation_FailsOnWrongKeyTamperingAndExpiry()
+	{
+		var token = _jwt.GenerateToken(SECRET, expires: DateTime.UtcNow.AddMinutes(5), claims: [new Claim("sub", "1")]);
+		Assert.False(_jwt.TryValidateToken(token, SECRET + "x", "", [], out var claims));
+		Assert.Null(claims);
+
+		var parts = token.Split('.');
+		var forged = Convert.ToBase64String(Encoding.UTF8.GetBytes("""{"sub":"2"}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+		Assert.False(_jwt.TryValidateToken($"{parts[0]}.{forged}.{parts[2]}", SECRET, "", [], out _));
+
+		var expired = _jwt.GenerateToken(SECRET, expires: DateTime.UtcNow.AddSeconds(-1));
+		Assert.False(_jwt.TryValidateToken(expired, SECRET, "", [], out _));
+	}
+}
