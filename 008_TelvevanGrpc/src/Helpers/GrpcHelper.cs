@@ -6,7 +6,6 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
 using Telvevan.Common.Helpers;
-using Telvevan.Grpc.Enums;
 using Telvevan.Grpc.Models;
 using System.Runtime.CompilerServices;
 

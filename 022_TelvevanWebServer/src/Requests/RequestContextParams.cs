@@ -55,8 +55,8 @@ public class RequestContextParams
         var connection = httpContext.Connection;
         IpAddress = connection.RemoteIpAddress?.ToString();
         // Read from the current UI culture when built, so create this after the request culture is
-        // set; unmapped cultures become EN.
-        LanguageType = CultureInfo.CurrentUICulture.ConvertToLanguageType() ?? LanguageType.EN;
+        // set; unmapped cultures become English.
+        LanguageType = LanguageHelper.ConvertToLanguageType(CultureInfo.CurrentUICulture) ?? LanguageType.English;
     }
 
     public virtual CallOptions CreateCallOptions(CancellationToken cancellationToken)
