@@ -103,11 +103,11 @@ public static class Program
             builder.ConfigureEntryWebApplication(
                 "MinoLix",
                 null,
-                useStaticFiles: true,
+                addHealthCheck: true,
                 logginConfigurationBuilder =>
                 {
                     // The override appsettings has override power to the embedded appsettings
-                    logginConfigurationBuilder.ReadFromConfiguration(embeddedOverrideConfiguration, configurationKey: "Logging");
+                    logginConfigurationBuilder.ReadFromConfiguration(embeddedOverrideConfiguration, sectionName: "Logging");
 
                     if (OperatingSystem.IsWindows() && runAsService)
                     {
@@ -287,7 +287,7 @@ public static class Program
     /// </summary>
     internal static void ApplySerializerContexts(JsonSerializerOptions options)
     {
-        options.TypeInfoResolverChain.Add(RenbetiaJsonSerializerOptions.ApplyDefaults(MinoLixViewModelJsonSerializerContext.Default));
-        options.TypeInfoResolverChain.Add(RenbetiaJsonSerializerOptions.ApplyDefaults(ZalsaTroSharedViewModelJsonSerializerContext.Default));
+        options.TypeInfoResolverChain.Add(HexeJsonSerializerOptions.ApplyDefaults(MinoLixViewModelJsonSerializerContext.Default));
+        options.TypeInfoResolverChain.Add(HexeJsonSerializerOptions.ApplyDefaults(ZalsaTroSharedViewModelJsonSerializerContext.Default));
     }
 }

@@ -2,7 +2,6 @@ using Telvevan.Database.Helpers;
 using MinoLix.WebServer.Database;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
-using Serilog;
 namespace MinoLix.WebServer.BackgroundServices;
 
 internal sealed partial class DatabaseInitializationService : IHostedService

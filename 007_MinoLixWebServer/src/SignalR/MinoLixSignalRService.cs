@@ -95,7 +95,7 @@ internal partial class MinoLixSignalRService : IStartupConfigurable, IAsyncDispo
                 // payload types can be serialized and deserialized from generated metadata in
                 // addition to the defaults applied above.
                 options.PayloadSerializerOptions.TypeInfoResolverChain.Add(item:
-                    HexeJsonSerializerOptions.ApplyDefaults(options:
+                    HexeJsonSerializerOptions.ApplyDefaults(jsonTypeInfoResolver:
                         MinoLixSignalRJsonSerializerContext.Default));
             })
             .WithUrl(url: _hubUri, configureHttpConnection: options =>
@@ -138,7 +138,7 @@ internal partial class MinoLixSignalRService : IStartupConfigurable, IAsyncDispo
 
         // Handlers run on the connection's receive path; every exception is caught and logged so a
         // failing device operation never propagates into the SignalR client.
-        _hubConnection.On<DeviceConfigurationChangedData>(
+        _hubSubscriptionsDisposables.Add(_hubConnection.On<DeviceConfigurationChangedData>(
             methodName: "DeviceConfigurationChanged", handler: async deviceConfigurationChangedData =>
             {
                 try
@@ -166,9 +166,9 @@ internal partial class MinoLixSignalRService : IStartupConfigurable, IAsyncDispo
                     Log.DeviceConfigurationChangedError(
                         logger: _logger, deviceId: deviceConfigurationChangedData.DeviceId, ex: e);
                 }
-            });
+            }));
 
-        _hubConnection.On<DocumentFiscalPrintRequestData>(
+        _hubSubscriptionsDisposables.Add(_hubConnection.On<DocumentFiscalPrintRequestData>(
             methodName: "DocumentFiscalPrintRequest", handler: async printDocumentRequestData =>
             {
                 try
@@ -198,7 +198,7 @@ internal partial class MinoLixSignalRService : IStartupConfigurable, IAsyncDispo
                     Log.PrintDocumentError(logger: _logger,
                         documentId: printDocumentRequestData.DocumentId, ex: e);
                 }
-            });
+            }));
 
         // The flag is set before the first start attempt, so a failed initial connect does not
         // cause a later call to build a second connection; the health-check loop retries instead.

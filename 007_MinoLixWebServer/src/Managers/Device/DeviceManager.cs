@@ -1,5 +1,6 @@
 using Telvevan.Common.Models;
 using Telvevan.Database.Extensions;
+using Telvevan.Device;
 using Telvevan.Device.FiscalPrinter;
 using ZalsaTro.Shared;
 using ZalsaTro.Shared.ViewModels;
@@ -183,10 +184,10 @@ namespace MinoLix.WebServer.Managers.Device
 					         .GetGroupedEntityConfigurationValues(1, out _))
 				{
 					if (documentVatCodeMappingGroup.TryGetConfigurationValue(2, out int documentVatCodeId,
-						    validator: EntityConfigurationHelper.PositiveNumberValidator))
+						    validate: EntityConfigurationHelper.PositiveNumberValidator))
 					{
 						if (documentVatCodeMappingGroup.TryGetConfigurationValue(3,
-							    out int fiscalPrinterVatCodeId, validator: EntityConfigurationHelper
+							    out int fiscalPrinterVatCodeId, validate: EntityConfigurationHelper
 								    .PositiveNumberValidator))
 						{
 							// Add throws on a duplicate document VAT code id, so two groups that
@@ -208,10 +209,10 @@ namespace MinoLix.WebServer.Managers.Device
 					         .GetGroupedEntityConfigurationValues(4, out _))
 				{
 					if (documentPaymentModeMappingGroup.TryGetConfigurationValue(5, out int documentPaymentModeId,
-						    validator: EntityConfigurationHelper.PositiveNumberValidator))
+						    validate: EntityConfigurationHelper.PositiveNumberValidator))
 					{
 						if (documentPaymentModeMappingGroup.TryGetConfigurationValue(6, out int fiscalPrinterPaymentModeId,
-							    validator: isEpsonFiscalPrinterDevice
+							    validate: isEpsonFiscalPrinterDevice
 								    ? paymentModeMappingValue => paymentModeMappingValue >= 0
 								    : EntityConfigurationHelper.PositiveNumberValidator))
 						{

@@ -1,8 +1,4 @@
 using Telvevan.Common.Models;
-using Telvevan.Device.DTO.ApplicationEvents;
-using Telvevan.Device.DTO.Enums;
-using Telvevan.Entity.Configuration.DTO.Enums;
-using Telvevan.WebServer.Services.Connection;
 
 namespace MinoLix.WebServer.Managers.Device;
 

@@ -1,6 +1,7 @@
 using Telvevan.Common.Extensions;
 using Telvevan.Common.Helpers;
 using Telvevan.Common.Models;
+using Telvevan.Database.Extensions;
 using Telvevan.MVVM.Abstractions;
 using Telvevan.MVVM.Extensions;
 

@@ -1,10 +1,9 @@
-using MinoLix.WebServer.Managers.Files;
 
 namespace MinoLix.WebServer.Managers.Update;
 
 /// <summary>
 /// Describes a fully-staged self-update: the version string, the path to the on-disk
-/// zip under <see cref="FilesConfiguration.UpdateRootDirectory"/>, and the size.
+/// zip under the pending-updates directory (<c>updates/pending</c> in the data folder), and the size.
 /// Held in memory by <see cref="IUpdateService"/>.
 /// </summary>
 public sealed record UpdateInfo
