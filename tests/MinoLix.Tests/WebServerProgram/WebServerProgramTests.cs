@@ -63,6 +63,7 @@ public sealed class WebServerProgramFactory : WebApplicationFactory<ISettingsMan
     }
 }
 
+[Collection(DataFolderCollection.NAME)]
 public sealed class WebServerProgramTests(WebServerProgramFactory factory) : IClassFixture<WebServerProgramFactory>
 {
     [Fact]
