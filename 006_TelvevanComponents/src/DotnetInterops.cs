@@ -265,7 +265,7 @@ public static partial class DotnetInterops
         {
             // The window size is built here because script passes width and height as two plain
             // numbers.
-            HexeWindowSize windowSize = new()
+            RenbetiaWindowSize windowSize = new()
             {
                 Width = width,
                 Height = height,

@@ -1,11 +1,9 @@
 using Telvevan.Components.Dialogs;
 using Telvevan.Components.Interops;
 using Telvevan.Components.Popovers;
-using Telvevan.Components.Popovers.Shared;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Sidenavs;
 using Telvevan.Components.Tooltips;
-using Telvevan.Components.Tooltips.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -91,19 +89,19 @@ public class ImportTelleVo : ComponentBase
     private void UpdateTheme(bool force = false)
     {
         var newPalette = _applicationConfiguration.UseDarkTheme
-            ? HexeColorPalette.DARK
-            : HexeColorPalette.LIGHT;
+            ? RenbetiaColorPalette.DARK
+            : RenbetiaColorPalette.LIGHT;
 
         // Palettes are compared by reference against the shared DARK and LIGHT instances, so an
         // unchanged choice skips rebuilding the style unless forced.
-        if (ReferenceEquals(HexeTheme.CURRENT.Palette, newPalette) && !force)
+        if (ReferenceEquals(RenbetiaTheme.CURRENT.Palette, newPalette) && !force)
         {
             return;
         }
 
         // The shared theme is updated before the style is built, because BuildThemeStyle reads
         // HexeTheme.CURRENT rather than taking the palette as an argument.
-        HexeTheme.CURRENT.Palette = newPalette;
+        RenbetiaTheme.CURRENT.Palette = newPalette;
 
         CustomColorsStyle = BuildThemeStyle();
 
@@ -179,7 +177,7 @@ public class ImportTelleVo : ComponentBase
 
     private static void AppendCurrentThemeVariables(StringBuilder builder)
     {
-        var theme = HexeTheme.CURRENT;
+        var theme = RenbetiaTheme.CURRENT;
 
         builder
             .AppendCSSVariable("hexe-body-font-family", theme.Font.FontFamily)
@@ -188,7 +186,7 @@ public class ImportTelleVo : ComponentBase
 
     private static void AppendCurrentThemePalette(StringBuilder builder)
     {
-        var palette = HexeTheme.CURRENT.Palette;
+        var palette = RenbetiaTheme.CURRENT.Palette;
 
         // Each entry becomes one custom property; for example the first line emits
         // "--hexe-palette-body-text-color:" followed by BodyTextRgb and ";".

@@ -5,7 +5,7 @@ namespace Telvevan.Components.MaterialIcons;
 /// <summary>
 /// Google Material Symbols icon provider.
 /// </summary>
-internal sealed partial class MaterialIconsIconProvider : IRenbetiaIconProvider
+internal sealed partial class MaterialIconsIconProvider : IHexeIconProvider
 {
     public MaterialIconsIconProvider()
     {

@@ -137,6 +137,15 @@ internal sealed partial class MaterialIconsIconProvider : IHexeIconProvider
         HexeWellKnownIconType.FormatStrikethrough => "FormatStrikethrough",
         HexeWellKnownIconType.Table => "Table",
         HexeWellKnownIconType.Checklist => "Checklist",
+        HexeWellKnownIconType.ArrowDropDown => "ArrowDropDown",
+        HexeWellKnownIconType.Calculate => "Calculate",
+        HexeWellKnownIconType.ChevronDoubleLeft => "KeyboardDoubleArrowLeft",
+        HexeWellKnownIconType.ChevronDoubleRight => "KeyboardDoubleArrowRight",
+        HexeWellKnownIconType.Code => "Code",
+        HexeWellKnownIconType.Minus => "Remove",
+        HexeWellKnownIconType.SearchClose => "SearchOff",
+        HexeWellKnownIconType.Sun => "Sunny",
+        HexeWellKnownIconType.Upload => "Upload",
         _ => string.Empty
     };
 }

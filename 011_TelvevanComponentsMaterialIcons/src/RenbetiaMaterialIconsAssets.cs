@@ -17,7 +17,7 @@ public static class RenbetiaMaterialIconsAssets
 	/// CdnPath stays relative; only LocalPath carries the _content prefix of the packaged static
 	/// assets.
 	/// </summary>
-	public static readonly RenbetiaAssets FULL = new()
+	public static readonly HexeAssets FULL = new()
 	{
 		LocalPath = $"{LOCAL_CONTENT_PATH}/{STYLE_PATH}",
 		CdnPath = STYLE_PATH,

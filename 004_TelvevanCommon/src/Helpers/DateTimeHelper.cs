@@ -111,7 +111,7 @@ public static partial class DateTimeHelper
     /// </summary>
     /// <param name="includeStart">Defines if date includes fromDate.</param>
     /// <param name="includeEnd">Defines if date includes endDate.</param>
-    public static IEnumerable<DateOnly> EnumerateDates(DateOnly fromDate, DateOnly endDate, bool includeStart = true, bool includeEnd = true)
+    public static IEnumerable<DateOnly> EnumerateDates(this DateOnly fromDate, DateOnly endDate, bool includeStart = true, bool includeEnd = true)
     {
         // Equal dates always yield that one date, whatever the include flags say.
         if (fromDate == endDate)

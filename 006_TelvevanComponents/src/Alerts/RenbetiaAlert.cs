@@ -1,7 +1,6 @@
 using Telvevan.Common.Extensions;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Buttons;
-using Telvevan.Components.Drawer;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Shared;
 using Microsoft.AspNetCore.Components;
@@ -15,14 +14,14 @@ namespace Telvevan.Components.Alerts;
 public partial class RenbetiaAlert : ComponentBase
 {
     private string _internalClass;
-    private RenbetiaIconName _icon;
+    private HexeIconName _icon;
     private ButtonColor _buttonColor;
 
     [Parameter, EditorRequired]
     public RenderFragment ChildContent { get; set; } = null!;
 
     [Parameter] public string Class { get; set; }
-    [Parameter] public RenbetiaSeverity Severity { get; set; }
+    [Parameter] public HexeSeverity Severity { get; set; }
     [Parameter] public bool NoIcon { get; set; }
     [Parameter] public string ActionText { get; set; }
     [Parameter] public EventCallback OnActionClick { get; set; }
@@ -36,16 +35,16 @@ public partial class RenbetiaAlert : ComponentBase
         if (parametersChanged.Count == 0)
             return;
 
-        (RenbetiaWellKnownIconType icon, ButtonColor color) = Severity switch
+        (HexeWellKnownIconType icon, ButtonColor color) = Severity switch
         {
-            RenbetiaSeverity.Info => (RenbetiaWellKnownIconType.InformationCircle, ButtonColor.Primary),
-            RenbetiaSeverity.Success => (RenbetiaWellKnownIconType.CheckCircle, ButtonColor.Success),
-            RenbetiaSeverity.Warning => (RenbetiaWellKnownIconType.ExclamationTriangle, ButtonColor.Warning),
-            RenbetiaSeverity.Danger => (RenbetiaWellKnownIconType.XMarkCircle, ButtonColor.Danger),
-            _ => (RenbetiaWellKnownIconType.ArrowLongRight, ButtonColor.Neutral)
+            HexeSeverity.Info => (HexeWellKnownIconType.Info, ButtonColor.Primary),
+            HexeSeverity.Success => (HexeWellKnownIconType.CheckCircle, ButtonColor.Success),
+            HexeSeverity.Warning => (HexeWellKnownIconType.Warning, ButtonColor.Warning),
+            HexeSeverity.Danger => (HexeWellKnownIconType.Cancel, ButtonColor.Danger),
+            _ => (HexeWellKnownIconType.ArrowRightAlt, ButtonColor.Neutral)
         };
 
-        _icon = new RenbetiaIconName(icon);
+        _icon = new HexeIconName(icon);
         _buttonColor = color;
 
         // Runs after the icon and color are chosen because the class also depends on Severity, and

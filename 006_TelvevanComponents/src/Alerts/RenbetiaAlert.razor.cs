@@ -1,5 +1,4 @@
 using Telvevan.Components.Annotations;
-using Telvevan.Components.Drawer;
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
@@ -66,7 +65,7 @@ public partial class RenbetiaAlert
                     (__changes ??= new())[nameof(Class)] = __oldClass;
                     break;
                 case nameof(Severity):
-                    var __Severity = (RenbetiaSeverity)parameter.Value;
+                    var __Severity = (HexeSeverity)parameter.Value;
                     if (Severity.Equals(parameter.Value))
                         break;
                     var __oldSeverity = Severity;
@@ -132,9 +131,9 @@ public partial class RenbetiaAlert
         __builder.AddAttribute(2, "role", "note");
         if (!NoIcon)
         {
-            __builder.OpenComponent<RenbetiaIcon>(3);
+            __builder.OpenComponent<HexeIcon>(3);
             __builder.AddComponentParameter(4, "Icon", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(_icon));
-            __builder.AddComponentParameter(5, "Variant", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(RenbetiaIconVariantType.Outline));
+            __builder.AddComponentParameter(5, "Variant", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(HexeIconVariantType.Outlined));
             __builder.CloseComponent();
         }
         __builder.OpenElement(6, "div");
@@ -147,7 +146,7 @@ public partial class RenbetiaAlert
         }
         else if (OnActionClick.HasDelegate && !string.IsNullOrEmpty(ActionText))
         {
-            __builder.OpenComponent<RenbetiaButton>(10);
+            __builder.OpenComponent<HexeButton>(10);
             __builder.AddComponentParameter(11, "OnClick", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(EventCallback.Factory.Create(this, OnActionClick)));
             __builder.AddComponentParameter(12, "Size", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ButtonSize.Small));
             __builder.AddComponentParameter(13, "Variant", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(ButtonVariant.Filled));

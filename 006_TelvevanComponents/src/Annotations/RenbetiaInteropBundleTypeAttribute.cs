@@ -8,10 +8,10 @@ namespace Telvevan.Components.Annotations;
 [AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
 public sealed class RenbetiaInteropBundleTypeAttribute : Attribute
 {
-    public RenbetiaInteropBundleTypeAttribute(RenbetiaInteropBundleType bundle)
+    public RenbetiaInteropBundleTypeAttribute(HexeInteropBundleType bundle)
     {
         BundleType = bundle;
     }
 
-    public RenbetiaInteropBundleType BundleType { get; }
+    public HexeInteropBundleType BundleType { get; }
 }

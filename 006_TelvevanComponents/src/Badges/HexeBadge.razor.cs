@@ -75,7 +75,7 @@ public partial class HexeBadge
     /// Class and style depend on several parameters, so both are rebuilt on any change.
     /// </summary>
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         UpdateClass();
         UpdateStyle();

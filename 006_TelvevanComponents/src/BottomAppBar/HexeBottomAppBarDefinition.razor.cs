@@ -29,7 +29,7 @@ public partial class HexeBottomAppBarDefinition : ComponentBase, IDisposable
     public RenderFragment? ChildContent { get; set; }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Content-only changes are skipped; other parameters such as position, order or visibility
         // change where the item is drawn, so the bar re-renders.

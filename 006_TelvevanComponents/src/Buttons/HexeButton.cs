@@ -6,7 +6,6 @@ using Telvevan.Components.Helpers;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Progress;
 using Telvevan.Components.Skeleton;
-using Telvevan.Components.Ripple;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

@@ -62,7 +62,7 @@ public abstract partial class HexeButtonComponentBase: ComponentBase
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges changes)
+    private void OnParametersChanged(RenbetiaParameterChanges changes)
     {
         if (!IsInitialized)
         {

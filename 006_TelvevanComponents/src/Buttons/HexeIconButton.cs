@@ -51,7 +51,7 @@ public class HexeIconButton : ComponentBase
     public ButtonVariant Variant { get; set; }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges changes)
+    private void OnParametersChanged(RenbetiaParameterChanges changes)
     {
         // The class string is rebuilt only after a render-relevant change, so a change to OnClick
         // alone reuses the cached string.
@@ -281,7 +281,7 @@ public class HexeIconButton : ComponentBase
         Dictionary<string, object?>? c = null;
         changes?.TryGetValue(index, out c);
 
-        var parameterChanges = new HexeParameterChanges(c);
+        var parameterChanges = new RenbetiaParameterChanges(c);
         OnParametersChanged(parameterChanges);
     }
 
@@ -325,7 +325,7 @@ public class HexeIconButton : ComponentBase
         {
             // The contained variant uses a 21px placeholder and every other variant uses a 33px
             // one.
-            if (Variant == ButtonVariant.Contained)
+            if (Variant == ButtonVariant.Filled)
             {
                 // Each branch has its own sequence numbers, 12 to 14 and 15 to 17, so the diff
                 // treats a switch of variant while loading as a different component.

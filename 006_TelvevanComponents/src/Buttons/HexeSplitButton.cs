@@ -23,11 +23,11 @@ public partial class HexeSplitButton : HexeButtonComponentBase
     private short _lastUsedItemId;
     private HexeSplitButtonItem _currentItem;
     private readonly List<HexeSplitButtonItem> _itemDefinitions;
-    private readonly HexeLocalStorageService _storageManager;
+    private readonly RenbetiaLocalStorageService _storageManager;
     private bool _splitButtonItemsChanged;
     private bool _trackParameterChanges;
 
-    public HexeSplitButton(HexeLocalStorageService storageManager)
+    public HexeSplitButton(RenbetiaLocalStorageService storageManager)
     {
         _itemDefinitions = new List<HexeSplitButtonItem>();
         _storageManager = storageManager;
@@ -53,7 +53,7 @@ public partial class HexeSplitButton : HexeButtonComponentBase
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges changes)
+    private void OnParametersChanged(RenbetiaParameterChanges changes)
     {
         if (!IsInitialized)
         {
@@ -167,8 +167,9 @@ public partial class HexeSplitButton : HexeButtonComponentBase
         if (_trackParameterChanges)
         {
             Dictionary<int, Dictionary<string, object>> changes = null;
+            var renderRelevantChangeCount = 0;
 
-            SetParametersAndTrackChanges(parameters, ref changes);
+            SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount);
             InvokeObserveParameterChangeMethods(changes, ref invokeObserveParameterChangeMethodsTasks);
         }
 
@@ -280,7 +281,7 @@ public partial class HexeSplitButton : HexeButtonComponentBase
                 referenceBuilder.AddEventStopPropagationAttribute(34, "onclick", true);
 
                 referenceBuilder.OpenComponent<HexeIcon>(35);
-                referenceBuilder.AddComponentParameter(36, "Icon", new HexeIconName(HexeWellKnownIconType.ChevronDown));
+                referenceBuilder.AddComponentParameter(36, "Icon", new HexeIconName(HexeWellKnownIconType.KeyboardArrowDown));
                 referenceBuilder.AddComponentParameter(37, "Class", "hexe-button-icon-start");
                 referenceBuilder.AddComponentParameter(38, "Size", (HexeIconSizeType?)HexeIconSizeType.Medium);
                 referenceBuilder.CloseComponent();

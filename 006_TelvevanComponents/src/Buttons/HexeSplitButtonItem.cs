@@ -64,8 +64,9 @@ public partial class HexeSplitButtonItem : ComponentBase, IDisposable
         if (_trackParameterChanges)
         {
             Dictionary<int, Dictionary<string, object>> changes = null;
+            var renderRelevantChangeCount = 0;
 
-            SetParametersAndTrackChanges(parameters, ref changes);
+            SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount);
             InvokeObserveParameterChangeMethods(changes, ref invokeObserveParameterChangeMethodsTasks);
         }
 

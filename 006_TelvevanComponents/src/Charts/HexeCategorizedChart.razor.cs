@@ -1,5 +1,4 @@
 using Telvevan.Components.Annotations;
-using Telvevan.Components.Charts.Extensions;
 using Telvevan.Components.Progress;
 using Telvevan.Components.Resources;
 using Telvevan.Components.Shared;
@@ -124,7 +123,7 @@ public class HexeCategorizedChart : HexeCategorizedChartComponentBase
         // Flips the tooltip once the column centre is past the horizontal middle, so the tooltip
         // opens toward the wider side.
         bool flip = _tooltipPositionX > _viewportSize.OuterWidth / 2f;
-        UpdateTooltipPosition(_tooltipPositionX, _viewportSize.MarginTop + 40, flip);
+        UpdateTooltipPosition(_tooltipPositionX, _viewportSize.MarginTop + 40, flip, false);
 
         _highlightedPoint = point;
         ForceStateHasChanged();
@@ -288,7 +287,7 @@ public class HexeCategorizedChart : HexeCategorizedChartComponentBase
                 [.. Enumerable.Range(0, LOADING_POINTS).Select(point => new HexeChartCategorizedSeries
                 {
                     Id = new Guid($"{new string('0', LOADING_POINTS)}{point:00}"),
-                    Color = HexeTheme.CURRENT.Palette.GrayLight4,
+                    Color = RenbetiaTheme.CURRENT.Palette.GrayLight4,
                     Name = $"loading {point}",
                     Value = (decimal)Random.Shared.NextDouble()
                 }

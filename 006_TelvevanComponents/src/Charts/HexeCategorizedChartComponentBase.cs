@@ -57,13 +57,13 @@ public abstract class HexeCategorizedChartComponentBase : HexeChartComponentBase
         float separatorWidth = 0f;
         if (!string.IsNullOrEmpty(separator))
         {
-            separatorWidth = HexeJsInterops.Dom.GetSvgTextLength(chartId, " " + separator + " ", fontSize, HexeTheme.CURRENT.Font.FontFamily);
+            separatorWidth = HexeJsInterops.Dom.GetSvgTextLength(chartId, " " + separator + " ", fontSize, RenbetiaTheme.CURRENT.Font.FontFamily);
         }
-        float ellipsisWidth = HexeJsInterops.Dom.GetSvgTextLength(chartId, "...", fontSize, HexeTheme.CURRENT.Font.FontFamily);
+        float ellipsisWidth = HexeJsInterops.Dom.GetSvgTextLength(chartId, "...", fontSize, RenbetiaTheme.CURRENT.Font.FontFamily);
 
         (string, float)[] parts = text.Split(separator)
             .Select(textPart => textPart.Trim())
-            .Select(part => (part, HexeJsInterops.Dom.GetSvgTextLength(chartId, part, fontSize, HexeTheme.CURRENT.Font.FontFamily)))
+            .Select(part => (part, HexeJsInterops.Dom.GetSvgTextLength(chartId, part, fontSize, RenbetiaTheme.CURRENT.Font.FontFamily)))
             .ToArray();
 
         float textToFitWidth = 0;

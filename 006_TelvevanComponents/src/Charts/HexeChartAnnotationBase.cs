@@ -11,7 +11,7 @@ public abstract class HexeChartAnnotationBase
     internal Guid Id { get; } = Guid.NewGuid();
     public string StrokeColor { get; set; }
     public string FillColor { get; set; }
-    public string LabelColor { get; set; } = HexeTheme.CURRENT.Palette.Black;
+    public string LabelColor { get; set; } = RenbetiaTheme.CURRENT.Palette.Black;
     public int? StrokeWidth { get; set; } = 0;
     public string Label { get; set; }
     public string LabelBackgroundColor { get; set; }

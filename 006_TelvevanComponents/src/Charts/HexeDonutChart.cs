@@ -299,7 +299,7 @@ namespace Telvevan.Components.Charts
                     GetRenderArcs(Enumerable.Range(0, LOADING_POINTS).Select(point => new HexeChartCategorizedSeries
                     {
                         Id = new Guid(new string('0', 30) + point.ToString("00")),
-                        Color = HexeTheme.CURRENT.Palette.GrayLight4,
+                        Color = RenbetiaTheme.CURRENT.Palette.GrayLight4,
                         Name = $"loading {point}",
                         Value = (decimal)Random.Shared.NextDouble()
                     }).ToList()) :
@@ -383,7 +383,7 @@ namespace Telvevan.Components.Charts
                     labelBarLength = LimitLabelBarLength(labelBarEndPoint, labelBarLength);
 
                     // The longer of the name and the formatted value sets the label width.
-                    var labelTextSize = Interops.HexeJsInterops.Dom.GetSvgTextLength(SvgId, seriesValueFormatted.Length > point.Name.Length ? seriesValueFormatted : point.Name, "1em", HexeTheme.CURRENT.Font.FontFamily);
+                    var labelTextSize = Interops.HexeJsInterops.Dom.GetSvgTextLength(SvgId, seriesValueFormatted.Length > point.Name.Length ? seriesValueFormatted : point.Name, "1em", RenbetiaTheme.CURRENT.Font.FontFamily);
                     var currentBounds = new RectangleF(labelBarEndPoint.X + labelBarLength + (labelAngle * labelTextSize > 180 ? 1 : -1), labelBarEndPoint.Y - 20, labelTextSize, 40);
                     // bounds is the rectangle of the label placed just before this one. An overlap
                     // pushes this label past it by 10 px of gap.
@@ -754,7 +754,7 @@ namespace Telvevan.Components.Charts
             __builder.AddAttribute(49, "class", "arc-chart-series");
             __builder.AddAttribute(50, "d", seriesData.Path);
             __builder.AddAttribute(51, "fill", seriesData.Fill);
-            __builder.AddAttribute(52, "stroke", HexeTheme.CURRENT.Palette.SectionBackground);
+            __builder.AddAttribute(52, "stroke", RenbetiaTheme.CURRENT.Palette.SectionBackground);
             __builder.AddAttribute(53, "stroke-width", "2");
             __builder.CloseElement();
                     if (!IsLoading)
@@ -773,7 +773,7 @@ namespace Telvevan.Components.Charts
             __builder.OpenElement(54, "path");
             __builder.AddAttribute(55, "class", "arc-chart-series");
             __builder.AddAttribute(56, "d", seriesData.Path);
-            __builder.AddAttribute(57, "fill", HexeTheme.CURRENT.Palette.White);
+            __builder.AddAttribute(57, "fill", RenbetiaTheme.CURRENT.Palette.White);
             __builder.AddAttribute(58, "style", "" + style + "");
             __builder.CloseElement();
 

@@ -1,4 +1,3 @@
-using Telvevan.Components.Common;
 using Telvevan.Components.Progress;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Typography;

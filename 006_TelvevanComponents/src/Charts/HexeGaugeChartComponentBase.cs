@@ -117,7 +117,7 @@ public abstract partial class HexeGaugeChartComponentBase : ComponentBase
 
             _renderSegments = [new()
             {
-                HexColor = HexeTheme.CURRENT.Palette.GrayLight6
+                HexColor = RenbetiaTheme.CURRENT.Palette.GrayLight6
             }];
         }
 
@@ -169,7 +169,7 @@ public abstract partial class HexeGaugeChartComponentBase : ComponentBase
                     },
                     new()
                     {
-                        HexColor = HexeTheme.CURRENT.Palette.GrayLight1,
+                        HexColor = RenbetiaTheme.CURRENT.Palette.GrayLight1,
                         StartingValue = CurrentPercentage * 100
                     }
                 ];

@@ -34,6 +34,9 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
     private AxisLimits<decimal> _xAxisLimits = default!;
     private const float COMPARE_PERCENTAGE_WIDTH = 75f;
     private const float TAG_MARGIN_LEFT = 4f;
+    // Corner radius of the bars and of the compare tags; grid rows as in the other charts.
+    private const float BAR_RADIUS = 4f;
+    private const int GRID_ROW_COUNT = 6;
     private bool _trackParameterChanges = true;
     private int? _oldDataCount = null;
 
@@ -183,7 +186,7 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
 
         // CalculateNiceScale may change min and max through ref, so the returned limits must be
         // read after this call.
-        var diff = ChartHelper.CalculateNiceScale(ref min, ref max);
+        var diff = ChartHelper.CalculateNiceScale(ref min, ref max, GRID_ROW_COUNT);
 
         
         return new AxisLimits<decimal>
@@ -258,7 +261,7 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
                     X = graphicXPosition,
                     Y = y,
                 },
-                CompareTagPath = ChartHelper.RoundedBarCommand(graphicXPosition + TAG_MARGIN_LEFT, y - 15f, graphicXPosition + COMPARE_PERCENTAGE_WIDTH - TAG_MARGIN_LEFT, y + 6f)
+                CompareTagPath = ChartHelper.RoundedBarCommand(graphicXPosition + TAG_MARGIN_LEFT, y - 15f, graphicXPosition + COMPARE_PERCENTAGE_WIDTH - TAG_MARGIN_LEFT, y + 6f, BAR_RADIUS)
             };
         }
     }
@@ -320,7 +323,7 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
             var loadPoints = Enumerable.Range(0, GetLoadingSeriesCount()).Select(point => new HexeChartCategorizedSeries
             {
                 Id = new Guid(new string('0', 30) + point.ToString("00")),
-                Color = HexeTheme.CURRENT.Palette.GrayLight4,
+                Color = RenbetiaTheme.CURRENT.Palette.GrayLight4,
                 Name = "loading " + point,
                 Value = (decimal)Random.Shared.NextDouble(),
                 CompareValue = (decimal)Random.Shared.NextDouble()
@@ -415,9 +418,9 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
         );
 
         // The bar gap is taken from the top only when two bars share a category row.
-        result.Path = ChartHelper.RoundedBarCommand(zeroPoint, result.Position.Y - singleRowHeight + (rowCount == 1 ? 0 : Options.PlotOptions.Bar.Gap), result.Position.X, result.Position.Y);
+        result.Path = ChartHelper.RoundedBarCommand(zeroPoint, result.Position.Y - singleRowHeight + (rowCount == 1 ? 0 : Options.PlotOptions.Bar.Gap), result.Position.X, result.Position.Y, BAR_RADIUS);
         // FullPath spans the whole inner width. It is drawn behind the bar as a faint track.
-        result.FullPath = ChartHelper.RoundedBarCommand(_viewportSize.MarginLeft, result.Position.Y - singleRowHeight + (rowCount == 1 ? 0 : Options.PlotOptions.Bar.Gap), _viewportSize.MarginLeft + _viewportSize.InnerWidth, result.Position.Y);
+        result.FullPath = ChartHelper.RoundedBarCommand(_viewportSize.MarginLeft, result.Position.Y - singleRowHeight + (rowCount == 1 ? 0 : Options.PlotOptions.Bar.Gap), _viewportSize.MarginLeft + _viewportSize.InnerWidth, result.Position.Y, BAR_RADIUS);
 
         return result;
     }
@@ -495,12 +498,12 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
 
                 __builder.OpenElement(18, "path");
                 __builder.AddAttribute(19, "d", serie.CompareTagPath);
-                __builder.AddAttribute(20, "fill", serie.IsGain ? HexeTheme.CURRENT.Palette.TagSuccessBackground : HexeTheme.CURRENT.Palette.TagDangerBackground);
+                __builder.AddAttribute(20, "fill", serie.IsGain ? RenbetiaTheme.CURRENT.Palette.TagSuccessBackground : RenbetiaTheme.CURRENT.Palette.TagDangerBackground);
                 __builder.CloseElement();
                 __builder.AddMarkupContent(21, "\n\n                        ");
                 __builder.OpenElement(22, "text");
                 __builder.AddAttribute(23, "style", "font-weight: 600; font-size: 0.9em;");
-                __builder.AddAttribute(24, "fill", serie.IsGain ? HexeTheme.CURRENT.Palette.TagSuccessText : HexeTheme.CURRENT.Palette.TagDangerText);
+                __builder.AddAttribute(24, "fill", serie.IsGain ? RenbetiaTheme.CURRENT.Palette.TagSuccessText : RenbetiaTheme.CURRENT.Palette.TagDangerText);
                 // Centres the text within the tag path, which is inset by TAG_MARGIN_LEFT on both
                 // sides.
                 __builder.AddAttribute(25, "x", FormatNumber(serie.Position.X + (TAG_MARGIN_LEFT / 2) + ((COMPARE_PERCENTAGE_WIDTH - TAG_MARGIN_LEFT) / 2)));
@@ -520,7 +523,7 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
             __builder.OpenElement(29, "rect");
             __builder.AddAttribute(30, "x", FormatNumber(point.X));
             __builder.AddAttribute(31, "y", FormatNumber(point.Y));
-            __builder.AddAttribute(32, "fill", HexeTheme.CURRENT.Palette.GrayLight5);
+            __builder.AddAttribute(32, "fill", RenbetiaTheme.CURRENT.Palette.GrayLight5);
             __builder.AddAttribute(33, "height", "20");
             __builder.AddAttribute(34, "width", "150");
             __builder.CloseElement();
@@ -572,7 +575,7 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
             __builder.AddAttribute(55, "y1", FormatNumber(render.LineStartPoint.Y));
             __builder.AddAttribute(56, "x2", FormatNumber(render.LineEndPoint.X));
             __builder.AddAttribute(57, "y2", FormatNumber(render.LineEndPoint.Y));
-            __builder.AddAttribute(58, "stroke", _applicationConfiguration.UseDarkTheme ? HexeTheme.CURRENT.Palette.GrayDark2 : HexeTheme.CURRENT.Palette.GrayLight1);
+            __builder.AddAttribute(58, "stroke", _applicationConfiguration.UseDarkTheme ? RenbetiaTheme.CURRENT.Palette.GrayDark2 : RenbetiaTheme.CURRENT.Palette.GrayLight1);
             __builder.AddAttribute(59, "stroke-width", "2");
             __builder.CloseElement();
         }

@@ -55,7 +55,7 @@ public class HexeLinearGaugeChart:HexeGaugeChartComponentBase
             __builder.AddAttribute(9, "width", ChartHelper.FormatNumber(ending-starting));
             __builder.AddAttribute(10, "height", "8");
             __builder.AddAttribute(11, "fill", _renderSegments[i].HexColor);
-            __builder.AddAttribute(12, "stroke", HexeTheme.CURRENT.Palette.SectionBackground);
+            __builder.AddAttribute(12, "stroke", RenbetiaTheme.CURRENT.Palette.SectionBackground);
             __builder.AddAttribute(13, "stroke-width", "1");
             __builder.CloseElement(); 
         }
@@ -66,9 +66,9 @@ public class HexeLinearGaugeChart:HexeGaugeChartComponentBase
         __builder.AddAttribute(16, "y", "0");
         __builder.AddAttribute(17, "width", INDICATOR_WIDTH);
         __builder.AddAttribute(18, "height", "30");
-        __builder.AddAttribute(19,"fill", IsLoading ? HexeTheme.CURRENT.Palette.GrayLight7 : HexeTheme.CURRENT.Palette.GrayLight4);
+        __builder.AddAttribute(19,"fill", IsLoading ? RenbetiaTheme.CURRENT.Palette.GrayLight7 : RenbetiaTheme.CURRENT.Palette.GrayLight4);
         __builder.AddAttribute(20, "stroke-width", "1");
-        __builder.AddAttribute(21, "stroke", HexeTheme.CURRENT.Palette.SectionBackground);
+        __builder.AddAttribute(21, "stroke", RenbetiaTheme.CURRENT.Palette.SectionBackground);
         __builder.CloseElement();          
 
         __builder.AddMarkupContent(22, "\n\n            ");
@@ -79,9 +79,9 @@ public class HexeLinearGaugeChart:HexeGaugeChartComponentBase
         __builder.AddAttribute(27, "height", "30");
         // The fill follows the colour of the range the value falls in, and falls back to grey when
         // no range is current.
-        __builder.AddAttribute(28,"fill", _currentSegment?.HexColor ?? (IsLoading ? HexeTheme.CURRENT.Palette.GrayLight5 : HexeTheme.CURRENT.Palette.GrayLight3));
+        __builder.AddAttribute(28,"fill", _currentSegment?.HexColor ?? (IsLoading ? RenbetiaTheme.CURRENT.Palette.GrayLight5 : RenbetiaTheme.CURRENT.Palette.GrayLight3));
         __builder.AddAttribute(29, "stroke-width", "1");
-        __builder.AddAttribute(30, "stroke", HexeTheme.CURRENT.Palette.SectionBackground);
+        __builder.AddAttribute(30, "stroke", RenbetiaTheme.CURRENT.Palette.SectionBackground);
         __builder.CloseElement();
 
         __builder.AddMarkupContent(31, "\n\n            ");
@@ -89,7 +89,7 @@ public class HexeLinearGaugeChart:HexeGaugeChartComponentBase
         // The pointer is a tapered quad 5 units wide at the top and 1.4 at the tip, centred on the
         // value and reaching down to y 38, the bottom edge of the segment strip.
         __builder.AddAttribute(33, "points", $"{ChartHelper.FormatNumber(_valueUnit-2.5f)}, 0 {ChartHelper.FormatNumber(_valueUnit-0.7f)}, 38 {ChartHelper.FormatNumber(_valueUnit+0.7f)}, 38 {ChartHelper.FormatNumber(_valueUnit+2.5f)}, 0");
-        __builder.AddAttribute(34, "fill", IsLoading ? HexeTheme.CURRENT.Palette.GrayLight4 : HexeTheme.CURRENT.Palette.GrayDark7);
+        __builder.AddAttribute(34, "fill", IsLoading ? RenbetiaTheme.CURRENT.Palette.GrayLight4 : RenbetiaTheme.CURRENT.Palette.GrayDark7);
         __builder.AddAttribute(35, "style", "filter: drop-shadow(0px 1px 1px #222222);");
         __builder.CloseElement();
 
@@ -98,13 +98,13 @@ public class HexeLinearGaugeChart:HexeGaugeChartComponentBase
         __builder.AddAttribute(38, "x", ChartHelper.FormatNumber(_textPosition));
         __builder.AddAttribute(39, "y", "-8");
         __builder.AddAttribute(40, "style",
-            $@"font-family: {HexeTheme.CURRENT.Font.FontFamily};
+            $@"font-family: {RenbetiaTheme.CURRENT.Font.FontFamily};
                          text-anchor: {_textAnchor};
                          font-feature-settings: normal;
-                         color: {HexeTheme.CURRENT.Palette.SectionText};
+                         color: {RenbetiaTheme.CURRENT.Palette.SectionText};
                          font-size: 1.5em;
                          font-weight: 500;");
-        __builder.AddAttribute(41, "fill", $"rgb({HexeTheme.CURRENT.Palette.BodyTextRgb})");
+        __builder.AddAttribute(41, "fill", $"rgb({RenbetiaTheme.CURRENT.Palette.BodyTextRgb})");
         // While loading, the text elements are still emitted but left empty so the element
         // structure stays stable.
         if (!IsLoading)
@@ -121,12 +121,12 @@ public class HexeLinearGaugeChart:HexeGaugeChartComponentBase
         __builder.AddAttribute(45, "x", ChartHelper.FormatNumber(_textPosition));
         __builder.AddAttribute(46, "y", "-32");
         __builder.AddAttribute(47, "style",
-            $@"font-family: {HexeTheme.CURRENT.Font.FontFamily};
+            $@"font-family: {RenbetiaTheme.CURRENT.Font.FontFamily};
                          text-anchor: {_textAnchor};
                          font-feature-settings: normal;
                          font-size: 0.95em;");
         
-        __builder.AddAttribute(48, "fill", $"rgb({HexeTheme.CURRENT.Palette.BodyTextRgb})");
+        __builder.AddAttribute(48, "fill", $"rgb({RenbetiaTheme.CURRENT.Palette.BodyTextRgb})");
         if (!IsLoading)
         {
             __builder.AddContent(49,_currentSegment?.Name);

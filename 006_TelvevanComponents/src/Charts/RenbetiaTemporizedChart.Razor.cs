@@ -1,5 +1,4 @@
 using Telvevan.Components.Shared;
-using Telvevan.MVVM.Attributes;
 using Telvevan.Components.Buttons;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Interops;
@@ -33,8 +32,8 @@ namespace Telvevan.Components.Charts
 
                 if (_isLegendOverflowing)
                 {
-                    __builder.OpenComponent<RenbetiaIconButton>(6);
-                    __builder.AddComponentParameter(7, "Icon", new RenbetiaIconName(RenbetiaWellKnownIconType.ArrowLeft));
+                    __builder.OpenComponent<HexeIconButton>(6);
+                    __builder.AddComponentParameter(7, "Icon", new HexeIconName(HexeWellKnownIconType.ArrowLeft));
                     __builder.AddComponentParameter(8, "OnClick", EventCallback.Factory.Create(this, ScrollLeftLegend));
                     __builder.CloseComponent();
                 }
@@ -68,7 +67,7 @@ namespace Telvevan.Components.Charts
 
                     if (LegendAction != null)
                     {
-                        __builder.OpenComponent<RenbetiaIconButton>(24);
+                        __builder.OpenComponent<HexeIconButton>(24);
                         __builder.AddComponentParameter(25, "Icon", LegendAction.Icon);
                         __builder.AddComponentParameter(26, "Class", "legend-item-action");
                         __builder.AddComponentParameter(27, "OnClick", EventCallback.Factory.Create(this, () => LegendAction.Action.Invoke(serie)));
@@ -82,8 +81,8 @@ namespace Telvevan.Components.Charts
 
                 if (_isLegendOverflowing)
                 {
-                    __builder.OpenComponent<RenbetiaIconButton>(28);
-                    __builder.AddComponentParameter(29, "Icon", new RenbetiaIconName(RenbetiaWellKnownIconType.ArrowRight));
+                    __builder.OpenComponent<HexeIconButton>(28);
+                    __builder.AddComponentParameter(29, "Icon", new HexeIconName(HexeWellKnownIconType.ArrowRight));
                     __builder.AddComponentParameter(30, "OnClick", EventCallback.Factory.Create(this, ScrollRightLegend));
                     __builder.CloseComponent();
                 }
@@ -97,17 +96,17 @@ namespace Telvevan.Components.Charts
                 __builder.AddAttribute(32, "class", "renbetia-chart-legend");
                 __builder.OpenElement(33, "div");
                 __builder.AddAttribute(34, "class", "legend-scrollable-content pt-4");
-                __builder.OpenComponent<RenbetiaSkeleton>(35);
+                __builder.OpenComponent<HexeSkeleton>(35);
                 __builder.AddComponentParameter(36, "Height", "32px");
                 __builder.AddComponentParameter(37, "Width", "200px");
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(38, "\r\n                    ");
-                __builder.OpenComponent<RenbetiaSkeleton>(39);
+                __builder.OpenComponent<HexeSkeleton>(39);
                 __builder.AddComponentParameter(40, "Height", "32px");
                 __builder.AddComponentParameter(41, "Width", "200px");
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(42, "\r\n                    ");
-                __builder.OpenComponent<RenbetiaSkeleton>(43);
+                __builder.OpenComponent<HexeSkeleton>(43);
                 __builder.AddComponentParameter(44, "Height", "32px");
                 __builder.AddComponentParameter(45, "Width", "200px");
                 __builder.CloseComponent();
@@ -125,11 +124,11 @@ namespace Telvevan.Components.Charts
             {
                 foreach (var action in _toolbarActions)
                 {
-                    toolbarBuilder.OpenComponent<RenbetiaTooltip>(52);
+                    toolbarBuilder.OpenComponent<HexeTooltip>(52);
                     toolbarBuilder.AddComponentParameter(53, "Text", action.Description);
                     toolbarBuilder.AddAttribute(54, "ChildContent", (RenderFragment)(tooltipBuilder =>
                     {
-                        tooltipBuilder.OpenComponent<RenbetiaIconButton>(55);
+                        tooltipBuilder.OpenComponent<HexeIconButton>(55);
                         tooltipBuilder.AddComponentParameter(56, "Icon", action.Icon);
                         tooltipBuilder.AddComponentParameter(57, "OnClick", EventCallback.Factory.Create(this, action.Action));
                         // The disabled check runs on every render, so the zoom limits follow
@@ -198,11 +197,11 @@ namespace Telvevan.Components.Charts
 
                 // The zero line uses the left axis when it exists, which it always does after
                 // OnDataChanged, and is drawn only when the range includes zero or lies below it.
-                var zeroAxisLimits = _yAxisLimits.GetValueOrDefault(RenbetiaChartYAxisSide.Left) ?? _yAxisLimits.GetValueOrDefault(RenbetiaChartYAxisSide.Right);
+                var zeroAxisLimits = _yAxisLimits.GetValueOrDefault(HexeChartYAxisSide.Left) ?? _yAxisLimits.GetValueOrDefault(HexeChartYAxisSide.Right);
 
                 if (zeroAxisLimits != null && zeroAxisLimits.Min <= 0)
                 {
-                    var zeroAxisSide = _yAxisLimits.GetValueOrDefault(RenbetiaChartYAxisSide.Left) != null ? RenbetiaChartYAxisSide.Left : RenbetiaChartYAxisSide.Right;
+                    var zeroAxisSide = _yAxisLimits.GetValueOrDefault(HexeChartYAxisSide.Left) != null ? HexeChartYAxisSide.Left : HexeChartYAxisSide.Right;
 
                     __builder.OpenElement(85, "line");
                     __builder.AddAttribute(86, "x1", FormatNumber(_viewportSize.MarginLeft));
@@ -525,7 +524,7 @@ namespace Telvevan.Components.Charts
 
                 var isFirstItem = true;
                 var hasForecast = false;
-                var totals = new Dictionary<RenbetiaChartYAxisSide, decimal?>();
+                var totals = new Dictionary<HexeChartYAxisSide, decimal?>();
 
                 foreach (var renderSeries in GetCurrentRenderSeries())
                 {
@@ -586,7 +585,7 @@ namespace Telvevan.Components.Charts
                         __builder.CloseElement();
                         __builder.CloseElement();
 
-                        RenbetiaChartTemporizedPoint? forecastPoint = null;
+                        HexeChartTemporizedPoint? forecastPoint = null;
 
                         if (series.ForecastPoints != null && _highlightedXIndex.HasValue && series.ForecastPoints.Length != 0)
                         {
@@ -834,7 +833,7 @@ namespace Telvevan.Components.Charts
             {
                 __builder.OpenElement(386, "div");
                 __builder.AddAttribute(387, "class", "renbetia-loading-overlay visible");
-                __builder.OpenComponent<RenbetiaProgressCircular>(388);
+                __builder.OpenComponent<HexeProgressCircular>(388);
                 __builder.AddComponentParameter(389, "Color", ProgressColor.Primary);
                 __builder.AddComponentParameter(390, "IsIndeterminate", true);
                 __builder.AddComponentParameter(391, "Size", 56);
@@ -851,7 +850,7 @@ namespace Telvevan.Components.Charts
         /// </summary>
         private abstract class RenderSeries
         {
-            public RenbetiaChartTemporizedSeries? Series { get; set; }
+            public HexeChartTemporizedSeries? Series { get; set; }
             public RenderSeriesType Type { get; set; }
             public int StartIndexOffset { get; set; }
             public abstract RenderPoint? GetRenderPoint(int index);
@@ -891,7 +890,7 @@ namespace Telvevan.Components.Charts
         private class RenderPoint
         {
             public required Vector2 Position { get; set; }
-            public RenbetiaChartTemporizedPoint? SeriesPoint { get; set; }
+            public HexeChartTemporizedPoint? SeriesPoint { get; set; }
         }
 
         /// <summary>
@@ -951,7 +950,7 @@ namespace Telvevan.Components.Charts
         /// </summary>
         private class RenderAnnotation
         {
-            public required RenbetiaChartAnnotationBase AnnotationDefinition { get; set; }
+            public required HexeChartAnnotationBase AnnotationDefinition { get; set; }
             public bool IsVertical { get; set; }
             public Vector2 LabelPosition { get; set; }
             public RectangleF LabelContainer { get; set; }

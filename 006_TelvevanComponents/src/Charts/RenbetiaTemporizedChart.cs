@@ -21,38 +21,38 @@ namespace Telvevan.Components.Charts
 {
     [OptimizeRender]
     [OptimizeSetParameters]
-    public partial class RenbetiaTemporizedChart : RenbetiaChartComponentBase
+    public partial class RenbetiaTemporizedChart : HexeChartComponentBase
     {
         /// <summary>
         /// Series to display
         /// </summary>
         [EditorRequired]
         [Parameter]
-        public List<RenbetiaChartTemporizedSeries> Data { get; set; } = [];
+        public List<HexeChartTemporizedSeries> Data { get; set; } = [];
 
         /// <summary>
         /// Emit the item clicked
         /// </summary>
         [Parameter]
-        public EventCallback<RenbetiaChartSelectedData<RenbetiaChartTemporizedSeries>> OnMarkerClick { get; set; }
+        public EventCallback<HexeChartSelectedData<HexeChartTemporizedSeries>> OnMarkerClick { get; set; }
 
         /// <summary>
         /// Emit an event when the user has updated the zoom
         /// </summary>
         [Parameter]
-        public EventCallback<RenbetiaTemporizedChartViewData> OnZoomed { get; set; }
+        public EventCallback<HexeTemporizedChartViewData> OnZoomed { get; set; }
 
         /// <summary>
         /// Emit an event when the user has scrolled
         /// </summary>
         [Parameter]
-        public EventCallback<RenbetiaTemporizedChartViewData> OnScrolled { get; set; }
+        public EventCallback<HexeTemporizedChartViewData> OnScrolled { get; set; }
 
         /// <summary>
         /// Function to format Y labels and tooltips values
         /// </summary>
         [Parameter]
-        public Func<RenbetiaChartTemporizedSeries, RenbetiaChartYAxisSide, decimal, string> FormatValue { get; set; }
+        public Func<HexeChartTemporizedSeries, HexeChartYAxisSide, decimal, string> FormatValue { get; set; }
 
         /// <summary>
         /// Function to format X labels and tooltips dates
@@ -64,26 +64,26 @@ namespace Telvevan.Components.Charts
         /// Specific loading structures.
         /// </summary>
         [Parameter]
-        public RenbetiaChartLoadingDefinitions LoadingDefinitions { get; set; }
+        public HexeChartLoadingDefinitions LoadingDefinitions { get; set; }
 
         /// <summary>
         /// Specific legend action. Useful for buttons.
         /// </summary>
         [Parameter]
-        public RenbetiaChartTemporizedLegendAction LegendAction { get; set; }
+        public HexeChartTemporizedLegendAction LegendAction { get; set; }
 
         /// <summary>
         /// Chart can show annotations
         /// </summary>
         [Parameter]
-        public RenbetiaChartAnnotationBase[] Annotations { get; set; } = [];
+        public HexeChartAnnotationBase[] Annotations { get; set; } = [];
 
         /// <summary>
         /// Runs when the Data parameter reference changes; the argument is ignored because
         /// OnDataChanged reads Data directly.
         /// </summary>
         [ObserveParameterChange(nameof(Data))]
-        private void OnDataChanged(List<RenbetiaChartTemporizedSeries> a)
+        private void OnDataChanged(List<HexeChartTemporizedSeries> a)
         {
             OnDataChanged();
         }
@@ -94,7 +94,7 @@ namespace Telvevan.Components.Charts
         /// definitions.
         /// </summary>
         [ObserveParameterChange(nameof(Annotations))]
-        private void OnAnnotationsChanged(RenbetiaChartAnnotationBase[] a)
+        private void OnAnnotationsChanged(HexeChartAnnotationBase[] a)
         {
             _cacheAnnotations.Clear();
             RequireRender();
@@ -104,8 +104,8 @@ namespace Telvevan.Components.Charts
         /// Holds one entry per side. Left is always set to a non-null value, while Right is null
         /// when no visible series uses the right axis, and callers skip null sides.
         /// </summary>
-        private Dictionary<RenbetiaChartYAxisSide, AxisLimits<decimal>> _yAxisLimits = [];
-        private List<RenbetiaChartIconAction> _toolbarActions = [];
+        private Dictionary<HexeChartYAxisSide, AxisLimits<decimal>> _yAxisLimits = [];
+        private List<HexeChartIconAction> _toolbarActions = [];
         /// <summary>
         /// Render caches are keyed by series Id plus render type (current, forecast, compare). They
         /// are cleared by OnDataChanged, so any change to sizes, data or visibility must go through
@@ -120,7 +120,7 @@ namespace Telvevan.Components.Charts
         /// hides the tooltip, the hover line and the point highlights.
         /// </summary>
         private int? _highlightedXIndex;
-        private RenbetiaChartTemporizedSeries _highlightedSeries;
+        private HexeChartTemporizedSeries _highlightedSeries;
         private float _tooltipPositionX;
         /// <summary>
         /// Horizontal pixels per x slot, recomputed in OnDataChanged from the inner width and the
@@ -182,16 +182,16 @@ namespace Telvevan.Components.Charts
 
             if (OnZoomed.HasDelegate)
             {
-                _toolbarActions.Add(new RenbetiaChartIconAction
+                _toolbarActions.Add(new HexeChartIconAction
                 {
-                    Icon = new RenbetiaIconName(RenbetiaWellKnownIconType.ArrowsUpDown),
+                    Icon = new HexeIconName(HexeWellKnownIconType.ZoomIn),
                     Description = "Zoom in",
                     Action = EventCallback.Factory.Create(this, ZoomInChart),
                     IsDisabled = () => _xAxisLimits == null || (_xAxisLimits.Max - _xAxisLimits.Min).TotalDays <= 1
                 });
-                _toolbarActions.Add(new RenbetiaChartIconAction
+                _toolbarActions.Add(new HexeChartIconAction
                 {
-                    Icon = new RenbetiaIconName(RenbetiaWellKnownIconType.ArrowsUpDown2),
+                    Icon = new HexeIconName(HexeWellKnownIconType.ZoomOut),
                     Description = "Zoom out",
                     Action = EventCallback.Factory.Create(this, ZoomOutChart),
                     IsDisabled = () => _xAxisLimits == null || (_xAxisLimits.Max - _xAxisLimits.Min).TotalDays >= ZOOM_OUT_LIMIT_DAYS
@@ -200,16 +200,16 @@ namespace Telvevan.Components.Charts
 
             if (OnScrolled.HasDelegate)
             {
-                _toolbarActions.Add(new RenbetiaChartIconAction
+                _toolbarActions.Add(new HexeChartIconAction
                 {
-                    Icon = new RenbetiaIconName(RenbetiaWellKnownIconType.ArrowLeft),
+                    Icon = new HexeIconName(HexeWellKnownIconType.ArrowLeft),
                     Description = "Scroll left",
                     Action = EventCallback.Factory.Create(this, () => ScrollXAxisChart(-1)),
                     IsDisabled = () => _xAxisLimits == null
                 });
-                _toolbarActions.Add(new RenbetiaChartIconAction
+                _toolbarActions.Add(new HexeChartIconAction
                 {
-                    Icon = new RenbetiaIconName(RenbetiaWellKnownIconType.ArrowRight),
+                    Icon = new HexeIconName(HexeWellKnownIconType.ArrowRight),
                     Description = "Scroll right",
                     Action = EventCallback.Factory.Create(this, () => ScrollXAxisChart(1)),
                     IsDisabled = () => _xAxisLimits == null
@@ -288,7 +288,7 @@ namespace Telvevan.Components.Charts
 
             // The vertical offset of 40 is a fixed offset below the top margin and is not tied to
             // any data.
-            UpdateTooltipPosition(_tooltipPositionX, _viewportSize.MarginTop + 40, altAlignement);
+            UpdateTooltipPosition(_tooltipPositionX, _viewportSize.MarginTop + 40, altAlignement, false);
 
             _highlightedSeries = highlightedSeries?.Series;
             ForceStateHasChanged();
@@ -307,7 +307,7 @@ namespace Telvevan.Components.Charts
         /// </summary>
         protected override void OnClick(float x, float y, MouseButtonType button)
         {
-            if (!OnMarkerClick.HasDelegate || IsLoading || button != MouseButtonType.Left)
+            if (!OnMarkerClick.HasDelegate || IsLoading || button != MouseButtonType.Main)
             {
                 return;
             }
@@ -319,7 +319,7 @@ namespace Telvevan.Components.Charts
                 return;
             }
 
-            var selectedData = new RenbetiaChartSelectedData<RenbetiaChartTemporizedSeries>
+            var selectedData = new HexeChartSelectedData<HexeChartTemporizedSeries>
             {
                 Series = highlightedSeries.Series,
                 DataPointIndex = xIndex,
@@ -381,7 +381,7 @@ namespace Telvevan.Components.Charts
         /// Clicking a legend item toggles visibility, but the last visible series cannot be hidden,
         /// so the chart never becomes empty by user action.
         /// </summary>
-        private void ToggleSeriesVisibility(RenbetiaChartTemporizedSeries series)
+        private void ToggleSeriesVisibility(HexeChartTemporizedSeries series)
         {
             if (GetData().Count() == 1 && !series.IsHidden)
             {
@@ -396,7 +396,7 @@ namespace Telvevan.Components.Charts
         /// <summary>
         /// Visible series only; a null Data is treated as empty.
         /// </summary>
-        private IEnumerable<RenbetiaChartTemporizedSeries> GetData()
+        private IEnumerable<HexeChartTemporizedSeries> GetData()
         {
             return (Data ?? []).Where(data => !data.IsHidden);
         }
@@ -410,7 +410,7 @@ namespace Telvevan.Components.Charts
         {
             // Computed from all series, including hidden ones, so hiding every bar series does not
             // move line points back to slot edges.
-            _centerLabels = Data.Any(series => series.RenderType == RenbetiaChartRenderType.Bar);
+            _centerLabels = Data.Any(series => series.RenderType == HexeChartRenderType.Bar);
 
             _cacheBars.Clear();
             _cacheLines.Clear();
@@ -419,11 +419,11 @@ namespace Telvevan.Components.Charts
             _xAxisLimits = GetXAxisLimits([.. GetData()]);
             // The left axis always gets limits, 0 to 1 when it has no series, so there is a
             // reference scale; the right axis is null when unused.
-            _yAxisLimits[RenbetiaChartYAxisSide.Left] = GetYAxisLimits([.. GetData().Where(series => series.YSide == RenbetiaChartYAxisSide.Left)], true);
-            _yAxisLimits[RenbetiaChartYAxisSide.Right] = GetYAxisLimits([.. GetData().Where(series => series.YSide == RenbetiaChartYAxisSide.Right)]);
+            _yAxisLimits[HexeChartYAxisSide.Left] = GetYAxisLimits([.. GetData().Where(series => series.YSide == HexeChartYAxisSide.Left)], true);
+            _yAxisLimits[HexeChartYAxisSide.Right] = GetYAxisLimits([.. GetData().Where(series => series.YSide == HexeChartYAxisSide.Right)]);
 
             var needToUpdateSizes = false;
-            var marginFromAxis = GetMarginFromYAxis(RenbetiaChartYAxisSide.Left);
+            var marginFromAxis = GetMarginFromYAxis(HexeChartYAxisSide.Left);
 
             // The axis margin is switched from a percentage to the measured label width only when
             // it differs or is still a percentage. This avoids a resize loop on every data change.
@@ -433,7 +433,7 @@ namespace Telvevan.Components.Charts
                 _marginLeftConfiguration.SetValueMargin((float)marginFromAxis);
             }
 
-            marginFromAxis = GetMarginFromYAxis(RenbetiaChartYAxisSide.Right);
+            marginFromAxis = GetMarginFromYAxis(HexeChartYAxisSide.Right);
 
             // Also checks the left configuration's IsPercentage, so a right margin that is still a
             // percentage is not switched on that basis alone.
@@ -472,7 +472,7 @@ namespace Telvevan.Components.Charts
         /// Builds the x axis from the union of all real and forecast dates of the given series,
         /// deduplicated and sorted. Gap is the number of distinct dates, not a day span.
         /// </summary>
-        private AxisLimits<DateTime> GetXAxisLimits(List<RenbetiaChartTemporizedSeries> series)
+        private AxisLimits<DateTime> GetXAxisLimits(List<HexeChartTemporizedSeries> series)
         {
             if (IsLoading)
             {
@@ -509,7 +509,7 @@ namespace Telvevan.Components.Charts
         /// Computes the value range and grid step for one axis side. It returns null for an unused
         /// right axis unless defaultIfEmpty is set.
         /// </summary>
-        private AxisLimits<decimal> GetYAxisLimits(RenbetiaChartTemporizedSeries[] series, bool defaultIfEmpty = false)
+        private AxisLimits<decimal> GetYAxisLimits(HexeChartTemporizedSeries[] series, bool defaultIfEmpty = false)
         {
             if (IsLoading)
             {
@@ -637,7 +637,7 @@ namespace Telvevan.Components.Charts
         private IEnumerable<AxisLabels> GetXAxisLabels()
         {
             var chartElementId = SvgId;
-            var textLength = RenbetiaJsInterops.Dom.GetSvgTextLength(chartElementId, (FormatDate?.Invoke(DateTime.Now) ?? DateTime.Now.ToString("dd/MM")), $"1em", RenbetiaTheme.CURRENT.Font.FontFamily);
+            var textLength = HexeJsInterops.Dom.GetSvgTextLength(chartElementId, (FormatDate?.Invoke(DateTime.Now) ?? DateTime.Now.ToString("dd/MM")), $"1em", RenbetiaTheme.CURRENT.Font.FontFamily);
             // For example, 60 dates, 600 px wide and 40 px labels allows 15 labels, so pointFilter
             // is ceil(60 / 15) = 4.
             var pointFilter = decimal.Ceiling(_xAxisLimits.Gap / Math.Max(1, (int)(_viewportSize.InnerWidth / Math.Max(1, textLength))));
@@ -691,10 +691,10 @@ namespace Telvevan.Components.Charts
                         Label = FormatYAxisValue(yAxisLimitsSide.Key, labelValue),
                         Position = new Vector2
                         {
-                            X = yAxisLimitsSide.Key == RenbetiaChartYAxisSide.Left ? _viewportSize.MarginLeft * .9F : _viewportSize.MarginLeft + _viewportSize.InnerWidth + (_viewportSize.MarginRight * .1F),
+                            X = yAxisLimitsSide.Key == HexeChartYAxisSide.Left ? _viewportSize.MarginLeft * .9F : _viewportSize.MarginLeft + _viewportSize.InnerWidth + (_viewportSize.MarginRight * .1F),
                             Y = _viewportSize.InnerHeight + _viewportSize.MarginTop - (rowHeight * i)
                         },
-                        TextAnchor = yAxisLimitsSide.Key == RenbetiaChartYAxisSide.Left ? "end" : "start"
+                        TextAnchor = yAxisLimitsSide.Key == HexeChartYAxisSide.Left ? "end" : "start"
                     };
                 }
             }
@@ -712,24 +712,24 @@ namespace Telvevan.Components.Charts
                 // and lines or bars only when they are requested.
                 if (LoadingDefinitions?.HasAreas ?? true)
                 {
-                    foreach (var loadingArea in GetLineRenders([new RenbetiaChartTemporizedSeries
+                    foreach (var loadingArea in GetLineRenders([new HexeChartTemporizedSeries
                     {
                         // The placeholder series get distinct fixed Ids so their cache entries do
                         // not collide with each other.
                         Id = new Guid(),
                         Color = RenbetiaTheme.CURRENT.Palette.GrayLight5,
-                        Points = Enumerable.Range(0, LOADING_POINTS).Select(point => new RenbetiaChartTemporizedPoint
+                        Points = Enumerable.Range(0, LOADING_POINTS).Select(point => new HexeChartTemporizedPoint
                         {
                             Date = DateTime.Now.Date.AddDays(point),
                             Value = (decimal)Random.Shared.NextDouble(),
                         }).ToArray(),
-                        ComparePoints = Enumerable.Range(0, LOADING_POINTS).Select(point => new RenbetiaChartTemporizedPoint
+                        ComparePoints = Enumerable.Range(0, LOADING_POINTS).Select(point => new HexeChartTemporizedPoint
                         {
                             Date = DateTime.Now.Date.AddDays(point),
                             Value = (decimal)Random.Shared.NextDouble(),
                         }).ToArray(),
                         Name = "loading",
-                        RenderType = RenbetiaChartRenderType.Area
+                        RenderType = HexeChartRenderType.Area
                     }]))
                     {
                         yield return loadingArea;
@@ -738,22 +738,22 @@ namespace Telvevan.Components.Charts
 
                 if (LoadingDefinitions?.HasLines ?? false)
                 {
-                    foreach (var loadingLine in GetLineRenders([new RenbetiaChartTemporizedSeries
+                    foreach (var loadingLine in GetLineRenders([new HexeChartTemporizedSeries
                     {
                         Id = new Guid(new string('0', 30) + 1.ToString("00")),
                         Color = RenbetiaTheme.CURRENT.Palette.GrayLight5,
-                        Points = Enumerable.Range(0, LOADING_POINTS).Select(point => new RenbetiaChartTemporizedPoint
+                        Points = Enumerable.Range(0, LOADING_POINTS).Select(point => new HexeChartTemporizedPoint
                         {
                             Date = DateTime.Now.Date.AddDays(point),
                             Value = (decimal)Random.Shared.NextDouble(),
                         }).ToArray(),
-                        ComparePoints = Enumerable.Range(0, LOADING_POINTS).Select(point => new RenbetiaChartTemporizedPoint
+                        ComparePoints = Enumerable.Range(0, LOADING_POINTS).Select(point => new HexeChartTemporizedPoint
                         {
                             Date = DateTime.Now.Date.AddDays(point),
                             Value = (decimal)Random.Shared.NextDouble(),
                         }).ToArray(),
                         Name = "loading",
-                        RenderType = RenbetiaChartRenderType.Line
+                        RenderType = HexeChartRenderType.Line
                     }]))
                     {
                         yield return loadingLine;
@@ -762,22 +762,22 @@ namespace Telvevan.Components.Charts
 
                 if (LoadingDefinitions?.HasBars ?? false)
                 {
-                    foreach (var loadingBar in GetBarRenders([new RenbetiaChartTemporizedSeries
+                    foreach (var loadingBar in GetBarRenders([new HexeChartTemporizedSeries
                     {
                         Id = new Guid(new string('0', 30) + 2.ToString("00")),
                         Color = RenbetiaTheme.CURRENT.Palette.GrayLight5,
-                        Points = Enumerable.Range(0, LOADING_POINTS).Select(point => new RenbetiaChartTemporizedPoint
+                        Points = Enumerable.Range(0, LOADING_POINTS).Select(point => new HexeChartTemporizedPoint
                         {
                             Date = DateTime.Now.Date.AddDays(point),
                             Value = (decimal)Random.Shared.NextDouble(),
                         }).ToArray(),
-                        ComparePoints = Enumerable.Range(0, LOADING_POINTS).Select(day => new RenbetiaChartTemporizedPoint
+                        ComparePoints = Enumerable.Range(0, LOADING_POINTS).Select(day => new HexeChartTemporizedPoint
                         {
                             Date = DateTime.Now.Date.AddDays(day),
                             Value = (decimal)Random.Shared.NextDouble(),
                         }).ToArray(),
                         Name = "loading",
-                        RenderType = RenbetiaChartRenderType.Bar
+                        RenderType = HexeChartRenderType.Bar
                     }]))
                     {
                         yield return loadingBar;
@@ -792,14 +792,14 @@ namespace Telvevan.Components.Charts
                 {
                     switch (seriesGroup.Key)
                     {
-                        case RenbetiaChartRenderType.Bar:
+                        case HexeChartRenderType.Bar:
                             foreach (var barRender in GetBarRenders([.. seriesGroup]))
                             {
                                 yield return barRender;
                             }
 
                             break;
-                        case RenbetiaChartRenderType.Area or RenbetiaChartRenderType.Line:
+                        case HexeChartRenderType.Area or HexeChartRenderType.Line:
                             // Brighter series are drawn first, so darker lines paint on top of
                             // them.
                             foreach (var lineRender in GetLineRenders([.. seriesGroup.OrderByDescending(series => ColorHelper.GetColorBrightness(series.Color))]))
@@ -817,11 +817,11 @@ namespace Telvevan.Components.Charts
         /// Builds, or returns from the cache, the bar renders for the given series. Series are
         /// sorted by name in place, so column order and stacking order follow the names.
         /// </summary>
-        private IEnumerable<RenderBarSeries> GetBarRenders(RenbetiaChartTemporizedSeries[] chartSeries)
+        private IEnumerable<RenderBarSeries> GetBarRenders(HexeChartTemporizedSeries[] chartSeries)
         {
             Array.Sort(chartSeries, (series1, series2) => series1.Name.CompareTo(series2.Name));
 
-            var nonCachedSeriesBuilder = ImmutableArray.CreateBuilder<RenbetiaChartTemporizedSeries>();
+            var nonCachedSeriesBuilder = ImmutableArray.CreateBuilder<HexeChartTemporizedSeries>();
 
             for (var seriesIndex = 0; seriesIndex < chartSeries.Length; seriesIndex++)
             {
@@ -978,7 +978,7 @@ namespace Telvevan.Components.Charts
         /// Adds one bar for every x slot that has a point of this series; slots with no point are
         /// skipped.
         /// </summary>
-        private void RenderBars(RenderBarSeries renderSeries, RenbetiaChartTemporizedPoint[] points, float singleColumnWidth, int horizontalOffsetIndex, float centeredBarOffset, int stackedColumnCount, int barCount, RenbetiaChartTemporizedSeries[] series)
+        private void RenderBars(RenderBarSeries renderSeries, HexeChartTemporizedPoint[] points, float singleColumnWidth, int horizontalOffsetIndex, float centeredBarOffset, int stackedColumnCount, int barCount, HexeChartTemporizedSeries[] series)
         {
             // ToDictionary throws if the series holds two points with the same date.
             var comparePointsByDate = points.ToDictionary(point => point.Date);
@@ -1001,7 +1001,7 @@ namespace Telvevan.Components.Charts
                         // Stack base: the sum of same-sign values, at this date, from earlier
                         // series in the same group and on the same y side. Opposite signs are
                         // ignored, so negative bars stack downward from zero.
-                        decimal GetStakedValues(Func<RenbetiaChartTemporizedSeries, RenbetiaChartTemporizedPoint[]> pointsSelector)
+                        decimal GetStakedValues(Func<HexeChartTemporizedSeries, HexeChartTemporizedPoint[]> pointsSelector)
                         {
                             // Take runs over the whole series list, filtered by side and group.
                             // The count therefore matches the groupedColumnIndex numbering only
@@ -1079,13 +1079,13 @@ namespace Telvevan.Components.Charts
         /// Builds, or returns from the cache, the line and area renders. Stacking uses the order of
         /// chartSeries, which GetCurrentRenderSeries sorts by brightness.
         /// </summary>
-        private IEnumerable<RenderLineSeries> GetLineRenders(RenbetiaChartTemporizedSeries[] chartSeries)
+        private IEnumerable<RenderLineSeries> GetLineRenders(HexeChartTemporizedSeries[] chartSeries)
         {
             for (var seriesIndex = 0; seriesIndex < chartSeries.Length; seriesIndex++)
             {
                 var currentSeries = chartSeries[seriesIndex];
 
-                RenderLineSeries RenderFromPointSeries(RenderLineSeries renderSeries, RenbetiaChartTemporizedPoint[] points)
+                RenderLineSeries RenderFromPointSeries(RenderLineSeries renderSeries, HexeChartTemporizedPoint[] points)
                 {
                     var renderPoints = new List<RenderPoint>();
 
@@ -1187,7 +1187,7 @@ namespace Telvevan.Components.Charts
                         Stroke = lineColor,
                         Path = svg,
                         Points = renderPoints,
-                        HasArea = renderSeries.Type != RenderSeriesType.Forecast && currentSeries.RenderType == RenbetiaChartRenderType.Area,
+                        HasArea = renderSeries.Type != RenderSeriesType.Forecast && currentSeries.RenderType == HexeChartRenderType.Area,
                         MaskPath = $@"{svg} 
                                 L{FormatNumber(renderPoints.LastOrDefault()?.Position.X ?? _viewportSize.InnerWidth + _viewportSize.MarginLeft - (_centerLabels ? _widthUnit / 2 : 0))}, {FormatNumber(GetYPoint(minYAxisValue, currentSeries.YSide))}
                                 L{FormatNumber(_viewportSize.MarginLeft + (_centerLabels ? _widthUnit / 2 : 0))}, {FormatNumber(GetYPoint(minYAxisValue, currentSeries.YSide))}",
@@ -1287,9 +1287,9 @@ namespace Telvevan.Components.Charts
                 {
                     AnnotationDefinition = annotation
                 };
-                var labelTextLength = string.IsNullOrEmpty(annotation.Label) ? 0 : RenbetiaJsInterops.Dom.GetSvgTextLength(SvgId, annotation.Label, $"{12}px", RenbetiaTheme.CURRENT.Font.FontFamily);
+                var labelTextLength = string.IsNullOrEmpty(annotation.Label) ? 0 : HexeJsInterops.Dom.GetSvgTextLength(SvgId, annotation.Label, $"{12}px", RenbetiaTheme.CURRENT.Font.FontFamily);
 
-                if (annotation is RenbetiaChartAnnotationsXAxis xAxisAnnotation)
+                if (annotation is HexeChartAnnotationsXAxis xAxisAnnotation)
                 {
                     renderAnnotation.IsVertical = true;
 
@@ -1333,7 +1333,7 @@ namespace Telvevan.Components.Charts
                         labelTextLength + 3 + 3
                     );
                 }
-                else if (annotation is RenbetiaChartAnnotationsYAxis yAxisAnnotation)
+                else if (annotation is HexeChartAnnotationsYAxis yAxisAnnotation)
                 {
                     var annotationYPoint = GetYPoint(yAxisAnnotation.Y, yAxisAnnotation.YAxisSide);
 
@@ -1394,7 +1394,7 @@ namespace Telvevan.Components.Charts
         /// Legend summary of the real points only, using the series' calculation function. An empty
         /// or null series shows 0.
         /// </summary>
-        private string GetLegendValue(RenbetiaChartTemporizedSeries series)
+        private string GetLegendValue(HexeChartTemporizedSeries series)
         {
             var legendValue = 0M;
             var calculationFunction = (string)null;
@@ -1425,14 +1425,14 @@ namespace Telvevan.Components.Charts
             }
 
             // The suffix is null for Sum and Last, which leaves only a trailing space.
-            return (FormatValue?.Invoke(series, series?.YSide ?? RenbetiaChartYAxisSide.Left, legendValue) ?? legendValue.ToString("0.00")) + " " + calculationFunction;
+            return (FormatValue?.Invoke(series, series?.YSide ?? HexeChartYAxisSide.Left, legendValue) ?? legendValue.ToString("0.00")) + " " + calculationFunction;
         }
 
         /// <summary>
         /// Converts a value to SVG y, where Max maps to the top of the plot and Min to the bottom.
         /// An unused side returns 0, the top edge of the SVG.
         /// </summary>
-        private float GetYPoint(decimal value, RenbetiaChartYAxisSide yAxisSide)
+        private float GetYPoint(decimal value, HexeChartYAxisSide yAxisSide)
         {
             if (!_yAxisLimits.TryGetValue(yAxisSide, out var yAxisLimits) || yAxisLimits == null)
             {
@@ -1458,7 +1458,7 @@ namespace Telvevan.Components.Charts
             // Slots are counted as days here, so when dates are sparse the shift in days differs
             // from the visible span.
             var periodChangeValue = (int)Math.Max(Decimal.One, _xAxisLimits.Gap * SCROLL_RATIO) * Math.Sign(direction);
-            _ = OnScrolled.InvokeAsync(new RenbetiaTemporizedChartViewData
+            _ = OnScrolled.InvokeAsync(new HexeTemporizedChartViewData
             {
                 XMin = _xAxisLimits.Min.AddDays(periodChangeValue),
                 XMax = _xAxisLimits.Max.AddDays(periodChangeValue),
@@ -1476,7 +1476,7 @@ namespace Telvevan.Components.Charts
             // For example, 30 slots gives a target of 20, so 5 days are trimmed from each end.
             GetZoomPeriodChangeValues(_xAxisLimits.Gap, Math.Floor(Math.Max(_xAxisLimits.Gap * ZOOM_RATIO, Decimal.One)), out var periodChangeValueStart, out var periodChangeValueEnd);
 
-            _ = OnZoomed.InvokeAsync(new RenbetiaTemporizedChartViewData
+            _ = OnZoomed.InvokeAsync(new HexeTemporizedChartViewData
             {
                 XMin = _xAxisLimits.Min.AddDays(periodChangeValueStart),
                 XMax = _xAxisLimits.Max.AddDays(-periodChangeValueEnd),
@@ -1491,7 +1491,7 @@ namespace Telvevan.Components.Charts
 
             GetZoomPeriodChangeValues(lastPeriodLength, Math.Ceiling(Math.Min(lastPeriodLength / ZOOM_RATIO, ZOOM_OUT_LIMIT_DAYS)), out var periodChangeValueStart, out var periodChangeValueEnd);
 
-            _ = OnZoomed.InvokeAsync(new RenbetiaTemporizedChartViewData
+            _ = OnZoomed.InvokeAsync(new HexeTemporizedChartViewData
             {
                 XMin = _xAxisLimits.Min.AddDays(-periodChangeValueStart),
                 XMax = _xAxisLimits.Max.AddDays(periodChangeValueEnd),
@@ -1519,7 +1519,7 @@ namespace Telvevan.Components.Charts
         /// Width in pixels of the longer of the min and max y labels plus 4. Null while loading,
         /// with hidden axes, or for an unused side, which leaves the margin unchanged.
         /// </summary>
-        private float? GetMarginFromYAxis(RenbetiaChartYAxisSide side)
+        private float? GetMarginFromYAxis(HexeChartYAxisSide side)
         {
             if (IsLoading || Options.PlotOptions.HideAxis)
             {
@@ -1532,7 +1532,7 @@ namespace Telvevan.Components.Charts
             {
                 var minLabel = FormatYAxisValue(side, yAxisLimits.Min);
                 var maxLabel = FormatYAxisValue(side, yAxisLimits.Max);
-                minWidthFromSide = RenbetiaJsInterops.Dom.GetSvgTextLength(SvgId, minLabel.Length > maxLabel.Length ? minLabel : maxLabel, $"1em", RenbetiaTheme.CURRENT.Font.FontFamily);
+                minWidthFromSide = HexeJsInterops.Dom.GetSvgTextLength(SvgId, minLabel.Length > maxLabel.Length ? minLabel : maxLabel, $"1em", RenbetiaTheme.CURRENT.Font.FontFamily);
                 minWidthFromSide += 4; // Left / right label margin offset (4px)
             }
 
@@ -1542,7 +1542,7 @@ namespace Telvevan.Components.Charts
         /// <summary>
         /// Axis labels pass a null series to FormatValue, so custom formatters must accept null.
         /// </summary>
-        private string FormatYAxisValue(RenbetiaChartYAxisSide side, decimal value)
+        private string FormatYAxisValue(HexeChartYAxisSide side, decimal value)
         {
             return FormatValue?.Invoke(null, side, value) ?? value.ToString("0.00");
         }

@@ -10,8 +10,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
 [OptimizeSetParameters]
-[RenbetiaInteropBundleType(RenbetiaInteropBundleType.Full)]
-public partial class RenbetiaCropperDialogContent : RenbetiaDialogContentComponentBase, IRenbetiaDialogResultRequestHandler, IRenbetiaDialogContentWithResult<RenbetiaCropperDialogResult>, IDisposable
+[HexeInteropBundleType(HexeInteropBundleType.Full)]
+public partial class RenbetiaCropperDialogContent : RenbetiaDialogContentComponentBase, IHexeDialogResultRequestHandler, IHexeDialogContentWithResult<RenbetiaCropperDialogResult>, IDisposable
 {
     /// <summary>
     /// Ties the JS cropper to this img element; every interop call and the final Dispose pass this
@@ -39,7 +39,7 @@ public partial class RenbetiaCropperDialogContent : RenbetiaDialogContentCompone
         // waits for the first render and runs once.
         if (firstRender)
         {
-            RenbetiaJsInterops.Cropper.Initialize(this._imageElementId, this.InputFileElementId, this.SelectionAspectRatio);
+            HexeJsInterops.Cropper.Initialize(this._imageElementId, this.InputFileElementId, this.SelectionAspectRatio);
             // Recorded so Dispose only tears down a JS cropper that was actually created.
             this._isCropperInitialized = true;
         }
@@ -51,17 +51,17 @@ public partial class RenbetiaCropperDialogContent : RenbetiaDialogContentCompone
         // dispose call is skipped.
         if (this._isCropperInitialized)
         {
-            RenbetiaJsInterops.Cropper.Dispose(this._imageElementId);
+            HexeJsInterops.Cropper.Dispose(this._imageElementId);
         }
 
         GC.SuppressFinalize(this);
     }
 
-    public async Task<bool> OnDialogResultRequestedAsync(RenbetiaDialogResultKind requestedResult)
+    public async Task<bool> OnDialogResultRequestedAsync(HexeDialogResultKind requestedResult)
     {
         // Only a Continue request produces a cropped image; any other result closes the dialog
         // with _result left null.
-        if (requestedResult == RenbetiaDialogResultKind.Continue)
+        if (requestedResult == HexeDialogResultKind.Positive)
         {
             // Disables the action buttons before the awaited crop so no move, zoom, rotate or flip
             // can change the image mid-export.
@@ -97,27 +97,27 @@ public partial class RenbetiaCropperDialogContent : RenbetiaDialogContentCompone
 
         // Sequence numbers are fixed literals per button so the diff stays stable; each button
         // opens its own region, so inner sequences can restart at 0.
-        this.RenderActionButton(builder, 10, RenbetiaWellKnownIconType.ZoomIn, () => this.ZoomImage(0.1));
-        this.RenderActionButton(builder, 11, RenbetiaWellKnownIconType.ZoomOut, () => this.ZoomImage(-0.1));
+        this.RenderActionButton(builder, 10, HexeWellKnownIconType.ZoomIn, () => this.ZoomImage(0.1));
+        this.RenderActionButton(builder, 11, HexeWellKnownIconType.ZoomOut, () => this.ZoomImage(-0.1));
 
         RenderDivider(builder, 12);
 
-        this.RenderActionButton(builder, 13, RenbetiaWellKnownIconType.ArrowLeft, () => this.MoveImage(-5, 0));
-        this.RenderActionButton(builder, 14, RenbetiaWellKnownIconType.ArrowUp, () => this.MoveImage(0, -5));
-        this.RenderActionButton(builder, 15, RenbetiaWellKnownIconType.ArrowRight, () => this.MoveImage(5, 0));
-        this.RenderActionButton(builder, 16, RenbetiaWellKnownIconType.ArrowDown, () => this.MoveImage(0, 5));
+        this.RenderActionButton(builder, 13, HexeWellKnownIconType.ArrowLeft, () => this.MoveImage(-5, 0));
+        this.RenderActionButton(builder, 14, HexeWellKnownIconType.ArrowUpwardAlt, () => this.MoveImage(0, -5));
+        this.RenderActionButton(builder, 15, HexeWellKnownIconType.ArrowRight, () => this.MoveImage(5, 0));
+        this.RenderActionButton(builder, 16, HexeWellKnownIconType.ArrowDownwardAlt, () => this.MoveImage(0, 5));
 
         RenderDivider(builder, 17);
 
-        this.RenderActionButton(builder, 18, RenbetiaWellKnownIconType.RotateLeft, () => this.RotateImage(-45));
-        this.RenderActionButton(builder, 19, RenbetiaWellKnownIconType.RotateRight, () => this.RotateImage(45));
+        this.RenderActionButton(builder, 18, HexeWellKnownIconType.RotateLeft, () => this.RotateImage(-45));
+        this.RenderActionButton(builder, 19, HexeWellKnownIconType.RotateRight, () => this.RotateImage(45));
 
         RenderDivider(builder, 20);
 
         // A scale factor of -1 on one axis mirrors the image, so these act as horizontal and
         // vertical flips.
-        this.RenderActionButton(builder, 21, RenbetiaWellKnownIconType.SwapHorizontal, () => this.ScaleImage(-1, 1));
-        this.RenderActionButton(builder, 22, RenbetiaWellKnownIconType.SwapVertical, () => this.ScaleImage(1, -1));
+        this.RenderActionButton(builder, 21, HexeWellKnownIconType.SwapHoriz, () => this.ScaleImage(-1, 1));
+        this.RenderActionButton(builder, 22, HexeWellKnownIconType.SwapVert, () => this.ScaleImage(1, -1));
 
         builder.CloseElement();
         builder.CloseElement();
@@ -128,12 +128,12 @@ public partial class RenbetiaCropperDialogContent : RenbetiaDialogContentCompone
         builder.AddMarkupContent(sequence, "<div class=\"renbetia-cropper-dialog-action-divider\"></div>");
     }
 
-    private void RenderActionButton(RenderTreeBuilder builder, int sequence, RenbetiaWellKnownIconType icon, Action onClick)
+    private void RenderActionButton(RenderTreeBuilder builder, int sequence, HexeWellKnownIconType icon, Action onClick)
     {
         builder.OpenRegion(sequence);
-        builder.OpenComponent<RenbetiaIconButton>(0);
+        builder.OpenComponent<HexeIconButton>(0);
         builder.AddComponentParameter(1, "Color", ButtonColor.Neutral);
-        builder.AddComponentParameter(2, "Icon", new RenbetiaIconName(icon));
+        builder.AddComponentParameter(2, "Icon", new HexeIconName(icon));
         // Read on every render, so the StateHasChanged call in OnDialogResultRequestedAsync is
         // what greys the buttons out.
         builder.AddComponentParameter(3, "Disabled", this._isCropInProgress);
@@ -144,22 +144,22 @@ public partial class RenbetiaCropperDialogContent : RenbetiaDialogContentCompone
 
     private void MoveImage(int x, int y)
     {
-        RenbetiaJsInterops.Cropper.MoveImage(this._imageElementId, x, y);
+        HexeJsInterops.Cropper.MoveImage(this._imageElementId, x, y);
     }
 
     private void ZoomImage(double value)
     {
-        RenbetiaJsInterops.Cropper.ZoomImage(this._imageElementId, value);
+        HexeJsInterops.Cropper.ZoomImage(this._imageElementId, value);
     }
 
     private void RotateImage(int deg)
     {
-        RenbetiaJsInterops.Cropper.RotateImage(this._imageElementId, deg);
+        HexeJsInterops.Cropper.RotateImage(this._imageElementId, deg);
     }
 
     private void ScaleImage(int x, int y)
     {
-        RenbetiaJsInterops.Cropper.ScaleImage(this._imageElementId, x, y);
+        HexeJsInterops.Cropper.ScaleImage(this._imageElementId, x, y);
     }
 
     private async Task<RenbetiaCropperDialogResult?> GetResultAsync()
@@ -168,7 +168,7 @@ public partial class RenbetiaCropperDialogContent : RenbetiaDialogContentCompone
 
         // The JS side writes the cropped image into the helper in the requested ImageType; it must
         // finish before the stream is read.
-        await RenbetiaJsInterops.Cropper.GetCroppedImageAsync(this._imageElementId, dataTransferHelper, this.ImageType);
+        await HexeJsInterops.Cropper.GetCroppedImageAsync(this._imageElementId, dataTransferHelper, this.ImageType);
         var croppedStream = await dataTransferHelper.ReadAllAsync();
 
         // Ownership of both the stream and the blob URL passes to the caller, who must dispose the

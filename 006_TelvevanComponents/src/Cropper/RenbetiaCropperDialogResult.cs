@@ -19,7 +19,7 @@ public class RenbetiaCropperDialogResult : IDisposable
     {
         GC.SuppressFinalize(this);
 
-        RenbetiaJsInterops.Utility.RevokeObjectURL(this.BlobUrl);
+        HexeJsInterops.Utility.RevokeObjectURL(this.BlobUrl);
         this.CroppedImageContent.Dispose();
     }
 }

@@ -9,7 +9,7 @@ using IStringLocalizer = Microsoft.Extensions.Localization.IStringLocalizer;
 
 namespace Telvevan.Components.Currency
 {
-    public class CurrencyFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<CurrencyFiltersViewModel>
+    public class CurrencyFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<CurrencyFiltersViewModel>
     {
         [Inject]
         private IStringLocalizer<Resources.Translations> _stringLocalizer { get; set; }

@@ -30,7 +30,7 @@ namespace Telvevan.Components.Currency
         private bool _trackParameterChanges = true;
 
         [Inject]
-        private IOptions<HexeComponentOptions> _options { get; set; }
+        private IOptions<RenbetiaComponentOptions> _options { get; set; }
 
         [Inject]
         private IStringLocalizer<Resources.Translations> _stringLocalizer { get; set; }
@@ -263,7 +263,7 @@ namespace Telvevan.Components.Currency
             var __currentStartTabIndex = StartTabIndex;
             __builder.OpenElement(0, "div");
             __builder.AddAttribute(1, "class", "d-flex flex-row");
-            __builder.OpenComponent<HexeSingleLookup<CurrencyLookupSidenavContentComponent, CurrencyLookupItemViewModel, CurrencyFiltersViewModel, string>>(2);
+            __builder.OpenComponent<RenbetiaSingleLookup<CurrencyLookupSidenavContentComponent, CurrencyLookupItemViewModel, CurrencyFiltersViewModel, string>>(2);
             __builder.AddComponentParameter(3, "Label", (string)_stringLocalizer["Currency"]);
             __builder.AddComponentParameter(4, "Options", (HexeLookupOptions<CurrencyLookupItemViewModel, CurrencyFiltersViewModel>)LookupOptions);
             __builder.AddComponentParameter(5, "IsMandatory", true);

@@ -34,7 +34,7 @@ public static class DatatableHelper
     }
 
     /// <summary>
-    /// A GroupItem row yields its single item; any other row yields every leaf under its
+    /// An Item row yields its single item; any other row yields every leaf under its
     /// references, with nested groups flattened depth first.
     /// </summary>
     internal static TItem[] GetRowItems<TIdentifier, TItem>(HexeDatatableRenderRow<TItem> row)
@@ -42,7 +42,7 @@ public static class DatatableHelper
     {
         var itemsBuilder = ImmutableArray.CreateBuilder<TItem>();
 
-        if (row.Type == EHexeDatatableRenderRowType.GroupItem)
+        if (row.Type == HexeDatatableRenderRowType.Item)
         {
             itemsBuilder.Add(row.Item);
         }

@@ -105,9 +105,9 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
                 }
 
                 builder.OpenComponent<HexeIcon>(38);
-                builder.AddComponentParameter(39, "Icon", new HexeIconName(HexeWellKnownIconType.ArrowUp));
-                builder.AddComponentParameter(40, "Variant", HexeIconVariantType.Regular);
-                builder.AddComponentParameter(41, "Size", HexeIconSizeType.Smaller);
+                builder.AddComponentParameter(39, "Icon", new HexeIconName(HexeWellKnownIconType.ArrowUpwardAlt));
+                builder.AddComponentParameter(40, "Variant", HexeIconVariantType.Outlined);
+                builder.AddComponentParameter(41, "Size", HexeIconSizeType.ExtraSmall);
                 builder.AddComponentParameter(42, "Class", "order-icon");
                 builder.CloseComponent();
                 builder.CloseElement();
@@ -219,7 +219,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
             builder.OpenElement(64, "div");
             builder.AddAttribute(65, "class", "hexe-datatable-no-items-content");
             builder.OpenComponent<HexeIcon>(66);
-            builder.AddComponentParameter(67, "Icon", new HexeIconName(HexeWellKnownIconType.NoData));
+            builder.AddComponentParameter(67, "Icon", new HexeIconName(HexeWellKnownIconType.Inbox));
             builder.AddComponentParameter(68, "Size", HexeIconSizeType.Small);
             builder.CloseComponent();
             builder.AddMarkupContent(69, "\r\n                        ");
@@ -313,10 +313,10 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
                 builder.AddAttribute(109, "ChildContent", (RenderFragment)((builder2) =>
                 {
                     builder2.OpenComponent<HexeIconButton>(0);
-                    builder2.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.Calculator));
+                    builder2.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.Calculate));
                     builder2.AddComponentParameter(2, "Class", "mx-4 p-0");
                     builder2.AddComponentParameter(3, "Style", _areMultiselectionTotalAmountsVisible ? "position:absolute; top:7px;" : string.Empty);
-                    builder2.AddComponentParameter(4, "Color", _areMultiselectionTotalAmountsVisible ? ButtonColor.Secondary : ButtonColor.Primary);
+                    builder2.AddComponentParameter(4, "Color", _areMultiselectionTotalAmountsVisible ? ButtonColor.Neutral : ButtonColor.Primary);
                     builder2.AddComponentParameter(5, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(ToggleMultiselectionMode)));
                     builder2.CloseComponent();
                 }));
@@ -609,8 +609,8 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, "class", "hexe-datatable-cell drag-indicator");
         builder.OpenComponent<HexeIcon>(2);
-        builder.AddComponentParameter(3, "Icon", new HexeIconName(HexeWellKnownIconType.Drag));
-        builder.AddComponentParameter(4, "Size", HexeIconSizeType.Smaller);
+        builder.AddComponentParameter(3, "Icon", new HexeIconName(HexeWellKnownIconType.DragIndicator));
+        builder.AddComponentParameter(4, "Size", HexeIconSizeType.ExtraSmall);
         builder.CloseComponent();
         builder.CloseElement();
     }
@@ -618,7 +618,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
     private void AddRenderRowItemCheckbox(RenderTreeBuilder builder, HexeDatatableRenderRow<TItem> row)
     {
         bool isItemChecked = _multiselectionManager.IsItemChecked(row.Item!);
-        HexeWellKnownIconType itemIcon = isItemChecked ? HexeWellKnownIconType.CheckBox : HexeWellKnownIconType.SquareUncheckedC;
+        HexeWellKnownIconType itemIcon = isItemChecked ? HexeWellKnownIconType.CheckBox : HexeWellKnownIconType.CheckBoxOutlineBlank;
 
         builder.OpenElement(0, "div");
         builder.AddAttribute(1, "class", "hexe-datatable-cell selection");
@@ -714,7 +714,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
                 return (builder2) =>
                 {
                     builder2.OpenComponent<HexeIconButton>(0);
-                    builder2.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.MoreVertical));
+                    builder2.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.MoreVert));
                     builder2.AddComponentParameter(2, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(context.Toggle)));
                     builder2.CloseComponent();
                 };
@@ -929,8 +929,8 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
         builder.AddAttribute(2, "ChildContent", (RenderFragment)((builder2) =>
         {
             builder2.OpenComponent<HexeIconButton>(0);
-            builder2.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.TableConfig));
-            builder2.AddComponentParameter(2, "IconVariant", HexeIconVariantType.Regular);
+            builder2.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.Settings));
+            builder2.AddComponentParameter(2, "IconVariant", HexeIconVariantType.Outlined);
             builder2.AddComponentParameter(3, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(OpenConfigurationAsync)));
             builder2.AddComponentParameter(4, "Color", ButtonColor.Neutral);
             builder2.AddComponentParameter(5, "TabIndex", -1);
@@ -960,7 +960,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
                     builder.AddAttribute(2, "ChildContent", (RenderFragment)((builder2) =>
                     {
                         builder2.OpenComponent<HexeIconButton>(0);
-                        builder2.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.Export));
+                        builder2.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.Download));
                         builder2.AddComponentParameter(2, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(context.Toggle)));
                         builder2.AddComponentParameter(3, "Color", ButtonColor.Neutral);
                         builder2.AddComponentParameter(4, "TabIndex", -1);

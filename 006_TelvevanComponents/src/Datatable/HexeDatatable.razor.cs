@@ -83,7 +83,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
     private readonly IHexeDialogService _dialogService;
     private readonly WebServerHttpClient _httpClient;
     private readonly IHexeToastService _toastService;
-    private readonly IOptions<HexeComponentOptions> _options;
+    private readonly IOptions<RenbetiaComponentOptions> _options;
     private RenderFragment<HexeDatatableRenderRow<TItem>> _renderRowHeaderContent = null!;
     private RenderFragment<HexeDatatableRenderRow<TItem>> _renderRowItemContent = null!;
     private RenderFragment<HexeDatatableRenderRow<TItem>> _renderRowFooterContent = null!;
@@ -140,7 +140,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
         WebServerHttpClient httpClient,
         IHexeToastService toastService,
         IHexeSidenavService sidenavService,
-        IOptions<HexeComponentOptions> options)
+        IOptions<RenbetiaComponentOptions> options)
     {
         _stringLocalizer = stringLocalizer;
         _applicationConfiguration = applicationConfiguration;
@@ -325,7 +325,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
     /// above.
     /// </summary>
     [ObserveParameterChange()]
-    private void OnParametersChanged(HexeParameterChanges _)
+    private void OnParametersChanged(RenbetiaParameterChanges _)
     {
         if (!IsInitialized)
         {
@@ -569,7 +569,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
                              null,
                              _stringLocalizer["Export"],
                              _stringLocalizer["Cancel"],
-                             contentWidth: "600px") == 0;
+                             width: "600px") == 0;
 
         if (confirmed)
         {
@@ -1402,8 +1402,8 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
         if (positionRefColumnDefinition is not null)
         {
             //If the reference column is centered the columns with definition are also rendered in the center
-            if (positionRefColumnDefinition.Alignment is MVVM.Enums.DatatableCellContentAlignment.Start
-                or MVVM.Enums.DatatableCellContentAlignment.End)
+            if (positionRefColumnDefinition.Alignment is MVVM.Enums.DatatableCellContentAlignment.Left
+                or MVVM.Enums.DatatableCellContentAlignment.Right)
             {
                 return $"width:var({positionRefColumnDefinition.CssColumnWidthVariable});";
             }
@@ -1460,8 +1460,8 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
             _columnsToRender.FindIndex(columnToRender => columnToRender.Id == positionRefColumnDefinition.Id);
 
         //We need to render the colspan right only if it's not the first column, so we need to render also the placeholder column
-        if (positionRefColumnDefinition.Alignment is MVVM.Enums.DatatableCellContentAlignment.Start
-            or MVVM.Enums.DatatableCellContentAlignment.End)
+        if (positionRefColumnDefinition.Alignment is MVVM.Enums.DatatableCellContentAlignment.Left
+            or MVVM.Enums.DatatableCellContentAlignment.Right)
         {
             //Else we can check all the columns to render column ids, and skip the reference column id,
             //and search the columns with the definitions
@@ -1502,9 +1502,9 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
     private async Task OpenConfigurationAsync()
     {
         //The result comes from the configuration sidenav, then handle the result and update the displayed columns
-        HexeSidenavResult<HexeDatatableConfigurationSidenavResult?> result =
+        RenbetiaSidenavResult<HexeDatatableConfigurationSidenavResult?> result =
             await _sidenavService.ShowAsync<HexeDatatableConfigurationSidenavContentComponent,
-                HexeDatatableConfigurationSidenavResult?>(new HexeSidenavOptions
+                HexeDatatableConfigurationSidenavResult?>(new RenbetiaSidenavOptions
                 {
                     Title = _stringLocalizer["TableConfiguration"],
                     PositiveButtonText = _stringLocalizer["Apply"],

@@ -85,7 +85,7 @@ public class HexeDatatableFooterDefinitionBuilder<TRowId, TColumnId, TSummary>
             {
                 // Columns without customization get a default entry, so Render is null and
                 // RenderNoPadding is false.
-                HexeDatatableFooterColumnDefinitionBuilderData<TSummary> columnBuilderData = rowData?.ColumnsData?.GetValueOrDefault(columnDefinition.Id) ?? new();
+                HexeDatatableFooterColumnDefinitionBuilderData<TSummary> columnBuilderData = rowData?.ColumnsData?.GetValueOrDefault(columnDefinition.ShowBelowColumnId) ?? new();
 
                 HexeDatatableFooterColumnDefinition<TSummary> datatableFooterColumnDefinition = new()
                 {

@@ -462,7 +462,7 @@ public class HexeDatatableHttpItemsProvider<TItem, TIdentifier, TFilters>
                 {
                     HexeDatatableRenderRow<TItem> cachedRenderRow = cachedRenderRows[h];
                     
-                    if (cachedRenderRow.Type == HexeDatatableRenderRowType.Items
+                    if (cachedRenderRow.Type == HexeDatatableRenderRowType.Item
                         || cachedRenderRow.Type == HexeDatatableRenderRowType.Footer
                         || cachedRenderRow.Level != headerRenderRow.Level
                         || !string.Equals(headerRenderRow.Text, cachedRenderRow.Text, StringComparison.Ordinal)
@@ -725,7 +725,7 @@ public class HexeDatatableHttpItemsProvider<TItem, TIdentifier, TFilters>
 
         for (int i = 0; i < renderRows.Length; i++)
         {
-            if (renderRows[i].Type != HexeDatatableRenderRowType.Items)
+            if (renderRows[i].Type != HexeDatatableRenderRowType.Item)
             {
                 numNonItemTypeRows++;
             }
@@ -804,7 +804,7 @@ public class HexeDatatableHttpItemsProvider<TItem, TIdentifier, TFilters>
 
         foreach (var item in source)
         {
-            if (item.Type != HexeDatatableRenderRowType.Items)
+            if (item.Type != HexeDatatableRenderRowType.Item)
             {
                 count++;
                 continue;
@@ -823,5 +823,5 @@ public class HexeDatatableHttpItemsProvider<TItem, TIdentifier, TFilters>
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    internal static byte HexeDatatableRenderRowTypeToByte(HexeDatatableRenderRow<TItem> renderRow) => (byte)((renderRow.Type != HexeDatatableRenderRowType.Items) ? 1 : 0);
+    internal static byte HexeDatatableRenderRowTypeToByte(HexeDatatableRenderRow<TItem> renderRow) => (byte)((renderRow.Type != HexeDatatableRenderRowType.Item) ? 1 : 0);
 }

@@ -63,7 +63,7 @@ public class HexeDatatableListItemsProvider<TItem, TFilters, TSummary>
                 // Each row is stamped with its flat position; a 0 in the map marks an item, a 1
                 // any header or footer, which is what selection uses to skip non-items.
                 renderRow.ItemIndex = index;
-                return (byte)(renderRow.Type is not HexeDatatableRowType.Item ? 1 : 0);
+                return (byte)(renderRow.Type is not HexeDatatableRenderRowType.Item ? 1 : 0);
             })];
 
         // Ready is raised only after the rows and the map are both built, so a listener reacting

@@ -17,7 +17,6 @@ using Telvevan.Components.Services.Toast;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Tooltips;
 using Telvevan.MVVM.Filters;
-using Telvevan.Validation.Common;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.Extensions.Localization;
@@ -36,7 +35,7 @@ namespace Telvevan.Components.Datatable;
 public class HexeFilterableDatatable<TIdentifier, TItem, TFilters, [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TFiltersComponent> : HexeDatatable<TIdentifier, TItem, TFilters>, IDisposable
     where TItem : class, IIdentificable<TIdentifier>
     where TFilters : class, ICloneableFilters<TFilters>
-    where TFiltersComponent : HexeFiltersSidenavContentComponentBase<TFilters>
+    where TFiltersComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
 {
     [PreserveState]
     private readonly ComponentStateReference<string?> _currentSearchText = new(null);
@@ -62,7 +61,7 @@ public class HexeFilterableDatatable<TIdentifier, TItem, TFilters, [DynamicallyA
         IHexeSidenavService sidenavService,
         IHexeHotKeysService hotKeysService,
         IDisplayableFiltersInformationBuilder displayableFiltersInformationBuilder,
-        IOptions<HexeComponentOptions> options) : base(stringLocalizer, applicationConfiguration, dialogService, httpClient, toastService, sidenavService, options)
+        IOptions<RenbetiaComponentOptions> options) : base(stringLocalizer, applicationConfiguration, dialogService, httpClient, toastService, sidenavService, options)
     {
         _hotKeysService = hotKeysService;
         _displayableFiltersInformationBuilder = displayableFiltersInformationBuilder;
@@ -98,7 +97,7 @@ public class HexeFilterableDatatable<TIdentifier, TItem, TFilters, [DynamicallyA
                     _searchInputRef.Focus(false);
                 },
                 HotKeysExclude.None,
-                description: _stringLocalizer["SearchInTable"]);
+                overrideLocalizedDescription: _stringLocalizer["SearchInTable"]);
         }
     }
 
@@ -134,8 +133,8 @@ public class HexeFilterableDatatable<TIdentifier, TItem, TFilters, [DynamicallyA
 
     private async Task OpenConfigurationAsync()
     {
-        HexeSidenavResult<HexeFilterableDatatableConfigurationSidenavResult<TFilters>> result = await _sidenavService.ShowAsync<HexeFilterableDatatableConfigurationSidenavContentComponent<TFiltersComponent, TFilters>, HexeFilterableDatatableConfigurationSidenavResult<TFilters>>(new HexeSidenavOptions() { Title = _stringLocalizer["TableConfiguration"], PositiveButtonText = _stringLocalizer["Apply"], Width = "30%" }, new Dictionary<string, object?>() { ["Filters"] = ItemsProvider.Filters.Clone(), ["Configuration"] = _displayConfiguration.Clone() });
-        if (result.Kind is not HexeSidenavResultKind.Ok)
+        RenbetiaSidenavResult<HexeFilterableDatatableConfigurationSidenavResult<TFilters>> result = await _sidenavService.ShowAsync<HexeFilterableDatatableConfigurationSidenavContentComponent<TFiltersComponent, TFilters>, HexeFilterableDatatableConfigurationSidenavResult<TFilters>>(new RenbetiaSidenavOptions() { Title = _stringLocalizer["TableConfiguration"], PositiveButtonText = _stringLocalizer["Apply"], Width = "30%" }, new Dictionary<string, object?>() { ["Filters"] = ItemsProvider.Filters.Clone(), ["Configuration"] = _displayConfiguration.Clone() });
+        if (result.Kind is not HexeSidenavResultKind.Positive)
         {
             return;
         }

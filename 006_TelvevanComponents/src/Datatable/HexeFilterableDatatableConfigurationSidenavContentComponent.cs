@@ -16,7 +16,7 @@ namespace Telvevan.Components.Datatable
     public class HexeFilterableDatatableConfigurationSidenavContentComponent<
         [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)]TFiltersComponent, TFilters>
         : HexeDatatableConfigurationSidenavContentComponent, IHexeSidenavContentWithResult<HexeFilterableDatatableConfigurationSidenavResult<TFilters>>
-        where TFiltersComponent : HexeFiltersSidenavContentComponentBase<TFilters>
+        where TFiltersComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
         where TFilters : ICloneableFilters<TFilters>
     {
         private readonly IStringLocalizer<Translations> _stringLocalizer;
@@ -56,7 +56,8 @@ namespace Telvevan.Components.Datatable
             if (_trackParameterChanges)
             {
                 Dictionary<int, Dictionary<string, object?>>? changes = null;
-                SetParametersAndTrackChanges(parameters, ref changes);
+                var renderRelevantChangeCount = 0;
+                SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount);
                 InvokeObserveParameterChangeMethods(changes, ref invokeObserveParameterChangeMethodsTasks);
             }
             await base.SetParametersAsync(parameters);
@@ -79,7 +80,7 @@ namespace Telvevan.Components.Datatable
         }
 
         [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-        protected override void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object?>>? changes, int? previousIndex = default)
+        protected override void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object?>>? changes, ref int renderRelevantChangeCount, int? previousIndex = default)
         {
             // Each level of the override chain takes its own slot in the changes dictionary: the
             // base gets index 0 when called without an index, and this class takes the next one,
@@ -89,7 +90,7 @@ namespace Telvevan.Components.Datatable
             // Cleared before the base call so that base.SetParametersAsync, invoked afterwards
             // with the same parameters, does not track them a second time.
             _trackParameterChanges = false;
-            base.SetParametersAndTrackChanges(parameters, ref changes, currentCalleeIndex);
+            base.SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount, currentCalleeIndex);
             Dictionary<string, object?>? propertyChanges = null;
             
             foreach (var parameter in parameters)

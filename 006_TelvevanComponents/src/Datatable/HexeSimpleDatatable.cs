@@ -159,7 +159,7 @@ public partial class HexeSimpleDatatable<TIdentifier, TItem>
     }
 
     [ObserveParameterChange()]
-    private void OnParametersChanged(HexeParameterChanges changes)
+    private void OnParametersChanged(RenbetiaParameterChanges changes)
     {
         // Initialization is deferred to the first parameter change because Configuration and Items
         // are only available once parameters are set.
@@ -988,7 +988,7 @@ public partial class HexeSimpleDatatable<TIdentifier, TItem>
             builder.AddAttribute(82, "Reference", (RenderFragment<HexeDropdownMenu>)(context => referenceBuilder =>
             {
                 referenceBuilder.OpenComponent<HexeIconButton>(83);
-                referenceBuilder.AddComponentParameter(84, "Icon", new HexeIconName(HexeWellKnownIconType.MoreVertical));
+                referenceBuilder.AddComponentParameter(84, "Icon", new HexeIconName(HexeWellKnownIconType.MoreVert));
                 referenceBuilder.AddComponentParameter(85, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(new Action(context.Toggle))));
                 referenceBuilder.CloseComponent();
             }));
@@ -1089,7 +1089,7 @@ public partial class HexeSimpleDatatable<TIdentifier, TItem>
                 contentBuilder.AddComponentParameter(118, "Icon", new HexeIconName(HexeWellKnownIconType.Calculate));
                 contentBuilder.AddComponentParameter(119, "Class", "mx-4 p-0");
                 contentBuilder.AddComponentParameter(120, "Style", areTotalAmountsVisible ? "position:absolute; top:7px;" : string.Empty);
-                contentBuilder.AddComponentParameter(121, "Color", areTotalAmountsVisible ? ButtonColor.Primary : ButtonColor.Default);
+                contentBuilder.AddComponentParameter(121, "Color", areTotalAmountsVisible ? ButtonColor.Primary : ButtonColor.Neutral);
                 contentBuilder.AddComponentParameter(122, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(new Action(ToggleMultiselectionMode))));
                 contentBuilder.CloseComponent();
             }));

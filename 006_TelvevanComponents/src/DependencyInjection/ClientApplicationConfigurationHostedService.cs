@@ -26,7 +26,7 @@ internal sealed class ClientApplicationConfigurationHostedService : IHostedServi
         // The page is told about the loaded configuration only when InitializeAsync returns true.
         if (await _serviceProvider.GetRequiredService<IClientApplicationConfiguration>().InitializeAsync())
         {
-            RenbetiaJsInterops.Utility.NotifyApplicationConfigurationLoaded();
+            HexeJsInterops.Utility.NotifyApplicationConfigurationLoaded();
         }
     }
 

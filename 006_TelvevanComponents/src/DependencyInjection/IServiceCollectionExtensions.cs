@@ -62,25 +62,25 @@ public static class IServiceCollectionExtensions
 
         // Every service shares the lifetime passed in, Singleton by default. A scoped or transient
         // choice applies to all of them.
-        AddService<TApplicationConfiguration, IRenbetiaDatatableItemsProviderFactory, RenbetiaDatatableItemsProviderFactory>(
+        AddService<TApplicationConfiguration, IHexeDatatableItemsProviderFactory, HexeDatatableItemsProviderFactory>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaWindowService, RenbetiaWindowService>(
+        AddService<TApplicationConfiguration, IHexeWindowService, HexeWindowService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaSidenavService, RenbetiaSidenavService>(
+        AddService<TApplicationConfiguration, IHexeSidenavService, RenbetiaSidenavService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaSidenavFiltersService, RenbetiaSidenavFiltersService>(
+        AddService<TApplicationConfiguration, IHexeSidenavFiltersService, RenbetiaSidenavFiltersService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaSidenavLookupService, RenbetiaSidenavLookupService>(
+        AddService<TApplicationConfiguration, IHexeSidenavLookupService, RenbetiaSidenavLookupService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaDialogService, RenbetiaDialogService>(
+        AddService<TApplicationConfiguration, IHexeDialogService, HexeDialogService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaPopoverService, RenbetiaPopoverService>(
+        AddService<TApplicationConfiguration, IHexePopoverService, RenbetiaPopoverService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaTooltipService, RenbetiaTooltipService>(
+        AddService<TApplicationConfiguration, IHexeTooltipService, HexeTooltipService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaToastService, RenbetiaToastService>(
+        AddService<TApplicationConfiguration, IHexeToastService, HexeToastService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, IRenbetiaLookupOptionsFactory, RenbetiaLookupOptionsFactory>(
+        AddService<TApplicationConfiguration, IHexeLookupOptionsFactory, HexeLookupOptionsFactory>(
             services, lifetime);
         AddService<TApplicationConfiguration, RenbetiaLocalStorageService, RenbetiaLocalStorageService>(
             services, lifetime);
@@ -88,18 +88,18 @@ public static class IServiceCollectionExtensions
             services, lifetime);
         AddService<TApplicationConfiguration, RenbetiaInMemoryStorageService, RenbetiaInMemoryStorageService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, RenbetiaOverlapService, RenbetiaOverlapService>(
+        AddService<TApplicationConfiguration, HexeOverlapService, HexeOverlapService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, RenbetiaNavigationService, RenbetiaNavigationService>(
+        AddService<TApplicationConfiguration, HexeNavigationService, HexeNavigationService>(
             services, lifetime);
-        AddService<TApplicationConfiguration, RenbetiaEntityOperationService, RenbetiaEntityOperationService>(
+        AddService<TApplicationConfiguration, HexeEntityOperationService, HexeEntityOperationService>(
             services, lifetime);
 
         return services
             .AddHostedService<TelleVoStartupHostedService>()
             .AddHostedService<ClientApplicationConfigurationHostedService>()
             .AddBlazorWebAssemblyR3()
-            .AddTransient<IRenbetiaHotKeysService, RenbetiaHotKeysService>()
+            .AddTransient<IHexeHotKeysService, HexeHotKeysService>()
             .AddRenbetiaLocalization();
     }
 

@@ -29,7 +29,7 @@ internal sealed partial class TelleVoStartupHostedService : IHostedService
 
         // The core-only bundle is picked when IsCoreOnly is set. Either path is later prefixed
         // with the content network address outside development.
-        string src = RenbetiaJsInterops.IsCoreOnly
+        string src = HexeJsInterops.IsCoreOnly
             ? "/_content/Telvevan.Components/scripts/interops-core.js"
             : "/_content/Telvevan.Components/scripts/interops.js";
 
@@ -59,8 +59,8 @@ internal sealed partial class TelleVoStartupHostedService : IHostedService
 
         // The window and navigation services use the interop module, so they are set up only once
         // it has loaded.
-        _serviceProvider.GetRequiredService<IRenbetiaWindowService>().Initialize();
-        _serviceProvider.GetRequiredService<RenbetiaNavigationService>().Initialize();
+        _serviceProvider.GetRequiredService<IHexeWindowService>().Initialize();
+        _serviceProvider.GetRequiredService<HexeNavigationService>().Initialize();
     }
 
     public Task StopAsync(CancellationToken cancellationToken)

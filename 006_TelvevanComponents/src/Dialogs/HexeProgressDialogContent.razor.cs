@@ -34,7 +34,7 @@ public class HexeProgressDialogUpdater
 /// This component commonly builds a skeleton that represents the result that is waiting to resolve.
 /// </remarks>
 [OptimizeSetParameters]
-public partial class HexeProgressDialogContent : HexeDialogContentComponentBase, IDisposable
+public partial class HexeProgressDialogContent : RenbetiaDialogContentComponentBase, IDisposable
 {
     private string? _currentMessage;
 

@@ -13,14 +13,15 @@ namespace Telvevan.Components.Dialogs
     using Telvevan.Components.Progress;
     using Telvevan.Components.Typography;
 
-    public partial class HexeProgressDialogContent : HexeDialogContentComponentBase, IDisposable
+    public partial class HexeProgressDialogContent : RenbetiaDialogContentComponentBase, IDisposable
     {
         async override public Task SetParametersAsync(ParameterView parameters)
         {
             List<Task>? __invokeObserveParameterChangeMethodsTasks = null;
             if (_trackParameterChanges) {
                 Dictionary<int, Dictionary<string, object?>>? __observeParameterChangeSetsByIndex = null;
-                SetParametersAndTrackChanges(parameters, ref __observeParameterChangeSetsByIndex);
+                var renderRelevantChangeCount = 0;
+                SetParametersAndTrackChanges(parameters, ref __observeParameterChangeSetsByIndex, ref renderRelevantChangeCount);
                 InvokeObserveParameterChangeMethods(__observeParameterChangeSetsByIndex, ref __invokeObserveParameterChangeMethodsTasks);
             }
             await base.SetParametersAsync(parameters);
@@ -35,11 +36,11 @@ namespace Telvevan.Components.Dialogs
         }
 
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-        protected override void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object?>>? changes, int? previousIndex = default(int?))
+        protected override void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object?>>? changes, ref int renderRelevantChangeCount, int? previousIndex = default(int?))
         {
             var index = (previousIndex + 1) ?? 0;
             _trackParameterChanges = false;
-            base.SetParametersAndTrackChanges(parameters, ref changes, previousIndex: index);
+            base.SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount, previousIndex: index);
             Dictionary<string, object?>? __currentChanges = null;
             foreach (var parameter in parameters)
             {

@@ -19,7 +19,7 @@ namespace Telvevan.Components.Dialogs
         public string ContentText { get; set; }
 
         [Parameter]
-        public RenbetiaDialogAlertType? AlertType { get; set; }
+        public HexeDialogAlertType? AlertType { get; set; }
 
         [Parameter]
         public bool UseIcon { get; set; }
@@ -44,7 +44,8 @@ namespace Telvevan.Components.Dialogs
             {
                 Dictionary<int, Dictionary<string, object>> changes = default(Dictionary<int, Dictionary<string, object>>);
 
-                SetParametersAndTrackChanges(parameters, ref changes);
+                var renderRelevantChangeCount = 0;
+                SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount);
 
 
                 InvokeObserveParameterChangeMethods(changes, ref invokeObserveParameterChangeMethodsTasks);
@@ -77,7 +78,7 @@ namespace Telvevan.Components.Dialogs
         /// <param name="previousIndex">Index of Set Parameters call group depth by recursive. </param>
         /// <param name="changes">Changes above parent component(s) received by previousIndex argument. </param>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        protected override void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object>> changes, int? previousIndex = default(int?))
+        protected override void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object>> changes, ref int renderRelevantChangeCount, int? previousIndex = default(int?))
         {
             // default(int)=0, the parent group of set parameters.
             // previousIndex: 0(default, above this scope) => 1(base, this scope)
@@ -89,7 +90,7 @@ namespace Telvevan.Components.Dialogs
 
             _trackParameterChanges = false;
 
-            base.SetParametersAndTrackChanges(parameters, ref changes, index);
+            base.SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount, index);
 
             Dictionary<string, object> self = default(Dictionary<string, object>);
 
@@ -116,7 +117,7 @@ namespace Telvevan.Components.Dialogs
 
                     case "AlertType":
                         {
-                            RenbetiaDialogAlertType? value = (RenbetiaDialogAlertType?)param.Value;
+                            HexeDialogAlertType? value = (HexeDialogAlertType?)param.Value;
                             if (AlertType is null && param.Value is null )
                             {
                                 // no change
@@ -191,24 +192,24 @@ namespace Telvevan.Components.Dialogs
                 __builder.AddAttribute(1, "class", "renbetia-dialog-alert-icon-container");
                 switch (AlertType.Value)
                 {
-                    case RenbetiaDialogAlertType.Error:
+                    case HexeDialogAlertType.Error:
                     __builder.AddMarkupContent(2, "<div class=\"renbetia-dialog-alert-icon error\"><span class=\"x-mark\"><span class=\"line left\"></span>\n                            <span class=\"line right\"></span></span>\n                        <div class=\"placeholder\"></div>\n                        <div class=\"fix\"></div></div>");
                     break;
-                    case RenbetiaDialogAlertType.Success:
+                    case HexeDialogAlertType.Success:
                     __builder.AddMarkupContent(3, "<div class=\"renbetia-dialog-alert-icon success\"><span class=\"line tip\"></span>\n                        <span class=\"line long\"></span>\n                        <div class=\"placeholder\"></div>\n                        <div class=\"fix\"></div></div>");
                     break;
-                    case RenbetiaDialogAlertType.Warning:
+                    case HexeDialogAlertType.Warning:
                     __builder.AddMarkupContent(4, "<div class=\"renbetia-dialog-alert-icon warning\"><span class=\"body\"></span>\n                        <span class=\"dot\"></span></div>");
                     break;
-                    case RenbetiaDialogAlertType.Info:
+                    case HexeDialogAlertType.Info:
                     __builder.AddMarkupContent(5, "<div class=\"renbetia-dialog-alert-icon info\"><span class=\"body\"></span>\n                        <span class=\"dot\"></span></div>");
                     break;
                 }
                 __builder.CloseElement();
             }
 
-            __builder.OpenComponent<Telvevan.Components.Typography.RenbetiaText>(6);
-            __builder.AddComponentParameter(7, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Typography.RenbetiaTextAlign>(AlertType is not null && UseIcon ? Telvevan.Components.Typography.RenbetiaTextAlign.Center : Telvevan.Components.Typography.RenbetiaTextAlign.Left));
+            __builder.OpenComponent<Telvevan.Components.Typography.HexeText>(6);
+            __builder.AddComponentParameter(7, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Typography.HexeTextAlign>(AlertType is not null && UseIcon ? Telvevan.Components.Typography.HexeTextAlign.Center : Telvevan.Components.Typography.HexeTextAlign.Left));
             __builder.AddAttribute(8, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 __builder2.AddContent(9, (MarkupString)ContentText);
             }

@@ -14,7 +14,7 @@ namespace Telvevan.Components.Dialogs
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Naming", "CA1724", Justification = "Generated code")]
     [Telvevan.Components.Annotations.OptimizeSetParameters]
     [global::System.CodeDom.Compiler.GeneratedCode("Telvevan.Components.SourceGenerator.OptimizeSetParametersSourceGenerator", "2026.11.10.1")]
-    public abstract class RenbetiaChooserDialogContentComponentBase<TItem> : RenbetiaDialogContentComponentBase, IRenbetiaDialogContentWithResult<TItem> where TItem : class
+    public abstract class RenbetiaChooserDialogContentComponentBase<TItem> : RenbetiaDialogContentComponentBase, IHexeDialogContentWithResult<TItem> where TItem : class
     {
         protected int? _highlightedItemIndex;
 
@@ -85,7 +85,7 @@ namespace Telvevan.Components.Dialogs
             _highlightedItemIndex = GetSelectedItemIndex();
             StateHasChanged();
 
-            return DialogInstance.CloseAsync(RenbetiaDialogResultKind.Positive, false);
+            return DialogInstance.CloseAsync(HexeDialogResultKind.Positive, false);
         }
 
         private void RestoreHighlightOnSelection()
@@ -113,7 +113,7 @@ namespace Telvevan.Components.Dialogs
         /// <inheritdoc />
         protected override void BuildRenderTree(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
-            __builder.OpenComponent<Telvevan.Components.Layout.RenbetiaContainer>(0);
+            __builder.OpenComponent<Telvevan.Components.Layout.HexeContainer>(0);
             __builder.AddComponentParameter(1, "Layout", "column");
             __builder.AddAttribute(2, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
                 __builder2.OpenElement(3, "div");
@@ -149,7 +149,8 @@ namespace Telvevan.Components.Dialogs
             {
                 Dictionary<int, Dictionary<string, object>> changes = default(Dictionary<int, Dictionary<string, object>>);
 
-                SetParametersAndTrackChanges(parameters, ref changes);
+                var renderRelevantChangeCount = 0;
+                SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount);
 
 
                 InvokeObserveParameterChangeMethods(changes, ref invokeObserveParameterChangeMethodsTasks);
@@ -183,7 +184,7 @@ namespace Telvevan.Components.Dialogs
         /// <param name="previousIndex">Index of Set Parameters call group depth by recursive. </param>
         /// <param name="changes">Changes above parent component(s) received by previousIndex argument. </param>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        protected override void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object>> changes, int? previousIndex = default(int?))
+        protected override void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object>> changes, ref int renderRelevantChangeCount, int? previousIndex = default(int?))
         {
             // default(int)=0, the parent group of set parameters.
             // previousIndex: 0(default, above this scope) => 1(base, this scope)
@@ -195,7 +196,7 @@ namespace Telvevan.Components.Dialogs
 
             _trackParameterChanges = false;
 
-            base.SetParametersAndTrackChanges(parameters, ref changes, index);
+            base.SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount, index);
 
             Dictionary<string, object> self = default(Dictionary<string, object>);
 

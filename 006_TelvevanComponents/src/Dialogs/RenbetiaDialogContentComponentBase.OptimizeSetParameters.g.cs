@@ -13,10 +13,10 @@ namespace Telvevan.Components.Dialogs
     [global::System.Diagnostics.CodeAnalysis.SuppressMessage("Naming", "CA1724", Justification = "Generated code")]
     [Telvevan.Components.Annotations.OptimizeSetParameters]
     [global::System.CodeDom.Compiler.GeneratedCode("Telvevan.Components.SourceGenerator.OptimizeSetParametersSourceGenerator", "2026.11.10.1")]
-    public abstract class RenbetiaDialogContentComponentBase : ComponentBase, IRenbetiaDialogComponent
+    public abstract class RenbetiaDialogContentComponentBase : ComponentBase, IHexeDialogComponent
     {
         [Parameter]
-        public RenbetiaDialogInstance DialogInstance { get; set; }
+        public HexeDialogInstance DialogInstance { get; set; }
 
         protected bool IsInitialized { get; private set; }
 
@@ -28,7 +28,8 @@ namespace Telvevan.Components.Dialogs
             {
                 Dictionary<int, Dictionary<string, object>> changes = default(Dictionary<int, Dictionary<string, object>>);
 
-                SetParametersAndTrackChanges(parameters, ref changes);
+                var renderRelevantChangeCount = 0;
+                SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount);
 
             }
 
@@ -48,7 +49,7 @@ namespace Telvevan.Components.Dialogs
         /// <param name="previousIndex">Index of Set Parameters call group depth by recursive. </param>
         /// <param name="changes">Changes above parent component(s) received by previousIndex argument. </param>
         [EditorBrowsable(EditorBrowsableState.Never)]
-        protected virtual void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object>> changes, int? previousIndex = default(int?))
+        protected virtual void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object>> changes, ref int renderRelevantChangeCount, int? previousIndex = default(int?))
         {
             // default(int)=0, the parent group of set parameters.
             // previousIndex: 0(default, above this scope) => 1(override call super, base scope)
@@ -68,7 +69,7 @@ namespace Telvevan.Components.Dialogs
                 {
                     case "DialogInstance":
                         {
-                            RenbetiaDialogInstance value = (RenbetiaDialogInstance)param.Value;
+                            HexeDialogInstance value = (HexeDialogInstance)param.Value;
                             if (DialogInstance is null && param.Value is null )
                             {
                                 // no change

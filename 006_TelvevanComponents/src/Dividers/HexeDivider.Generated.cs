@@ -206,7 +206,7 @@ namespace Telvevan.Components.Dividers
 
             // Invoked even when nothing changed; OnParametersChanged relies on IsRenderRequired to
             // decide whether to act.
-            OnParametersChanged(new Annotations.HexeParameterChanges(thisChanges));
+            OnParametersChanged(new Annotations.RenbetiaParameterChanges(thisChanges));
         }
     #pragma warning restore 1998
     }

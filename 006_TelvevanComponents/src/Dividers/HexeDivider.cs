@@ -58,7 +58,7 @@ public partial class HexeDivider : ComponentBase
     /// render decision is applied.
     /// </summary>
     [ObserveParameterChange]
-    private void OnParametersChanged(Annotations.HexeParameterChanges parameterChanges)
+    private void OnParametersChanged(Annotations.RenbetiaParameterChanges parameterChanges)
     {
         // Classes are rebuilt only when a render is due, i.e. on first set or when any parameter
         // differs; otherwise the cached string stays valid.

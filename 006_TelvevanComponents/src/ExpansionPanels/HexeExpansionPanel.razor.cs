@@ -5,7 +5,6 @@ using Telvevan.Components.Annotations;
 using Telvevan.Components.Helpers;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Layout;
-using Telvevan.Components.Localization.Internal;
 using Telvevan.Validation;
 using Microsoft.AspNetCore.Components;
 

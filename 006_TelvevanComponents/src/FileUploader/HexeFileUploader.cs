@@ -106,7 +106,7 @@ public partial class HexeFileUploader : ComponentBase
     }
 
     [ObserveParameterChange]
-    void OnParametersChanged(HexeParameterChanges parameterChanges)
+    void OnParametersChanged(RenbetiaParameterChanges parameterChanges)
     {
         if (!IsInitialized)
         {
@@ -181,7 +181,7 @@ public partial class HexeFileUploader : ComponentBase
         _isDragInProgress = false;
         UpdateClasses();
         FilesChanged.InvokeAsync(Files).AndForget();
-        HexeJsInterops.Dom.SetPropertyValue($"{_elementId}-input-file", "value", null);
+        HexeJsInterops.Dom.SetPropertyValue($"{_elementId}-input-file", "value", (string?)null);
     }
 
     private void OnDragEnter()
@@ -475,7 +475,7 @@ public partial class HexeFileUploader : ComponentBase
             {
                 builder.OpenComponent<HexeIcon>(89);
                 builder.AddComponentParameter(90, "Class", "status-icon error");
-                builder.AddComponentParameter(91, "Icon", new HexeIconName(HexeWellKnownIconType.RemoveCircle));
+                builder.AddComponentParameter(91, "Icon", new HexeIconName(HexeWellKnownIconType.DoNotDisturbOn));
                 builder.CloseComponent();
             }
             else if (file.Status == HexeUploadFileStatus.Locked)
@@ -524,7 +524,7 @@ public partial class HexeFileUploader : ComponentBase
             if (file.Status == HexeUploadFileStatus.Removed)
             {
                 builder.OpenComponent<HexeIconButton>(113);
-                builder.AddComponentParameter(114, "Icon", new HexeIconName(HexeWellKnownIconType.Restore));
+                builder.AddComponentParameter(114, "Icon", new HexeIconName(HexeWellKnownIconType.Undo));
                 builder.AddComponentParameter(115, "Disabled", IsAddNewFileDisabled());
                 builder.AddComponentParameter(116, "OnClick", EventCallback.Factory.Create(this, () => RestoreFile(file)));
                 builder.CloseComponent();

@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 namespace Telvevan.Components.Filters;
 
 [OptimizeSetParameters]
-public partial class RenbetiaFiltersSidenavContentComponentBase<TFilters> : RenbetiaSidenavContentComponentBase, IRenbetiaSidenavContentWithResult<TFilters>
+public partial class RenbetiaFiltersSidenavContentComponentBase<TFilters> : HexeSidenavContentComponentBase, IHexeSidenavContentWithResult<TFilters>
             where TFilters : IFilters
 {
     /// <summary>

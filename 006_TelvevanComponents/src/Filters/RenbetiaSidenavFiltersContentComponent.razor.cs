@@ -13,7 +13,7 @@ namespace Telvevan.Components.Filters;
 /// </summary>
 [OptimizeSetParameters]
 [UnconditionalSuppressMessage("Trimming", "IL2111", Justification = "Blazor binds the annotated \"DynamicComponent.Type\" parameter through the reflection based parameter binding of the framework, which isn't code we can change. Every type reaching that parameter comes from a location annotated with \"LinkerFlags.COMPONENT\", so the trimmer preserves everything the dynamic rendering needs.")]
-public partial class RenbetiaSidenavFiltersContentComponent<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent, TFilters> : RenbetiaSidenavContentComponentBase, IRenbetiaSidenavContentWithResult<TFilters>
+public partial class RenbetiaSidenavFiltersContentComponent<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent, TFilters> : HexeSidenavContentComponentBase, IHexeSidenavContentWithResult<TFilters>
     where TFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
     where TFilters : IFilters
 {

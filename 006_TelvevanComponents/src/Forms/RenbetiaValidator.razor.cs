@@ -29,7 +29,7 @@ public partial class RenbetiaValidator : ComponentBase, IDisposable
     {
         if (CurrentEditContext is null)
         {
-            throw new InvalidOperationException("RenbetiaValidator requires a cascading parameter of type EditContext. For example, you can use RenbetiaValidator inside an RenbetiaForm.");
+            throw new InvalidOperationException("RenbetiaValidator requires a cascading parameter of type EditContext. For example, you can use RenbetiaValidator inside an HexeForm.");
         }
 
         // Handlers are detached from the previous context so a replaced form no longer triggers

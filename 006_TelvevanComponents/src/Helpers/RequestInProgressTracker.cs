@@ -9,18 +9,18 @@ namespace Telvevan.Components.Helpers;
 /// </summary>
 public class RequestInProgressTracker
 {
-    private readonly ConcurrentDictionary<RenbetiaPageRequestInProgress, HashSet<string?>> _requestsInProgress = new();
+    private readonly ConcurrentDictionary<HexePageRequestInProgress, HashSet<string?>> _requestsInProgress = new();
 
     public event Action? OnChange;
 
     public bool HasValue => !_requestsInProgress.IsEmpty;
 
-    public void Add(RenbetiaPageRequestInProgress requestInProgress)
+    public void Add(HexePageRequestInProgress requestInProgress)
     {
         Add(requestInProgress, (string?)null);
     }
 
-    public void Add(RenbetiaPageRequestInProgress requestInProgress, int? subType)
+    public void Add(HexePageRequestInProgress requestInProgress, int? subType)
     {
         Add(requestInProgress, subType?.ToString());
     }
@@ -28,7 +28,7 @@ public class RequestInProgressTracker
     /// <summary>
     /// Adding the same kind and sub-type twice keeps one entry, so a single Remove clears it.
     /// </summary>
-    public void Add(RenbetiaPageRequestInProgress requestInProgress, string? subType = null)
+    public void Add(HexePageRequestInProgress requestInProgress, string? subType = null)
     {
         _requestsInProgress
             .GetOrAdd(requestInProgress, _ => new())
@@ -36,12 +36,12 @@ public class RequestInProgressTracker
         OnChange?.Invoke();
     }
 
-    public void Remove(RenbetiaPageRequestInProgress requestInProgress)
+    public void Remove(HexePageRequestInProgress requestInProgress)
     {
         Remove(requestInProgress, (string?)null);
     }
 
-    public void Remove(RenbetiaPageRequestInProgress requestInProgress, int subType)
+    public void Remove(HexePageRequestInProgress requestInProgress, int subType)
     {
         Remove(requestInProgress, subType.ToString());
     }
@@ -50,7 +50,7 @@ public class RequestInProgressTracker
     /// A null or empty sub-type drops the whole kind, with all of its sub-types. A named sub-type
     /// drops only itself, and the kind goes once its set is empty.
     /// </summary>
-    public void Remove(RenbetiaPageRequestInProgress requestInProgress, string? subType)
+    public void Remove(HexePageRequestInProgress requestInProgress, string? subType)
     {
         if (!_requestsInProgress.TryGetValue(
                 requestInProgress, out HashSet<string?>? subTypes))
@@ -77,17 +77,17 @@ public class RequestInProgressTracker
         OnChange?.Invoke();
     }
 
-    public bool HasValueFor(RenbetiaPageRequestInProgress requestInProgress)
+    public bool HasValueFor(HexePageRequestInProgress requestInProgress)
     {
         return HasValueFor(requestInProgress, (string?)null);
     }
 
-    public bool HasValueFor(RenbetiaPageRequestInProgress requestInProgress, int? subType)
+    public bool HasValueFor(HexePageRequestInProgress requestInProgress, int? subType)
     {
         return HasValueFor(requestInProgress, subType?.ToString());
     }
 
-    public bool HasValueFor(RenbetiaPageRequestInProgress requestInProgress, string? subType)
+    public bool HasValueFor(HexePageRequestInProgress requestInProgress, string? subType)
     {
         bool found = _requestsInProgress.TryGetValue(requestInProgress, out HashSet<string?>? subTypes);
         // Without a sub-type any entry for the kind counts. With one, only that exact string does,
@@ -99,12 +99,12 @@ public class RequestInProgressTracker
         return found;
     }
 
-    public bool HasValueExcept(RenbetiaPageRequestInProgress requestInProgress)
+    public bool HasValueExcept(HexePageRequestInProgress requestInProgress)
     {
         return HasValueExcept(requestInProgress, (string?)null);
     }
 
-    public bool HasValueExcept(RenbetiaPageRequestInProgress requestInProgress, int? subType)
+    public bool HasValueExcept(HexePageRequestInProgress requestInProgress, int? subType)
     {
         return HasValueExcept(requestInProgress, subType?.ToString());
     }
@@ -113,7 +113,7 @@ public class RequestInProgressTracker
     /// True when something other than the given kind, or sub-type, is running. The check looks only
     /// at whether the kind is present, not at other kinds.
     /// </summary>
-    public bool HasValueExcept(RenbetiaPageRequestInProgress requestInProgress, string? subType)
+    public bool HasValueExcept(HexePageRequestInProgress requestInProgress, string? subType)
     {
 
         if (_requestsInProgress.IsEmpty)

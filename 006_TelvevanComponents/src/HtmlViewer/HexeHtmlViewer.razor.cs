@@ -239,7 +239,7 @@ namespace Telvevan.Components.HtmlViewer
             {
                 Name = _stringLocalizer["FitWidth"],
                 Action = EventCallback.Factory.Create(this, AdaptContentToWidth),
-                Icon = new HexeIconName(HexeWellKnownIconType.FitWidth),
+                Icon = new HexeIconName(HexeWellKnownIconType.FitScreen),
                 IsDisabled = () => string.IsNullOrEmpty(_htmlContentToRender)
             });
 
@@ -250,7 +250,7 @@ namespace Telvevan.Components.HtmlViewer
             }
         }
 
-        void WindowService_OnSizeChanged(Shared.HexeWindowSize _)
+        void WindowService_OnSizeChanged(Shared.RenbetiaWindowSize _)
         {
             if (!string.IsNullOrEmpty(Height))
             {
@@ -373,7 +373,7 @@ namespace Telvevan.Components.HtmlViewer
                     builder.AddAttribute(42, "class", "html-no-data-placeholder-container d-flex flex-column full-width full-height align-center justify-center");
 
                     builder.OpenComponent<HexeIcon>(43);
-                    builder.AddComponentParameter(44, "Icon", new HexeIconName(HexeWellKnownIconType.NoData));
+                    builder.AddComponentParameter(44, "Icon", new HexeIconName(HexeWellKnownIconType.Inbox));
                     builder.AddComponentParameter(45, "Size", (HexeIconSizeType?)HexeIconSizeType.Large);
                     builder.CloseComponent();
 

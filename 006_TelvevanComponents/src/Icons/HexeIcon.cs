@@ -49,7 +49,7 @@ public class HexeIcon : ComponentBase
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges _)
+    private void OnParametersChanged(RenbetiaParameterChanges _)
     {
         if (IsRenderRequired)
         {

@@ -21,7 +21,7 @@ public class HexeSvgIcon : ComponentBase
 
     public HexeSvgIcon(IHexeIconProvider iconProvider)
     {
-        Size = HexeIconSizeType.Normal;
+        Size = HexeIconSizeType.Medium;
         _glyph = string.Empty;
 
         _iconProvider = iconProvider;
@@ -56,7 +56,7 @@ public class HexeSvgIcon : ComponentBase
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges _)
+    private void OnParametersChanged(RenbetiaParameterChanges _)
     {
         if (IsRenderRequired)
         {

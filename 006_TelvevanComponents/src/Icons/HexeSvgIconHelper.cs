@@ -71,12 +71,12 @@ public static class HexeSvgIconHelper
     {
         return languageType switch
         {
-            LanguageType.it => ITALIAN_FLAG,
-            LanguageType.en => ENGLISH_FLAG,
-            LanguageType.es => SPANISH_FLAG,
-            LanguageType.fr => FRENCH_FLAG,
-            LanguageType.de => GERMAN_FLAG,
-            LanguageType.ru => RUSSIAN_FLAG,
+            LanguageType.Italian => ITALIAN_FLAG,
+            LanguageType.English => ENGLISH_FLAG,
+            LanguageType.Spanish => SPANISH_FLAG,
+            LanguageType.French => FRENCH_FLAG,
+            LanguageType.German => GERMAN_FLAG,
+            LanguageType.Russian => RUSSIAN_FLAG,
             _ => null
         };
     }

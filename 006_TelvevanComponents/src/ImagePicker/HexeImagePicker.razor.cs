@@ -33,7 +33,7 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
     [Parameter] public double? SelectionAspectRatio { get; set; }
     
     /// <summary>Il formato dell'immagine da restituire.</summary>
-    /// <remarks><see cref="HexeImagePickerImageType.JPEG"/> produce file più piccoli con qualità uguale o leggermente inferiore; <see cref="HexeImagePickerImageType.PNG"/> è preferibile quando si vuole preservare la trasparenza.</remarks>
+    /// <remarks><see cref="HexeImagePickerImageType.Jpeg"/> produce file più piccoli con qualità uguale o leggermente inferiore; <see cref="HexeImagePickerImageType.PNG"/> è preferibile quando si vuole preservare la trasparenza.</remarks>
     [Parameter] public HexeImagePickerImageType ImageType { get; set; }
     
     #endregion
@@ -54,7 +54,7 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
     private bool _isDragInProgress;
     private string _cssClass;
     private string _dropZoneClasses;
-    private HexeCropperDialogResult _cropperDialogResult;
+    private RenbetiaCropperDialogResult _cropperDialogResult;
     #endregion
 
     #region 🔹Constructors
@@ -72,7 +72,7 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
     #region 🔹Lifecycle
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // A new ImageUrl from the parent replaces any pending crop, so the earlier cropper result
         // is released before the new URL is shown.
@@ -130,7 +130,7 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
         return new HexeImagePickerResult
         {
             ImageContent = _cropperDialogResult.CroppedImageContent,
-            ContentType = ImageType == HexeImagePickerImageType.JPEG ? "image/jpeg" : "image/png"
+            ContentType = ImageType == HexeImagePickerImageType.Jpeg ? "image/jpeg" : "image/png"
         };
     }
 
@@ -209,8 +209,8 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
         // leaves _cropperDialogResult pointing at a disposed object.
         _cropperDialogResult?.Dispose();
 
-        HexeDialogResult<HexeCropperDialogResult> dialogResult =
-            await _dialogService.ShowAsync<HexeCropperDialogContent, HexeCropperDialogResult>(
+        HexeDialogResult<RenbetiaCropperDialogResult> dialogResult =
+            await _dialogService.ShowAsync<RenbetiaCropperDialogContent, RenbetiaCropperDialogResult>(
                 new HexeDialogOptions
                 {
                     Title = "Ritaglia e aggiusta",
@@ -220,16 +220,16 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
                 },
                 new Dictionary<string, object?>
                 {
-                    [nameof(HexeCropperDialogContent.InputFileElementId)] = _inputFileElementId,
-                    [nameof(HexeCropperDialogContent.SelectionAspectRatio)] = SelectionAspectRatio,
-                    [nameof(HexeCropperDialogContent.ImageType)] = ImageType == HexeImagePickerImageType.JPEG
+                    [nameof(RenbetiaCropperDialogContent.InputFileElementId)] = _inputFileElementId,
+                    [nameof(RenbetiaCropperDialogContent.SelectionAspectRatio)] = SelectionAspectRatio,
+                    [nameof(RenbetiaCropperDialogContent.ImageType)] = ImageType == HexeImagePickerImageType.Jpeg
                                                             ? "image/jpeg"
                                                             : "image/png"
                 });
 
         // Any outcome other than Ok, such as the neutral Cancel button, keeps the picker as it was
         // apart from the disposal above.
-        if (dialogResult.Kind != HexeDialogResultKind.Ok)
+        if (dialogResult.Kind != HexeDialogResultKind.Positive)
             return;
 
         // Data is assumed non-null whenever the dialog reports Ok.

@@ -14,7 +14,7 @@ using System.ComponentModel;
 namespace Telvevan.Components.Inputs;
 
 [OptimizeSetParameters]
-public partial class HexeAutocomplete<TValue>(IClientApplicationConfiguration applicationConfiguration) : HexeAutocompleteComponentBase<TValue, TValue>(applicationConfiguration)
+public partial class HexeAutocomplete<TValue>(IClientApplicationConfiguration applicationConfiguration) : RenbetiaAutocompleteComponentBase<TValue, TValue>(applicationConfiguration)
 {
     #region Element/component references
 

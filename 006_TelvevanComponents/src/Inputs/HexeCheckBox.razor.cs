@@ -27,7 +27,7 @@ public partial class HexeCheckBox : HexeCheckBoxComponentBase
     /// built, so it is never null at first render.
     /// </summary>
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // A change to the callback alone leaves the look unchanged, so it does not force a
         // rebuild. Any other changed parameter, or a Disabled change flagged by the base, does.
@@ -49,7 +49,7 @@ public partial class HexeCheckBox : HexeCheckBoxComponentBase
 
         // Not awaited, so the handler returns at once and the base rebuilds the class right away
         // without waiting for the parent.
-        _ = CheckedChanged.InvokeAsync(Checked)
+        CheckedChanged.InvokeAsync(Checked)
             .AndForget();
 
         base.OnInputChange(args);

@@ -85,7 +85,7 @@ public abstract partial class HexeCheckBoxComponentBase : ComponentBase
     /// and clears it.
     /// </summary>
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Uses OR-assignment so a pending request from another observer is never cleared here.
         _needUIUpdate |= parametersChanged.Contains(nameof(Disabled));

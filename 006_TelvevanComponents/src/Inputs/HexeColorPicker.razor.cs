@@ -136,7 +136,7 @@ public partial class HexeColorPicker
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         var valueChanged = false;
         // Comparing against _value means the parent echoing back the value this picker just raised
@@ -372,7 +372,7 @@ public partial class HexeColorPicker
         var newLum = isSaturation ? currentLum : Math.Clamp(componentValue, 0.0, 100.0);
         // Only saturation and brightness are taken from the round trip. The hue stays _hue, so a
         // zero saturation or luminance does not discard it.
-        var (_, normalizedSat, normalizedBri) = ColorHelper.HexToHsv(ColorHelper.NormalizeHex(ColorHelper.HslToHex(_hue, newSat, newLum), withAlpha: false));
+        var (_, normalizedSat, normalizedBri) = ColorHelper.HexToHsv(ColorHelper.NormalizeHex(ColorHelper.HslToHex(_hue, newSat, newLum), keepAlpha: false));
         _saturation = normalizedSat;
         _brightness = normalizedBri;
     }

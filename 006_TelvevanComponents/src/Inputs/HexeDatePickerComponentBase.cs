@@ -5,7 +5,7 @@ using Telvevan.Common.Extensions;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Buttons;
 using Telvevan.Common.Helpers;
-using Telvevan.Components.Interops.HexeJsInterops;
+using static Telvevan.Components.Interops.HexeJsInterops;
 using Telvevan.Components.Inputs.Picker;
 using Telvevan.Components.Icons;
 using Microsoft.AspNetCore.Components;
@@ -63,7 +63,7 @@ public abstract class HexeDatePickerComponentBase : ComponentBase
     public string? Style { get; set; }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // These lists depend only on the current culture and year, so they are built once, on the
         // first parameter pass.
@@ -607,7 +607,7 @@ public abstract class HexeDatePickerComponentBase : ComponentBase
         // When nothing changed at this index, the observer still runs, with empty changes.
         changes?.TryGetValue(index, out changedParameters);
         
-        OnParametersChanged(new HexeParameterChanges(changedParameters));
+        OnParametersChanged(new RenbetiaParameterChanges(changedParameters));
     }
 
     /// <inheritdoc />

@@ -96,7 +96,7 @@ public partial class HexeInputContainer : ComponentBase, IDisposable
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Classes are rebuilt only when some parameter actually changed, avoiding string work on
         // redundant parameter sets.

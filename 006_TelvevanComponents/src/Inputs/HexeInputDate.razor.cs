@@ -6,7 +6,6 @@ using Telvevan.Components.Helpers;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Popovers;
 using Telvevan.Components.Resources;
-using Telvevan.Components.Settings;
 using Telvevan.Components.Shared;
 using Telvevan.MVVM.Formatters;
 using Microsoft.AspNetCore.Components;
@@ -91,7 +90,7 @@ namespace Telvevan.Components.Inputs
             // the value is empty, when it parses to empty while the value is empty, or when it
             // parses to the same date already held. A failed parse with a non-empty value falls
             // through and raises ValueChanged with whatever parsedValue holds.
-            if (DateTimeFormatter.TryParseString(value, out var parsedValue) == false && Value == null ||
+            if (DateTimeFormatter.TryParseString(value, out DateOnly? parsedValue) == false && Value == null ||
                 (parsedValue == null && Value == null) ||
                 (parsedValue != null && Value != null && parsedValue.Value == Value.Value))
             {
@@ -247,7 +246,7 @@ namespace Telvevan.Components.Inputs
                     contentBuilder.AddAttribute(24, "id", _datePickerRefElementId);
                     contentBuilder.OpenComponent<HexeIconButton>(25);
                     contentBuilder.AddComponentParameter(26, "Class", "hexe-input-additional-icon-button");
-                    contentBuilder.AddComponentParameter(27, "Icon", new HexeIconName(HexeWellKnownIconType.Calendar));
+                    contentBuilder.AddComponentParameter(27, "Icon", new HexeIconName(HexeWellKnownIconType.CalendarMonth));
                     contentBuilder.AddComponentParameter(28, "OnClick", EventCallback.Factory.Create(this, new Action(() =>
                     {
                         _popoverRef!.Toggle(true);

@@ -2,8 +2,6 @@ using Telvevan.Common.Helpers;
 using Telvevan.Common.Models;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Buttons;
-using Telvevan.Components.Constants;
-using Telvevan.Components.Enums;
 using Telvevan.Components.Extensions;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Popovers;
@@ -159,7 +157,7 @@ public partial class HexeInputDateRange : HexeInputComponentBase<DateRange>
 			// does not parse and there was no value. In both cases ValueChanged carries no change,
 			// so nothing else would rewrite the box text.
 			var mustBeCleared = false;
-			if (DateTimeFormatter.TryParseString(inputText, ref newValue))
+			if (DateTimeFormatter.TryParseString(inputText, out newValue))
 			{
 				if (newValue == currentValue)
 				{
@@ -402,7 +400,7 @@ public partial class HexeInputDateRange : HexeInputComponentBase<DateRange>
 				contentBuilder.AddAttribute(39, "id", _dateRangePickerRefElementId);
 				contentBuilder.OpenComponent<HexeIconButton>(40);
 				contentBuilder.AddComponentParameter(41, "Class", "hexe-input-additional-icon-button");
-				contentBuilder.AddComponentParameter(42, "Icon", new HexeIconName(HexeWellKnownIconType.Calendar));
+				contentBuilder.AddComponentParameter(42, "Icon", new HexeIconName(HexeWellKnownIconType.CalendarMonth));
 				contentBuilder.AddComponentParameter(43, "OnClick", EventCallback.Factory.Create(this, () => _popoverRef.Toggle(true)));
 				contentBuilder.AddComponentParameter(44, "Disabled", Disabled || IsReadOnly);
 				// The calendar button is kept out of the tab order; the keyboard reaches the popup

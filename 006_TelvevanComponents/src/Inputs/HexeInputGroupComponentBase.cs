@@ -16,8 +16,8 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
 {
     protected bool _preventDefault;
     protected readonly string _inputElementId = ComponentHelper.CreateUniqueId("bgi");
-    private readonly List<HexeInputGroupItemBase<T>> _childrenInputGroupItems = [];
-    private HexeInputGroupItemBase<T>? _selectedInputGroupItem;
+    private readonly List<RenbetiaInputGroupItemBase<T>> _childrenInputGroupItems = [];
+    private RenbetiaInputGroupItemBase<T>? _selectedInputGroupItem;
     private int? _highlightedInputGroupItemButtonIndex;
     private bool _isDisposing;
     private bool _trackParameterChanges;
@@ -74,7 +74,7 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
     }
 
     [ObserveParameterChange(new string[] { })]
-    private void OnParametersChanged(HexeParameterChanges _)
+    private void OnParametersChanged(RenbetiaParameterChanges _)
     {
         if (!IsInitialized)
         {
@@ -155,7 +155,7 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
         }
     }
 
-    internal void SelectInputGroupItem(HexeInputGroupItemBase<T> inputGroupItem, bool updateValue = false)
+    internal void SelectInputGroupItem(RenbetiaInputGroupItemBase<T> inputGroupItem, bool updateValue = false)
     {
         if (_selectedInputGroupItem == inputGroupItem)
         {
@@ -184,7 +184,7 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
         }
     }
 
-    internal void AddInputGroupItem(HexeInputGroupItemBase<T> inputGroupItem)
+    internal void AddInputGroupItem(RenbetiaInputGroupItemBase<T> inputGroupItem)
     {
         _childrenInputGroupItems.Add(inputGroupItem);
 
@@ -194,7 +194,7 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
         }
     }
 
-    internal void RemoveInputGroupItem(HexeInputGroupItemBase<T> inputGroupItem)
+    internal void RemoveInputGroupItem(RenbetiaInputGroupItemBase<T> inputGroupItem)
     {
         _childrenInputGroupItems.Remove(inputGroupItem);
 
@@ -300,7 +300,8 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
             Dictionary<int, Dictionary<string, object?>>? __observeParameterChangeMethodParameterChanges = null;
 
             // Collect parameter changes
-            SetParametersAndTrackChanges(parameters, ref __observeParameterChangeMethodParameterChanges);
+            var renderRelevantChangeCount = 0;
+            SetParametersAndTrackChanges(parameters, ref __observeParameterChangeMethodParameterChanges, ref renderRelevantChangeCount);
 
             // Invoke Observe Parameter Change methods
             InvokeObserveParameterChangeMethods(__observeParameterChangeMethodParameterChanges, ref __invokeObserveParameterChangeMethodTasks);
@@ -319,7 +320,7 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]
-    protected virtual void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object?>>? changes, int? previousIndex = null)
+    protected virtual void SetParametersAndTrackChanges(ParameterView parameters, ref Dictionary<int, Dictionary<string, object?>>? changes, ref int renderRelevantChangeCount, int? previousIndex = null)
     {
         var __index = (previousIndex ?? -1) + 1;
         _trackParameterChanges = false;
@@ -472,7 +473,7 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
             }
         }
 
-        OnParametersChanged(new HexeParameterChanges(__changes));
+        OnParametersChanged(new RenbetiaParameterChanges(__changes));
     }
 
     #endregion Generated Methods

@@ -188,14 +188,14 @@ public class HexeInputIcon : HexeInputComponentBase<string>, IDisposable
 
         if(openPopover)
         {
-            _popoverRef.Toggle(forceOpen: true);
+            _popoverRef.Toggle(forceVisible: true);
             // The virtualizer measures its scroll container, so it is re-initialized after the
             // popover has become visible.
             _virtualizeRef?.ReInitDom();
         }
         else
         {
-            _popoverRef.Toggle(forceOpen: false);
+            _popoverRef.Toggle(forceVisible: false);
         }
 
         RequireRender();
@@ -448,7 +448,7 @@ public class HexeInputIcon : HexeInputComponentBase<string>, IDisposable
 
                 containerBuilder.OpenComponent<HexeIcon>(32);
                 containerBuilder.AddComponentParameter(33, "Class", _dropdownIconClass);
-                containerBuilder.AddComponentParameter(34, "Icon", new HexeIconName(HexeWellKnownIconType.ExpandMore));
+                containerBuilder.AddComponentParameter(34, "Icon", new HexeIconName(HexeWellKnownIconType.KeyboardArrowDown));
                 containerBuilder.CloseComponent();
 
                 containerBuilder.CloseElement();

@@ -1,12 +1,10 @@
 using System.CodeDom.Compiler;
 using Telvevan.Common.Helpers;
-using Telvevan.Components.Abstractions;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Buttons;
 using Telvevan.Components.Extensions;
 using Telvevan.Components.Helpers;
 using Telvevan.Components.Icons;
-using Telvevan.Components.Inputs.Abstractions;
 using Telvevan.Components.Shared;
 using Telvevan.MVVM.Formatters;
 using Microsoft.AspNetCore.Components;
@@ -75,7 +73,7 @@ public class HexeInputNumber<T> : HexeInputComponentBase<T>
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         if (!IsInitialized)
         {
@@ -447,7 +445,7 @@ public class HexeInputNumber<T> : HexeInputComponentBase<T>
             __builder2.AddAttribute(15, "placeholder", Placeholder);
             __builder2.AddAttribute(16, "disabled", Disabled);
             __builder2.AddAttribute(17, "readonly", IsReadOnly);
-            __builder2.AddAttribute(18, "tabindex", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(TabIndex));
+            __builder2.AddAttribute(18, "tabindex", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int?>(TabIndex));
             __builder2.AddAttribute(19, "value", _inputText);
             __builder2.AddAttribute(20, "onchange", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(this, Telvevan.Components.Helpers.EventHelper.AsNonRenderingEventHandler<global::Microsoft.AspNetCore.Components.ChangeEventArgs>(OnInputTextChangeAsync)));
             __builder2.AddAttribute(21, "onkeydown", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, Telvevan.Components.Helpers.EventHelper.AsNonRenderingEventHandler<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(OnInputKeyDown)));
@@ -464,8 +462,8 @@ public class HexeInputNumber<T> : HexeInputComponentBase<T>
                 __builder2.AddAttribute(29, "onclick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Increment));
                 __builder2.OpenComponent<global::Telvevan.Components.Icons.HexeIcon>(30);
                 __builder2.AddComponentParameter(31, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconName>(HexeIconName.WELL_KNOWN_EXPAND_LESS));
-                __builder2.AddComponentParameter(32, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconVariantType>(HexeIconVariantType.SOLID));
-                __builder2.AddComponentParameter(33, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconSizeType?>(HexeIconSizeType.SMALL));
+                __builder2.AddComponentParameter(32, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconVariantType>(HexeIconVariantType.Filled));
+                __builder2.AddComponentParameter(33, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconSizeType?>(HexeIconSizeType.Small));
                 __builder2.CloseComponent();
                 __builder2.CloseElement();
                 __builder2.AddMarkupContent(34, "\r\n\r\n            ");
@@ -476,8 +474,8 @@ public class HexeInputNumber<T> : HexeInputComponentBase<T>
                 __builder2.AddAttribute(39, "onclick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Decrement));
                 __builder2.OpenComponent<global::Telvevan.Components.Icons.HexeIcon>(40);
                 __builder2.AddComponentParameter(41, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconName>(HexeIconName.WELL_KNOWN_EXPAND_MORE));
-                __builder2.AddComponentParameter(42, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconVariantType>(HexeIconVariantType.SOLID));
-                __builder2.AddComponentParameter(43, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconSizeType?>(HexeIconSizeType.SMALL));
+                __builder2.AddComponentParameter(42, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconVariantType>(HexeIconVariantType.Filled));
+                __builder2.AddComponentParameter(43, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Icons.HexeIconSizeType?>(HexeIconSizeType.Small));
                 __builder2.CloseComponent();
                 __builder2.CloseElement();
                 __builder2.CloseElement();

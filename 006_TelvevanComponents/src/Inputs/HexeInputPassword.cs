@@ -79,7 +79,7 @@ public class HexeInputPassword : HexeInputComponentBase<string>
             __builder2.AddAttribute(14, "class", "hexe-input-root");
             __builder2.AddAttribute(15, "placeholder", Placeholder);
             __builder2.AddAttribute(16, "disabled", Disabled);
-            __builder2.AddAttribute(17, "tabindex", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(TabIndex));
+            __builder2.AddAttribute(17, "tabindex", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int?>(TabIndex));
             __builder2.AddAttribute(18, "readonly", IsReadOnly);
             __builder2.AddAttribute(19, "value", _inputText);
             // The browser's change event fires when the edit is committed (blur or Enter), not on

@@ -12,7 +12,6 @@ namespace Telvevan.Components.Inputs
     using System.Net.Http.Json;
     using System.Threading.Tasks;
     using Microsoft.AspNetCore.Components;
-    using Microsoft.AspNetCore.Components.Binding;
     using Microsoft.AspNetCore.Components.Forms;
     using Microsoft.AspNetCore.Components.Routing;
     using Microsoft.AspNetCore.Components.Web;
@@ -21,13 +20,9 @@ namespace Telvevan.Components.Inputs
     using Microsoft.Extensions.DependencyInjection;
     using Microsoft.JSInterop;
 using System.CodeDom.Compiler;
-using Telvevan.MVVM.Abstractions.Messengers;
 using Telvevan.Components.ViewModels;
-using Telvevan.Abstractions;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Shared;
-using Telvevan.Components.Services.Interfaces;
-using Telvevan.Components.Services.Messages;
 using Telvevan.Components.Helpers;
 using Telvevan.Common.Helpers;
 using Telvevan.Components.Resources;

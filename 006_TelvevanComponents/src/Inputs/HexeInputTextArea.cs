@@ -1,13 +1,11 @@
 using CommunityToolkit.HighPerformance.Helpers;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Helpers;
-using Telvevan.Components.Validation;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using System.ComponentModel;
 using System.Text;
-using ThrowHelper = Telvevan.MVVM.Helpers.ThrowHelper;
 
 namespace Telvevan.Components.Inputs;
 
@@ -35,7 +33,7 @@ public class HexeInputTextArea : HexeInputComponentBase<string>
     public override string InputElementId { get; } = ComponentHelper.CreateUniqueId("inptxa");
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Style is rebuilt only when some render-relevant parameter changed or on first set, so
         // unchanged parameter sets keep the cached _style string.
@@ -259,7 +257,7 @@ public class HexeInputTextArea : HexeInputComponentBase<string>
         // Reads the old values recorded for this inheritance level; parameters stays null if that
         // level had no changes.
         changes?.TryGetValue(index, out parameters);
-        OnParametersChanged(new HexeParameterChanges(parameters));
+        OnParametersChanged(new RenbetiaParameterChanges(parameters));
     }
 
     // Primary content, builds the rendering tree for the component.

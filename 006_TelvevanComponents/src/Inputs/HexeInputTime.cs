@@ -2,7 +2,6 @@ using Telvevan.Components.Buttons;
 using Telvevan.Components.Extensions;
 using Telvevan.Components.Popovers;
 using Telvevan.Components.Shared;
-using Telvevan.Components.Validation;
 using Telvevan.MVVM.Formatters;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
@@ -110,12 +109,12 @@ public class HexeInputTime : HexeInputComponentBase<TimeOnly?>
             if (args.Key == _applicationConfiguration.DefaultHotKeys.Close.KeyEventValue)
             {
                 _preventDefault = true;
-                _ = _popoverRef!.Toggle(false);
+                _popoverRef!.Toggle(false);
             }
             else if (args.Key == _applicationConfiguration.DefaultHotKeys.LookupActivation.KeyEventValue)
             {
                 _preventDefault = true;
-                _ = _popoverRef!.Toggle(true);
+                _popoverRef!.Toggle(true);
             }
         }
 
@@ -133,7 +132,7 @@ public class HexeInputTime : HexeInputComponentBase<TimeOnly?>
         // The popover is closed only when a time was picked; a null value leaves it open.
         if (value.HasValue)
         {
-            _ = _popoverRef!.Toggle(false);
+            _popoverRef!.Toggle(false);
         }
 
         // Focus returns to the text input after a pick.
@@ -267,9 +266,9 @@ public class HexeInputTime : HexeInputComponentBase<TimeOnly?>
                 __builder2.AddAttribute(24, "id", InputElementId + "-time-picker");
                 __builder2.OpenComponent<HexeIconButton>(25);
                 __builder2.AddComponentParameter(26, "Class", "hexe-input-additional-icon-button");
-                __builder2.AddComponentParameter(27, "Icon", new Icons.HexeIconName(Icons.HexeWellKnownIconType.Clock));
+                __builder2.AddComponentParameter(27, "Icon", new Icons.HexeIconName(Icons.HexeWellKnownIconType.Schedule));
 #pragma warning disable BL0006 // Do not use RenderTree types
-                __builder2.AddComponentParameter(28, "OnClick", EventCallback.Factory.Create(this, (Action) (() => { _ = _popoverRef!.Toggle(true); })));
+                __builder2.AddComponentParameter(28, "OnClick", EventCallback.Factory.Create(this, (Action) (() => { _popoverRef!.Toggle(true); })));
 #pragma warning restore BL0006
                 // TabIndex -1 keeps the clock button out of keyboard tab order; the hot keys reach
                 // the picker instead.

@@ -288,7 +288,7 @@ public partial class
                 contentBuilder.AddAttribute(41, "id", InputElementId + "-end-time-range-picker");
                 contentBuilder.OpenComponent<HexeIconButton>(42);
                 contentBuilder.AddComponentParameter(43, "Class", "hexe-input-additional-icon-button");
-                contentBuilder.AddComponentParameter(44, "Icon", new HexeIconName(HexeWellKnownIconType.Clock));
+                contentBuilder.AddComponentParameter(44, "Icon", new HexeIconName(HexeWellKnownIconType.Schedule));
                 contentBuilder.AddComponentParameter(45, "OnClick",
                     EventCallback.Factory.Create(this, () => { _startTimePopoverRef.Toggle(true); }));
                 contentBuilder.AddComponentParameter(46, "Disabled", Disabled || IsReadOnly);

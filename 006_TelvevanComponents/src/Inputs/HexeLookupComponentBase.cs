@@ -27,7 +27,7 @@ namespace Telvevan.Components.Inputs;
 /// <typeparam name="TIdentifier">The type of the unique identifier for each lookup item.</typeparam>
 /// <typeparam name="TLookupOptions">The type of options used to configure lookup behavior. Must implement <see cref="IHexeFuzzyLookupOptions{TFilters}"/>.</typeparam>
 [OptimizeSetParameters]
-public abstract partial class HexeLookupComponentBase<TLookupItem, TValue, TFilters, TIdentifier, TLookupOptions> : HexeAutocompleteComponentBase<TLookupItem, TValue>
+public abstract partial class HexeLookupComponentBase<TLookupItem, TValue, TFilters, TIdentifier, TLookupOptions> : RenbetiaAutocompleteComponentBase<TLookupItem, TValue>
     where TLookupItem : ILookupItem<TIdentifier>
     where TFilters : IFuzzySearchFilter, new()
     where TLookupOptions : IHexeFuzzyLookupOptions<TFilters>

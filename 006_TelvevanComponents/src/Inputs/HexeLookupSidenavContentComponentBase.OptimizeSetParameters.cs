@@ -85,7 +85,7 @@ public abstract partial class HexeLookupSidenavContentComponentBase<TValue, TFil
                 // component.
                 dropDownMenuReferenceBuilder.AddAttribute(2, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(context.Toggle)));
 
-                dropDownMenuReferenceBuilder.AddAttribute(3, "EndIcon", new HexeIconName(HexeWellKnownIconType.DropDown));
+                dropDownMenuReferenceBuilder.AddAttribute(3, "EndIcon", new HexeIconName(HexeWellKnownIconType.ArrowDropDown));
 
                 dropDownMenuReferenceBuilder.AddAttribute(4, "ChildContent", (RenderFragment)((RenderTreeBuilder buttonContentBuilder) =>
                 {
@@ -226,8 +226,9 @@ public abstract partial class HexeLookupSidenavContentComponentBase<TValue, TFil
         if (_trackParameterChanges)
         {
             Dictionary<int, Dictionary<string, object?>>? changes = null;
+            var renderRelevantChangeCount = 0;
 
-            SetParametersAndTrackChanges(parameters, ref changes);
+            SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount);
              
             // Observers run before the base call; synchronous handlers such as UpdateSelection see
             // the new Selection straight away.
@@ -262,7 +263,7 @@ public abstract partial class HexeLookupSidenavContentComponentBase<TValue, TFil
     /// <param name="changes">A dictionary to receive recorded changes for all parameters that have changed, keyed by parameter index and name.</param>
     /// <param name="previousIndex">The index of the previous parameter change group, or null if this is the first group of changes.</param>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    protected override void SetParametersAndTrackChanges(ParameterView parameters, ref global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.Dictionary<string, object?>> changes, global::System.Int32? previousIndex = default(global::System.Int32?))
+    protected override void SetParametersAndTrackChanges(ParameterView parameters, ref global::System.Collections.Generic.Dictionary<int, global::System.Collections.Generic.Dictionary<string, object?>> changes, ref int renderRelevantChangeCount, global::System.Int32? previousIndex = default(global::System.Int32?))
     {
         // The index gives this class its own slot in the changes map;
         // InvokeObserveParameterChangeMethods must compute the same value.
@@ -270,7 +271,7 @@ public abstract partial class HexeLookupSidenavContentComponentBase<TValue, TFil
 
         this._trackParameterChanges = false;
 
-        base.SetParametersAndTrackChanges(parameters, ref changes, index);
+        base.SetParametersAndTrackChanges(parameters, ref changes, ref renderRelevantChangeCount, index);
 
         Dictionary<string, object?>? changedParameters = null;
 

@@ -1,4 +1,3 @@
-using Telvevan.Components.JsInterop;
 using Telvevan.MVVM.Filters;
 
 

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Telvevan.Components.JsInterop;
 using Telvevan.MVVM.Abstractions;
 using Telvevan.MVVM.Filters;
 

@@ -81,7 +81,7 @@ public partial class HexeMarkdownEditor : HexeInputComponentBase<string>, IOnCon
 	private string LinkAnchorElementId => InputElementId + "-link-anchor";
 
 	[ObserveParameterChange]
-	private void OnParametersChanged(HexeParameterChanges parametersChanged)
+	private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
 	{
 		if (_isEditorInitialized)
 		{
@@ -364,19 +364,19 @@ public partial class HexeMarkdownEditor : HexeInputComponentBase<string>, IOnCon
 	// iterates over the array, so it needs no other change.
 	private static readonly MarkdownToolbarButton[] TOOLBAR_BUTTONS =
 	[
-		new() { Name = "bold", Feature = HexeMarkdownEditorFeature.Bold, IconRole = HexeWellKnownIconType.TextBold, CommandKey = "ToggleStrong", TooltipKey = nameof(Translations.Bold) },
-		new() { Name = "italic", Feature = HexeMarkdownEditorFeature.Italic, IconRole = HexeWellKnownIconType.TextItalic, CommandKey = "ToggleEmphasis", TooltipKey = nameof(Translations.Italic) },
-		new() { Name = "strikethrough", Feature = HexeMarkdownEditorFeature.Strikethrough, IconRole = HexeWellKnownIconType.TextStrikethrough, CommandKey = "ToggleStrikeThrough", TooltipKey = nameof(Translations.Strikethrough) },
-		new() { Name = "headings", Feature = HexeMarkdownEditorFeature.Headings, IconRole = HexeWellKnownIconType.TextHeader, CommandKey = "WrapInHeading", PayloadJson = "2", TooltipKey = nameof(Translations.Heading) },
-		new() { Name = "bulletlist", Feature = HexeMarkdownEditorFeature.BulletList, IconRole = HexeWellKnownIconType.ListBulleted, CommandKey = "WrapInBulletList", TooltipKey = nameof(Translations.BulletList) },
-		new() { Name = "orderedlist", Feature = HexeMarkdownEditorFeature.OrderedList, IconRole = HexeWellKnownIconType.ListNumbered, CommandKey = "WrapInOrderedList", TooltipKey = nameof(Translations.OrderedList) },
-		new() { Name = "tasklist", Feature = HexeMarkdownEditorFeature.TaskList, IconRole = HexeWellKnownIconType.ListChecked, CommandKey = "ToggleTaskList", TooltipKey = nameof(Translations.TaskList) },
+		new() { Name = "bold", Feature = HexeMarkdownEditorFeature.Bold, IconRole = HexeWellKnownIconType.FormatBold, CommandKey = "ToggleStrong", TooltipKey = nameof(Translations.Bold) },
+		new() { Name = "italic", Feature = HexeMarkdownEditorFeature.Italic, IconRole = HexeWellKnownIconType.FormatItalic, CommandKey = "ToggleEmphasis", TooltipKey = nameof(Translations.Italic) },
+		new() { Name = "strikethrough", Feature = HexeMarkdownEditorFeature.Strikethrough, IconRole = HexeWellKnownIconType.FormatStrikethrough, CommandKey = "ToggleStrikeThrough", TooltipKey = nameof(Translations.Strikethrough) },
+		new() { Name = "headings", Feature = HexeMarkdownEditorFeature.Headings, IconRole = HexeWellKnownIconType.Title, CommandKey = "WrapInHeading", PayloadJson = "2", TooltipKey = nameof(Translations.Heading) },
+		new() { Name = "bulletlist", Feature = HexeMarkdownEditorFeature.BulletList, IconRole = HexeWellKnownIconType.FormatListBulleted, CommandKey = "WrapInBulletList", TooltipKey = nameof(Translations.BulletList) },
+		new() { Name = "orderedlist", Feature = HexeMarkdownEditorFeature.OrderedList, IconRole = HexeWellKnownIconType.FormatListNumbered, CommandKey = "WrapInOrderedList", TooltipKey = nameof(Translations.OrderedList) },
+		new() { Name = "tasklist", Feature = HexeMarkdownEditorFeature.TaskList, IconRole = HexeWellKnownIconType.Checklist, CommandKey = "ToggleTaskList", TooltipKey = nameof(Translations.TaskList) },
 		new() { Name = "link", Feature = HexeMarkdownEditorFeature.Links, IconRole = HexeWellKnownIconType.Link, CommandKey = LINK_COMMAND_KEY, TooltipKey = nameof(Translations.Link) },
-		new() { Name = "blockquote", Feature = HexeMarkdownEditorFeature.BlockQuote, IconRole = HexeWellKnownIconType.Quote, CommandKey = "WrapInBlockquote", TooltipKey = nameof(Translations.Quote) },
-		new() { Name = "horizontalrule", Feature = HexeMarkdownEditorFeature.HorizontalRule, IconRole = HexeWellKnownIconType.LayoutDividerHorizontal, CommandKey = "InsertHr", TooltipKey = nameof(Translations.HorizontalRule) },
+		new() { Name = "blockquote", Feature = HexeMarkdownEditorFeature.BlockQuote, IconRole = HexeWellKnownIconType.FormatQuote, CommandKey = "WrapInBlockquote", TooltipKey = nameof(Translations.Quote) },
+		new() { Name = "horizontalrule", Feature = HexeMarkdownEditorFeature.HorizontalRule, IconRole = HexeWellKnownIconType.HorizontalRule, CommandKey = "InsertHr", TooltipKey = nameof(Translations.HorizontalRule) },
 		new() { Name = "table", Feature = HexeMarkdownEditorFeature.Table, IconRole = HexeWellKnownIconType.Table, CommandKey = INSERT_TABLE_COMMAND_KEY, TooltipKey = nameof(Translations.Table) },
 		// Undo/redo are always offered, independent of Features.
-		new() { Name = "undo", Feature = null, IconRole = HexeWellKnownIconType.ArrowUndo, CommandKey = "Undo", TooltipKey = nameof(Translations.Undo) },
-		new() { Name = "redo", Feature = null, IconRole = HexeWellKnownIconType.ArrowRedo, CommandKey = "Redo", TooltipKey = nameof(Translations.Redo) }
+		new() { Name = "undo", Feature = null, IconRole = HexeWellKnownIconType.Undo, CommandKey = "Undo", TooltipKey = nameof(Translations.Undo) },
+		new() { Name = "redo", Feature = null, IconRole = HexeWellKnownIconType.Redo, CommandKey = "Redo", TooltipKey = nameof(Translations.Redo) }
 	];
 }

@@ -117,7 +117,7 @@ public class HexeMultiLookup<[DynamicallyAccessedMembers(DynamicallyAccessedMemb
 
         // A cancelled or dismissed panel leaves Value untouched. Only an accepted result replaces
         // the whole list.
-        if (sidenavResult.Kind == HexeSidenavResultKind.Accepted)
+        if (sidenavResult.Kind == HexeSidenavResultKind.Positive)
             ValueChanged.InvokeAsync(sidenavResult.Data).AndForget();
 
         Focus();

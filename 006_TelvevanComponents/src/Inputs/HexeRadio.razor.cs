@@ -2,13 +2,12 @@ using System.Text;
 using Telvevan.Components.Helpers;
 using Telvevan.Components.Skeleton;
 using Telvevan.Components.Typography;
-using Telvevan.MVVM.Messages;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 
 namespace Telvevan.Components.Inputs;
 
-public partial class HexeRadio<T> : HexeInputGroupItemBase<T>
+public partial class HexeRadio<T> : RenbetiaInputGroupItemBase<T>
 {
     /// <summary>
     /// Created once per instance, so each radio's root div keeps a distinct id across renders.

@@ -11,7 +11,6 @@ using Telvevan.Components.Icons;
 using Telvevan.Components.Interops;
 using Telvevan.Components.Popovers;
 using Telvevan.Components.Shared;
-using Telvevan.Components.Types;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -169,7 +168,7 @@ public abstract class HexeSelectBase<TItem, TValue> : HexeInputComponentBase<TVa
         _highlightedListItemIndex = index < 0 ? null : index;
 
         _items.ForEach(item => item.SetHightlighted(false));
-        item.SetHightlighted();
+        item.SetHightlighted(true);
         StateHasChanged();
     }
 
@@ -276,7 +275,7 @@ public abstract class HexeSelectBase<TItem, TValue> : HexeInputComponentBase<TVa
         if (_highlightedListItemIndex.HasValue) _items[_highlightedListItemIndex.Value].SetHightlighted(false);
 
         // set highlight to the new value
-        _items[newItemToHighLightIndex].SetHightlighted();        
+        _items[newItemToHighLightIndex].SetHightlighted(true);        
         _highlightedListItemIndex = newItemToHighLightIndex;
 
         // Scrolls the newly highlighted item into view inside the list, which is limited to 290px

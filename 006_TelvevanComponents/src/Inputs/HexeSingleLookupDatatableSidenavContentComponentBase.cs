@@ -25,7 +25,7 @@ namespace Telvevan.Components.Inputs
     /// <typeparam name="TFilters">Type of filters (must be derived from <see cref="IFilters"/>).</typeparam>
     /// <typeparam name="TIdentifier">Type of identifier (-1, 13, "91e7977c-957d-412f-8bbd-040c475fef05" etc.).</typeparam>
     [HexeInteropBundleType(HexeInteropBundleType.Full)]
-    public abstract class HexeSingleLookupDatatableSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier> : HexeSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
+    public abstract class HexeSingleLookupDatatableSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier> : RenbetiaSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
         where TLookupItem : class, ILookupItem<TIdentifier>
         where TFilters : IFilters
     {
@@ -136,7 +136,7 @@ namespace Telvevan.Components.Inputs
     /// <typeparam name="TFilters">Type of filters (must be derived from <see cref="IFilters"/>).</typeparam>
     /// <typeparam name="TIdentifier">Type of identifier (-1, 13, "91e7977c-957d-412f-8bbd-040c475fef05" etc.).</typeparam>
     [HexeInteropBundleType(HexeInteropBundleType.Full)]
-    public abstract class HexeSingleLookupTreeViewSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier> : HexeSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
+    public abstract class HexeSingleLookupTreeViewSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier> : RenbetiaSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
         where TLookupItem : class, ILookupItem<TIdentifier>, ITreeViewItem<TIdentifier>
         where TFilters : IFilters
         where TIdentifier : struct

@@ -43,7 +43,7 @@ public partial class HexeSwitch : ComponentBase
     /// parameter changed, so a new CheckedChanged alone leaves it as is.
     /// </summary>
     [ObserveParameterChange]
-    void OnParametersChanged(HexeParameterChanges changes)
+    void OnParametersChanged(RenbetiaParameterChanges changes)
     {
         if (IsRenderRequired)
         {

@@ -224,7 +224,7 @@ namespace Telvevan.Components.Inputs
             var currentIndex = (previousIndex + 1).GetValueOrDefault();
             var componentChanges = (Dictionary<string, object>)null;
             changes?.TryGetValue(currentIndex, out componentChanges);
-            OnParametersChanged(new HexeParameterChanges(componentChanges));
+            OnParametersChanged(new RenbetiaParameterChanges(componentChanges));
         }
         #nullable restore
     }

@@ -60,7 +60,7 @@ public partial class HexeTimePicker : ComponentBase
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         if (!IsInitialized || parametersChanged.Contains(nameof(IsAMPM)))
         {

@@ -30,7 +30,7 @@ public partial class HexeTriStateCheckBox : HexeCheckBoxComponentBase
     public HexeIconName IndeterminateIcon { get; set; } = new HexeIconName(HexeWellKnownIconType.IndeterminateCheckBox);
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // A StateChanged-only change is ignored for the same reason as in the two-state box.
         _needUIUpdate |= parametersChanged.CountExcept(nameof(StateChanged)) > 0;
@@ -59,7 +59,7 @@ public partial class HexeTriStateCheckBox : HexeCheckBoxComponentBase
                 break;
         }
 
-        _ = StateChanged.InvokeAsync(State)
+        StateChanged.InvokeAsync(State)
             .AndForget();
 
         base.OnInputChange(args);

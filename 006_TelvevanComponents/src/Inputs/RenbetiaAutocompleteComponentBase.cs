@@ -21,7 +21,7 @@ namespace Telvevan.Components.Inputs;
 
 [OptimizeSetParameters]
 [GeneratedCode("Telvevan.Components.SourceGenerator.OptimizeSetParametersSourceGenerator", "2026.11.10.1")]
-public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : RenbetiaInputComponentBase<TValue>, IDisposable
+public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : HexeInputComponentBase<TValue>, IDisposable
 {
 
 
@@ -72,7 +72,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : Renbeti
     /// <summary>
     /// The <see cref="RenbetiaPopover"/> reference.
     /// </summary>
-    protected RenbetiaPopover? _popover;
+    protected HexePopover? _popover;
     protected bool _preventDefault;
 
     /// <summary>
@@ -488,7 +488,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : Renbeti
             return;
         }
 
-        builder.OpenComponent<RenbetiaProgressLinear>(0);
+        builder.OpenComponent<HexeProgressLinear>(0);
         builder.AddComponentParameter(1, "IsIndeterminate", true);
         builder.AddComponentParameter(2, "Size", 4);
         builder.AddComponentParameter(3, "Style", "position:absolute; width:100%; bottom:0; overflow:hidden; border-bottom-right-radius:6px; border-bottom-left-radius:6px;");
@@ -529,7 +529,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : Renbeti
         if (nextHighlightedItemIndex != _highlightedListItemIndex)
         {
             _highlightedListItemIndex = nextHighlightedItemIndex;
-            Interops.RenbetiaJsInterops.Dom.ScrollToElementWhenHidden(GetListItemHtmlId(_highlightedListItemIndex.Value));
+            Interops.HexeJsInterops.Dom.ScrollToElementWhenHidden(GetListItemHtmlId(_highlightedListItemIndex.Value));
             RequireRender();
             StateHasChanged();
         }
@@ -555,7 +555,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : Renbeti
 
     protected RenderFragment RenderDropdown => builder =>
     {
-        builder.OpenComponent<RenbetiaPopover>(4);
+        builder.OpenComponent<HexePopover>(4);
         builder.AddComponentParameter(5, "ReferenceElementId", InputElementId);
         builder.AddComponentParameter(6, "SameWidthAsReference", true);
         builder.AddComponentParameter(7, "Class", "renbetia-elevation-3");
@@ -590,7 +590,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : Renbeti
             contentBuilder.CloseElement();
             contentBuilder.AddContent(21, RenderDropdownAdditionalContent);
         }));
-        builder.AddComponentReferenceCapture(22, value => _popover = (RenbetiaPopover)value);
+        builder.AddComponentReferenceCapture(22, value => _popover = (HexePopover)value);
         builder.CloseComponent();
     };
 

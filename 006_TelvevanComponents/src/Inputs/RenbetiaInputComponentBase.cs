@@ -8,9 +8,9 @@ using System.Runtime.CompilerServices;
 namespace Telvevan.Components.Inputs;
 
 [OptimizeSetParameters]
-public abstract partial class RenbetiaInputComponentBase<TValue> : RenbetiaInputComponentBase
+public abstract partial class HexeInputComponentBase<TValue> : HexeInputComponentBase
 {
-    protected RenbetiaInputContainer _inputContainerRef;
+    protected HexeInputContainer _inputContainerRef;
         
     #region UI Properties
     [Parameter]
@@ -73,7 +73,7 @@ public abstract partial class RenbetiaInputComponentBase<TValue> : RenbetiaInput
     #endregion
 }
 
-public abstract partial class RenbetiaInputComponentBase<TValue>
+public abstract partial class HexeInputComponentBase<TValue>
 {
     [ObserveParameterChange(nameof(Placeholder))]
     protected virtual void OnPlaceholderChanged(string oldPlaceholder)

@@ -38,7 +38,7 @@ namespace Telvevan.Components.Inputs
         /// Gets or sets the Color theme for this specific item.
         /// </summary>
         [Parameter]
-        public RenbetiaColor Color { get; set; } = RenbetiaColor.Primary;
+        public HexeColor Color { get; set; } = HexeColor.Primary;
 
         /// <summary>
         /// Gets or sets an optional tooltip text displayed when hovering over the component item.
@@ -51,7 +51,7 @@ namespace Telvevan.Components.Inputs
         /// changes.
         /// </summary>
         [ObserveParameterChange(nameof(Color))]
-        private void OnColorChanged(RenbetiaColor value)
+        private void OnColorChanged(HexeColor value)
         {
             UpdateClass();
         }
@@ -143,7 +143,7 @@ namespace Telvevan.Components.Inputs
                     case nameof(Color):
                         {
                             /* public RenbetiaColor Color {get; set;} */
-                            var targetParameterValue = (RenbetiaColor)parameter.Value!;
+                            var targetParameterValue = (HexeColor)parameter.Value!;
                             // The incoming value is boxed, so Equals compares the enum values
                             // themselves and not references.
                             if (!Color.Equals(parameter.Value))
@@ -184,7 +184,7 @@ namespace Telvevan.Components.Inputs
                 {
                     // The observer receives the previous color stored in the dictionary.
                     // OnColorChanged ignores it and reads Color.
-                    OnColorChanged((RenbetiaColor)targetParameterValue!);
+                    OnColorChanged((HexeColor)targetParameterValue!);
                 }
             }
         }
@@ -208,9 +208,9 @@ namespace Telvevan.Components.Inputs
             // the bare content.
             if (!string.IsNullOrEmpty(TooltipText))
             {
-                __builder.OpenComponent<RenbetiaTooltip>(5);
-                __builder.AddComponentParameter(6, nameof(RenbetiaTooltip.Text), TooltipText);
-                __builder.AddAttribute(7, nameof(RenbetiaTooltip.ChildContent), (RenderFragment)(__builder2 =>
+                __builder.OpenComponent<HexeTooltip>(5);
+                __builder.AddComponentParameter(6, nameof(HexeTooltip.Text), TooltipText);
+                __builder.AddAttribute(7, nameof(HexeTooltip.ChildContent), (RenderFragment)(__builder2 =>
                 {
                     __builder2.AddContent(8, InputGroupItemContent);
                 }));
@@ -228,16 +228,16 @@ namespace Telvevan.Components.Inputs
                 __builder.OpenElement(10, "div");
                 // The caller's Class is put on the placeholder row as well. The row has no Style.
                 __builder.AddAttribute(11, "class", "renbetia-skeleton-input-group-row mb-4 " + Class);
-                __builder.OpenComponent<RenbetiaSkeleton>(12);
-                __builder.AddComponentParameter(13, nameof(RenbetiaSkeleton.Width), "20px");
-                __builder.AddComponentParameter(14, nameof(RenbetiaSkeleton.Height), "20px");
-                __builder.AddComponentParameter(15, nameof(RenbetiaSkeleton.SkeletonType), RenbetiaSkeletonType.Circle);
+                __builder.OpenComponent<HexeSkeleton>(12);
+                __builder.AddComponentParameter(13, nameof(HexeSkeleton.Width), "20px");
+                __builder.AddComponentParameter(14, nameof(HexeSkeleton.Height), "20px");
+                __builder.AddComponentParameter(15, nameof(HexeSkeleton.SkeletonType), HexeSkeletonType.Circle);
                 __builder.CloseComponent();
                 __builder.AddMarkupContent(16, "\n        ");
-                __builder.OpenComponent<RenbetiaSkeleton>(17);
-                __builder.AddComponentParameter(18, nameof(RenbetiaSkeleton.Class), "ml-4");
-                __builder.AddComponentParameter(19, nameof(RenbetiaSkeleton.Width), "100%");
-                __builder.AddComponentParameter(20, nameof(RenbetiaSkeleton.Height), "20px");
+                __builder.OpenComponent<HexeSkeleton>(17);
+                __builder.AddComponentParameter(18, nameof(HexeSkeleton.Class), "ml-4");
+                __builder.AddComponentParameter(19, nameof(HexeSkeleton.Width), "100%");
+                __builder.AddComponentParameter(20, nameof(HexeSkeleton.Height), "20px");
                 __builder.CloseComponent();
                 __builder.CloseElement();
             }
@@ -252,10 +252,10 @@ namespace Telvevan.Components.Inputs
             // Mode 1: Acts as a labeled input selection option
             if (!string.IsNullOrEmpty(Text))
             {
-                __builder.OpenComponent<RenbetiaText>(21);
-                __builder.AddComponentParameter(22, nameof(RenbetiaText.Type), RenbetiaTextType.Body2);
-                __builder.AddComponentParameter(23, nameof(RenbetiaText.Class), "renbetia-input-group-item-text");
-                __builder.AddAttribute(24, nameof(RenbetiaText.ChildContent), (RenderFragment)(__builder2 =>
+                __builder.OpenComponent<HexeText>(21);
+                __builder.AddComponentParameter(22, nameof(HexeText.Type), HexeTextType.Body2);
+                __builder.AddComponentParameter(23, nameof(HexeText.Class), "renbetia-input-group-item-text");
+                __builder.AddAttribute(24, nameof(HexeText.ChildContent), (RenderFragment)(__builder2 =>
                 {
                     __builder2.AddContent(25, Text);
                 }));

@@ -29,7 +29,7 @@ namespace Telvevan.Components.Inputs
         /// A cascading reference to the parent <see cref="RenbetiaInputGroupComponentBase{T}"/>.
         /// </summary>
         [CascadingParameter]
-        public RenbetiaInputGroupComponentBase<T>? ParentGroup { get; set; }
+        public HexeInputGroupComponentBase<T>? ParentGroup { get; set; }
 
         /// <summary>
         /// Gets or sets the content of the component.
@@ -105,7 +105,7 @@ namespace Telvevan.Components.Inputs
         /// not unregister from the old group, and it assumes the new value is not null.
         /// </summary>
         [ObserveParameterChange(nameof(ParentGroup))]
-        private void OnParentGroupChanged(RenbetiaInputGroupComponentBase<T>? oldParentGroup)
+        private void OnParentGroupChanged(HexeInputGroupComponentBase<T>? oldParentGroup)
         {
             ParentGroup!.AddInputGroupItem(this);
         }
@@ -341,7 +341,7 @@ namespace Telvevan.Components.Inputs
                     case nameof(ParentGroup):
                         {
                             /* public RenbetiaInputGroupComponentBase<T>? ParentGroup {get; set;} */
-                            var targetParameterValue = (RenbetiaInputGroupComponentBase<T>?)parameter.Value;
+                            var targetParameterValue = (HexeInputGroupComponentBase<T>?)parameter.Value;
                             // A change here is recorded only when the new reference is a different
                             // object. A cascading value re-sent with the same group does not
                             // re-register.
@@ -457,7 +457,7 @@ namespace Telvevan.Components.Inputs
             {
                 if (changesForIndex.TryGetValue(nameof(ParentGroup), out var targetParameterValue))
                 {
-                    OnParentGroupChanged((RenbetiaInputGroupComponentBase<T>?)targetParameterValue);
+                    OnParentGroupChanged((HexeInputGroupComponentBase<T>?)targetParameterValue);
                 }
                 // Disabled and Class each feed UpdateClass. One rebuild covers both when they
                 // change in the same pass.

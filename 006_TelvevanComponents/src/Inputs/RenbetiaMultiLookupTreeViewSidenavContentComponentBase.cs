@@ -14,9 +14,9 @@ namespace Telvevan.Components.Inputs;
 /// <summary>
 /// Abstract base component for TreeView-based multi-selection lookup sidenav content.
 /// </summary>
-[RenbetiaInteropBundleType(RenbetiaInteropBundleType.Full)]
+[HexeInteropBundleType(HexeInteropBundleType.Full)]
 public abstract class RenbetiaMultiLookupTreeViewSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
-    : RenbetiaMultiLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
+    : HexeMultiLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
     where TLookupItem : class, ILookupItem<TIdentifier>, ITreeViewItem<TIdentifier>
     where TFilters : IFilters
     where TIdentifier : struct
@@ -28,7 +28,7 @@ public abstract class RenbetiaMultiLookupTreeViewSidenavContentComponentBase<TLo
         /// The TreeView component reference.
         /// Accessible to derived classes for additional TreeView configuration or interactions.
         /// </summary>
-    protected RenbetiaTreeView<TIdentifier, TLookupItem> _treeView = null!;
+    protected HexeTreeView<TIdentifier, TLookupItem> _treeView = null!;
 
     /// <summary>
     /// Indicates whether the initial data is still being loaded.
@@ -94,7 +94,7 @@ public abstract class RenbetiaMultiLookupTreeViewSidenavContentComponentBase<TLo
                 {
                     Filters = GetFiltersForRequest()
                 },
-                AdditionalEntityMask = (Options as IRenbetiaLookupOptionsAdditionalEntityMask)?.GetAdditionalEntityMask()
+                AdditionalEntityMask = (Options as IHexeLookupOptionsAdditionalEntityMask)?.GetAdditionalEntityMask()
             },
             CancellationToken);
 

@@ -11,11 +11,11 @@ using System.Linq;
 
 namespace Telvevan.Components.Inputs;
 
-public partial class RenbetiaMultiSelect<T> : RenbetiaSelectBase<T, List<T>>
+public partial class RenbetiaMultiSelect<T> : HexeSelectBase<T, List<T>>
 {
     public override string InputElementId { get; } = ComponentHelper.CreateUniqueId("inpssel");
 
-    private readonly List<RenbetiaSelectItem<T>> _selectedItems = new List<RenbetiaSelectItem<T>>();
+    private readonly List<HexeSelectItem<T>> _selectedItems = new List<HexeSelectItem<T>>();
 
     public RenbetiaMultiSelect(IClientApplicationConfiguration applicationConfiguration) : base(applicationConfiguration)
     {
@@ -27,19 +27,19 @@ public partial class RenbetiaMultiSelect<T> : RenbetiaSelectBase<T, List<T>>
         {
             if (_selectedItems.Count > 0)
             {
-                RenbetiaSelectItem<T> firstSelectedItem = _selectedItems[0];
+                HexeSelectItem<T> firstSelectedItem = _selectedItems[0];
 
                 // The first selected item is highlighted and scrolled into view when the dropdown
                 // opens.
                 _highlightedListItemIndex = _items.FindIndex(itemToCheck => itemToCheck == firstSelectedItem);
-                RenbetiaJsInterops.Dom.ScrollToElement(firstSelectedItem.ElementId, null, true, "auto", 0);
+                HexeJsInterops.Dom.ScrollToElement(firstSelectedItem.ElementId, null, true, "auto", 0);
             }
         }
         else if (_selectedItems.Count == 0)
         {
             // Closing with nothing selected scrolls back to the first item and assumes at least
             // one item exists.
-            RenbetiaJsInterops.Dom.ScrollToElement(_items[0].ElementId, null, false, "auto", 0);
+            HexeJsInterops.Dom.ScrollToElement(_items[0].ElementId, null, false, "auto", 0);
         }
     }
 
@@ -57,7 +57,7 @@ public partial class RenbetiaMultiSelect<T> : RenbetiaSelectBase<T, List<T>>
 
         foreach (T value in Value)
         {
-            RenbetiaSelectItem<T> newItem = _items.FirstOrDefault(item => EqualityComparer<T>.Default.Equals(item.Value, value));
+            HexeSelectItem<T> newItem = _items.FirstOrDefault(item => EqualityComparer<T>.Default.Equals(item.Value, value));
             if (newItem != null)
             {
                 newItem.SetSelected(true);
@@ -66,7 +66,7 @@ public partial class RenbetiaMultiSelect<T> : RenbetiaSelectBase<T, List<T>>
         }
     }
 
-    protected override void SetItemAsSelected(RenbetiaSelectItem<T> item)
+    protected override void SetItemAsSelected(HexeSelectItem<T> item)
     {
         // An item already selected is ignored, so its value is not added to Value twice.
         if (_selectedItems.Contains(item))
@@ -83,7 +83,7 @@ public partial class RenbetiaMultiSelect<T> : RenbetiaSelectBase<T, List<T>>
         ValueChanged.InvokeAsync(Value).AndForget();
     }
 
-    protected override void OnItemVisibilityChange(RenbetiaSelectItem<T> item)
+    protected override void OnItemVisibilityChange(HexeSelectItem<T> item)
     {
         // A hidden item is deselected so its value is removed from Value.
         if (item.IsHidden && _selectedItems.Contains(item))
@@ -95,7 +95,7 @@ public partial class RenbetiaMultiSelect<T> : RenbetiaSelectBase<T, List<T>>
             StateHasChanged();
     }
 
-    private void ToggleItemSelection(RenbetiaSelectItem<T> item, bool? isSelected = null)
+    private void ToggleItemSelection(HexeSelectItem<T> item, bool? isSelected = null)
     {
         // With no explicit state, the item's selection is flipped.
         isSelected ??= !_selectedItems.Contains(item);

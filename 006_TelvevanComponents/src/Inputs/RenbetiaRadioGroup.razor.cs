@@ -13,7 +13,7 @@ namespace Telvevan.Components.Inputs;
 /// </summary>
 /// <typeparam name="T">Type of the value.</typeparam>
 [OptimizeSetParameters]
-public partial class RenbetiaRadioGroup<T> : RenbetiaInputGroupComponentBase<T>
+public partial class RenbetiaRadioGroup<T> : HexeInputGroupComponentBase<T>
 {
     private string _cssClass;
     private readonly string _elementId = ComponentHelper.CreateUniqueId("rg");

@@ -13,11 +13,11 @@ using System.Linq;
 namespace Telvevan.Components.Inputs;
 
 [OptimizeSetParameters]
-public partial class RenbetiaSelect<T> : RenbetiaSelectBase<T, T>
+public partial class RenbetiaSelect<T> : HexeSelectBase<T, T>
 {
     public override string InputElementId { get; } = ComponentHelper.CreateUniqueId("inpssel");
     protected readonly bool _isNullableType = ObjectHelper.IsNullableOrReferenceType(typeof(T));
-    private RenbetiaSelectItem<T> _selectedItem;
+    private HexeSelectItem<T> _selectedItem;
 
     public RenbetiaSelect(IClientApplicationConfiguration applicationConfiguration) : base(applicationConfiguration)
     {
@@ -36,14 +36,14 @@ public partial class RenbetiaSelect<T> : RenbetiaSelectBase<T, T>
             if (_selectedItem != null)
             {
                 _highlightedListItemIndex = _items.FindIndex(itemToCheck => itemToCheck == _selectedItem);
-                RenbetiaJsInterops.Dom.ScrollToElement(_selectedItem.ElementId, null, true, "auto", 0);
+                HexeJsInterops.Dom.ScrollToElement(_selectedItem.ElementId, null, true, "auto", 0);
             }
         }
         else if (_selectedItem is null)
         {
             // Closing with nothing selected scrolls back to the first item and assumes at least
             // one item exists.
-            RenbetiaJsInterops.Dom.ScrollToElement(_items[0].ElementId, null, false, "auto", 0);
+            HexeJsInterops.Dom.ScrollToElement(_items[0].ElementId, null, false, "auto", 0);
         }
     }
 
@@ -66,7 +66,7 @@ public partial class RenbetiaSelect<T> : RenbetiaSelectBase<T, T>
         }
     }
 
-    protected override void SetItemAsSelected(RenbetiaSelectItem<T> item)
+    protected override void SetItemAsSelected(HexeSelectItem<T> item)
     {
         // Choosing the value already selected only closes the dropdown, so no change is raised.
         if (_selectedItem is not null && EqualityComparer<T>.Default.Equals(_selectedItem.Value, item.Value))
@@ -84,7 +84,7 @@ public partial class RenbetiaSelect<T> : RenbetiaSelectBase<T, T>
         ToggleDropdown(false);
     }
 
-    protected override void OnItemVisibilityChange(RenbetiaSelectItem<T> item)
+    protected override void OnItemVisibilityChange(HexeSelectItem<T> item)
     {
         if (item.IsHidden && item == _selectedItem)
         {

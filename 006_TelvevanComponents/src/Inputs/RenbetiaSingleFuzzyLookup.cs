@@ -21,11 +21,11 @@ namespace Telvevan.Components.Inputs;
 /// only item, filter and identifier types.
 /// </summary>
 public class RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier>
-    : RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier, RenbetiaFuzzyLookupOptions<TLookupItem, TFilters>>
+    : RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier, HexeFuzzyLookupOptions<TLookupItem, TFilters>>
     where TLookupItem : class, ILookupItem<TIdentifier>
     where TFilters : IFuzzySearchFilter, new()
 {
-    public RenbetiaSingleFuzzyLookup(IClientApplicationConfiguration applicationConfiguration, IStringLocalizer<Translations> stringLocalizer, RenbetiaNavigationService navigationService, WebServerHttpClient httpClient, IRenbetiaHotKeysService hotKeysService)
+    public RenbetiaSingleFuzzyLookup(IClientApplicationConfiguration applicationConfiguration, IStringLocalizer<Translations> stringLocalizer, HexeNavigationService navigationService, WebServerHttpClient httpClient, IHexeHotKeysService hotKeysService)
         : base(applicationConfiguration, stringLocalizer, navigationService, httpClient, hotKeysService)
     {
     }
@@ -36,15 +36,15 @@ public class RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier>
 /// RenbetiaSingleLookup pick their own options type.
 /// </summary>
 [EditorBrowsable(EditorBrowsableState.Never)]
-public class RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier, TLookupOptions> : RenbetiaLookupComponentBase<TLookupItem, TLookupItem, TFilters, TIdentifier, TLookupOptions>
+public class RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier, TLookupOptions> : HexeLookupComponentBase<TLookupItem, TLookupItem, TFilters, TIdentifier, TLookupOptions>
     where TLookupItem : class, ILookupItem<TIdentifier>
     where TFilters : IFuzzySearchFilter, new()
-    where TLookupOptions : IRenbetiaFuzzyLookupOptions<TFilters>
+    where TLookupOptions : IHexeFuzzyLookupOptions<TFilters>
 {
     /// <inheritdoc />
     public override string InputElementId { get; } = ComponentHelper.CreateUniqueId("inpsflkp");
 
-    public RenbetiaSingleFuzzyLookup(IClientApplicationConfiguration applicationConfiguration, IStringLocalizer<Translations> stringLocalizer, RenbetiaNavigationService navigationService, WebServerHttpClient httpClient, IRenbetiaHotKeysService hotKeysService)
+    public RenbetiaSingleFuzzyLookup(IClientApplicationConfiguration applicationConfiguration, IStringLocalizer<Translations> stringLocalizer, HexeNavigationService navigationService, WebServerHttpClient httpClient, IHexeHotKeysService hotKeysService)
         : base(applicationConfiguration, stringLocalizer, navigationService, httpClient, hotKeysService)
     {
     }
@@ -76,7 +76,7 @@ public class RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier, TLook
     /// <inheritdoc />
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
-        __builder.OpenComponent<RenbetiaInputContainer>(0);
+        __builder.OpenComponent<HexeInputContainer>(0);
         __builder.AddComponentParameter(1, "ChildInputId", InputElementId);
         __builder.AddComponentParameter(2, "Class", $"renbetia-lookup {Class}");
         __builder.AddComponentParameter(3, "Style", Style);
@@ -123,7 +123,7 @@ public class RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier, TLook
             __builder2.AddContent(29, RenderLoader);
         }));
         // The container reference is captured for use elsewhere in the base class.
-        __builder.AddComponentReferenceCapture(30, __value => _inputContainerRef = (RenbetiaInputContainer)__value);
+        __builder.AddComponentReferenceCapture(30, __value => _inputContainerRef = (HexeInputContainer)__value);
         __builder.CloseComponent();
 
         // The dropdown is rendered as a sibling after the container, not inside it.

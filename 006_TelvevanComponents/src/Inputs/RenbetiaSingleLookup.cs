@@ -25,17 +25,17 @@ namespace Telvevan.Components.Inputs;
 /// by type through the sidenav service.
 /// </summary>
 public class RenbetiaSingleLookup<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>
-    : RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier, RenbetiaLookupOptions<TLookupItem, TFilters>>
+    : RenbetiaSingleFuzzyLookup<TLookupItem, TFilters, TIdentifier, HexeLookupOptions<TLookupItem, TFilters>>
     where TLookupSidenavContentComponent : RenbetiaSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
     where TLookupItem : class, ILookupItem<TIdentifier>
     where TFilters : IFuzzySearchFilter, new()
 {
-    private readonly IRenbetiaSidenavLookupService _lookupSidenav;
+    private readonly IHexeSidenavLookupService _lookupSidenav;
 
     /// <inheritdoc />
     public override string InputElementId { get; } = ComponentHelper.CreateUniqueId("inpslkp");
     
-    public RenbetiaSingleLookup(IClientApplicationConfiguration applicationConfiguration, IStringLocalizer<Translations> stringLocalizer, RenbetiaNavigationService navigationService, WebServerHttpClient httpClient, IRenbetiaHotKeysService hotKeysService, IRenbetiaSidenavLookupService lookupSidenav)
+    public RenbetiaSingleLookup(IClientApplicationConfiguration applicationConfiguration, IStringLocalizer<Translations> stringLocalizer, HexeNavigationService navigationService, WebServerHttpClient httpClient, IHexeHotKeysService hotKeysService, IHexeSidenavLookupService lookupSidenav)
         : base(applicationConfiguration, stringLocalizer, navigationService, httpClient, hotKeysService)
     {
         _lookupSidenav = lookupSidenav;
@@ -53,8 +53,8 @@ public class RenbetiaSingleLookup<[DynamicallyAccessedMembers(DynamicallyAccesse
         // which exists in the DOM only after rendering.
         if (firstRender)
         {
-            _renbetiaHotKeysService.Initialize(InputElementId);
-            _renbetiaHotKeysService.Add(_applicationConfiguration.DefaultHotKeys.LookupActivation, OpenSidenavLookupAsync);
+            _hexeHotKeysService.Initialize(InputElementId);
+            _hexeHotKeysService.Add(_applicationConfiguration.DefaultHotKeys.LookupActivation, OpenSidenavLookupAsync);
         }
     }
 
@@ -72,7 +72,7 @@ public class RenbetiaSingleLookup<[DynamicallyAccessedMembers(DynamicallyAccesse
         var data = await _lookupSidenav.ShowSingleLookupAsync<TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(Options, Value);
 
         // Only a submitted result changes the value; cancelling leaves Value as it was.
-        if (data.Kind == RenbetiaSidenavResultKind.Submit) {
+        if (data.Kind == HexeSidenavResultKind.Positive) {
             // The change notification is not awaited, so focus returns to the input straight away.
             ValueChanged.InvokeAsync(data.Data).AndForget();
         }
@@ -98,12 +98,12 @@ public class RenbetiaSingleLookup<[DynamicallyAccessedMembers(DynamicallyAccesse
             return builder => {
                 if (IsShowLookupAdditionalContentVisible())
                 {
-                    builder.OpenComponent<RenbetiaTooltip>(0);
+                    builder.OpenComponent<HexeTooltip>(0);
                     builder.AddComponentParameter(1, "Text", _stringLocalizer["ShowLookup"].Value);
                     builder.AddAttribute(2, "ChildContent", (RenderFragment)((__builder2) => {
-                        __builder2.OpenComponent<RenbetiaIconButton>(3);
+                        __builder2.OpenComponent<HexeIconButton>(3);
                         __builder2.AddComponentParameter(4, "Class", "renbetia-input-additional-icon-button");
-                        __builder2.AddComponentParameter(5, "Icon", new RenbetiaIconName(RenbetiaWellKnownIconType.Select));
+                        __builder2.AddComponentParameter(5, "Icon", new HexeIconName(HexeWellKnownIconType.ManageSearch));
                         __builder2.AddComponentParameter(6, "Disabled", Disabled || IsReadOnly);
                         // TabIndex -1 keeps the icon buttons out of tab order, so Tab moves
                         // between fields instead.
@@ -115,12 +115,12 @@ public class RenbetiaSingleLookup<[DynamicallyAccessedMembers(DynamicallyAccesse
                 }
                 else if (Value is not null)
                 {
-                    builder.OpenComponent<RenbetiaTooltip>(9);
+                    builder.OpenComponent<HexeTooltip>(9);
                     builder.AddComponentParameter(10, "Text", _stringLocalizer["View"].Value);
                     builder.AddAttribute(11, "ChildContent", (RenderFragment)((__builder2) => {
-                        __builder2.OpenComponent<RenbetiaIconButton>(12);
+                        __builder2.OpenComponent<HexeIconButton>(12);
                         __builder2.AddComponentParameter(13, "Class", "renbetia-input-additional-icon-button");
-                        __builder2.AddComponentParameter(14, "Icon", new RenbetiaIconName(RenbetiaWellKnownIconType.ViewOn));
+                        __builder2.AddComponentParameter(14, "Icon", new HexeIconName(HexeWellKnownIconType.Visibility));
                         __builder2.AddComponentParameter(15, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(() => {
                             GoToEditEntity(Value);
                         })));

@@ -7,7 +7,7 @@ namespace Telvevan.Components.Inputs;
 
 [EditorBrowsable(EditorBrowsableState.Never)]
 public abstract class RenbetiaSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
-    : RenbetiaLookupSidenavContentComponentBase<TLookupItem, TFilters, TLookupItem, TIdentifier>
+    : HexeLookupSidenavContentComponentBase<TLookupItem, TFilters, TLookupItem, TIdentifier>
     where TLookupItem : class, ILookupItem<TIdentifier>
     where TFilters : IFilters
 {

@@ -152,7 +152,7 @@ namespace Telvevan.Components.InteractableSvg
 			HexeJsInterops.Dom.SetPropertyValue(
 				elementId: _tooltipElementId,
 				propertyName: "style",
-				propertyValue: $"""
+				value: $"""
 					transform: translateX({(mirrorXAxis ? -100 : 0)}%) translateY({(mirrorYAxis ? -100 : 0)}%);
 					top: {y.ToString(CultureInfo.InvariantCulture)}px;
 					left: {x.ToString(CultureInfo.InvariantCulture)}px;

@@ -726,7 +726,7 @@ public static partial class HexeJsInterops
         /// Retrieves the current size of the browser window in pixels.
         /// </summary>
         /// <returns>An HexeWindowSize structure that contains the window's width and height, measured in pixels.</returns>
-        public static HexeWindowSize GetWindowSize()
+        public static RenbetiaWindowSize GetWindowSize()
         {
             // Outside the browser the fixed size is 1024 by 768.
             if (!OperatingSystem.IsBrowser())

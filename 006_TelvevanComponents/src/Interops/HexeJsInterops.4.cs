@@ -6,7 +6,6 @@ namespace Telvevan.Components.Interops;
 
 public static partial class HexeJsInterops
 {
-    [HexeInteropBundleType(Annotations.HexeInteropBundleType.Core)]
     public static partial class Dom
     {
         [SupportedOSPlatform("browser")]

@@ -14,7 +14,6 @@ namespace Telvevan.Components.Interops;
 )]
 public static partial class HexeJsInterops
 {
-    [HexeInteropBundleType(HexeInteropBundleType.Core)]
     public static partial class Dom
     {
         [SupportedOSPlatform("browser")]

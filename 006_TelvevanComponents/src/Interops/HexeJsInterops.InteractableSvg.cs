@@ -12,7 +12,7 @@ public static partial class HexeJsInterops
     /// time, not at build.
     /// </summary>
     [HexeInteropBundleType(HexeInteropBundleType.Full)]
-    public static class InteractableSvg
+    public static partial class InteractableSvg
     {
         // ========================================================
         // Constants

@@ -12,7 +12,7 @@ namespace Telvevan.Components.Interops
         /// bundle.
         /// </summary>
         [HexeInteropBundleType(HexeInteropBundleType.Core)]
-        public static class HotKeys
+        public static partial class HotKeys
         {
             /// <summary>
             /// Must match the name of the script-side object exposing initialize, add, remove,

@@ -12,54 +12,45 @@ namespace Telvevan.Components.Interops;
 using System.Runtime.CompilerServices;
 
 
-public static partial class RenbetiaJsInterops
+public static partial class HexeJsInterops
 {
     public static partial class Dom
     {
         private static partial class Native
         {
             [JSImport("DomInterops.getFirstVisibleElementId", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial string GetFirstVisibleElementId([JSMarshalAs<JSType.String>] string containerElementId, [JSMarshalAs<JSType.String>] string checkVisibilityElementId = null);
 
             [JSImport("DomInterops.isElementVisible", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial bool IsElementVisible([JSMarshalAs<JSType.String>] string elementId, [JSMarshalAs<JSType.String>] string containerElementId);
 
             [JSImport("DomInterops.setFocusOnFirstFocusableElement", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial bool SetFocusOnFirstFocusableElement([JSMarshalAs<JSType.String>] string containerElementId);
 
             [JSImport("DomInterops.printHtmlElement", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial void PrintHtmlElement([JSMarshalAs<JSType.String>] string elementId, [JSMarshalAs<JSType.String>] string documentTitle = null);
             
             [JSImport("DomInterops.fadeOutAndRemoveElement", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial void FadeOutAndRemoveElement([JSMarshalAs<JSType.String>] string elementId, [JSMarshalAs<JSType.Number>] int transitionDuration = 500);
             
             [JSImport("DomInterops.addClass", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial void AddClass([JSMarshalAs<JSType.String>] string elementId, [JSMarshalAs<JSType.Array<JSType.String>>] string[] @class);
 
             [JSImport("DomInterops.addClassBySelector", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial void AddClassBySelector([JSMarshalAs<JSType.String>] string selector, [JSMarshalAs<JSType.Array<JSType.String>>] string[] @class);
             
             [JSImport("DomInterops.removeClass", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial void RemoveClass([JSMarshalAs<JSType.String>] string elementId, [JSMarshalAs<JSType.Array<JSType.String>>] string[] @class);
             
             [JSImport("DomInterops.removeClassBySelector", MODULE_NAME)]
-            [DebuggerNonUserCode]
             [SupportedOSPlatform("browser")]
             public static partial void RemoveClassBySelector([JSMarshalAs<JSType.String>] string selector, [JSMarshalAs<JSType.Array<JSType.String>>] string[] @class);
         }

@@ -4,12 +4,11 @@ using System.Runtime.InteropServices.JavaScript;
 
 namespace Telvevan.Components.Interops;
 
-public static partial class RenbetiaJsInterops
+public static partial class HexeJsInterops
 {
     /// <summary>
     /// Contains core JavaScript interop methods to be loaded at the start of the app for all application types.
     /// </summary>
-    [RenbetiaInteropBundleType(RenbetiaInteropBundleType.Core)]
     public static partial class Dom
     {
         /// <summary>

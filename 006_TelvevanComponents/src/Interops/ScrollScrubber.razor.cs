@@ -20,7 +20,7 @@ public static partial class HexeJsInterops
 	/// content navigation, where scroll position indicators are required. All interactions are performed through
 	/// JavaScript interop in the browser.</remarks>
 	[HexeInteropBundleType(HexeInteropBundleType.Full)]
-	public static class ScrollScrubber
+	public static partial class ScrollScrubber
 	{
 		/// <summary>
 		/// This is the name under which the browser script registers its functions. It has to match
@@ -126,7 +126,6 @@ public static partial class HexeJsInterops
 			/// <param name="itemTypes">An array of byte values representing the types of items to be displayed in the scroll scrubber. Cannot be null.</param>
 			[JSImport("ScrollScrubberInterops.initialize", "Telvevan.Components")]
 			[SupportedOSPlatform("browser")]
-			[DebuggerNonUserCode]
 			public static partial void Initialize([JSMarshalAs<JSType.String>] string? scrollScrubberElementId, [JSMarshalAs<JSType.Number>] int itemHeight, [JSMarshalAs<JSType.Number>] int totalItems, [JSMarshalAs<JSType.Number>] int itemsPerPage, byte[] itemTypes);
 
 			/// <summary>
@@ -143,7 +142,6 @@ public static partial class HexeJsInterops
 			/// null.</param>
 			[JSImport("ScrollScrubberInterops.update", "Telvevan.Components")]
 			[SupportedOSPlatform("browser")]
-			[DebuggerNonUserCode]
 			public static partial void Update([JSMarshalAs<JSType.String>] string? scrollScrubberElementId, [JSMarshalAs<JSType.Number>] int totalItems, [JSMarshalAs<JSType.Number>] int itemsPerPage, [JSMarshalAs<JSType.Array<JSType.Number>>] byte[] itemTypes);
 
 			/// <summary>
@@ -155,7 +153,6 @@ public static partial class HexeJsInterops
 			/// <param name="scrollScrubberElementId">The unique identifier of the scroll scrubber element to dispose. Cannot be null or empty.</param>
 			[JSImport("ScrollScrubberInterops.dispose", "Telvevan.Components")]
 			[SupportedOSPlatform("browser")]
-			[DebuggerNonUserCode]
 			public static partial void Dispose([JSMarshalAs<JSType.String>] string? scrollScrubberElementId);
 		}
 	}

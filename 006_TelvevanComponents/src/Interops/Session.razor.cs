@@ -20,7 +20,6 @@ public static partial class HexeJsInterops
 	/// device information across page reloads and navigation events. This class is intended for scenarios where session
 	/// continuity and device identification are required for features such as authentication, analytics, or personalized
 	/// user experiences.</remarks>
-	[HexeInteropBundleType(HexeInteropBundleType.Full)]
 	public static partial class Session
 	{
 		/// <summary>

@@ -16,14 +16,14 @@ internal class BreakpointValueHelper
 		LessThan
 	}
 
-	private static readonly Dictionary<string, RenbetiaWindowBreakpoint> _breakpointByStrings = new(StringComparer.OrdinalIgnoreCase)
+	private static readonly Dictionary<string, HexeWindowBreakpoint> _breakpointByStrings = new(StringComparer.OrdinalIgnoreCase)
 	{
-		{ "xs", RenbetiaWindowBreakpoint.Xs },
-		{ "sm", RenbetiaWindowBreakpoint.Sm },
-		{ "md", RenbetiaWindowBreakpoint.Md },
-		{ "lg", RenbetiaWindowBreakpoint.Lg },
-		{ "xl", RenbetiaWindowBreakpoint.Xl },
-		{ "xxl", RenbetiaWindowBreakpoint.Xxl },
+		{ "xs", HexeWindowBreakpoint.Xs },
+		{ "sm", HexeWindowBreakpoint.Sm },
+		{ "md", HexeWindowBreakpoint.Md },
+		{ "lg", HexeWindowBreakpoint.Lg },
+		{ "xl", HexeWindowBreakpoint.Xl },
+		{ "xxl", HexeWindowBreakpoint.Xxl },
 	};
 
 	/// <summary>
@@ -37,10 +37,10 @@ internal class BreakpointValueHelper
 		{ "gt", WindowBreakpointModifier.GreatherThan },
 	};
 
-	public static void Parse<T>(string value, T defaultValue, Func<string, T> parseValue, Dictionary<RenbetiaWindowBreakpoint, T> breakpointValues)
+	public static void Parse<T>(string value, T defaultValue, Func<string, T> parseValue, Dictionary<HexeWindowBreakpoint, T> breakpointValues)
 	{
 		var values = value.AsSpan();
-		var splits = values.Split('|', SpanSplitOptions.RemoveEmptyEntries);
+		var splits = values.Split('|', options: SpanSplitOptions.RemoveEmptyEntries);
 		Range[] breakpointParts = new Range[2];
 		BreakpointValue<T>[] breakpoints = new BreakpointValue<T>[splits.Length];
 
@@ -69,7 +69,7 @@ internal class BreakpointValueHelper
 
 			T parsedValue = parseValue(breakpointSize.ToString());
 
-			if (breakpointType == RenbetiaWindowBreakpoint.Default)
+			if (breakpointType == HexeWindowBreakpoint.None)
 			{
 				defaultValue = parsedValue;
 				continue;
@@ -79,12 +79,12 @@ internal class BreakpointValueHelper
 		}
 
 		// Initialize breakpoints with default value
-		breakpointValues[RenbetiaWindowBreakpoint.Xs] = defaultValue;
-		breakpointValues[RenbetiaWindowBreakpoint.Sm] = defaultValue;
-		breakpointValues[RenbetiaWindowBreakpoint.Md] = defaultValue;
-		breakpointValues[RenbetiaWindowBreakpoint.Lg] = defaultValue;
-		breakpointValues[RenbetiaWindowBreakpoint.Xl] = defaultValue;
-		breakpointValues[RenbetiaWindowBreakpoint.Xxl] = defaultValue;
+		breakpointValues[HexeWindowBreakpoint.Xs] = defaultValue;
+		breakpointValues[HexeWindowBreakpoint.Sm] = defaultValue;
+		breakpointValues[HexeWindowBreakpoint.Md] = defaultValue;
+		breakpointValues[HexeWindowBreakpoint.Lg] = defaultValue;
+		breakpointValues[HexeWindowBreakpoint.Xl] = defaultValue;
+		breakpointValues[HexeWindowBreakpoint.Xxl] = defaultValue;
 
 		// Sorting applies "lt" rules first, then "gt", then exact ones, so exact sizes win. Slots
 		// skipped as fallback stay default structs.
@@ -105,13 +105,13 @@ internal class BreakpointValueHelper
 				case WindowBreakpointModifier.LessThan:
 					for (int i = (int)breakpoint.Breakpoint - 1; i > 0; i--)
 					{
-						breakpointValues[(RenbetiaWindowBreakpoint)i] = breakpoint.Value;
+						breakpointValues[(HexeWindowBreakpoint)i] = breakpoint.Value;
 					}
 					break;
 				default:
 					for (int i = (int)breakpoint.Breakpoint + 1; i <= breakpointValues.Count; i++)
 					{
-						breakpointValues[(RenbetiaWindowBreakpoint)i] = breakpoint.Value;
+						breakpointValues[(HexeWindowBreakpoint)i] = breakpoint.Value;
 					}
 					break;
 			}
@@ -122,14 +122,14 @@ internal class BreakpointValueHelper
 
 	private readonly struct BreakpointValue<T> : IEquatable<BreakpointValue<T>>, IComparable<BreakpointValue<T>>
 	{
-		public BreakpointValue(RenbetiaWindowBreakpoint breakpoint, WindowBreakpointModifier modifier, T value)
+		public BreakpointValue(HexeWindowBreakpoint breakpoint, WindowBreakpointModifier modifier, T value)
 		{
 			Breakpoint = breakpoint;
 			Modifier = modifier;
 			Value = value;
 		}
 
-		public RenbetiaWindowBreakpoint Breakpoint { get; }
+		public HexeWindowBreakpoint Breakpoint { get; }
 
 		public WindowBreakpointModifier Modifier { get; }
 

@@ -363,7 +363,7 @@ public partial class HexeContainer : ComponentBase, IDisposable
     }
 
     [ObserveParameterChange([])]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // On initialization tasks.
         if (!IsInitialized)

@@ -60,7 +60,7 @@ public partial class HexeExpandableContainer
     private void OnClassChanged(string? _) => UpdateClasses();
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges _)
+    private void OnParametersChanged(RenbetiaParameterChanges _)
     {
         if (!IsInitialized)
         {

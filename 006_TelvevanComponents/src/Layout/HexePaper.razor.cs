@@ -96,7 +96,7 @@ public partial class HexePaper
     public required RenderFragment ChildContent { get; set; }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         if (parametersChanged.Count > 0)
         {

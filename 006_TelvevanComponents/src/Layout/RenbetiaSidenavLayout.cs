@@ -58,9 +58,9 @@ namespace Telvevan.Components.Layout
 
         private bool _userDropdownMenuOpened;
 
-        private RenbetiaWindowBreakpoint _currentBreakpoint;
+        private HexeWindowBreakpoint _currentBreakpoint;
 
-        private readonly Dictionary<NavigationUri, RenbetiaExpandableContainer> _expandableContainerRefs = new();
+        private readonly Dictionary<NavigationUri, HexeExpandableContainer> _expandableContainerRefs = new();
         /// <summary>
         /// Keyed by menu item id. The markup indexes this map directly for every item with
         /// children, so it has to be rebuilt whenever the menu items change, or rendering will
@@ -74,21 +74,21 @@ namespace Telvevan.Components.Layout
         private readonly string _sidenavContentElementId = ComponentHelper.CreateUniqueId("sdc");
 
         private readonly IOptions<RenbetiaComponentOptions> _options;
-        private readonly IRenbetiaWindowService _windowService;
-        private readonly IRenbetiaDialogService _dialogService;
+        private readonly IHexeWindowService _windowService;
+        private readonly IHexeDialogService _dialogService;
         private readonly IAdminClientApplicationConfiguration _applicationConfiguration;
         private readonly IStringLocalizer<Translations> _stringLocalizer;
         private readonly RenbetiaLocalStorageService _localStorageService;
-        private readonly RenbetiaNavigationService _navigationService;
+        private readonly HexeNavigationService _navigationService;
         private readonly IWebAssemblyHostEnvironment _environment;
 
         public RenbetiaSidenavLayout(IOptions<RenbetiaComponentOptions> options,
-            IRenbetiaWindowService windowService,
-            IRenbetiaDialogService dialogService,
+            IHexeWindowService windowService,
+            IHexeDialogService dialogService,
             IClientApplicationConfiguration applicationConfiguration,
             IStringLocalizer<Translations> stringLocalizer,
             RenbetiaLocalStorageService localStorageService,
-            RenbetiaNavigationService navigationService,
+            HexeNavigationService navigationService,
             IWebAssemblyHostEnvironment environment)
         {
             _options = options;
@@ -207,8 +207,8 @@ namespace Telvevan.Components.Layout
             {
                 // The listeners exist only if TryRegisterMouseEvents went past its initialization
                 // check, so unregistering depends on the same flag.
-                RenbetiaJsInterops.Dom.UnregisterEventListener(_sidenavContentElementId, "mouseenter");
-                RenbetiaJsInterops.Dom.UnregisterEventListener(_sidenavContentElementId + "-aside", "mouseleave");
+                HexeJsInterops.Dom.UnregisterEventListener(_sidenavContentElementId, "mouseenter");
+                HexeJsInterops.Dom.UnregisterEventListener(_sidenavContentElementId + "-aside", "mouseleave");
             }
 
             // The groups hold subscriptions to MenuItemOpened, so they are disposed before the
@@ -228,7 +228,7 @@ namespace Telvevan.Components.Layout
             // Hover only expands a mini menu on Lg and wider screens. It is ignored while a
             // dropdown is open, so that moving into the dropdown popup doesn't collapse the menu
             // under it.
-            if (_userDropdownMenuOpened || !_hasMiniSize || _currentBreakpoint < RenbetiaWindowBreakpoint.Lg)
+            if (_userDropdownMenuOpened || !_hasMiniSize || _currentBreakpoint < HexeWindowBreakpoint.Lg)
             {
                 return;
             }
@@ -238,7 +238,7 @@ namespace Telvevan.Components.Layout
 
         public void OnMouseLeave()
         {
-            if (_userDropdownMenuOpened || !_hasMiniSize || _currentBreakpoint < RenbetiaWindowBreakpoint.Lg)
+            if (_userDropdownMenuOpened || !_hasMiniSize || _currentBreakpoint < HexeWindowBreakpoint.Lg)
             {
                 return;
             }
@@ -274,7 +274,7 @@ namespace Telvevan.Components.Layout
             TryRegisterMouseEvents();
         }
 
-        private void WindowService_OnBreakpointChanged(RenbetiaWindowBreakpoint breakpoint)
+        private void WindowService_OnBreakpointChanged(HexeWindowBreakpoint breakpoint)
         {
             SetCurrentBreakpoint(breakpoint);
             UpdateMenuClasses();
@@ -324,10 +324,10 @@ namespace Telvevan.Components.Layout
 
             // This function is called when the initialized is changed, `RenderFragment` updates the DOM
             // but doesn't render itself, so it's necessary to wait for the next render to take place...
-            RenbetiaJsInterops.Dom
-                .RegisterEventListener(_sidenavContentElementId, this, "mouseenter", preventDefault: true);
-            RenbetiaJsInterops.Dom
-                .RegisterEventListener(_sidenavContentElementId + "-aside", this, "mouseleave", preventDefault: true);
+            HexeJsInterops.Dom
+                .RegisterEventListener(_sidenavContentElementId, this, "mouseenter");
+            HexeJsInterops.Dom
+                .RegisterEventListener(_sidenavContentElementId + "-aside", this, "mouseleave");
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace Telvevan.Components.Layout
             // does not navigate. On smaller breakpoints the click does nothing.
             if (!IsMenuItemClickable())
             {
-                if (_currentBreakpoint == RenbetiaWindowBreakpoint.Md && !_isMenuOpen)
+                if (_currentBreakpoint == HexeWindowBreakpoint.Md && !_isMenuOpen)
                 {
                     forcedMenuState = true;
                 }
@@ -408,7 +408,7 @@ namespace Telvevan.Components.Layout
             else if (!string.IsNullOrEmpty(menuItem.Href))
             {
                 // Below Lg the menu overlays the content, so it is closed once navigation starts.
-                if (_currentBreakpoint < RenbetiaWindowBreakpoint.Lg)
+                if (_currentBreakpoint < HexeWindowBreakpoint.Lg)
                 {
                     forcedMenuState = false;
                 }
@@ -442,7 +442,7 @@ namespace Telvevan.Components.Layout
 
             var closeMenuTask = Task.CompletedTask;
 
-            if (_currentBreakpoint < RenbetiaWindowBreakpoint.Lg)
+            if (_currentBreakpoint < HexeWindowBreakpoint.Lg)
             {
                 closeMenuTask = ToggleMenuAsync(false);
             }
@@ -470,11 +470,11 @@ namespace Telvevan.Components.Layout
 
         private async Task RemoveAllNavigationsAsync()
         {
-            var dialogResult = await _dialogService.ShowWarningAlertAsync(_stringLocalizer["CloseAllNavigationsTitleQuestion"], _stringLocalizer["Warning"], closeLabel: _stringLocalizer["Close"],
-                cancelLabel: _stringLocalizer["Cancel"]);
+            var dialogResult = await _dialogService.ShowWarningAlertAsync(_stringLocalizer["CloseAllNavigationsTitleQuestion"], _stringLocalizer["Warning"], positiveButtonText: _stringLocalizer["Close"],
+                negativeButtonText: _stringLocalizer["Cancel"]);
 
             // Only an explicit accept clears the pages. Cancel or dismiss leaves them untouched.
-            if (dialogResult == DialogResult.Accepted)
+            if (dialogResult == HexeDialogResultKind.Positive)
             {
                 _navigationService.RemoveAllNavigationsInProgress();
             }
@@ -488,7 +488,7 @@ namespace Telvevan.Components.Layout
         private bool IsMenuItemClickable()
         {
             // If the menu is collapsed (md breakpoint)
-            if (_currentBreakpoint < RenbetiaWindowBreakpoint.Lg && !_isMenuOpen)
+            if (_currentBreakpoint < HexeWindowBreakpoint.Lg && !_isMenuOpen)
             {
                 return false;
             }
@@ -502,32 +502,32 @@ namespace Telvevan.Components.Layout
         /// going from Lg to Md collapses the menu. Entering Lg or wider always closes the menu and
         /// re-applies the stored mini size.
         /// </summary>
-        private void SetCurrentBreakpoint(RenbetiaWindowBreakpoint breakpoint)
+        private void SetCurrentBreakpoint(HexeWindowBreakpoint breakpoint)
         {
             if (_currentBreakpoint == breakpoint)
             {
                 return;
             }
 
-            if (breakpoint < RenbetiaWindowBreakpoint.Md)
+            if (breakpoint < HexeWindowBreakpoint.Md)
             {
                 // When the window has been sized to lower that's "md", it's necessary to force the menu sizes
-                if (_currentBreakpoint == RenbetiaWindowBreakpoint.Unknown || _currentBreakpoint >= RenbetiaWindowBreakpoint.Md)
+                if (_currentBreakpoint == HexeWindowBreakpoint.None || _currentBreakpoint >= HexeWindowBreakpoint.Md)
                 {
                     _isMenuOpen = false;
                     _hasMiniSize = true;
                 }
             }
-            else if (breakpoint >= RenbetiaWindowBreakpoint.Md && breakpoint < RenbetiaWindowBreakpoint.Lg)
+            else if (breakpoint >= HexeWindowBreakpoint.Md && breakpoint < HexeWindowBreakpoint.Lg)
             {
-                if (_currentBreakpoint == RenbetiaWindowBreakpoint.Unknown ||
-                    _currentBreakpoint < RenbetiaWindowBreakpoint.Md || _currentBreakpoint >= RenbetiaWindowBreakpoint.Lg)
+                if (_currentBreakpoint == HexeWindowBreakpoint.None ||
+                    _currentBreakpoint < HexeWindowBreakpoint.Md || _currentBreakpoint >= HexeWindowBreakpoint.Lg)
                 {
                     _isMenuOpen = false;
                     _hasMiniSize = true;
                 }
             }
-            else if (_currentBreakpoint == RenbetiaWindowBreakpoint.Unknown || _currentBreakpoint < RenbetiaWindowBreakpoint.Lg)
+            else if (_currentBreakpoint == HexeWindowBreakpoint.None || _currentBreakpoint < HexeWindowBreakpoint.Lg)
             {
                 _isMenuOpen = false;
                 _hasMiniSize = _hasMiniSizeToRestore;
@@ -742,7 +742,7 @@ namespace Telvevan.Components.Layout
             {
                 if (!_parentLayout.IsMenuItemClickable())
                 {
-                    if (_parentLayout._currentBreakpoint == RenbetiaWindowBreakpoint.Md && !_parentLayout._isMenuOpen)
+                    if (_parentLayout._currentBreakpoint == HexeWindowBreakpoint.Md && !_parentLayout._isMenuOpen)
                     {
                         await _parentLayout.ToggleMenuAsync(true);
                     }
@@ -782,7 +782,7 @@ namespace Telvevan.Components.Layout
 
                 // Starts from the measured pixel height, because CSS cannot transition from 0 to
                 // auto.
-                BodyHeight = $"{RenbetiaJsInterops.Dom.GetPropertyIntValue(ContainerElementId, "scrollHeight")}px";
+                BodyHeight = $"{HexeJsInterops.Dom.GetPropertyIntValue(ContainerElementId, "scrollHeight")}px";
                 BodyClass = OVERFLOW_HIDDEN_CLASS;
 
                 _parentLayout.ForceRender();
@@ -811,7 +811,7 @@ namespace Telvevan.Components.Layout
 
                 // Pins the current pixel height first, because a transition from auto to 0 would
                 // not animate.
-                BodyHeight = $"{RenbetiaJsInterops.Dom.GetPropertyIntValue(ContainerElementId, "scrollHeight")}px";
+                BodyHeight = $"{HexeJsInterops.Dom.GetPropertyIntValue(ContainerElementId, "scrollHeight")}px";
                 BodyClass = OVERFLOW_HIDDEN_CLASS;
 
                 _parentLayout.ForceRender();

@@ -7,7 +7,7 @@ namespace Telvevan.Components.Location;
 /// <summary>
 /// Base class for the city lookup options.
 /// </summary>
-public abstract class CityLookupOptionsBase : RenbetiaLookupOptions<CityLookupItemViewModel, CityFiltersViewModel, CityLookupAdditionalEntityMask>
+public abstract class CityLookupOptionsBase : HexeLookupOptions<CityLookupItemViewModel, CityFiltersViewModel, CityLookupAdditionalEntityMask>
 {
 
     /// <inheritdoc />
@@ -19,7 +19,7 @@ public abstract class CityLookupOptionsBase : RenbetiaLookupOptions<CityLookupIt
 	#region Obsolete constructor
 
 	/// <inheritdoc />
-	[Obsolete("Use IRenbetiaLookupOptionsFactory.Create() method instead.")]
+	[Obsolete("Use IHexeLookupOptionsFactory.Create() method instead.")]
 	public CityLookupOptionsBase()
 		: base()
 	{

@@ -55,7 +55,7 @@ namespace Telvevan.Components.Location
                     containerBuilder.CloseComponent();
                     containerBuilder.AddMarkupContent(19, "\n\n        ");
 
-                    containerBuilder.OpenComponent<HexeSingleLookup<HexeCityLookupSidenavContentComponent, CityLookupItemViewModel, CityFiltersViewModel, int>>(20);
+                    containerBuilder.OpenComponent<RenbetiaSingleLookup<RenbetiaCityLookupSidenavContentComponent, CityLookupItemViewModel, CityFiltersViewModel, int>>(20);
                     containerBuilder.AddComponentParameter(21, "Options", CityLookupOptions);
                     containerBuilder.AddComponentParameter(22, "Label", (string)_stringLocalizer["City"]);
                     containerBuilder.AddComponentParameter(23, "TabIndex", tabIndex++);
@@ -83,7 +83,7 @@ namespace Telvevan.Components.Location
                     {
                         itemBuilder.AddContent(34, context.GetDescription());
                     }));
-                    containerBuilder.AddComponentReferenceCapture(35, value => _cityLookupRef = (HexeSingleLookup<HexeCityLookupSidenavContentComponent, CityLookupItemViewModel, CityFiltersViewModel, int>)value);
+                    containerBuilder.AddComponentReferenceCapture(35, value => _cityLookupRef = (RenbetiaSingleLookup<RenbetiaCityLookupSidenavContentComponent, CityLookupItemViewModel, CityFiltersViewModel, int>)value);
                     containerBuilder.CloseComponent();
                     containerBuilder.AddMarkupContent(36, "\n\n        ");
 
@@ -121,7 +121,7 @@ namespace Telvevan.Components.Location
                     containerBuilder.CloseComponent();
                     containerBuilder.AddMarkupContent(60, "\n\n            ");
 
-                    containerBuilder.OpenComponent<HexeSingleLookup<HexeNationLookupSidenavContentComponent, NationLookupItemViewModel, NationFiltersViewModel, int>>(61);
+                    containerBuilder.OpenComponent<RenbetiaSingleLookup<RenbetiaNationLookupSidenavContentComponent, NationLookupItemViewModel, NationFiltersViewModel, int>>(61);
                     containerBuilder.AddComponentParameter(62, "Options", NationLookupOptions);
                     containerBuilder.AddComponentParameter(63, "Class", "flex-30");
                     containerBuilder.AddComponentParameter(64, "Label", (string)_stringLocalizer["Nation"]);
@@ -134,7 +134,7 @@ namespace Telvevan.Components.Location
                     containerBuilder.AddComponentParameter(68, "Value", Address.Nation);
                     containerBuilder.AddComponentParameter(69, "ValueChanged", EventCallback.Factory.Create<NationLookupItemViewModel>(this, value => Address.Nation = value));
                     containerBuilder.AddComponentParameter(70, "ValueExpression", (Expression<Func<NationLookupItemViewModel>>)(() => Address.Nation));
-                    containerBuilder.AddComponentReferenceCapture(71, value => _nationLookupRef = (HexeSingleLookup<HexeNationLookupSidenavContentComponent, NationLookupItemViewModel, NationFiltersViewModel, int>)value);
+                    containerBuilder.AddComponentReferenceCapture(71, value => _nationLookupRef = (RenbetiaSingleLookup<RenbetiaNationLookupSidenavContentComponent, NationLookupItemViewModel, NationFiltersViewModel, int>)value);
                     containerBuilder.CloseComponent();
 
                     // This closes the div opened for the postal code, province and nation row; the

@@ -5,7 +5,6 @@ using Telvevan.Components.Inputs;
 using Telvevan.Components.Layout;
 using Telvevan.Components.Resources;
 using Telvevan.Components.Services;
-using Telvevan.Components.Types;
 using Telvevan.MVVM.ViewModels;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
@@ -26,8 +25,8 @@ public partial class HexeLocationAddress : ComponentBase
     private HexeInputText _addressInputRef = default!;
     private HexeInputText _provinceInputRef = default!;
     private HexeInputText _postalCodeInputRef = default!;
-    private HexeSingleLookup<HexeNationLookupSidenavContentComponent, NationLookupItemViewModel, NationFiltersViewModel, int> _nationLookupRef = default!;
-    private HexeSingleLookup<HexeCityLookupSidenavContentComponent, CityLookupItemViewModel, CityFiltersViewModel, int> _cityLookupRef = default!;
+    private RenbetiaSingleLookup<RenbetiaNationLookupSidenavContentComponent, NationLookupItemViewModel, NationFiltersViewModel, int> _nationLookupRef = default!;
+    private RenbetiaSingleLookup<RenbetiaCityLookupSidenavContentComponent, CityLookupItemViewModel, CityFiltersViewModel, int> _cityLookupRef = default!;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="HexeLocationAddress"/> class.
@@ -199,7 +198,7 @@ public partial class HexeLocationAddress : ComponentBase
     /// <returns>True if the dialog can be closed with the requested result.</returns>
     public Task<bool> OnDialogResultRequestedAsync(HexeDialogResultKind requestedResult)
     {
-        return requestedResult == HexeDialogResultKind.OK ? Task.FromResult(ValidateAddress()) : Task.FromResult(true);
+        return requestedResult == HexeDialogResultKind.Positive ? Task.FromResult(ValidateAddress()) : Task.FromResult(true);
     }
 
     /// <summary>

@@ -6,7 +6,7 @@ namespace Telvevan.Components.Location;
 /// <summary>
 /// Base class for the nation lookup options.
 /// </summary>
-public abstract class NationLookupOptionsBase : RenbetiaLookupOptions<NationLookupItemViewModel, NationFiltersViewModel>
+public abstract class NationLookupOptionsBase : HexeLookupOptions<NationLookupItemViewModel, NationFiltersViewModel>
 {
 
 	/// <inheritdoc />
@@ -18,7 +18,7 @@ public abstract class NationLookupOptionsBase : RenbetiaLookupOptions<NationLook
 	#region Obsolete constructor
 
 	/// <inheritdoc />
-	[Obsolete("Use IRenbetiaLookupOptionsFactory.Create() method instead.")]
+	[Obsolete("Use IHexeLookupOptionsFactory.Create() method instead.")]
 	public NationLookupOptionsBase()
 		: base()
 	{

@@ -32,11 +32,11 @@ public class RenbetiaCityFiltersSidenavContentComponent : RenbetiaFiltersSidenav
     {
         // The form binds to the shared Filters instance, so edits change the filters the datatable
         // reads.
-        __builder.OpenComponent<RenbetiaForm<CityFiltersViewModel>>(0);
+        __builder.OpenComponent<HexeForm<CityFiltersViewModel>>(0);
         __builder.AddComponentParameter(1, "Model", Filters);
         __builder.AddComponentParameter(2, "RenbetiaFormContents", (RenderFragment)(__builder2 =>
         {
-            __builder2.OpenComponent<RenbetiaInputText>(3);
+            __builder2.OpenComponent<HexeInputText>(3);
             __builder2.AddComponentParameter(4, "Label", (string)_stringLocalizer["Search"]);
             __builder2.AddComponentParameter(5, "Value", Filters.SearchText);
             // Writes the typed text straight back into Filters.SearchText, the only city filter

@@ -11,7 +11,7 @@ namespace Telvevan.Components.Location;
 /// <summary>
 /// Represents the default implementation for the <see cref="CityLookupOptionsBase"/>.
 /// </summary>
-public class RenbetiaCityLookupSidenavContentComponent : RenbetiaSingleLookupDatatableSidenavContentComponentBase<CityLookupItemViewModel, CityFiltersViewModel, int>
+public class RenbetiaCityLookupSidenavContentComponent : HexeSingleLookupDatatableSidenavContentComponentBase<CityLookupItemViewModel, CityFiltersViewModel, int>
 {
 
 	#region Injected services
@@ -34,11 +34,11 @@ public class RenbetiaCityLookupSidenavContentComponent : RenbetiaSingleLookupDat
 		base.OnInitialized();
 		// Widths add up to 100%: 50 + 10 + 20 + 20 + 10. Each Apply closes one definition before
 		// the next is added.
-		_datatableConfiguration.ColumnDefinitions.AddRange(RenbetiaDatatableColumnDefinitionBuilder<CityLookupDatatableColumnId, CityLookupItemViewModel>
+		_datatableConfiguration.ColumnDefinitions.AddRange(HexeDatatableColumnDefinitionBuilder<CityLookupDatatableColumnId, CityLookupItemViewModel>
 			.Create()
 			.AddDefinition(new EntityDisplayableColumnDefinition<CityLookupItemViewModel>()
 			{
-				Id = CityLookupDatatableColumnId.Name,
+				Id = (int)CityLookupDatatableColumnId.Name,
 				Title = _stringLocalizer["Name"],
 				Width = "50%",
 				StringValue = context => context.Name
@@ -46,7 +46,7 @@ public class RenbetiaCityLookupSidenavContentComponent : RenbetiaSingleLookupDat
 			.Apply()
 			.AddDefinition(new EntityDisplayableColumnDefinition<CityLookupItemViewModel>()
 			{
-				Id = CityLookupDatatableColumnId.PostalCode,
+				Id = (int)CityLookupDatatableColumnId.PostalCode,
 				Title = _stringLocalizer["PostalCode"],
 				Width = "10%",
 				StringValue = context => context.PostalCode
@@ -54,7 +54,7 @@ public class RenbetiaCityLookupSidenavContentComponent : RenbetiaSingleLookupDat
 			.Apply()
 			.AddDefinition(new EntityDisplayableColumnDefinition<CityLookupItemViewModel>()
 			{
-				Id = CityLookupDatatableColumnId.ProvinceName,
+				Id = (int)CityLookupDatatableColumnId.Province,
 				Title = _stringLocalizer["Province"],
 				Width = "20%",
 				StringValue = context => context.ProvinceName
@@ -62,7 +62,7 @@ public class RenbetiaCityLookupSidenavContentComponent : RenbetiaSingleLookupDat
 			.Apply()
 			.AddDefinition(new EntityDisplayableColumnDefinition<CityLookupItemViewModel>()
 			{
-				Id = CityLookupDatatableColumnId.RegionName,
+				Id = (int)CityLookupDatatableColumnId.Region,
 				Title = _stringLocalizer["Region"],
 				Width = "20%",
 				StringValue = context => context.RegionName
@@ -70,7 +70,7 @@ public class RenbetiaCityLookupSidenavContentComponent : RenbetiaSingleLookupDat
 			.Apply()
 			.AddDefinition(new EntityDisplayableColumnDefinition<CityLookupItemViewModel>()
 			{
-				Id = CityLookupDatatableColumnId.NationISOCode,
+				Id = (int)CityLookupDatatableColumnId.Nation,
 				Title = _stringLocalizer["Nation"],
 				Width = "10%",
 				StringValue = context => context.Nation?.ISOCode
@@ -82,15 +82,15 @@ public class RenbetiaCityLookupSidenavContentComponent : RenbetiaSingleLookupDat
 	protected override void BuildRenderTree(RenderTreeBuilder __builder)
 	{
 		// The fourth type argument selects the filter panel that this table opens.
-		__builder.OpenComponent<RenbetiaFilterableDatatable<int, CityLookupItemViewModel, CityFiltersViewModel, RenbetiaCityFiltersSidenavContentComponent>>(0);
+		__builder.OpenComponent<HexeFilterableDatatable<int, CityLookupItemViewModel, CityFiltersViewModel, RenbetiaCityFiltersSidenavContentComponent>>(0);
 		// The name identifies this table and must differ from the one used by the nation lookup.
 		__builder.AddComponentParameter(1, "Name", "CityLookup");
 		// The cast picks the provider type with city items and city filters that the parameter
 		// expects.
-		__builder.AddComponentParameter(2, "ItemsProvider", (RenbetiaDatatableItemsProvider<CityLookupItemViewModel, CityFiltersViewModel>)_datatableItemsProvider);
+		__builder.AddComponentParameter(2, "ItemsProvider", (HexeDatatableItemsProvider<CityLookupItemViewModel, CityFiltersViewModel>)_datatableItemsProvider);
 		__builder.AddComponentParameter(3, "Configuration", _datatableConfiguration);
 		// Keeps the table reference in the base-class field.
-		__builder.AddComponentReferenceCapture(4, __value => _datatable = (RenbetiaFilterableDatatable<int, CityLookupItemViewModel, CityFiltersViewModel, RenbetiaCityFiltersSidenavContentComponent>)__value);
+		__builder.AddComponentReferenceCapture(4, __value => _datatable = (HexeFilterableDatatable<int, CityLookupItemViewModel, CityFiltersViewModel, RenbetiaCityFiltersSidenavContentComponent>)__value);
 		__builder.CloseComponent();
 	}
 

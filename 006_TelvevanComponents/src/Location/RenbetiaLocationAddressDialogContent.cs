@@ -11,14 +11,14 @@ namespace Telvevan.Components.Location;
 /// Hexecore component that allows to view and edit <see cref="AddressViewModel"/>.
 /// </summary>
 [OptimizeSetParameters]
-public partial class RenbetiaLocationAddressDialogContent : RenbetiaDialogContentComponentBase, IRenbetiaDialogContentWithResult<AddressViewModel>, IRenbetiaDialogResultRequestHandler
+public partial class RenbetiaLocationAddressDialogContent : RenbetiaDialogContentComponentBase, IHexeDialogContentWithResult<AddressViewModel>, IHexeDialogResultRequestHandler
 {
 	#region Private members declaration
 
 	/// <summary>
 	/// Captured in the render tree below and null until the first render has completed.
 	/// </summary>
-	RenbetiaLocationAddress _locationAddressRef;
+	HexeLocationAddress _locationAddressRef;
 	AddressViewModel _editAddressModel;
 
 	#endregion
@@ -65,15 +65,15 @@ public partial class RenbetiaLocationAddressDialogContent : RenbetiaDialogConten
 
 	#endregion
 
-	#region IRenbetiaDialogContentWithResult implementation
+	#region IHexeDialogContentWithResult implementation
 
 	/// <inheritdoc />
-	public Task<bool> OnDialogResultRequestedAsync(RenbetiaDialogResultKind requestedResult)
+	public Task<bool> OnDialogResultRequestedAsync(HexeDialogResultKind requestedResult)
 	{
 		// Only a confirm request is gated; cancel or any other result lets the dialog close at
 		// once. On confirm the dialog closes only if the inner address component reports a valid
 		// address, and it stays open when no reference has been captured yet.
-		if (requestedResult != RenbetiaDialogResultKind.Confirm)
+		if (requestedResult != HexeDialogResultKind.Positive)
 			return Task.FromResult(true);
 		// In this specific case, we are not going to check whether the model is valid or not.
 		return Task.FromResult(_locationAddressRef?.ValidateAddress() ?? false);
@@ -101,7 +101,7 @@ public partial class RenbetiaLocationAddressDialogContent : RenbetiaDialogConten
 	{
 		// Sequence numbers must stay fixed and unique per call, since the renderer diffs frames by
 		// them.
-		__builder.OpenComponent<RenbetiaLocationAddress>(0);
+		__builder.OpenComponent<HexeLocationAddress>(0);
 		__builder.AddComponentParameter(1, "Address", _editAddressModel);
 		__builder.AddComponentParameter(2, "NationLookupOptions", NationLookupOptions);
 		__builder.AddComponentParameter(3, "OnAddressValidation", OnAddressValidation);
@@ -112,7 +112,7 @@ public partial class RenbetiaLocationAddressDialogContent : RenbetiaDialogConten
 		// passes.
 		__builder.AddComponentParameter(7, "Layout", "column");
 		// Keeps the reference used by OnDialogResultRequestedAsync to validate before confirming.
-		__builder.AddComponentReferenceCapture(8, __value => _locationAddressRef = (RenbetiaLocationAddress)__value);
+		__builder.AddComponentReferenceCapture(8, __value => _locationAddressRef = (HexeLocationAddress)__value);
 		__builder.CloseComponent();
 	}
 

@@ -11,7 +11,7 @@ namespace Telvevan.Components.Location;
 /// <summary>
 /// Represents the default implementation for the <see cref="NationLookupOptionsBase"/>.
 /// </summary>
-public class RenbetiaNationLookupSidenavContentComponent : RenbetiaSingleLookupDatatableSidenavContentComponentBase<NationLookupItemViewModel, NationFiltersViewModel, int>
+public class RenbetiaNationLookupSidenavContentComponent : HexeSingleLookupDatatableSidenavContentComponentBase<NationLookupItemViewModel, NationFiltersViewModel, int>
 {
 
 	#region Injected services
@@ -30,11 +30,11 @@ public class RenbetiaNationLookupSidenavContentComponent : RenbetiaSingleLookupD
 		// appended.
 		base.OnInitialized();
 		// Two columns whose widths add up to 100%: 30 + 70.
-		_datatableConfiguration.ColumnDefinitions.AddRange(RenbetiaDatatableColumnDefinitionBuilder<NationLookupDatatableColumnId, NationLookupItemViewModel>
+		_datatableConfiguration.ColumnDefinitions.AddRange(HexeDatatableColumnDefinitionBuilder<NationLookupDatatableColumnId, NationLookupItemViewModel>
 			.Create()
 			.AddDefinition(new EntityDisplayableColumnDefinition<NationLookupItemViewModel>()
 			{
-				Id = NationLookupDatatableColumnId.ISOCode,
+				Id = (int)NationLookupDatatableColumnId.ISOCode,
 				Title = _stringLocalizer["Code"],
 				Width = "30%",
 				StringValue = context => context.ISOCode
@@ -42,7 +42,7 @@ public class RenbetiaNationLookupSidenavContentComponent : RenbetiaSingleLookupD
 			.Apply()
 			.AddDefinition(new EntityDisplayableColumnDefinition<NationLookupItemViewModel>()
 			{
-				Id = NationLookupDatatableColumnId.Name,
+				Id = (int)NationLookupDatatableColumnId.Name,
 				Title = _stringLocalizer["Nation"],
 				Width = "70%",
 				StringValue = context => context.Name
@@ -53,14 +53,14 @@ public class RenbetiaNationLookupSidenavContentComponent : RenbetiaSingleLookupD
 	/// <inheritdoc />
 	protected override void BuildRenderTree(RenderTreeBuilder __builder)
 	{
-		__builder.OpenComponent<RenbetiaFilterableDatatable<int, NationLookupItemViewModel, NationFiltersViewModel, RenbetiaNationFiltersSidenavContentComponent>>(0);
+		__builder.OpenComponent<HexeFilterableDatatable<int, NationLookupItemViewModel, NationFiltersViewModel, RenbetiaNationFiltersSidenavContentComponent>>(0);
 		// The name identifies this table and must differ from the one used by the city lookup.
 		__builder.AddComponentParameter(1, "Name", "NationLookup");
 		// The cast picks the provider type with nation items and nation filters that the parameter
 		// expects.
-		__builder.AddComponentParameter(2, "ItemsProvider", (RenbetiaDatatableItemsProvider<NationLookupItemViewModel, NationFiltersViewModel>)_datatableItemsProvider);
+		__builder.AddComponentParameter(2, "ItemsProvider", (HexeDatatableItemsProvider<NationLookupItemViewModel, NationFiltersViewModel>)_datatableItemsProvider);
 		__builder.AddComponentParameter(3, "Configuration", _datatableConfiguration);
-		__builder.AddComponentReferenceCapture(4, __value => _datatable = (RenbetiaFilterableDatatable<int, NationLookupItemViewModel, NationFiltersViewModel, RenbetiaNationFiltersSidenavContentComponent>)__value);
+		__builder.AddComponentReferenceCapture(4, __value => _datatable = (HexeFilterableDatatable<int, NationLookupItemViewModel, NationFiltersViewModel, RenbetiaNationFiltersSidenavContentComponent>)__value);
 		__builder.CloseComponent();
 	}
 

@@ -4,7 +4,6 @@ using Telvevan.Common.Models;
 
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Dialogs;
-using Telvevan.Components.Frames;
 using Telvevan.Components.Forms;
 using Telvevan.Components.Helpers;
 using Telvevan.Components.Resources;
@@ -54,24 +53,24 @@ namespace Telvevan.Components.Pages;
 [OptimizeSetParameters]
 [GeneratedCode("Telvevan.Components.SourceGenerator.OptimizeSetParametersSourceGenerator", "2026.11.10.1")]
 public abstract class EditEntityComponentBase<TEntity, TIdentifier>
-    : EditEntityComponentBase, IRenbetiaDialogComponent, IRenbetiaDialogResultRequestHandler, IDisposable
+    : EditEntityComponentBase, IHexeDialogComponent, IHexeDialogResultRequestHandler, IDisposable
     where TEntity : class, new()
 {
     protected readonly WebServerHttpClient _httpClient;
-    protected readonly RenbetiaEntityOperationService _entityOperationService;
-    protected readonly IRenbetiaToastService _toastService;
-    protected readonly IRenbetiaDialogService _dialogService;
-    protected readonly IRenbetiaHotKeysService _hotKeysService;
+    protected readonly HexeEntityOperationService _entityOperationService;
+    protected readonly IHexeToastService _toastService;
+    protected readonly IHexeDialogService _dialogService;
+    protected readonly IHexeHotKeysService _hotKeysService;
     private readonly IStringLocalizer<Translations> _stringLocalizer;
     private readonly IClientApplicationConfiguration _applicationConfiguration;
     /// <summary>
     /// Codice di risultato speciale per la chiusura silenziosa del dialog in seguito a ridimensionamento.
     /// </summary>
-    internal const RenbetiaDialogResultKind RENBETIA_DIALOG_RESULT_KIND_RESIZE_CLOSE = (RenbetiaDialogResultKind)(-1);
+    internal const HexeDialogResultKind RENBETIA_DIALOG_RESULT_KIND_RESIZE_CLOSE = (HexeDialogResultKind)(-1);
     /// <summary>
     /// Riferimento allo form RENBETIA contenente l'entità.
     /// </summary>
-    protected RenbetiaForm<TEntity> _entityFormRef;
+    protected HexeForm<TEntity> _entityFormRef;
     /// <summary>
     /// Entità gestita dal componente. Contiene sia i dati caricati da server sia quelli in fase di modifica.
     /// </summary>
@@ -123,7 +122,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
     /// Dati della route corrente, inclusi parametri e flag di creazione.
     /// </summary>
     [Parameter]
-    public RenbetiaRouteData ManageRouteData { get; set; }
+    public HexeRouteData ManageRouteData { get; set; }
 
     /// <summary>
     /// Callback eseguita quando è necessario invalidare la lista di gestione (es. dopo salvataggio).
@@ -147,13 +146,13 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
     /// Callback eseguita quando viene inizializzata una nuova istanza di dialog.
     /// </summary>
     [Parameter]
-    public EventCallback<RenbetiaDialogInstance> OnDialogInstanceInitialized { get; set; }
+    public EventCallback<HexeDialogInstance> OnDialogInstanceInitialized { get; set; }
 
     /// <summary>
     /// Istanza del dialog quando il componente viene visualizzato all'interno di un dialog.
     /// </summary>
     [Parameter]
-    public RenbetiaDialogInstance DialogInstance { get; set; }
+    public HexeDialogInstance DialogInstance { get; set; }
 
     /// <summary>
     /// Indica se lo stato del componente è stato salvato e può essere ripristinato.
@@ -233,10 +232,10 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
         IStringLocalizer<Translations> stringLocalizer,
         WebServerHttpClient httpClient,
         IClientApplicationConfiguration applicationConfiguration,
-        RenbetiaEntityOperationService entityOperationService,
-        IRenbetiaToastService toastService,
-        IRenbetiaDialogService dialogService,
-        IRenbetiaHotKeysService hotKeysService)
+        HexeEntityOperationService entityOperationService,
+        IHexeToastService toastService,
+        IHexeDialogService dialogService,
+        IHexeHotKeysService hotKeysService)
     {
         _httpClient = httpClient;
         _entityOperationService	= entityOperationService;
@@ -442,7 +441,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
         where TEntityResultViewModel : GetEntityResultViewModel<TEntity>
     {
         var requestIdentifier = EntityIdentifier;
-        RequestInProgressTracker.Add(RenbetiaPageRequestInProgress.Get, GetLoadEntityRequestInProgressSubType(requestIdentifier));
+        RequestInProgressTracker.Add(HexePageRequestInProgress.Get, GetLoadEntityRequestInProgressSubType(requestIdentifier));
         StateHasChanged();
 
         var cancellationToken = ComponentCancellationToken;
@@ -475,7 +474,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
 
         // Invocato comunque indipendentemente dal risultato per
         // come ho strutturato l'algoritmo del loading overlay
-        RequestInProgressTracker.Remove(RenbetiaPageRequestInProgress.Get, GetLoadEntityRequestInProgressSubType(requestIdentifier));
+        RequestInProgressTracker.Remove(HexePageRequestInProgress.Get, GetLoadEntityRequestInProgressSubType(requestIdentifier));
         StateHasChanged();
     }
 
@@ -499,7 +498,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
         OnBeforeEntityEdit();
         await OnBeforeEntityEditAsync();
 
-        RequestInProgressTracker.Add(RenbetiaPageRequestInProgress.Edit);
+        RequestInProgressTracker.Add(HexePageRequestInProgress.Edit);
         StateHasChanged();
         var cancellationToken = ComponentCancellationToken;
 
@@ -523,7 +522,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
                     concurrencyStampEntity.ConcurrencyStamp = response.Data.ConcurrencyStamp;
                 }
             
-                _toastService.ShowToast(_stringLocalizer["OperationCompleted"], null, RenbetiaSeverity.Success);
+                _toastService.ShowToast(_stringLocalizer["OperationCompleted"], null, HexeSeverity.Success);
 
                 OnAfterEntityEdited();
                 await OnAfterEntityEditedAsync();
@@ -532,7 +531,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
             }
         }
 
-        RequestInProgressTracker.Remove(RenbetiaPageRequestInProgress.Edit);
+        RequestInProgressTracker.Remove(HexePageRequestInProgress.Edit);
         StateHasChanged();
 
         return !response.HasNonSuccessCode;
@@ -565,7 +564,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
             return false;
         }
 
-        RequestInProgressTracker.Add(RenbetiaPageRequestInProgress.Delete);
+        RequestInProgressTracker.Add(HexePageRequestInProgress.Delete);
         StateHasChanged();
         var isDeleteCompleted = false;
         var cancellationToken = ComponentCancellationToken;
@@ -575,7 +574,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
                                                         GetEntityDeletionConfirmMessage(),
                                                         async () =>
                                                         {
-                                                            _toastService.ShowToast(_stringLocalizer["OperationCompleted"], null, RenbetiaSeverity.Success);
+                                                            _toastService.ShowToast(_stringLocalizer["OperationCompleted"], null, HexeSeverity.Success);
                                                             OnAfterEntityDeleted();
                                                             await OnAfterEntityDeletedAsync();
                                                             await OnInvalidateManageList.InvokeAsync();
@@ -583,7 +582,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
                                                             isDeleteCompleted = true;
                                                         }, cancellationToken);
 
-        RequestInProgressTracker.Remove(RenbetiaPageRequestInProgress.Delete);
+        RequestInProgressTracker.Remove(HexePageRequestInProgress.Delete);
         StateHasChanged();
 
         return isDeleteCompleted;
@@ -784,19 +783,19 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
 
     #endregion
 
-    #region IRenbetiaDialogResultRequestHandler Implementation
+    #region IHexeDialogResultRequestHandler Implementation
 
     /// <summary>
     /// Gestisce le richieste di risultato del dialog per le operazioni sull'entità.
     /// </summary>
-    public async Task<bool> OnDialogResultRequestedAsync(RenbetiaDialogResultKind requestedResult)
+    public async Task<bool> OnDialogResultRequestedAsync(HexeDialogResultKind requestedResult)
     {
-        if (requestedResult == RenbetiaDialogResultKind.Neutral
+        if (requestedResult == HexeDialogResultKind.Neutral
             || requestedResult == RENBETIA_DIALOG_RESULT_KIND_RESIZE_CLOSE)
         {
             return true;
         }
-        else if (requestedResult == RenbetiaDialogResultKind.Negative)
+        else if (requestedResult == HexeDialogResultKind.Negative)
         {
             return await DeleteEntityAsync();
         }
@@ -808,7 +807,7 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
 
     #endregion
 
-    #region IRenbetiaDialogComponent Implementation
+    #region IHexeDialogComponent Implementation
 
     /// <summary>
     /// Aggiorna i pulsanti del dialog in base allo stato dell'entità.
@@ -961,9 +960,9 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
                 }
                 case nameof(ManageRouteData):
                 {
-                    var newparam_ = (Telvevan.Components.Routing.RenbetiaRouteData)parameter.Value;
+                    var newparam_ = (Telvevan.Components.Routing.HexeRouteData)parameter.Value;
                     if ((this.ManageRouteData == null && parameter.Value == null) || 
-                        (this.ManageRouteData != null && this.ManageRouteData.Equals((Telvevan.Components.Routing.RenbetiaRouteData)parameter.Value)))
+                        (this.ManageRouteData != null && this.ManageRouteData.Equals((Telvevan.Components.Routing.HexeRouteData)parameter.Value)))
                     {
                         break;
                     }
@@ -1010,8 +1009,8 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
                 }
                 case nameof(OnDialogInstanceInitialized):
                 {
-                    var newparam_ = (Microsoft.AspNetCore.Components.EventCallback<Telvevan.Components.Dialogs.RenbetiaDialogInstance>)parameter.Value;
-                    if (this.OnDialogInstanceInitialized.Equals((Microsoft.AspNetCore.Components.EventCallback<Telvevan.Components.Dialogs.RenbetiaDialogInstance>)parameter.Value))
+                    var newparam_ = (Microsoft.AspNetCore.Components.EventCallback<Telvevan.Components.Dialogs.HexeDialogInstance>)parameter.Value;
+                    if (this.OnDialogInstanceInitialized.Equals((Microsoft.AspNetCore.Components.EventCallback<Telvevan.Components.Dialogs.HexeDialogInstance>)parameter.Value))
                     {
                         break;
                     }
@@ -1022,9 +1021,9 @@ public abstract class EditEntityComponentBase<TEntity, TIdentifier>
                 }
                 case nameof(DialogInstance):
                 {
-                    var newparam_ = (Telvevan.Components.Dialogs.RenbetiaDialogInstance)parameter.Value;
+                    var newparam_ = (Telvevan.Components.Dialogs.HexeDialogInstance)parameter.Value;
                     if ((this.DialogInstance == null && parameter.Value == null) || 
-                        (this.DialogInstance != null && this.DialogInstance.Equals((Telvevan.Components.Dialogs.RenbetiaDialogInstance)parameter.Value)))
+                        (this.DialogInstance != null && this.DialogInstance.Equals((Telvevan.Components.Dialogs.HexeDialogInstance)parameter.Value)))
                     {
                         break;
                     }

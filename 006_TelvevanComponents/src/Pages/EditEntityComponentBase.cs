@@ -6,7 +6,7 @@ namespace Telvevan.Components.Pages;
 /// <summary>
 /// Edit entity component base class exposing the key used to store/restore its state.
 /// </summary>
-public abstract class EditEntityComponentBase : HexeStateHandlerComponentBase
+public abstract class EditEntityComponentBase : RenbetiaStateHandlerComponentBase
 {
     /// <summary>
     /// Constant representing a string identifier for a new entity.

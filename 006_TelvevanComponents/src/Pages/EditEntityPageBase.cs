@@ -1,5 +1,4 @@
 using Telvevan.Common.Models;
-using Telvevan.Components.Abstractions;
 using Telvevan.Components.Forms;
 using Telvevan.Components.Helpers;
 using Telvevan.Components.Resources;
@@ -23,7 +22,7 @@ namespace Telvevan.Components.Pages;
 /// </summary>
 public abstract class EditEntityPageBase<
     TEntity,
-    TIdentifier> : HexeRoutableComponent
+    TIdentifier> : RenbetiaRoutableComponent
     where TEntity : class, new()
     where TIdentifier : struct
 {

@@ -88,7 +88,7 @@ public partial class EditPageBottomAppBar<TIdentifier> : ComponentBase, IDisposa
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<HexeBottomAppBar>(0);
-        builder.AddComponentParameter(1, "Height", HexeTheme.CURRENT.BottomAppBarHeight);
+        builder.AddComponentParameter(1, "Height", RenbetiaTheme.CURRENT.BottomAppBarHeight);
         builder.AddComponentParameter(2, "ChildContent", (RenderFragment)RenderLoadingScope);
         builder.CloseComponent();
     }

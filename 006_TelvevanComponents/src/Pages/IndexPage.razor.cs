@@ -380,8 +380,8 @@ public class IndexPage : ComponentBase
         // The order here matches the stylesheet links in BuildRenderTree; the icon font is
         // included only when one is set.
         return IconAssets is null
-            ? [HexeDefaultFontAssets.NOTO_SANS, HexeAnimationAssets.REDUCED]
-            : [HexeDefaultFontAssets.NOTO_SANS, HexeAnimationAssets.REDUCED, IconAssets];
+            ? [RenbetiaDefaultFontAssets.NOTO_SANS, RenbetiaAnimationAssets.REDUCED]
+            : [RenbetiaDefaultFontAssets.NOTO_SANS, RenbetiaAnimationAssets.REDUCED, IconAssets];
     }
 
     /// <summary>Whether the application is running with the production configuration.</summary>
@@ -631,7 +631,7 @@ public class IndexPage : ComponentBase
         changes?.TryGetValue(currentIndex, out observedChanges);
 
         // Create the object that represents the parameter changes.
-        var parameterChanges = new HexeParameterChanges(observedChanges);
+        var parameterChanges = new RenbetiaParameterChanges(observedChanges);
 
         // This runs on every set-parameters call, before rendering, so the CDN fields are ready
         // when BuildRenderTree reads them.
@@ -642,7 +642,7 @@ public class IndexPage : ComponentBase
     #region Change Tracking Methods
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges changes)
+    private void OnParametersChanged(RenbetiaParameterChanges changes)
     {
         // Compose the CDN path (production only).
         if (IsProduction())
@@ -731,7 +731,7 @@ public class IndexPage : ComponentBase
 
         // Shared stylesheets: the default font, the icon font (when set) and the animations.
         builder.OpenElement(15, "link");
-        builder.AddAttribute(16, "href", ComposeSharedAssetUri(HexeDefaultFontAssets.NOTO_SANS));
+        builder.AddAttribute(16, "href", ComposeSharedAssetUri(RenbetiaDefaultFontAssets.NOTO_SANS));
         builder.AddAttribute(17, "rel", "stylesheet");
         builder.CloseElement();
 
@@ -744,7 +744,7 @@ public class IndexPage : ComponentBase
         }
 
         builder.OpenElement(21, "link");
-        builder.AddAttribute(22, "href", ComposeSharedAssetUri(HexeAnimationAssets.REDUCED));
+        builder.AddAttribute(22, "href", ComposeSharedAssetUri(RenbetiaAnimationAssets.REDUCED));
         builder.AddAttribute(23, "rel", "stylesheet");
         builder.CloseElement();
 

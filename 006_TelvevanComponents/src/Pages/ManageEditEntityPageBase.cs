@@ -35,11 +35,11 @@ namespace Telvevan.Components.Pages;
 /// <typeparam name="TEditComponent">The type of the component used to create or edit an entity</typeparam>
 [UnconditionalSuppressMessage("Trimming", "IL2111", Justification = "Blazor binds the annotated \"DynamicComponent.Type\" parameter through the reflection based parameter binding of the framework, which isn't code we can change. Every type reaching that parameter comes from a location annotated with \"LinkerFlags.COMPONENT\", so the trimmer preserves everything the dynamic rendering needs.")]
 [HexeInteropBundleType(HexeInteropBundleType.Full)]
-public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, TFilters, [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent, [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TEditComponent> : HexeRoutableComponentWithRequirements, IDisposable
+public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, TFilters, [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent, [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TEditComponent> : RenbetiaRoutableComponentWithRequirements, IDisposable
         where TListItem : class, IIdentificable<TIdentifier>
         where TEntity : class, new()
         where TFilters : class, ICloneableFilters<TFilters>
-        where TFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TFilters>
+        where TFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
         where TEditComponent : EditEntityComponentBase<TEntity, TIdentifier>
 {
     #region Protected members
@@ -49,7 +49,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
     protected readonly HexeEntityOperationService _entityOperationService;
     protected readonly IHexeToastService _toastService;
     protected readonly IHexeWindowService _windowService;
-    protected readonly HexeInMemoryStorageService _inMemoryStorageService;
+    protected readonly RenbetiaInMemoryStorageService _inMemoryStorageService;
     /// <summary>The name used to identify the datatable</summary>
     private readonly string _tableName;
 
@@ -102,7 +102,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
     private HexeFilterableDatatable<TIdentifier, TListItem, TFilters, TFiltersSidenavContentComponent> _datatableRef;
 
     /// <summary>Constructor</summary>
-    public ManageEditEntityPageBase(IStringLocalizer<Translations> stringLocalizer, IHexeDatatableItemsProviderFactory datatableItemsProviderFactory, WebServerHttpClient httpClient, IClientApplicationConfiguration applicationConfiguration, HexeEntityOperationService entityOperationService, IHexeToastService toastService, IHexeWindowService windowService, HexeInMemoryStorageService inMemoryStorageService)
+    public ManageEditEntityPageBase(IStringLocalizer<Translations> stringLocalizer, IHexeDatatableItemsProviderFactory datatableItemsProviderFactory, WebServerHttpClient httpClient, IClientApplicationConfiguration applicationConfiguration, HexeEntityOperationService entityOperationService, IHexeToastService toastService, IHexeWindowService windowService, RenbetiaInMemoryStorageService inMemoryStorageService)
         : base()
     {
         // The runtime type name gives each derived page its own table name.
@@ -232,7 +232,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
     protected virtual Dictionary<string, object> GetEditComponentParameters()
         => new Dictionary<string, object>()
         {
-            { nameof(EditEntityComponentBase.ParentStateHandler), this },
+            { nameof(EditEntityComponentBase<,>.ParentStateHandler), this },
             { nameof(EditEntityComponentBase<TEntity, TIdentifier>.EntityIdentifier), _entityIdentifier },
             { nameof(EditEntityComponentBase<TEntity, TIdentifier>.IsEntityCopy), _isEntityCopy },
             { nameof(EditEntityComponentBase<TEntity, TIdentifier>.ManageRouteData), RouteData },
@@ -297,7 +297,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
         this.StateHasChanged();
         // Below LargeDevices the editor opens as a full-screen dialog. On wider screens the inline
         // editor appears on the next render because _isEntitySelected is now true.
-        if (_windowService.Breakpoint < HexeWindowBreakpoint.LargeDevices)
+        if (_windowService.Breakpoint < HexeWindowBreakpoint.Lg)
         {
             await OpenEditEntityDialogComponentAsync(isEntityCreate: true);
         }
@@ -320,7 +320,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
         _isEntityCopy = false;
         _isEntitySelected = true;
         StateHasChanged();
-        if (_windowService.Breakpoint < HexeWindowBreakpoint.LargeDevices)
+        if (_windowService.Breakpoint < HexeWindowBreakpoint.Lg)
         {
             await OpenEditEntityDialogComponentAsync(isEntityCreate: false);
         }
@@ -347,7 +347,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
         _isEntityCopy = true;
         _isEntitySelected = true;
         // Copies open as a create dialog because the result is a new entity.
-        if (_windowService.Breakpoint < HexeWindowBreakpoint.LargeDevices)
+        if (_windowService.Breakpoint < HexeWindowBreakpoint.Lg)
         {
             await OpenEditEntityDialogComponentAsync(isEntityCreate: true);
         }
@@ -403,7 +403,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
     private async void WindowService_OnBreakpointChangedAsync(HexeWindowBreakpoint breakpoint)
     {
         //If the window is reduced to small devices we must close the edit component
-        if (breakpoint < HexeWindowBreakpoint.LargeDevices && _isEntitySelected && _currentOpenDialogInstance is null)
+        if (breakpoint < HexeWindowBreakpoint.Lg && _isEntitySelected && _currentOpenDialogInstance is null)
         {
             //Notify the edit component about the deactivation
             EditEntityComponentBase<TEntity, TIdentifier> entityComponent = (EditEntityComponentBase<TEntity, TIdentifier>)EditComponentRef;
@@ -423,7 +423,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
             // dialog.
             await OpenEditEntityDialogComponentAsync(_isEntityCopy || EqualityComparer<TIdentifier>.Default.Equals(_entityIdentifier, default));
         }
-        else if (breakpoint >= HexeWindowBreakpoint.LargeDevices && _isEntitySelected && _currentOpenDialogInstance is not null)
+        else if (breakpoint >= HexeWindowBreakpoint.Lg && _isEntitySelected && _currentOpenDialogInstance is not null)
         {
             //Notify the edit component about the deactivation
             ((EditEntityComponentBase<TEntity, TIdentifier>)_currentOpenDialogInstance.ContentInstance).NotifyComponentDeactivate();
@@ -431,7 +431,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
             // Set before closing so the inline editor, rendered again once the dialog is gone,
             // receives HasStoredState = true and restores the dialog editor's state.
             _hasEditComponentStoredState.Set(true);
-            await _currentOpenDialogInstance.CloseAsync();
+            await _currentOpenDialogInstance.CloseAsync(HexeDialogResultKind.Negative);
             this.StateHasChanged();
         }
         // Runs after either branch. In the first branch this is only reached after the dialog has
@@ -443,7 +443,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
     {
         // On wide screens with a selection, Back only closes the side editor. Otherwise it leaves
         // the page.
-        if (_windowService.Breakpoint >= HexeWindowBreakpoint.LargeDevices && _isEntitySelected)
+        if (_windowService.Breakpoint >= HexeWindowBreakpoint.Lg && _isEntitySelected)
         {
             DeselectItem();
             this.StateHasChanged();
@@ -484,7 +484,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
                 __builder2.OpenElement(9, "div");
                 // On wide screens the table takes half of the width. The other half holds the
                 // editor column.
-                __builder2.AddAttribute(10, "class", "d-flex flex-column " + (_windowService.Breakpoint >= HexeWindowBreakpoint.LargeDevices ? "flex-50 flex-grow-0" : null));
+                __builder2.AddAttribute(10, "class", "d-flex flex-column " + (_windowService.Breakpoint >= HexeWindowBreakpoint.Lg ? "flex-50 flex-grow-0" : null));
                 __builder2.OpenComponent<ManageEntityPageTitle>(11);
                 __builder2.AddComponentParameter(12, "Title", GetLocalizedTitle());
                 __builder2.CloseComponent();
@@ -503,7 +503,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
                 __builder2.CloseElement();
                 __builder2.CloseElement();
 
-                if (_windowService.Breakpoint >= HexeWindowBreakpoint.LargeDevices)
+                if (_windowService.Breakpoint >= HexeWindowBreakpoint.Lg)
                 {
                     __builder2.OpenElement(22, "div");
                     __builder2.AddAttribute(23, "class", "d-flex flex-column flex-50 flex-grow-0 edit-component-container pl-12");
@@ -542,7 +542,7 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
 
                 // On wide screens with an editor open, the editor provides the bottom app bar.
                 // Otherwise the page's own bar with Create and Back is shown.
-                if (EditComponentRef is not null && _windowService.Breakpoint >= HexeWindowBreakpoint.LargeDevices)
+                if (EditComponentRef is not null && _windowService.Breakpoint >= HexeWindowBreakpoint.Lg)
                 {
                     __builder2.AddContent(35, EditComponentRef.RenderBottomAppBar);
                 }

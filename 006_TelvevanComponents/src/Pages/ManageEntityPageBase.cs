@@ -18,11 +18,11 @@ namespace Telvevan.Components.Pages;
 /// Base for back-office list pages: shows a filterable table of TListItem, opens a row for editing
 /// on click, and offers create and copy routes when the derived page supplies GetCreateEntityRoute.
 /// </summary>
-public abstract class ManageEntityPageBase<TListItem, TIdentifier, TFilters, [System.Diagnostics.CodeAnalysis.DynamicallyAccessedMembers(System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent> : HexeRoutableComponent
+public abstract class ManageEntityPageBase<TListItem, TIdentifier, TFilters, [System.Diagnostics.CodeAnalysis.DynamicallyAccessedMembers(System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent> : RenbetiaRoutableComponent
     where TListItem : class, IIdentificable<TIdentifier>
     where TIdentifier : struct
     where TFilters : class, ICloneableFilters<TFilters>
-    where TFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TFilters>
+    where TFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
 {
     private readonly HexeDatatableConfiguration<TListItem> _datatableConfiguration = new()
     {
@@ -104,7 +104,7 @@ public abstract class ManageEntityPageBase<TListItem, TIdentifier, TFilters, [Sy
     {
         _datatableConfiguration.RowActions.Add(new HexeDatatableItemAction<TListItem>
         {
-            Icon = new HexeIconName(HexeWellKnownIconType.Copy),
+            Icon = new HexeIconName(HexeWellKnownIconType.ContentCopy),
             Description = _stringLocalizer["Copy"],
             Action = entity =>
             {

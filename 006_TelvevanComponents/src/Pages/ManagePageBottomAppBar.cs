@@ -39,7 +39,7 @@ public partial class ManagePageBottomAppBar : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenComponent<HexeBottomAppBar>(0);
-        __builder.AddComponentParameter(1, "Height", HexeTheme.CURRENT.BottomAppBarHeight);
+        __builder.AddComponentParameter(1, "Height", RenbetiaTheme.CURRENT.BottomAppBarHeight);
         __builder.AddComponentParameter(2, "ChildContent", (RenderFragment)(appBarBuilder =>
         {
             // Caller content goes first, before the built-in create and back definitions, which
@@ -84,7 +84,7 @@ public partial class ManagePageBottomAppBar : ComponentBase
                 {
                     definitionBuilder.OpenComponent<HexeIconButton>(20);
                     definitionBuilder.AddComponentParameter(21, "OnClick", BackButtonClick);
-                    definitionBuilder.AddComponentParameter(22, "Icon", new HexeIconName(HexeWellKnownIconType.Back));
+                    definitionBuilder.AddComponentParameter(22, "Icon", new HexeIconName(HexeWellKnownIconType.ArrowBack));
                     definitionBuilder.AddComponentParameter(23, "Color", ButtonColor.Neutral);
                     definitionBuilder.AddComponentParameter(24, "TabIndex", (int?)130);
                     definitionBuilder.CloseComponent();

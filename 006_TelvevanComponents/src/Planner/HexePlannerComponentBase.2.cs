@@ -25,7 +25,7 @@ public partial class HexePlannerComponentBase<
             where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
             where TRowIdentifier : struct
             where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters
-            where TRowFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TRowFilters>
+            where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
 {
     protected override void OnMouseMove(float x, float y)
     {
@@ -429,7 +429,7 @@ public partial class HexePlannerComponentBase<
     protected bool IsPanModeEnabled() => this.Configuration?.Pan.IsEnabled ?? false;
     protected bool IsSelectionEnabled() => (this.Configuration?.Selection.IsEnabled ?? false) && !IsPanModeEnabled();
 
-    private void UpdateDragItemPosition(float mouseX, float mouseY, HoveringAreaType hoveringAreaType)
+    private void UpdateDragItemPosition(float mouseX, float mouseY, HoveringAreaType? hoveringAreaType)
     {
         // Moves over areas ordered before the day header leave the dragged copy where it is.
         if (_dragAttachedItem is null || hoveringAreaType < HoveringAreaType.PlannerDayHeader)
@@ -534,7 +534,7 @@ public partial class HexePlannerComponentBase<
             .Debounce(TimeSpan.FromMilliseconds(Configuration.TooltipDelayMilliseconds))
             .Subscribe(async (item) =>
             {
-                await SetHighlightedItemAsync(item);
+                await HighlightHighlightedItemAsync(item);
             });
 
         UpdateRenderSize();

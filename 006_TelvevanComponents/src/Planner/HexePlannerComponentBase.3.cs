@@ -8,16 +8,9 @@ using Telvevan.Components.InteractableSvg;
 using Telvevan.Components.Interops;
 using Telvevan.Components.Popovers;
 using Telvevan.Components.Services.ComponentState;
-using Telvevan.Components.Services.Data;
-using Telvevan.Components.Services.Data.Models;
-using Telvevan.Components.Services.Sorting.Models;
 using Telvevan.Components.Services.Window;
 using Telvevan.MVVM.Filters;
 using Telvevan.MVVM.Models;
-using Telvevan.Validation.Services.Messages;
-using Telvevan.Validation.Services.Messages.Models;
-using Telvevan.Validation.Services.Notifications;
-using Telvevan.Validation.Services.Notifications.Models;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
 using Microsoft.Extensions.Configuration;
@@ -42,7 +35,7 @@ using Telvevan.Components.Shared;
 
 namespace Telvevan.Components.Planner;
 
-public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, TRowFiltersSidenavContentComponent> : HexeInteractableSvgComponentBase, IDisposable where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier> where TRowIdentifier : struct where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters where TRowFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TRowFilters>
+public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, TRowFiltersSidenavContentComponent> : HexeInteractableSvgComponentBase, IDisposable where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier> where TRowIdentifier : struct where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
 {
     private void UpdateRenderSize()
     {
@@ -58,7 +51,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
         // The widest header-row content is measured across all rows, not only the visible ones.
         // This keeps the left panel from resizing as groups are collapsed or filtered.
         int maxPlannerRowContentLength = ItemsProvider.GetRows(false, null, null).OfType<HexePlannerHeaderRow<TRowIdentifier>>()
-            .Select(GetRowMinimumContentLength)
+            .Select(GroupDefinitionTextLengthSelector)
             .OrderByDescending(plannerRowContentLength => plannerRowContentLength)
             .FirstOrDefault();
 
@@ -70,10 +63,10 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
         {
             var longestPlannerRow = ItemsProvider.GetRows(false, null, null)
                 .OfType<HexePlannerHeaderRow<TRowIdentifier>>()
-                .Where(plannerRow => GetRowMinimumContentLength(plannerRow) == maxPlannerRowContentLength)
+                .Where(plannerRow => GroupDefinitionTextLengthSelector(plannerRow) == maxPlannerRowContentLength)
                 .Select(plannerRow => new
                 {
-                    Length = HexeJsInterops.Dom.GetSvgTextLength(SvgId, plannerRow.GroupDefinition.Description, "12px", HexeTheme.CURRENT.Font.FontFamily)
+                    Length = HexeJsInterops.Dom.GetSvgTextLength(SvgId, plannerRow.GroupDefinition.Description, "12px", RenbetiaTheme.CURRENT.Font.FontFamily)
                         + HEADER_GROUP_ROW_MARGIN
                         + plannerRow.Level * HEADER_GROUP_ROW_MARGIN
                         + HEADER_GROUP_ROW_MARGIN
@@ -320,7 +313,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
             return $"{DateTimeFormatInfo.CurrentInfo.GetAbbreviatedMonthName(month).ToFirstCharUpper()} {startDate.Year}";
         }
 
-        if ((int)_windowService.Breakpoint > (int)BreakpointName.Large)
+        if ((int)_windowService.Breakpoint > (int)HexeWindowBreakpoint.Lg)
         {
             return DateTimeFormatInfo.CurrentInfo.GetMonthName(month).ToFirstCharUpper() ?? string.Empty;
         }

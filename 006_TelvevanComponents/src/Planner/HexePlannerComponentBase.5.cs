@@ -4,8 +4,6 @@ using Telvevan.Common.Extensions;
 using Telvevan.Common.Models;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Components.Planner;
-using Telvevan.Components.Console;
-using Telvevan.Components.Data.Json;
 using Telvevan.Components.Dividers;
 using Telvevan.Components.Filters;
 using Telvevan.Components.Helpers;
@@ -31,7 +29,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
-using static Telvevan.Common.Models.ConstValue;
 using static Telvevan.Components.Charts.ChartHelper;
 using static Telvevan.Components.Helpers.ComponentHelper;
 using static Telvevan.Components.Helpers.EventHelper;
@@ -55,7 +52,7 @@ namespace Telvevan.Components.Planner
        where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
        where TRowIdentifier : struct
        where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters
-       where TRowFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TRowFilters>
+       where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
    {
       /// <summary>
       /// Renderizza la UI del componente
@@ -89,193 +86,13 @@ namespace Telvevan.Components.Planner
          __builder.AddComponentParameter(9, "Value", !_isPlannerInitialized);
          __builder.AddComponentParameter(10, "ChildContent", (RenderFragment)((__builder8) =>
          {
-            __builder8.AddMarkupContent(11, "\r\n            ");
-            __builder8.OpenElement(12, "div");
-
-            __builder8.AddAttribute(13, "class", "planner-scroll-step-container planner-scroll-prev");
-            __builder8.OpenComponent<HexeTooltip>(14);
-
-            __builder8.AddComponentParameter(15, "Text", (object)(
-(string)_stringLocalizer["Sposta di {0} giorni indietro", plannerConfiguration.ScrollTimeUnit]
-            ));
-            __builder8.AddAttribute(16, "ChildContent", (RenderFragment)((__builder9) =>
-            {
-               __builder9.OpenComponent<HexeIconButton>(17);
-               __builder9.AddComponentParameter(18, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.ChevronEnd)
-               ));
-               __builder9.AddComponentParameter(19, "IconClass", (object)(
-"planner-scroll-step-button up hexe-color-primary"
-               ));
-               __builder9.AddAttribute(22, "Class", "planner-scroll-step-button");
-               __builder9.AddAttribute(23, "ShowRipple", (object)(
-(bool)true
-               ));
-               __builder9.AddAttribute(24, "IconSize", (object)(
-HexeIconSizeType.Small
-               ));
-               __builder9.AddAttribute(25, "disabled", (object)(
-!_showPreviousButton
-               ));
-               // The scroll buttons are disabled when there is no further period in that
-               // direction.
-               __builder9.AddAttribute(26, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnPreviousPeriodClick));
-               __builder9.CloseComponent();
-            }));
+            // The month bar: one tab per month between the previous and the next year. Choosing a
+            // tab moves the planner there; NavigateToDateAsync moves the selection back through _tabsRef.
+            __builder8.OpenComponent<HexeTabs>(11);
+            __builder8.AddComponentParameter(12, "CurrentTabIdChanged", EventCallback.Factory.Create<int>(this, OnTabIdChangedAsync));
+            __builder8.AddComponentParameter(13, "ChildContent", BuildMonthTabRenderFragment(_startDate.Get().Year));
+            __builder8.AddComponentReferenceCapture(14, (__value) => _tabsRef = (HexeTabs)__value);
             __builder8.CloseComponent();
-            __builder8.CloseElement();
-            __builder8.AddMarkupContent(80, "\r\n\r\n            ");
-            __builder8.OpenElement(81, "div");
-
-            __builder8.AddAttribute(82, "class", "week-day-container date-picker-root d-flex flex-row");
-            __builder8.OpenComponent<HexeTooltip>(83);
-
-            __builder8.AddComponentParameter(84, "Text", (object)(
-(string)_stringLocalizer["Oggi"]
-            ));
-            __builder8.AddAttribute(85, "ChildContent", (RenderFragment)((__builder9) =>
-            {
-               __builder9.OpenComponent<HexeIconButton>(86);
-               __builder9.AddComponentParameter(87, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.Sun)
-               ));
-               // The today and date-picker buttons are hidden while scroll text is being entered.
-               __builder9.AddComponentParameter(88, "Class", (object)(
-"today-button "
-               + (_scrollInputText.Get().Length  > 0 ? "d-none"  : "")
-               ));
-               __builder9.AddAttribute(92, "IconClass", (object)(
-"icon-color"
-               ));
-               __builder9.AddAttribute(95, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnTodayButtonClick));
-               __builder9.CloseComponent();
-            }));
-            __builder8.CloseComponent();
-            __builder8.AddMarkupContent(96, "\r\n\r\n                ");
-            __builder8.OpenElement(97, "div");
-
-            __builder8.AddAttribute(98, "id", _plannerDatePickerRefElementId);
-            __builder8.OpenComponent<HexeTooltip>(99);
-
-            __builder8.AddComponentParameter(100, "Text", (object)(
-(string)_stringLocalizer["Seleziona data"]
-            ));
-            __builder8.AddAttribute(101, "ChildContent", (RenderFragment)((__builder9) =>
-            {
-               __builder9.OpenComponent<HexeIconButton>(102);
-               __builder9.AddComponentParameter(103, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.Calendar)
-               ));
-               __builder9.AddComponentParameter(104, "Class", (object)(
-"date-picker-activator "
-               + (_scrollInputText.Get().Length  > 0 ? "d-none"  : "")
-               ));
-               __builder9.AddAttribute(108, "IconClass", (object)(
-"icon-color"
-               ));
-               __builder9.CloseComponent();
-            }));
-            __builder8.CloseComponent();
-            __builder8.CloseElement();
-            __builder8.AddMarkupContent(114, "\r\n\r\n                ");
-            __builder8.OpenComponent<HexePopover>(115);
-
-            __builder8.AddComponentParameter(116, "ReferenceElementId", (object)(
-_plannerDatePickerRefElementId
-            ));
-            __builder8.AddComponentParameter(117, "Placement", (object)(
-HexePopoverPlacementType.BottomEnd
-            ));
-            __builder8.AddComponentParameter(118, "Class", (object)(
-"hexe-elevation-3"
-            ));
-            __builder8.AddAttribute(119, "Content", (RenderFragment)((__builder9) =>
-            {
-               __builder9.OpenComponent<HexeDatePicker>(120);
-               __builder9.AddComponentParameter(121, "ValueChanged", (object)(
-EventCallback.Factory.Create<DateOnly?>(this, (__value) =>
-               {
-                  _scrollInputText.Set(string.Empty);
-                  _startDate.Set(__value!.Value);
-
-                  // After a date is picked, this finds the render element whose End is the latest
-                  // one not after the new start date. Sorting by End in descending order and then
-                  // taking the first match gives the closest row ending at or before that date. If
-                  // no element qualifies, nothing is scrolled.
-                  var earliestVisibleRow = GetRenderElements().OrderByDescending(row => row.End).FirstOrDefault(row => row.End <= _startDate.Get());
-                  if (earliestVisibleRow is not null)
-                  {
-                     // The negative offset, together with inverse, leaves a partial row visible
-                     // above the target row. This shows the user that more content exists above
-                     // it.
-                     JsRuntime.ScrollToElement(_plannerScrollableElementId, ELEMENT_BASE_ID + earliestVisibleRow.Id, HexeScrollBehaviourType.Smooth, HexeScrollLogicalPositionType.Start, offset: -AVAILABLE_VISIBLE_PARTIAL_ROW_HEIGHT, inverse: true);
-                  }
-               })
-               ));
-               // The picker is disabled until initialisation and while week-day filters are
-               // applied.
-               __builder9.AddComponentParameter(122, "Disabled", (object)(
-!_isPlannerInitialized || _weekDayFiltersAreApplied.Get()
-               ));
-               __builder9.AddComponentParameter(123, "Value", (object)(
-_startDate.Get()
-               ));
-               __builder9.AddComponentParameter(124, "IsVisible", (object)(
-false
-               ));
-               __builder9.AddComponentParameter(125, "IsFullWidth", (object)(
-true
-               ));
-               __builder9.AddComponentParameter(126, "ElevationLevel", (object)(
-HexeElevationLevelType.Level10
-               ));
-               __builder9.CloseComponent();
-            }));
-            // Both pickers capture into the same field. Whichever one is rendered last holds the
-            // reference.
-            __builder8.AddComponentReferenceCapture(127, (__value) =>
-            {
-               _plannerDatePickerRef = (HexePopover)__value;
-            }
-            );
-            __builder8.CloseComponent();
-            __builder8.AddMarkupContent(128, "\r\n            ");
-            __builder8.CloseElement();
-            __builder8.AddMarkupContent(129, "\r\n\r\n            ");
-            __builder8.OpenElement(130, "div");
-
-            __builder8.AddAttribute(131, "class", "planner-scroll-step-container planner-scroll-next");
-            __builder8.OpenComponent<HexeTooltip>(132);
-
-            __builder8.AddComponentParameter(133, "Text", (object)(
-(string)_stringLocalizer["Sposta di {0} giorni avanti", plannerConfiguration.ScrollTimeUnit]
-            ));
-            __builder8.AddAttribute(134, "ChildContent", (RenderFragment)((__builder9) =>
-            {
-               __builder9.OpenComponent<HexeIconButton>(135);
-               __builder9.AddComponentParameter(136, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.ChevronStart)
-               ));
-               __builder9.AddComponentParameter(137, "IconClass", (object)(
-"planner-scroll-step-button down hexe-color-primary"
-               ));
-               __builder9.AddAttribute(140, "Class", (object)(
-"planner-scroll-step-button"
-               ));
-               __builder9.AddAttribute(141, "ShowRipple", (object)(
-true
-               ));
-               __builder9.AddAttribute(142, "IconSize", (object)(
-HexeIconSizeType.Small
-               ));
-               __builder9.AddAttribute(143, "disabled", (object)(
-!_showNextButton
-               ));
-               __builder9.AddAttribute(144, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnNextPeriodClick));
-               __builder9.CloseComponent();
-            }));
-            __builder8.CloseComponent();
-            __builder8.CloseElement();
          }));
          __builder.CloseComponent();
          __builder.CloseElement();
@@ -383,7 +200,7 @@ HexeIconSizeType.Small
             __builder.AddComponentParameter(130, "ValueExpression", (Expression<Func<string>>)(() => _currentSearchText.Get()));
             __builder.AddComponentReferenceCapture(131, (__value) =>
             {
-               _searchInputText = (HexeInputText)__value;
+               _searchInputRef = (HexeInputText)__value;
             }
             );
             __builder.CloseComponent();
@@ -403,180 +220,9 @@ HexeIconSizeType.Small
             __builder.AddAttribute(139, "style", "height: " + 40.ToString() + "px");
 
 
-            __builder.OpenComponent<HexeTooltip>(140);
-
-            __builder.AddComponentParameter(141, "Text", $"{_stringLocalizer["Sposta di {0} giorni indietro", plannerConfiguration.ScrollTimeUnit].Value}");
-            __builder.AddAttribute(142, "ChildContent", (RenderFragment)((__builder8) =>
-            {
-               __builder8.OpenComponent<HexeIconButton>(143);
-               __builder8.AddComponentParameter(144, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.ChevronStart)
-               ));
-               __builder8.AddComponentParameter(145, "IconClass", (object)(
-$"hexe-color-primary{ (!_showPreviousButton  ? " hexe-color-grey-darken-1 " : "") }"
-               ));
-               __builder8.AddAttribute(146, "Class", (object)(
-$"planner-add-column-button left { (!_showPreviousButton ? "disabled" : "") }"
-               ));
-               __builder8.AddAttribute(147, "ShowRipple", (object)(
-true
-               ));
-               __builder8.AddAttribute(148, "IconSize", (object)(
-HexeIconSizeType.Small
-               ));
-               __builder8.AddAttribute(149, "disabled", (object)(
-!_showPreviousButton
-               ));
-               __builder8.AddAttribute(150, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnPreviousPeriodClick));
-               __builder8.CloseComponent();
-            }));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(148, "\r\n\r\n                            ");
-            __builder.OpenElement(149, "div");
-
-            __builder.AddAttribute(150, "class", "d-flex flex-row");
-
-            __builder.OpenComponent<HexeTooltip>(151);
-
-            __builder.AddComponentParameter(152, "Text", $"{_stringLocalizer["Oggi"].Value}");
-            __builder.AddAttribute(153, "ChildContent", (RenderFragment)((__builder8) =>
-            {
-               __builder8.OpenComponent<HexeIconButton>(154);
-               __builder8.AddComponentParameter(155, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.Sun)
-               ));
-               // The today button is greyed out and disabled when today is already in view,
-               // because clicking it would not move anything.
-               __builder8.AddComponentParameter(156, "IconClass", (object)(
-$"icon-color{( IsTodayVisible() ? " hexe-color-grey-darken-1 " : "")}"
-               ));
-               __builder8.AddAttribute(157, "Class", (object)(
-"today-button"
-               ));
-               __builder8.AddAttribute(158, "ShowRipple", (object)(
-true
-               ));
-               __builder8.AddAttribute(159, "IconSize", (object)(
-HexeIconSizeType.Small
-               ));
-               __builder8.AddAttribute(160, "disabled", (object)(
-IsTodayVisible()
-               ));
-               __builder8.AddAttribute(161, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnTodayButtonClick));
-               __builder8.CloseComponent();
-            }));
-            __builder.CloseComponent();
-            __builder.AddMarkupContent(160, "\r\n\r\n                                ");
-            __builder.OpenElement(161, "div");
-
-            __builder.AddAttribute(162, "id", _plannerDatePickerRefElementId);
-            __builder.OpenComponent<HexeTooltip>(163);
-
-            __builder.AddComponentParameter(164, "Text", $"{_stringLocalizer["Seleziona data"].Value}");
-            __builder.AddAttribute(165, "ChildContent", (RenderFragment)((__builder8) =>
-            {
-               __builder8.OpenComponent<HexeIconButton>(166);
-               __builder8.AddComponentParameter(167, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.Calendar)
-               ));
-               __builder8.AddComponentParameter(168, "IconClass", (object)(
-"icon-color"
-               ));
-               __builder8.AddAttribute(169, "Class", (object)(
-"date-picker-activator"
-               ));
-               __builder8.AddAttribute(170, "ShowRipple", (object)(
-true
-               ));
-               __builder8.AddAttribute(171, "IconSize", (object)(
-HexeIconSizeType.Small
-               ));
-               __builder8.AddAttribute(172, "disabled", (object)(
-!_isPlannerInitialized
-               ));
-               __builder8.CloseComponent();
-            }));
-            __builder.CloseComponent();
-            __builder.CloseElement();
-
-            __builder.AddMarkupContent(171, "\r\n\r\n                                ");
-            __builder.OpenComponent<HexePopover>(172);
-
-            __builder.AddComponentParameter(173, "ReferenceElementId", _plannerDatePickerRefElementId);
-            __builder.AddComponentParameter(174, "Placement", HexePopoverPlacementType.BottomEnd);
-            __builder.AddComponentParameter(175, "Class", "hexe-elevation-3");
-            __builder.AddAttribute(176, "Content", (RenderFragment)((__builder8) =>
-            {
-               __builder8.OpenComponent<HexeDatePicker>(177);
-               __builder8.AddComponentParameter(178, "ValueChanged", (object)(
-EventCallback.Factory.Create<DateOnly?>(this, (__value) =>
-               {
-                  _scrollInputText.Set(string.Empty);
-                  _startDate.Set(__value!.Value);
-
-                  // This duplicates the date-picker handler in the header bar above. Both handlers
-                  // must stay identical, or the two pickers will move the planner differently.
-                  var earliestVisibleRow = GetRenderElements().OrderByDescending(row => row.End).FirstOrDefault(row => row.End <= _startDate.Get());
-                  if (earliestVisibleRow is not null)
-                  {
-                     JsRuntime.ScrollToElement(_plannerScrollableElementId, ELEMENT_BASE_ID + earliestVisibleRow.Id, HexeScrollBehaviourType.Smooth, HexeScrollLogicalPositionType.Start, offset: -AVAILABLE_VISIBLE_PARTIAL_ROW_HEIGHT, inverse: true);
-                  }
-               })
-               ));
-               __builder8.AddComponentParameter(179, "Disabled", (object)(
-!_isPlannerInitialized || _weekDayFiltersAreApplied.Get()
-               ));
-               __builder8.AddComponentParameter(180, "Value", (object)(
-_startDate.Get()
-               ));
-               __builder8.AddComponentParameter(181, "IsVisible", (object)(
-false
-               ));
-               __builder8.AddComponentParameter(182, "IsFullWidth", (object)(
-true
-               ));
-               __builder8.AddComponentParameter(183, "ElevationLevel", (object)(
-HexeElevationLevelType.Level10
-               ));
-               __builder8.CloseComponent();
-            }));
-            __builder.AddComponentReferenceCapture(181, (__value) =>
-            {
-               _plannerDatePickerRef = (HexePopover)__value;
-            }
-            );
-            __builder.CloseComponent();
-            __builder.CloseElement();
-
-            __builder.AddMarkupContent(182, "\r\n\r\n                            ");
-            __builder.OpenComponent<HexeTooltip>(183);
-
-            __builder.AddComponentParameter(184, "Text", $"{_stringLocalizer["Sposta di {0} giorni avanti", plannerConfiguration.ScrollTimeUnit].Value}");
-            __builder.AddAttribute(185, "ChildContent", (RenderFragment)((__builder8) =>
-            {
-               __builder8.OpenComponent<HexeIconButton>(186);
-               __builder8.AddComponentParameter(187, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.ChevronEnd)
-               ));
-               __builder8.AddComponentParameter(188, "IconClass", (object)(
-$"hexe-color-primary{ (!_showNextButton  ? " hexe-color-grey-darken-1 " : "") }"
-               ));
-               __builder8.AddAttribute(189, "Class", (object)(
-"planner-add-column-button right " + (_showNextButton ? "" : "disabled")
-               ));
-               __builder8.AddAttribute(190, "ShowRipple", (object)(
-true
-               ));
-               __builder8.AddAttribute(191, "IconSize", (object)(
-HexeIconSizeType.Small
-               ));
-               __builder8.AddAttribute(192, "disabled", (object)(
-!_showNextButton
-               ));
-               __builder8.AddAttribute(193, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnNextPeriodClick));
-               __builder8.CloseComponent();
-            }));
-            __builder.CloseComponent();
+            // The navigation row of the left column: filters, previous/next period, today and the
+            // date picker (BuildNavigationFragment).
+            __builder.AddContent(140, BuildNavigationFragment(plannerConfiguration));
             __builder.CloseElement();
             __builder.CloseElement();
 
@@ -706,7 +352,7 @@ HexeIconSizeType.Small
                // empty string skips the tint above, but it is passed through here unchanged.
                if (dayForeColor == null)
                {
-                  dayForeColor = $"{HexeTheme.CURRENT.Palette.GrayDark6}eb";
+                  dayForeColor = $"{RenbetiaTheme.CURRENT.Palette.GrayDark6}eb";
                }
 
                __builder.OpenElement(237, "text");
@@ -804,7 +450,7 @@ HexeIconSizeType.Small
 
                         __builder.AddAttribute(270, "x", xPosition + _halfCellWidth);
                         __builder.AddAttribute(271, "y", 80 + _halfCellHeight + 5);
-                        __builder.AddAttribute(272, "style", "text-anchor: middle; font-size:12px; fill:" + HexeTheme.CURRENT.Palette.GrayDark5 + "; font-weight:500");
+                        __builder.AddAttribute(272, "style", "text-anchor: middle; font-size:12px; fill:" + RenbetiaTheme.CURRENT.Palette.GrayDark5 + "; font-weight:500");
                         __builder.AddContent(273, groupData.GetText(_applicationConfiguration, plannerConfiguration.ActiveGroupsDataDefinition));
                         __builder.CloseElement();
                      }
@@ -875,7 +521,7 @@ HexeIconSizeType.Small
 
                                  __builder.AddAttribute(295, "x", groupDataXPosition + _halfCellWidth);
                                  __builder.AddAttribute(296, "y", y + _halfCellHeight + 5);
-                                 __builder.AddAttribute(297, "style", "text-anchor: middle; font-size:12px; fill:" + HexeTheme.CURRENT.Palette.GrayDark5 + "; font-weight:500");
+                                 __builder.AddAttribute(297, "style", "text-anchor: middle; font-size:12px; fill:" + RenbetiaTheme.CURRENT.Palette.GrayDark5 + "; font-weight:500");
                                  __builder.AddContent(298, groupData.GetText(_applicationConfiguration, plannerConfiguration.ActiveGroupsDataDefinition));
                                  __builder.CloseElement();
                               }
@@ -906,7 +552,7 @@ HEADER_GROUP_ROW_MARGIN + row.Level * HEADER_GROUP_ROW_MARGIN
 y + _halfCellHeight + 11
                   ));
                   __builder.AddComponentParameter(308, "Icon", (object)(
-new HexeIconName(!plannerHeaderRow.IsCollapsed ? HexeWellKnownIconType.ChevronDown : HexeWellKnownIconType.ChevronRight)
+new HexeIconName(!plannerHeaderRow.IsCollapsed ? HexeWellKnownIconType.KeyboardArrowDown : HexeWellKnownIconType.ChevronRight)
                   ));
                   __builder.AddComponentParameter(309, "Size", (object)(
 HexeIconSizeType.Medium
@@ -921,7 +567,7 @@ HexeIconSizeType.Medium
                   __builder.AddAttribute(315, "class", "icon-button");
                   // The click target is a separate transparent rectangle rather than the icon
                   // component, so the whole 24×24 square reacts to clicks.
-                  __builder.AddAttribute(316, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => OnExpandGroupChecked(plannerHeaderRow)));
+                  __builder.AddAttribute(316, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => ToggleGroup(plannerHeaderRow)));
                   __builder.CloseElement();
 
                   // The title starts 38 px in, plus the same per-level indent. This keeps it to
@@ -953,7 +599,7 @@ HexeIconSizeType.Medium
                         __builder.AddComponentParameter(328, "Icon", (object)(plannerHeaderRow.GroupDefinition.SecondaryLineIcon));
                         __builder.AddComponentParameter(329, "Class", "mt-1 ml-8 planner-row-group-header-icon secondary-text");
                         __builder.AddComponentParameter(330, "Variant", (object)(
-HexeIconVariantType.Circular
+HexeIconVariantType.Filled
                         ));
                         __builder.AddComponentParameter(331, "Size", (object)(
 HexeIconSizeType.Large
@@ -998,7 +644,7 @@ HexeIconSizeType.Large
 "mt-1 planner-row-group-header-icon secondary-text"
                         ));
                         __builder.AddComponentParameter(347, "Variant", (object)(
-HexeIconVariantType.Circular
+HexeIconVariantType.Filled
                         ));
                         __builder.AddComponentParameter(348, "Size", (object)(
 HexeIconSizeType.Small
@@ -1039,7 +685,7 @@ HexeIconSizeType.Small
                   // Only columns whose Visible flag is true are drawn; a null flag counts as
                   // hidden. Columns are laid out left to right in ascending Id order, and each one
                   // starts where the previous one ended.
-                  foreach ((int columnIndex, HexePlannerColumnDefinitionBase<TRowIdentifier> column) in Configuration.DisplayConfiguration.ColumnDefinitions.Where(column => column.Visible ?? false).OrderBy(column => column.Id).Index())
+                  foreach ((int columnIndex, HexePlannerColumnDefinitionBase<TRowIdentifier> column) in Configuration.DisplayConfiguration.ColumnDefinitions.Where(column => _plannerActiveConfiguration.Get().VisibleColumnIds.Contains(column.Id)).OrderBy(column => column.Id).Index())
                   {
                      var columnWidth = column.Width;
                      // Locked columns are widened by the extra width reserved for locked columns.
@@ -1076,7 +722,7 @@ HexeIconSizeType.Small
                            __builder.AddComponentParameter(362, "Y", (double) (y + _halfCellHeight + 10));
                            __builder.AddComponentParameter(363, "Icon", (object) (evaluatedData.Icon));
                            __builder.AddComponentParameter(364, "Size", (object) (HexeIconSizeType.Small));
-                           __builder.AddComponentParameter(365, "Variant", (object) (HexeIconVariantType.Circular));
+                           __builder.AddComponentParameter(365, "Variant", (object) (HexeIconVariantType.Filled));
                            __builder.AddComponentParameter(366, "Style", (string) ("text-anchor:middle; fill:" + evaluatedData.Color));
                            __builder.CloseComponent();
                         }
@@ -1165,7 +811,7 @@ HexeIconSizeType.Small
 
                __builder.AddAttribute(420, "x", 38);
                __builder.AddAttribute(421, "y", y + _halfCellHeight + 5);
-               __builder.AddAttribute(422, "fill", HexeTheme.CURRENT.Palette.GrayDark5);
+               __builder.AddAttribute(422, "fill", RenbetiaTheme.CURRENT.Palette.GrayDark5);
                __builder.AddAttribute(423, "style", "font-size: 12px; font-weight: 500");
                __builder.AddContent(424, "                                Virtuale ");
                // The footer label number is the countdown index, so numbering follows the
@@ -1179,11 +825,11 @@ HexeIconSizeType.Small
                __builder.AddAttribute(429, "y", y);
                __builder.AddAttribute(430, "width", _totalWidth);
                __builder.AddAttribute(431, "height", plannerConfiguration.CellHeight);
-               __builder.AddAttribute(432, "fill", HexeTheme.CURRENT.Palette.Black);
+               __builder.AddAttribute(432, "fill", RenbetiaTheme.CURRENT.Palette.Black);
                __builder.AddAttribute(433, "fill-opacity", "0.1");
                __builder.CloseElement();
-               // The topmost footer row shows an up chevron and the bottommost shows a down arrow;
-               // both toggle the sidenav. With a single footer row only the chevron branch runs,
+               // The topmost footer row shows an up chevron that adds a footer row and the bottommost
+               // a down arrow that removes one. With a single footer row only the chevron branch runs,
                // because that row is both the first and the last.
                if (i == 1)
                {
@@ -1193,7 +839,7 @@ HexeIconSizeType.Small
 y + _halfCellHeight + 9
                   ));
                   __builder.AddComponentParameter(437, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.ChevronUp)
+new HexeIconName(HexeWellKnownIconType.KeyboardArrowUp)
                   ));
                   __builder.AddComponentParameter(438, "Size", (object)(
 HexeIconSizeType.Small
@@ -1205,8 +851,7 @@ HexeIconSizeType.Small
                   __builder.AddAttribute(441, "y", y + _halfCellHeight - 12);
                   __builder.AddAttribute(442, "width", "24");
                   __builder.AddAttribute(443, "height", "24");
-                  // The footer icons open or close the sidenav rather than scroll the planner.
-                  __builder.AddAttribute(444, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => _sidenav.ToggleAsync()));
+                  __builder.AddAttribute(444, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, AddStickyFooterRow));
                   __builder.AddAttribute(445, "class", "icon-button");
                   __builder.CloseElement();
                }
@@ -1218,7 +863,7 @@ HexeIconSizeType.Small
 y + _halfCellHeight + 9
                   ));
                   __builder.AddComponentParameter(449, "Icon", (object)(
-new HexeIconName(HexeWellKnownIconType.ArrowDown)
+new HexeIconName(HexeWellKnownIconType.ArrowDownwardAlt)
                   ));
                   __builder.AddComponentParameter(450, "Size", (object)(
 HexeIconSizeType.Small
@@ -1231,7 +876,7 @@ HexeIconSizeType.Small
                   __builder.AddAttribute(454, "width", "24");
                   __builder.AddAttribute(455, "height", "24");
                   __builder.AddAttribute(456, "class", "icon-button");
-                  __builder.AddAttribute(457, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => _sidenav.ToggleAsync()));
+                  __builder.AddAttribute(457, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, RemoveStickyFooterRow));
                   __builder.CloseElement();
                }
 
@@ -1260,7 +905,7 @@ HexeIconSizeType.Small
             __builder.AddAttribute(468, "y1", "0");
             __builder.AddAttribute(469, "x2", "0");
             __builder.AddAttribute(470, "y2", "4");
-            __builder.AddAttribute(471, "style", "stroke: " + HexeTheme.CURRENT.Palette.GrayDark2 + "; stroke-width:2");
+            __builder.AddAttribute(471, "style", "stroke: " + RenbetiaTheme.CURRENT.Palette.GrayDark2 + "; stroke-width:2");
             __builder.CloseElement();
             __builder.CloseElement();
             __builder.CloseElement();
@@ -1315,7 +960,7 @@ HexeIconSizeType.Small
                __builder.AddAttribute(490, "class", "render-item " + (
 _linkedItems.Count > 0 ? "muted" : null
                ));
-               __builder.AddAttribute(491, "stroke", HexeTheme.CURRENT.Palette.GrayLight2);
+               __builder.AddAttribute(491, "stroke", RenbetiaTheme.CURRENT.Palette.GrayLight2);
                __builder.AddAttribute(492, "stroke-width", "2");
                __builder.AddAttribute(493, "fill", "url(#diagonal-patter)");
                __builder.CloseElement();
@@ -1324,7 +969,7 @@ _linkedItems.Count > 0 ? "muted" : null
 
                __builder.AddAttribute(496, "x", disabledPeriod.VisibleArea.X + 8);
                __builder.AddAttribute(497, "y", disabledPeriod.VisibleArea.Y + _halfCellHeight + 2);
-               __builder.AddAttribute(498, "style", "font-size: 14px; font-weight: 800; fill: " + HexeTheme.CURRENT.Palette.GrayDark6);
+               __builder.AddAttribute(498, "style", "font-size: 14px; font-weight: 800; fill: " + RenbetiaTheme.CURRENT.Palette.GrayDark6);
                __builder.AddAttribute(499, "clip-path", "url(#clip-" + disabledPeriod.Id + ")");
                __builder.AddContent(500, disabledPeriod.DisabledPeriod.DisabledTitle);
                __builder.CloseElement();
@@ -1378,7 +1023,7 @@ _linkedItems.Count > 0 ? "muted" : null
 
                   __builder.AddAttribute(522, "x", _selectionArea.Area.X + 8);
                   __builder.AddAttribute(523, "y", _selectionArea.Area.Y + _halfCellHeight + 2);
-                  __builder.AddAttribute(524, "style", "font-size: 14px; font-weight: 700; fill: " + HexeTheme.CURRENT.Palette.GrayDark6);
+                  __builder.AddAttribute(524, "style", "font-size: 14px; font-weight: 700; fill: " + RenbetiaTheme.CURRENT.Palette.GrayDark6);
                   __builder.AddAttribute(525, "clip-path", "url(#clip-selection-area)");
                   __builder.AddContent(526, _selectionArea.Text);
                   __builder.CloseElement();
@@ -1415,7 +1060,7 @@ _totalHeight / 2f
 new HexeIconName(HexeWellKnownIconType.Error)
                ));
                __builder.AddComponentParameter(537, "Variant", (object)(
-HexeIconVariantType.Circular
+HexeIconVariantType.Filled
                ));
                __builder.AddComponentParameter(538, "Class", "error-text");
                __builder.CloseComponent();
@@ -1425,7 +1070,7 @@ HexeIconVariantType.Circular
                // The error text sits 24 px below the icon, centred in the error area.
                __builder.AddAttribute(541, "x", FormatNumber(errorAreaXPosition + errorAreaWidth / 2f));
                __builder.AddAttribute(542, "y", FormatNumber(_totalHeight / 2f + 24f));
-               __builder.AddAttribute(543, "style", "fill: " + HexeTheme.CURRENT.Palette.TagDangerText + "; font-size: 15px;text-anchor: middle;font-weight: 500;");
+               __builder.AddAttribute(543, "style", "fill: " + RenbetiaTheme.CURRENT.Palette.TagDangerText + "; font-size: 15px;text-anchor: middle;font-weight: 500;");
                __builder.AddMarkupContent(544, "                                Ops, si è verifcato un errore, riprovare più tardi\r\n                            ");
                __builder.CloseElement();
             }
@@ -1470,7 +1115,7 @@ HexeIconVariantType.Circular
 
                __builder.AddAttribute(554, "fill", "none");
                __builder.AddAttribute(555, "stroke-opacity", "1");
-               __builder.AddAttribute(556, "stroke", HexeTheme.CURRENT.Palette.ProgressPrimary);
+               __builder.AddAttribute(556, "stroke", RenbetiaTheme.CURRENT.Palette.ProgressPrimary);
                __builder.AddAttribute(557, "stroke-width", ".5");
                // The spinner circle is centred in whichever loading area was chosen above. Integer
                // division can shift it by half a pixel.
@@ -1512,9 +1157,9 @@ HexeIconVariantType.Circular
 
                __builder.AddAttribute(572, "class", "hexe-dropdown-menu-content hexe-elevation-3 hexe-section-container");
                __builder.AddAttribute(573, "style", "pointer-events: all");
-               // Each definition's IsPermitted delegate is invoked on every render and is assumed
-               // to be assigned. Actions that are not permitted are simply left out of the menu.
-               foreach (HexePlannerContextMenuItemDefinition<TItem> action in contextMenuConfiguration.ContextMenuItemDefinitions.Where(definition => definition.IsPermitted!()))
+               // Each definition's IsHidden delegate, when set, is invoked on every render with the
+               // context item. Hidden actions are simply left out of the menu.
+               foreach (HexePlannerContextMenuItemDefinition<TItem> action in contextMenuConfiguration.ContextMenuItemDefinitions.Where(definition => IsContextMenuActionVisible(definition)))
                {
                   if (action.AddSeparator)
                   {
@@ -1530,7 +1175,7 @@ HexeIconVariantType.Circular
                   // handler itself.
                   __builder.AddAttribute(577, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, AsNonRenderingEventHandler<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(async delegate
                   {
-                     await HandleContextMenuClick(action.OnClick!, _highlightedItem);
+                     await OnContextMenuItemClickAsync(action);
                   }))
                   );
 
@@ -1593,7 +1238,7 @@ HexeIconSizeType.Small
                   __builder.AddMarkupContent(598, "\r\n                            ");
                   __builder.OpenElement(599, "span");
 
-                  __builder.AddContent(600, _applicationConfiguration.FormatDateRange(renderDisablePeriod.DisabledPeriod.Period.ToDateRange(), DateRangeDaysCountFormatType.Auto));
+                  __builder.AddContent(600, _applicationConfiguration.FormatDateRange(renderDisablePeriod.DisabledPeriod.Period.ToDateRange(), DateRangeDaysCountFormatType.IncludedEndDate));
                   __builder.CloseElement();
                   // Notes are shown only when they contain non-whitespace text.
                   if (!string.IsNullOrWhiteSpace(renderDisablePeriod.DisabledPeriod.DisabledNotes))

@@ -1,9 +1,6 @@
 using FluentValidation.Internal;
-using Telvevan.Common.Constants;
 using Telvevan.Common.Extensions;
 using Telvevan.Common.Models;
-using Telvevan.DataTypes.Enums;
-using Telvevan.MVVM.Deferrables;
 using Telvevan.MVVM.Models;
 using Telvevan.Components.Annotations;
 using Microsoft.AspNetCore.Components;
@@ -16,24 +13,15 @@ using System.Drawing;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
-using Telvevan.Components.AspNetCore.Extensions;
-using Telvevan.Components.Enums;
 using Telvevan.Components.Filters;
-using Telvevan.Components.Filters.Models;
 using Telvevan.Components.Icons;
-using Telvevan.Components.Interfaces;
-using Telvevan.Components.Internals;
 using Telvevan.Components.Shared;
-using Telvevan.Components.Shared.Geometry;
 using Telvevan.Components.Tabs;
-using Telvevan.Components.Shared.Enums;
 using Telvevan.Components.Extensions;
 using Telvevan.Components.Components.Planner;
 using Telvevan.Components.Helpers;
-using Telvevan.MVVM.Commands;
 using Telvevan.MVVM.Filters;
 using Telvevan.Validation;
-using PropertyDescriptor = Telvevan.Components.Shared.PropertyDescriptor;
 using Telvevan.Components.InteractableSvg;
 using System.Text.Json;
 
@@ -44,7 +32,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
     where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
     where TRowIdentifier : struct
     where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters
-    where TRowFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TRowFilters>
+    where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
 {
     /// <summary>
     /// Sequence numbers are fixed per source position and reused on every loop iteration, as the
@@ -152,7 +140,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                 builder.AddAttribute(44, "class", "data-text large");
                 // Temperatures show at most one fractional digit, for example 12.35 shows as 12.4
                 // under the configured number format.
-                builder.AddContent(45, _applicationConfiguration.FormatNumber(weather.MinTemperature, maximumFractionDigits: 1));
+                builder.AddContent(45, _applicationConfiguration.FormatNumber(weather.MinTemperature, decimals: 1));
                 builder.AddContent(46, "°");
                 builder.CloseElement();
                 builder.CloseElement();
@@ -161,7 +149,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                 builder.AddContent(48, "max: ");
                 builder.OpenElement(49, "span");
                 builder.AddAttribute(50, "class", "data-text large");
-                builder.AddContent(51, _applicationConfiguration.FormatNumber(weather.MaxTemperature, maximumFractionDigits: 1));
+                builder.AddContent(51, _applicationConfiguration.FormatNumber(weather.MaxTemperature, decimals: 1));
                 builder.AddContent(52, "°");
                 builder.CloseElement();
                 builder.CloseElement();
@@ -182,7 +170,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                 builder.OpenElement(56, "div");
                 builder.AddAttribute(57, "class", "d-flex");
                 builder.OpenComponent<HexeIcon>(58);
-                builder.AddComponentParameter(59, "Icon", new HexeIconName(HexeWellKnownIconType.Arrow));
+                builder.AddComponentParameter(59, "Icon", new HexeIconName(HexeWellKnownIconType.Straight));
                 // Invariant culture keeps a decimal point in the CSS rotate value, since a comma
                 // decimal separator would make the transform invalid. A null direction yields
                 // "rotate(deg)", which the browser ignores.
@@ -199,8 +187,8 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                 builder.OpenElement(66, "div");
                 builder.AddAttribute(67, "class", "d-flex pl-8");
                 builder.OpenComponent<HexeIcon>(68);
-                builder.AddComponentParameter(69, "Icon", new HexeIconName(HexeWellKnownIconType.Moisture));
-                builder.AddComponentParameter(70, "Variant", HexeIconVariantType.Start);
+                builder.AddComponentParameter(69, "Icon", new HexeIconName(HexeWellKnownIconType.HumidityPercentage));
+                builder.AddComponentParameter(70, "Variant", HexeIconVariantType.Filled);
                 builder.CloseComponent();
                 builder.OpenElement(71, "span");
                 builder.AddAttribute(72, "class", "data-text");
@@ -216,7 +204,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                     builder.OpenElement(75, "div");
                     builder.AddAttribute(76, "class", "d-flex pl-8");
                     builder.OpenComponent<HexeIcon>(77);
-                    builder.AddComponentParameter(78, "Icon", new HexeIconName(HexeWellKnownIconType.Water));
+                    builder.AddComponentParameter(78, "Icon", new HexeIconName(HexeWellKnownIconType.WaterDrop));
                     builder.CloseComponent();
                     builder.OpenElement(79, "span");
                     builder.AddAttribute(80, "class", "data-text");
@@ -235,8 +223,8 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                     builder.OpenElement(83, "div");
                     builder.AddAttribute(84, "class", "d-flex pl-8");
                     builder.OpenComponent<HexeIcon>(85);
-                    builder.AddComponentParameter(86, "Icon", new HexeIconName(HexeWellKnownIconType.Rain));
-                    builder.AddComponentParameter(87, "Variant", HexeIconVariantType.Start);
+                    builder.AddComponentParameter(86, "Icon", new HexeIconName(HexeWellKnownIconType.Rainy));
+                    builder.AddComponentParameter(87, "Variant", HexeIconVariantType.Filled);
                     builder.CloseComponent();
                     builder.OpenElement(88, "span");
                     builder.AddAttribute(89, "class", "data-text");

@@ -28,7 +28,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
     where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
     where TRowIdentifier : struct
     where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters
-    where TRowFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TRowFilters>
+    where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
 {
     /// <summary>
     /// Builds the view-mode menu: an icon button showing the active mode's icon opens a list of
@@ -84,7 +84,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                 {
                     itemBuilder.OpenComponent<HexeIcon>(0);
                     itemBuilder.AddComponentParameter(1, "Icon", modeDefinition.Icon);
-                    itemBuilder.AddComponentParameter(2, "Variant", HexeIconVariantType.Round);
+                    itemBuilder.AddComponentParameter(2, "Variant", HexeIconVariantType.Filled);
                     itemBuilder.AddComponentParameter(3, "Class", "mr-8");
                     itemBuilder.CloseComponent();
                     itemBuilder.AddMarkupContent(4, " ");
@@ -168,7 +168,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
         builder.AddComponentParameter(6, "ChildContent", (RenderFragment)(badgeBuilder =>
         {
             badgeBuilder.OpenComponent<HexeIconButton>(0);
-            badgeBuilder.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.Filter));
+            badgeBuilder.AddComponentParameter(1, "Icon", new HexeIconName(HexeWellKnownIconType.FilterAlt));
             // Opening the sidenav is wrapped as non-rendering, so the click itself does not
             // re-render this component.
             badgeBuilder.AddComponentParameter(2, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(OpenConfigurationSidenavAsync)));
@@ -190,14 +190,14 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
         builder.CloseComponent();
 
         builder.OpenComponent<HexeIconButton>(12);
-        builder.AddComponentParameter(13, "Icon", new HexeIconName(HexeWellKnownIconType.CalendarToday));
+        builder.AddComponentParameter(13, "Icon", new HexeIconName(HexeWellKnownIconType.Today));
         builder.AddComponentParameter(14, "Disabled", ItemsProvider.AreRowsLoading || Disabled);
         builder.AddComponentParameter(15, "OnClick", EventCallback.Factory.Create(this, () => NavigateToDateAsync(GetPlannerTodayDate())));
         builder.AddComponentParameter(16, "ChildContent", (RenderFragment)(todayBuilder => todayBuilder.AddContent(0, _stringLocalizer["Oggi"].Value)));
         builder.CloseComponent();
 
         builder.OpenComponent<HexeIconButton>(17);
-        builder.AddComponentParameter(18, "Icon", new HexeIconName(HexeWellKnownIconType.Calendar));
+        builder.AddComponentParameter(18, "Icon", new HexeIconName(HexeWellKnownIconType.CalendarMonth));
         builder.AddComponentParameter(19, "Disabled", ItemsProvider.AreRowsLoading || Disabled);
         // _popoverRef is assigned by the reference capture further down, after the first render.
         // This handler reads it only when clicked, by which time the capture has run.
@@ -266,8 +266,8 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                 builder.OpenComponent<HexeIcon>(3);
                 builder.AddComponentParameter(4, "Icon", renderDefinition.SecondaryIcon);
                 builder.AddComponentParameter(5, "Class", "mr-4 mt-1 secondary-text");
-                builder.AddComponentParameter(6, "Variant", HexeIconVariantType.Round);
-                builder.AddComponentParameter(7, "Size", (HexeIconSizeType?)HexeIconSizeType.XSmall);
+                builder.AddComponentParameter(6, "Variant", HexeIconVariantType.Filled);
+                builder.AddComponentParameter(7, "Size", (HexeIconSizeType?)HexeIconSizeType.ExtraSmall);
                 builder.CloseComponent();
             }
         }
@@ -290,8 +290,8 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                 builder.OpenComponent<HexeIcon>(14);
                 builder.AddComponentParameter(15, "Icon", renderDefinition.SecondaryIcon);
                 builder.AddComponentParameter(16, "Class", "mt-1 secondary-text");
-                builder.AddComponentParameter(17, "Variant", HexeIconVariantType.Round);
-                builder.AddComponentParameter(18, "Size", (HexeIconSizeType?)HexeIconSizeType.XSmall);
+                builder.AddComponentParameter(17, "Variant", HexeIconVariantType.Filled);
+                builder.AddComponentParameter(18, "Size", (HexeIconSizeType?)HexeIconSizeType.ExtraSmall);
                 builder.CloseComponent();
             }
 

@@ -14,12 +14,12 @@ namespace Telvevan.Components.Planner;
 /// <typeparam name="TRowIdentifier">The type of the row identifier.</typeparam>
 /// <typeparam name="TRowFilters">The type of the row filters.</typeparam>
 /// <typeparam name="TRowFiltersSidenavContentComponent">The type of the filters sidenav content component.</typeparam>
-public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TRowFiltersSidenavContentComponent>
+public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, TRowFiltersSidenavContentComponent>
     : HexeInteractableSvgComponentBase, IDisposable
     where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
     where TRowIdentifier : struct
     where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters
-    where TRowFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TRowFilters>
+    where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
 {
     /// <summary>
     /// Represents the area over which the mouse is hovering, used for determining tooltip content and behavior.

@@ -2,8 +2,6 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using Telvevan.Common.Models;
 using Telvevan.Components.Charts;
-using Telvevan.MVVM.Commands;
-using Telvevan.MVVM.ComponentModel;
 using Telvevan.MVVM.Filters;
 using Microsoft.AspNetCore.Components;
 
@@ -19,7 +17,7 @@ namespace Telvevan.Components.Planner;
 /// <typeparam name="TRowFiltersSidenavContentComponent">Type of filters sidenav content component.</typeparam>
 public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier,
     TRowFilters, TRowFiltersSidenavContentComponent> where TRowIdentifier : struct
-    where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters where TRowFiltersSidenavContentComponent : Filters.HexeFiltersSidenavContentComponentBase<TRowFilters>
+    where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters where TRowFiltersSidenavContentComponent : Filters.RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
     where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
 {
     #region Private methods
@@ -128,7 +126,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
     /// <param name="verticalMargin">Top and bottom margin.</param>
     /// <param name="horizontalMargin">Left and right margin.</param>
     /// <returns>The area occupied by an item.</returns>
-    private protected static (Rectangle, Rectangle) GetRenderItemAreas(
+    private protected static (Rectangle Area, Rectangle VisibleArea) GetRenderItemAreas(
         HorizontalCoordinates itemHorizontalCoordinates,
         int horizontalOffset,
         int overlapWidth,
@@ -405,6 +403,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                 return;
             }
 
+            lastY = yCoordinate;
             var isInDisabledArea = isRowInArea(row);
             switch (isInDisabledArea)
             {
@@ -417,7 +416,24 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
                     rowStartId = rowId;
                     break;
             }
-            lastY = yCoordinate;
+        }
+
+        // Closes the open run: its area goes from the top of its first row (rowY) down to lastY,
+        // the top of the row that ended it.
+        void ComplementDisabledAreas()
+        {
+            if (rowStartId is not { } startRowId)
+            {
+                return;
+            }
+
+            disabledAreas.Add(new DisabledArea
+            {
+                StartRowId = startRowId,
+                Y = rowY[startRowId],
+                Height = lastY - rowY[startRowId]
+            });
+            rowStartId = null;
         }
 
         EnumerateVisibleRowYCoordinate(Action);

@@ -14,9 +14,7 @@ using Telvevan.Components.Services.Sidenav;
 using Telvevan.Components.Services.Window;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Tabs;
-using Telvevan.Common.Enumerations;
 using Telvevan.Common.Models;
-using Telvevan.Components.Icons.Models;
 using Telvevan.MVVM.Filters;
 using Telvevan.MVVM.Models;
 using Microsoft.AspNetCore.Components;
@@ -33,7 +31,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
     where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
     where TRowIdentifier : struct
     where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters
-    where TRowFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TRowFilters>
+    where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
 {
     protected const int ITEM_MARGIN = 2;
     private const int OUTER_BORDER_WIDTH = 1;
@@ -209,6 +207,11 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
     [Parameter]
     public bool Disabled { get; set; } = false;
 
+    /// <summary>
+    /// The items layer, drawn above the disabled periods; each planner kind renders its own items.
+    /// </summary>
+    private protected virtual RenderFragment RenderItems => _ => { };
+
     [ObserveParameterChange(nameof(ItemsProvider))]
     private void OnItemsProviderParametersChanged(HexePlannerItemProvider<TItem, TItemIdentifier, TRowIdentifier>? oldItemsProvider)
     {
@@ -256,6 +259,22 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
         await ReloadVisibleDataAsync();
     }
 
+    /// <summary>
+    /// New row filters change which rows are shown: the filter information and search text are
+    /// refreshed, then the visible rows and their items are laid out again.
+    /// </summary>
+    private Task ReloadVisibleDataAsync()
+    {
+        UpdateRowFiltersDisplayableInformationAndSearchText();
+
+        if (_isPlannerInitialized)
+        {
+            NotifyVerticalViewChange();
+        }
+
+        return Task.CompletedTask;
+    }
+
     [ObserveParameterChange(nameof(ParentStateHandler))]
     private void OnParentStateHandlerChanged(ITelleVotateHandler? oldStateHandler)
     {
@@ -289,12 +308,12 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
         }
         
         // The debounce is the tooltip delay: only the last highlighted item inside that window
-        // reaches SetHighlightedItemAsync.
+        // reaches HighlightHighlightedItemAsync.
         _highlightedItemSubscription = _highlightedItemSubject
             .Debounce(TimeSpan.FromMilliseconds(Configuration!.TooltipDelayMilliseconds))
             .Subscribe(async item =>
             {
-                await SetHighlightedItemAsync(item);
+                await HighlightHighlightedItemAsync(item);
             });
 
         // Typing is debounced by 300ms, so the vertical view is recomputed once per pause, not per
@@ -407,7 +426,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
             UpdateRenderSize();
 
             // enqueue notify change after render the whole data on the UI
-            if (ItemsProvider!.GetRows().Any())
+            if (ItemsProvider!.GetRows(false).Any())
             {
                 // Fire-and-forget, because the resize callback is synchronous.
                 NotifyHorizontalViewChangeAsync().AndForget();
@@ -417,7 +436,7 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
 
     protected override void OnClick(float x, float y, MouseButtonType button)
     {
-        if (!_isPlannerInitialized || button != MouseButtonType.Primary || Disabled)
+        if (!_isPlannerInitialized || button != MouseButtonType.Main || Disabled)
         {
             return;
         }

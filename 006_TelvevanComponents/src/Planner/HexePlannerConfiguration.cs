@@ -46,7 +46,7 @@ public class HexePlannerConfiguration<TRowIdentifier> where TRowIdentifier : str
     /// <summary>
     /// Search text highlights matching items by default.
     /// </summary>
-    public HexePlannerSearchTextMode SearchTextMode { get; init; } = HexePlannerSearchTextMode.Highlight;
+    public HexePlannerSearchTextMode SearchTextMode { get; init; } = HexePlannerSearchTextMode.Items;
     public HexePlannerModeDefinition[] ModeDefinitions { get; init; } = [];
     /// <summary>
     /// Required because the planner cannot lay out rows without a display configuration.

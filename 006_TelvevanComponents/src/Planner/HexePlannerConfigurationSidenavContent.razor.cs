@@ -7,9 +7,10 @@ using Microsoft.Extensions.Localization;
 
 namespace Telvevan.Components.Planner;
 
+[OptimizeSetParameters]
 [System.Diagnostics.CodeAnalysis.UnconditionalSuppressMessage("Trimming", "IL2111", Justification = "Blazor binds the annotated \"DynamicComponent.Type\" parameter through the reflection based parameter binding of the framework, which isn't code we can change. Every type reaching that parameter comes from a location annotated with \"LinkerFlags.COMPONENT\", so the trimmer preserves everything the dynamic rendering needs.")]
 public partial class HexePlannerConfigurationSidenavContentComponent<TFiltersSidenavContentComponent, TFilters, TRowIdentifier> : HexeSidenavContentComponentBase, IHexeSidenavContentWithResult<HexePlannerConfigurationSidenavResult<TFilters, TRowIdentifier>>
-    where TFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TFilters>
+    where TFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
     where TFilters : ICloneableFilters<TFilters>
     where TRowIdentifier : struct
 {

@@ -18,7 +18,7 @@ namespace Telvevan.Components.Planner
     using Telvevan.MVVM.Filters;
     using Microsoft.Extensions.Localization;
     public partial class HexePlannerConfigurationSidenavContentComponent<[global::System.Diagnostics.CodeAnalysis.DynamicallyAccessedMembers(global::System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent, TFilters, TRowIdentifier> : Telvevan.Components.Sidenavs.HexeSidenavContentComponentBase, Telvevan.Components.Sidenavs.IHexeSidenavContentWithResult<HexePlannerConfigurationSidenavResult<TFilters, TRowIdentifier>>
-        where TFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TFilters>
+        where TFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
         where TFilters : ICloneableFilters<TFilters>
         where TRowIdentifier : struct
     {
@@ -73,7 +73,7 @@ namespace Telvevan.Components.Planner
                     __builder3.AddAttribute(26, "class", "hexe-section-container d-flex flex-column");
                     if (Configuration.DisplayConfiguration.GroupsDataDefinitions.Length > 0)
                             {
-                    __builder3.OpenComponent<Telvevan.Components.Inputs.HexeSelect<global::System.Nullable<global::System.Int32>>>(27);
+                    __builder3.OpenComponent<Telvevan.Components.Inputs.RenbetiaSelect<global::System.Nullable<global::System.Int32>>>(27);
                     __builder3.AddComponentParameter(28, "Label", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Configuration.DisplayConfiguration.GroupsDataOptionLabel));
                     __builder3.AddComponentParameter(29, "Value", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Nullable<System.Int32>>(GetActiveGroupsDataDefinitionId()));
                     __builder3.AddComponentParameter(30, "ValueChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<System.Nullable<System.Int32>>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Nullable<System.Int32>>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Action<System.Nullable<System.Int32>>>(OnGroupsDataDefinitionChanged), GetActiveGroupsDataDefinitionId()))));
@@ -103,7 +103,7 @@ namespace Telvevan.Components.Planner
                             if (Configuration.Layout.Sizes.Length > 1)
                             {
                                 var currentValue = (_workingConfiguration.CellHeight, _workingConfiguration.CellWidth);
-                    __builder3.OpenComponent<Telvevan.Components.Inputs.HexeSelect<global::System.ValueTuple<global::System.Int32, global::System.Int32>>>(39);
+                    __builder3.OpenComponent<Telvevan.Components.Inputs.RenbetiaSelect<global::System.ValueTuple<global::System.Int32, global::System.Int32>>>(39);
                     __builder3.AddComponentParameter(40, "Label", "Layout");
                     __builder3.AddComponentParameter(41, "Value", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<(int, int)>(currentValue));
                     __builder3.AddComponentParameter(42, "ValueChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<(int, int)>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<(int, int)>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Action<(int height, int width)>>(OnLayoutChanged), currentValue))));
@@ -131,7 +131,7 @@ namespace Telvevan.Components.Planner
 
                             if (Configuration.DisplayConfiguration.VisualizationDefinitions.Length > 0)
                             {
-                    __builder3.OpenComponent<Telvevan.Components.Inputs.HexeSelect<System.Int32>>(49);
+                    __builder3.OpenComponent<Telvevan.Components.Inputs.RenbetiaSelect<System.Int32>>(49);
                     __builder3.AddComponentParameter(50, "Label", "Modalità di visualizzazione");
                     __builder3.AddComponentParameter(51, "Value", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(_workingConfiguration.ActiveVisualization.Id));
                     __builder3.AddComponentParameter(52, "ValueChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<System.Int32>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Int32>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Action<System.Int32>>(OnVisualizationChanged), _workingConfiguration.ActiveVisualization.Id))));
@@ -157,7 +157,7 @@ namespace Telvevan.Components.Planner
 
                             if (Configuration.DisplayConfiguration.GroupingDefinitions.Length > 0)
                             {
-                    __builder3.OpenComponent<Telvevan.Components.Inputs.HexeSelect<System.Int32>>(59);
+                    __builder3.OpenComponent<Telvevan.Components.Inputs.RenbetiaSelect<System.Int32>>(59);
                     __builder3.AddComponentParameter(60, "Label", "Raggruppamento");
                     __builder3.AddComponentParameter(61, "Value", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(_workingConfiguration.ActiveGrouping.Id));
                     __builder3.AddComponentParameter(62, "ValueChanged", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.EventCallback<System.Int32>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.Int32>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Action<System.Int32>>(OnGroupingChanged), _workingConfiguration.ActiveGrouping.Id))));

@@ -8,6 +8,12 @@ public class HexePlannerHeaderRow<TRowIdentifier> : HexePlannerRow<TRowIdentifie
 {
     private readonly HexePlannerRow<TRowIdentifier>[] _children = [];
 
+    public HexePlannerHeaderRow(HexePlannerItemGroupViewModel groupDefinition, HexePlannerRow<TRowIdentifier>[] children)
+    {
+        GroupDefinition = groupDefinition;
+        _children = children;
+    }
+
     public HexePlannerItemGroupViewModel GroupDefinition { get; init; }
     
     internal bool IsCollapsed { get; set; }

@@ -1,6 +1,5 @@
 using System.Collections.Immutable;
 using System.Diagnostics.CodeAnalysis;
-using Telvevan.Common.Compares;
 using Telvevan.Common.Extensions;
 using Telvevan.Common.Helpers;
 using Telvevan.Common.Models;

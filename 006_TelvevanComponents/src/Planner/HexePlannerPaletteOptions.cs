@@ -7,7 +7,7 @@ namespace Telvevan.Components.Planner;
 /// </summary>
 public class HexePlannerPaletteOptions
 {
-	public string TodayColor { get; set; } = HexeTheme.CURRENT.Palette.PrimaryLight;
+	public string TodayColor { get; set; } = RenbetiaTheme.CURRENT.Palette.PrimaryLight;
 
 	public string? SaturdayColor { get; set; }
 

@@ -26,13 +26,18 @@ public class HexeValuePlanner
     where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
     where TRowIdentifier : struct
     where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters
-    where TRowFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TRowFilters>
+    where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
 {
     /// <summary>
     /// Caches, per row id, whether the selection filter accepts that row; it is filled lazily while
     /// rendering and emptied on configuration change.
     /// </summary>
     private readonly Dictionary<TRowIdentifier, bool> _isClickableRowCache = new();
+
+    /// <summary>
+    /// Side, in pixels, of the secondary-color triangle in the bottom-left corner of an item.
+    /// </summary>
+    private readonly int _barWidth = 8;
 
     public HexeValuePlanner(
         Services.Window.IHexeWindowService windowService,
@@ -54,7 +59,7 @@ public class HexeValuePlanner
     {
         var plannerActiveConfiguration = _plannerActiveConfiguration.Get();
         var yCoordinatesByRowId = GetRowYCoordinatesByRowId();
-        foreach (var item in ItemsProvider.GetItems(period))
+        foreach (var item in ItemsProvider.GetItems(period, _currentSearchText.Get()))
         {
             if (!item.RowIdentifier.HasValue)
                 continue;
@@ -71,7 +76,7 @@ public class HexeValuePlanner
                 OverflowStart = horizontalCoordinates.OverflowStart,
                 OverflowEnd = horizontalCoordinates.OverflowEnd,
                 BackgroundColor = item.GetPrimaryColor(_applicationConfiguration, plannerActiveConfiguration.ActiveVisualization) ?? "transparent",
-                ForegroundColor = item.GetForegroundColor(_applicationConfiguration) ?? $"rgb({HexeTheme.CURRENT.Palette.BodyTextRgb})",
+                ForegroundColor = item.GetForegroundColor(_applicationConfiguration) ?? $"rgb({RenbetiaTheme.CURRENT.Palette.BodyTextRgb})",
                 SecondaryColor = item.GetSecondaryColor(_applicationConfiguration, plannerActiveConfiguration.ActiveVisualization),
             };
             (var area, var visibleArea) = GetRenderItemAreas(horizontalCoordinates, 0, plannerActiveConfiguration.ArrowLength, rowY, plannerActiveConfiguration.CellHeight, 0, 0);
@@ -158,7 +163,7 @@ public class HexeValuePlanner
                 __builder.OpenElement(16, "text");
                 __builder.AddAttribute(17, "x", ChartHelper.FormatNumber(x));
                 __builder.AddAttribute(18, "y", ChartHelper.FormatNumber(y + 16));
-                __builder.AddAttribute(19, "fill", HexeTheme.CURRENT.Palette.GrayDark3);
+                __builder.AddAttribute(19, "fill", RenbetiaTheme.CURRENT.Palette.GrayDark3);
                 __builder.AddAttribute(20, "style", "text-anchor: middle; font-size: 10px");
                 __builder.AddContent(21, renderItem.Item.GetSecondaryText(_applicationConfiguration, configuration.ActiveVisualization));
                 __builder.CloseElement();
@@ -212,7 +217,7 @@ public class HexeValuePlanner
                 __builder.AddComponentParameter(39, "X", (double)iconX);
                 __builder.AddComponentParameter(40, "Y", (double)(renderItem.VisibleArea.Y + 18));
                 __builder.AddComponentParameter(41, "Icon", icon.Icon);
-                __builder.AddComponentParameter(42, "Style", "font-size: 14px; fill: " + (icon.Color ?? HexeTheme.CURRENT.Palette.GrayDark4));
+                __builder.AddComponentParameter(42, "Style", "font-size: 14px; fill: " + (icon.Color ?? RenbetiaTheme.CURRENT.Palette.GrayDark4));
                 // The icon object is the key, so icons are matched by reference or value equality
                 // of the icon entries.
                 __builder.SetKey(icon);

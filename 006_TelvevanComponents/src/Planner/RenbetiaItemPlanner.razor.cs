@@ -26,8 +26,8 @@ namespace Telvevan.Components.Planner;
 /// items share one path string.
 /// </summary>
 public class RenbetiaItemPlanner<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, [System.Diagnostics.CodeAnalysis.DynamicallyAccessedMembers(System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.All)] TRowFiltersSidenavContentComponent>
-            : RenbetiaPlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, TRowFiltersSidenavContentComponent>
-            where TItem : RenbetiaPlannerItemBase<TItemIdentifier, TRowIdentifier>
+            : HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, TRowFiltersSidenavContentComponent>
+            where TItem : HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
             where TRowIdentifier : struct
             where TRowFilters : class, ICloneableFilters<TRowFilters>, IDisplayableFilters
             where TRowFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
@@ -50,13 +50,13 @@ public class RenbetiaItemPlanner<TItem, TItemIdentifier, TRowIdentifier, TRowFil
     /// </summary>
     private readonly StringBuilder _pathBuilder = new();
 
-    public RenbetiaItemPlanner(IRenbetiaWindowService windowService,
+    public RenbetiaItemPlanner(IHexeWindowService windowService,
         IWebAssemblyHostEnvironment environment,
         IClientApplicationConfiguration applicationConfiguration,
         IStringLocalizer<Translations> stringLocalizer,
         IDisplayableFiltersInformationBuilder displayableFiltersInformationBuilder,
-        IRenbetiaSidenavService sidenavService,
-        IRenbetiaIconProvider iconProvider) : base(windowService, environment, applicationConfiguration, stringLocalizer, displayableFiltersInformationBuilder, sidenavService, iconProvider)
+        IHexeSidenavService sidenavService,
+        IHexeIconProvider iconProvider) : base(windowService, environment, applicationConfiguration, stringLocalizer, displayableFiltersInformationBuilder, sidenavService, iconProvider)
     {
     }
 
@@ -571,11 +571,11 @@ public class RenbetiaItemPlanner<TItem, TItemIdentifier, TRowIdentifier, TRowFil
                 builder.AddAttribute(54, "fill", item.BackgroundColor);
                 builder.CloseElement();
 
-                builder.OpenComponent<RenbetiaSvgIcon>(55);
+                builder.OpenComponent<HexeSvgIcon>(55);
                 builder.AddComponentParameter(56, "X", (double)(posX - 9));
                 builder.AddComponentParameter(57, "Y", (double)(item.VisibleArea.Y + item.VisibleArea.Height / 2 + 9));
-                builder.AddComponentParameter(58, "Icon", new RenbetiaIconName(RenbetiaWellKnownIconType.SideArrowRight));
-                builder.AddComponentParameter(59, "Size", RenbetiaIconSizeType.SIZES_8X8);
+                builder.AddComponentParameter(58, "Icon", new HexeIconName(HexeWellKnownIconType.ArrowRight));
+                builder.AddComponentParameter(59, "Size", HexeIconSizeType.ExtraSmall);
                 builder.CloseComponent();
 
                 if ( _splitMarkData.IsPlaced )

@@ -1,11 +1,11 @@
 using g = System.Collections.Generic;
 namespace Telvevan.Components.Planner
 {
-    public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, [global::System.Diagnostics.CodeAnalysis.DynamicallyAccessedMembers(System.Diagnostics.CodeAnalysis.DynamicallyAccessedMemberTypes.All)] TRowFiltersSidenavContentComponent> : global::Telvevan.Components.InteractableSvg.HexeInteractableSvgComponentBase, global::System.IDisposable
+    public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdentifier, TRowFilters, TRowFiltersSidenavContentComponent> : global::Telvevan.Components.InteractableSvg.HexeInteractableSvgComponentBase, global::System.IDisposable
         where TItem : global::Telvevan.Components.Planner.HexePlannerItemBase<TItemIdentifier, TRowIdentifier>
         where TRowIdentifier : struct
         where TRowFilters :  class, global::Telvevan.MVVM.Filters.ICloneableFilters<TRowFilters>, global::Telvevan.MVVM.Filters.IDisplayableFilters
-        where TRowFiltersSidenavContentComponent :  global::Telvevan.Components.Filters.HexeFiltersSidenavContentComponentBase<TRowFilters>
+        where TRowFiltersSidenavContentComponent :  global::Telvevan.Components.Filters.RenbetiaFiltersSidenavContentComponentBase<TRowFilters>
     {
         /// <summary>
         /// The two dates can arrive in either order, as during a drag in either direction; the
@@ -224,7 +224,7 @@ namespace Telvevan.Components.Planner
                 return;
             }
 
-            var sidenavOptions = new Services.Sidenav.HexeSidenavOptions
+            var sidenavOptions = new Services.Sidenav.RenbetiaSidenavOptions
             {
                 Title = _stringLocalizer["Configurazione planner"],
                 PositiveButtonText = _stringLocalizer["Apply"],

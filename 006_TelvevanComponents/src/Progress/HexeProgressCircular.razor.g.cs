@@ -56,7 +56,7 @@ namespace Telvevan.Components.Progress
         }
 
         [ObserveParameterChange]
-        private void OnParametersChanged(HexeParameterChanges parametersChanged)
+        private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
         {
             if (!IsInitialized)
             {

@@ -63,7 +63,7 @@ namespace Telvevan.Components.Progress
         }
 
         [ObserveParameterChange]
-        private void OnParametersChanged(HexeParameterChanges parametersChanged)
+        private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
         {
             _shouldRender |= parametersChanged.Count > 0;
 

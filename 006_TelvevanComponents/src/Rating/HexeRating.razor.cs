@@ -213,10 +213,10 @@ namespace Telvevan.Components.Rating
         {
             if (index > Value - 1)
             {
-                return HexeIconVariantType.Regular;
+                return HexeIconVariantType.Outlined;
             }
 
-            return HexeIconVariantType.Solid;
+            return HexeIconVariantType.Filled;
         }
 
         /// <summary>

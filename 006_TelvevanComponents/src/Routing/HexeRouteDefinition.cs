@@ -42,7 +42,7 @@ namespace Telvevan.Components.Routing
         /// The only public way to build a definition; the builder requires at least one URL
         /// template.
         /// </summary>
-        public static HexeRouteDefinitionBuilder<TComponent> Create<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TComponent>() where TComponent : HexeRoutableComponent
+        public static HexeRouteDefinitionBuilder<TComponent> Create<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TComponent>() where TComponent : RenbetiaRoutableComponent
         {
             return new HexeRouteDefinitionBuilder<TComponent>();
         }

@@ -9,14 +9,14 @@ namespace Telvevan.Components.Routing
     /// Fluent builder; each With method overwrites the earlier setting, apart from custom
     /// transitions, which are written at once to the shared table.
     /// </summary>
-    public sealed class HexeRouteDefinitionBuilder<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TComponent> where TComponent : HexeRoutableComponent
+    public sealed class HexeRouteDefinitionBuilder<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TComponent> where TComponent : RenbetiaRoutableComponent
     {
         [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)]
         private readonly Type _componentType;
 
         private string[] _urlTemplates = Array.Empty<string>();
 
-        private RouteDefinitionReusableCriteria _reusableCriteria = RouteDefinitionReusableCriteria.None;
+        private RouteDefinitionReusableCriteria _reusableCriteria = RouteDefinitionReusableCriteria.Url;
 
         private HexeRouteDefinition? _parentRoute;
 
@@ -42,7 +42,7 @@ namespace Telvevan.Components.Routing
             return this;
         }
 
-        public HexeRouteDefinitionBuilder<TComponent> WithCustomTransitionTo<TTargetComponent>(string effectOut, string effectIn) where TTargetComponent : HexeRoutableComponent
+        public HexeRouteDefinitionBuilder<TComponent> WithCustomTransitionTo<TTargetComponent>(string effectOut, string effectIn) where TTargetComponent : RenbetiaRoutableComponent
         {
             // Written to the shared static table straight away, even if Build is never called.
             // Dictionary.Add throws if the same source and target pair is registered twice.

@@ -32,7 +32,7 @@ namespace Telvevan.Components.Routing
             public string? TransitionEffectClass { get; set; }
         }
 
-        private HexeRoutableComponent? _previousComponentInstance;
+        private RenbetiaRoutableComponent? _previousComponentInstance;
         private RenderHandle _renderHandle;
         private readonly List<RenderContent> _renderContents;
         private int _currentComponentSequence;
@@ -99,16 +99,16 @@ namespace Telvevan.Components.Routing
         public EventCallback OnNavigationStart { get; set; }
 
         [Parameter]
-        public EventCallback<HexeRoutableComponent?> OnEnterComponentInstanceCreated { get; set; }
+        public EventCallback<RenbetiaRoutableComponent?> OnEnterComponentInstanceCreated { get; set; }
 
         [Parameter]
         public EventCallback OnNavigationEnd { get; set; }
 
-        public HexeRoutableComponent? CurrentComponent => _previousComponentInstance;
+        public RenbetiaRoutableComponent? CurrentComponent => _previousComponentInstance;
 
 
         [ObserveParameterChange]
-        private Task OnParametersChangedAsync(HexeParameterChanges changes)
+        private Task OnParametersChangedAsync(RenbetiaParameterChanges changes)
         {
             // This subscribes on every parameter change; the handler and Dispose are the places
             // that remove it.
@@ -259,7 +259,7 @@ namespace Telvevan.Components.Routing
 
                 var restoredNavigationInProgress = _navigationService.FindNavigationInProgressByUri(navigateToUri) != null;
                 var routeData = new HexeRouteData(navigateToUri, previousNavigateUri, matchedParameters, restoredNavigationInProgress);
-                HexeRoutableComponent? componentInstance = null;
+                RenbetiaRoutableComponent? componentInstance = null;
                 enterRenderContent.RenderFragment = builder =>
                 {
                     builder.OpenElement(0, "div");
@@ -270,12 +270,12 @@ namespace Telvevan.Components.Routing
                     if (isRequirementSatisfied)
                         builder.OpenComponent(4, matchedRouteDefinition.ComponentType);
                     else
-                        builder.OpenComponent<HexeRoutableComponentDeny>(4);
+                        builder.OpenComponent<RenbetiaRoutableComponentDeny>(4);
 
                     builder.AddAttribute(5, "RouteData", routeData);
                     // componentInstance is only assigned by this reference capture during
                     // rendering, and it is read after the StateHasChanged call below.
-                    builder.AddComponentReferenceCapture(6, reference => componentInstance = (HexeRoutableComponent)reference);
+                    builder.AddComponentReferenceCapture(6, reference => componentInstance = (RenbetiaRoutableComponent)reference);
                     builder.CloseComponent();
                     builder.CloseElement();
                 };
@@ -336,7 +336,7 @@ namespace Telvevan.Components.Routing
 
                 // After WaitTransitionAsync, index 0 is the entering content. Focus moves only at
                 // the Md breakpoint or wider, and the call is not awaited.
-                if (_windowService.Breakpoint >= WindowBreakpoint.Md)
+                if (_windowService.Breakpoint >= HexeWindowBreakpoint.Md)
                     _ = Interops.HexeJsInterops.Dom.SetFocusOnFirstFocusableElement($"router-content-{_renderContents[0].Sequence}");
             }
             else
@@ -367,7 +367,7 @@ namespace Telvevan.Components.Routing
             StateHasChanged();
         }
 
-        private static async Task InvokeComponentRouteEventsAsync(HexeRoutableComponent componentInstance, bool isRestore)
+        private static async Task InvokeComponentRouteEventsAsync(RenbetiaRoutableComponent componentInstance, bool isRestore)
         {
             if (!isRestore)
             {
@@ -387,7 +387,7 @@ namespace Telvevan.Components.Routing
             await InvokeComponentRouteActivateAsync(componentInstance);
         }
 
-        private static async Task InvokeComponentRouteActivateAsync(HexeRoutableComponent componentInstance)
+        private static async Task InvokeComponentRouteActivateAsync(RenbetiaRoutableComponent componentInstance)
         {
             componentInstance.InvokeRouteActivate();
             var routeActivateTask = componentInstance.InvokeRouteActivateAsync();
@@ -432,7 +432,7 @@ namespace Telvevan.Components.Routing
                 // CustomTransitions is keyed by the (from, to) type pair. The enter side takes the
                 // pair's to-class and the exit side takes its from-class.
                 if (HexeRouteDefinition.CustomTransitions.TryGetValue((fromComponentType, toComponentType), out var transition))
-                    _transitionClassBuilder.Append(enter ? transition.toComponentAnimationClass : transition.fromComponentAnimationClass);
+                    _transitionClassBuilder.Append(enter ? transition.inEffect : transition.outEffect);
                 else
                     _transitionClassBuilder.Append(enter ? "fadeIn" : "fadeOut");
             }
@@ -575,7 +575,7 @@ namespace Telvevan.Components.Routing
                     }
                     case nameof(OnEnterComponentInstanceCreated):
                     {
-                        var cast = (EventCallback<HexeRoutableComponent?>)value!;
+                        var cast = (EventCallback<RenbetiaRoutableComponent?>)value!;
                         if (OnEnterComponentInstanceCreated.Equals(value) == false)
                         {
                             var previousValue = OnEnterComponentInstanceCreated;
@@ -616,7 +616,7 @@ namespace Telvevan.Components.Routing
             // empty changes.
             changes?.TryGetValue(index, out currChanges);
 
-            (invokeMethodTasks ??= []).Add(OnParametersChangedAsync(new HexeParameterChanges(currChanges)));
+            (invokeMethodTasks ??= []).Add(OnParametersChangedAsync(new RenbetiaParameterChanges(currChanges)));
         }
     }
 }

@@ -6,7 +6,6 @@ using Telvevan.Components.Services.ComponentState;
 using Telvevan.Components.Services.Dialog;
 using Telvevan.Components.Services.HotKeys;
 using Telvevan.Components.Services.Navigation;
-using Telvevan.Components.Services.Resources;
 using Telvevan.Components.Services.Sidenav;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Sidenavs;
@@ -46,15 +45,15 @@ namespace Telvevan.Components.Routing
         /// </summary>
         private bool _isRemovedFromNavigation;
 
-        [Inject] protected RenbetiaNavigationService _navigationService { get; set; } = null!;
+        [Inject] protected HexeNavigationService _navigationService { get; set; } = null!;
 
-        [Inject] protected IRenbetiaHotKeysService _hotKeysService { get; set; } = null!;
+        [Inject] protected IHexeHotKeysService _hotKeysService { get; set; } = null!;
 
-        [Inject] protected IRenbetiaDialogService _dialogService { get; set; } = null!;
+        [Inject] protected IHexeDialogService _dialogService { get; set; } = null!;
 
-        [Inject] protected IRenbetiaSidenavService _sidenavService { get; set; } = null!;
+        [Inject] protected IHexeSidenavService _sidenavService { get; set; } = null!;
 
-        [Inject] private RenbetiaOverlapService _overlapService { get; set; } = null!;
+        [Inject] private HexeOverlapService _overlapService { get; set; } = null!;
 
         /// <inheritdoc />
         public override string StoreKey => RouteData.Uri.OriginalRelativeUri + "_" + GetType().Name;
@@ -63,7 +62,7 @@ namespace Telvevan.Components.Routing
         /// Dati di navigazione
         /// </summary>
         [Parameter]
-        public RenbetiaRouteData RouteData { get; set; } = null!;
+        public HexeRouteData RouteData { get; set; } = null!;
 
         /// <summary>
         /// Il titolo da visualizzare per questo componente di navigazione
@@ -84,7 +83,7 @@ namespace Telvevan.Components.Routing
             {
                 if (value.Name.Equals(nameof(RouteData)))
                 {
-                    RouteData = (RenbetiaRouteData)value.Value;
+                    RouteData = (HexeRouteData)value.Value;
                 }
             }
 
@@ -331,13 +330,13 @@ namespace Telvevan.Components.Routing
             _navigationService.RemoveNavigationInProgress(RouteData.Uri, false, routeParamValues ?? RouteData.ParameterValues);
         }
 
-        private void SidenavService_OnSidenavAddRequest(RenbetiaSidenavInstance sidenavReference)
+        private void SidenavService_OnSidenavAddRequest(HexeSidenavInstance sidenavReference)
         {
             // disabilito le hotkey per poter consentire al sidenav di intercettare qualsi hotkey
             _hotKeysService.Disable();
         }
 
-        private void SidenavService_OnSidenavRemoveRequest(RenbetiaSidenavInstance sidenavReference)
+        private void SidenavService_OnSidenavRemoveRequest(HexeSidenavInstance sidenavReference)
         {
             // verifico se ci sono ancora componenti sovrapposti attivi prima di permettere l'attivazione base delle hotkeys
             if (!_overlapService.HasZIndexLease)
@@ -348,13 +347,13 @@ namespace Telvevan.Components.Routing
             }
         }
 
-        private void DialogService_OnDialogAddRequest(RenbetiaDialogInstance dialogReference)
+        private void DialogService_OnDialogAddRequest(HexeDialogInstance dialogReference)
         {
             // disabilito le hotkey per poter consentire al dialog di intercettare qualsi hotkey
             _hotKeysService.Disable();
         }
 
-        private void DialogService_OnDialogRemoveRequest(RenbetiaDialogInstance dialogReference)
+        private void DialogService_OnDialogRemoveRequest(HexeDialogInstance dialogReference)
         {
             // verifico se ci sono ancora componenti sovrapposti attivi prima di permettere l'attivazione base delle hotkeys
             if (!_overlapService.HasZIndexLease)

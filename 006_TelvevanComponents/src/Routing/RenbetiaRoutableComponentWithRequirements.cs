@@ -12,7 +12,7 @@ namespace Telvevan.Components.Routing
     /// </summary>
     public abstract class RenbetiaRoutableComponentWithRequirements : RenbetiaRoutableComponent
     {
-        private readonly List<RenbetiaRoutableComponentRequirement> _requirementNotSatisfied = new List<RenbetiaRoutableComponentRequirement>();
+        private readonly List<HexeRoutableComponentRequirement> _requirementNotSatisfied = new List<HexeRoutableComponentRequirement>();
 
         /// <summary>
         /// Indica se la requirement di questo componente di navigazione sono soddisfate
@@ -34,12 +34,12 @@ namespace Telvevan.Components.Routing
                     // div.
                     builder.OpenElement(0, "div");
                     builder.AddAttribute(1, "class", "d-flex flex-column gap-y-8");
-                    foreach (RenbetiaRoutableComponentRequirement requirement in _requirementNotSatisfied)
+                    foreach (HexeRoutableComponentRequirement requirement in _requirementNotSatisfied)
                     {
                         // Every alert reuses sequence numbers 2 to 5 inside the loop; alerts are
                         // matched by position between renders.
                         builder.OpenComponent<RenbetiaAlert>(2);
-                        builder.AddComponentParameter(3, nameof(RenbetiaAlert.Severity), RenbetiaSeverity.Danger);
+                        builder.AddComponentParameter(3, nameof(RenbetiaAlert.Severity), HexeSeverity.Danger);
                         builder.AddAttribute(4, nameof(RenbetiaAlert.ChildContent),
                         (RenderFragment)((builder2) =>
                         {
@@ -55,7 +55,7 @@ namespace Telvevan.Components.Routing
         /// <summary>
         /// Ritorna una lista di requirement di questo componente navigabile
         /// </summary>
-        protected abstract List<RenbetiaRoutableComponentRequirement> GetRequirements();
+        protected abstract List<HexeRoutableComponentRequirement> GetRequirements();
 
         /// <inheritdoc />
         protected override void OnInitialized()
@@ -73,7 +73,7 @@ namespace Telvevan.Components.Routing
                     AreRequirementsSatisfied = false;
                     _requirementNotSatisfied.Add(requirement);
 
-                    if (requirement.Priority == RenbetiaRoutableComponentRequirementPriority.High)
+                    if (requirement.Priority == HexeRoutableComponentRequirementPriority.High)
                     {
                         break;
                     }

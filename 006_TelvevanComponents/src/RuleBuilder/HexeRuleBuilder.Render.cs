@@ -93,7 +93,7 @@ public partial class HexeRuleBuilder<
 		builder.AddAttribute(45, "Reference", (RenderFragment<HexeDropdownMenu>)(context => referenceBuilder =>
 		{
 			referenceBuilder.OpenComponent<HexeIconButton>(46);
-			referenceBuilder.AddComponentParameter(47, "Icon", new HexeIconName(HexeWellKnownIconType.MenuKebab));
+			referenceBuilder.AddComponentParameter(47, "Icon", new HexeIconName(HexeWellKnownIconType.MoreVert));
 			referenceBuilder.AddComponentParameter(48, "Class", "p-2");
 			referenceBuilder.AddComponentParameter(49, "Disabled", Disabled || (rule.Rule?.IsDisabled ?? false));
 			referenceBuilder.AddComponentParameter(50, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(context.Toggle)));
@@ -264,7 +264,7 @@ public partial class HexeRuleBuilder<
 				builder.AddAttribute(132, "Reference", (RenderFragment<HexeDropdownMenu>)(context => referenceBuilder =>
 				{
 					referenceBuilder.OpenComponent<HexeIconButton>(133);
-					referenceBuilder.AddComponentParameter(134, "Icon", new HexeIconName(HexeWellKnownIconType.MenuKebab));
+					referenceBuilder.AddComponentParameter(134, "Icon", new HexeIconName(HexeWellKnownIconType.MoreVert));
 					referenceBuilder.AddComponentParameter(135, "Class", "p-2");
 					referenceBuilder.AddComponentParameter(136, "OnClick", EventCallback.Factory.Create(this, EventHelper.AsNonRenderingEventHandler(context.Toggle)));
 					referenceBuilder.CloseComponent();

@@ -1,15 +1,11 @@
 using System.Numerics;
-using Telvevan.Common.DataStructures;
 using Telvevan.Common.Models;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Buttons;
-using Telvevan.Components.Common;
 using Telvevan.Components.DropdownMenus;
-using Telvevan.Components.Grids;
 using Telvevan.Components.Helpers;
 using Telvevan.Components.Services.ComponentState;
 using Telvevan.Components.Skeleton;
-using Telvevan.Components.Tables;
 using Telvevan.Components.Typography;
 using Telvevan.Components.Dividers;
 using Microsoft.AspNetCore.Components;
@@ -22,7 +18,7 @@ public partial class HexeRuleBuilder<
     TRuleModel,
     TConditionType,
     TIdentifier > : ComponentBase
-    where TRuleModel : IHexeRuleBuilderRule<TConditionType, TRuleModel>, IIdentificable<TIdentifier>, new()
+    where TRuleModel : class, IHexeRuleBuilderRule<TConditionType, TRuleModel>, IIdentificable<TIdentifier>, new()
     where TConditionType : struct, Enum
     where TIdentifier : INumber<TIdentifier>
 {
@@ -53,7 +49,7 @@ public partial class HexeRuleBuilder<
 	private readonly ComponentStateReference<RulesGroup> _ruleRenderItems;
 	private bool _showAllRules;
 
-	private Dictionary<TConditionType, HexeConditionsTypeDefinition<TConditionType>> _conditionTypeDefinitions = null!;
+	private Dictionary<TConditionType, RenbetiaConditionsTypeDefinition<TConditionType>> _conditionTypeDefinitions = null!;
 	/// <summary>
 	/// Maps a rule Id to a temporary animation class. An entry lives only for the
 	/// ANIMATION_DURATION delay of a removal.
@@ -109,7 +105,7 @@ public partial class HexeRuleBuilder<
 	}
 
 	[ObserveParameterChange(nameof(Configuration))]
-	private void OnConfigurationChanged(HexeRuleBuilderConfiguration<TConditionType> prevConfiguration)
+	private void OnConfigurationChanged(RenbetiaRuleBuilderConfiguration<TConditionType> prevConfiguration)
 	{
 		// ToDictionary throws if two condition types share the same Value.
 		_conditionTypeDefinitions = Configuration.ConditionsTypes.ToDictionary(condition => condition.Value);
@@ -214,7 +210,7 @@ public partial class HexeRuleBuilder<
 			await OnSelectedItem.InvokeAsync(null);
 		else
 		{
-			await OnSelectedItem.InvokeAsync(new HexeRuleBuilderSelection<TRuleModel>
+			await OnSelectedItem.InvokeAsync(new RenbetiaRuleBuilderSelection<TRuleModel>
 			{
 				Rule = ruleRenderItem.Rule,
 				IsGroupCreation = isGroup,
@@ -383,7 +379,7 @@ public partial class HexeRuleBuilder<
 		SearchRulesGroupById((RulesGroup)_ruleRenderItems, _createOperationRuleGroupId.Get()!)!.Add(newRuleGroup);
 
 		_newGroupRuleRenderItem.Set(null);
-		_createOperationRuleGroupId.Set(null);
+		_createOperationRuleGroupId.Set(default);
 
 		StateHasChanged();
 

@@ -38,7 +38,7 @@ public partial class HexeRuleBuilder<
 	/// Gets or sets a callback to execute whenever an item is selected.
 	/// </summary>
 	[Parameter]
-	public EventCallback<HexeRuleBuilderSelection<TRuleModel>?> OnSelectedItem { get; set; }
+	public EventCallback<RenbetiaRuleBuilderSelection<TRuleModel>?> OnSelectedItem { get; set; }
 
 	/// <summary>
 	/// Gets or sets a function that determines whether a model is a group.
@@ -58,5 +58,5 @@ public partial class HexeRuleBuilder<
 	/// </summary>
 	[Parameter]
 	[EditorRequired]
-	public HexeRuleBuilderConfiguration<TConditionType> Configuration { get; set; } = null!;
+	public RenbetiaRuleBuilderConfiguration<TConditionType> Configuration { get; set; } = null!;
 }

@@ -13,7 +13,7 @@ namespace Telvevan.Components.RuleBuilder
         /// * Se la modalità è "CHANGE" quando si cambia l'operatore di una condizione, esso viene propagato su tutte le condizioni dello stesso gruppo
         /// * Se la modalità è "NONE" il cambio dell'operatore non comporta nessun cambiamento su altre condizioni del gruppo
         /// </summary>
-        public RenbetiaRuleBuilderGroupConditionMode GroupConditionMode { get; set; }
+        public HexeRuleBuilderGroupConditionMode GroupConditionMode { get; set; }
 
         /// <summary>
         /// I tipi/definizioni di condizione definibili con il "rule builder"

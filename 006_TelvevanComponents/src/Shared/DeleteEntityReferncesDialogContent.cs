@@ -18,7 +18,7 @@ namespace Telvevan.Components.Shared
     /// prevent accidental deletions and provide clear feedback about dependencies. The component is designed to be
     /// reusable and supports localization.</remarks>
     [OptimizeSetParameters]
-    public class DeleteEntityReferncesDialogContent : HexeDialogContentComponentBase
+    public class DeleteEntityReferncesDialogContent : RenbetiaDialogContentComponentBase
     {
         private readonly IStringLocalizer<Translations> _stringLocalizer;
 
@@ -87,10 +87,10 @@ namespace Telvevan.Components.Shared
             }
 
             // render alert
-            __builder.OpenComponent<HexeAlert>(10);
-            __builder.AddComponentParameter(11, nameof(HexeAlert.Class), "mt-12");
-            __builder.AddComponentParameter(12, nameof(HexeAlert.Severity), HexeSeverity.Info);
-            __builder.AddAttribute(13, nameof(HexeAlert.ChildContent), (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
+            __builder.OpenComponent<RenbetiaAlert>(10);
+            __builder.AddComponentParameter(11, nameof(RenbetiaAlert.Class), "mt-12");
+            __builder.AddComponentParameter(12, nameof(RenbetiaAlert.Severity), HexeSeverity.Info);
+            __builder.AddAttribute(13, nameof(RenbetiaAlert.ChildContent), (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) =>
             {
                 __builder2.AddContent(14, _stringLocalizer[nameof(Translations.ImpossibleEntityDeletionWarningPart2)]);
             }));

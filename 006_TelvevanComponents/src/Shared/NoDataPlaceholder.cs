@@ -24,7 +24,7 @@ public class NoDataPlaceholder : ComponentBase
     public string Style { get; set; }
 
     [Parameter]
-    public RenbetiaIconName Icon { get; set; } = new(RenbetiaWellKnownIconType.SearchClose);
+    public HexeIconName Icon { get; set; } = new(HexeWellKnownIconType.SearchClose);
 
     [Parameter]
     public string Title { get; set; }
@@ -89,7 +89,7 @@ public class NoDataPlaceholder : ComponentBase
                     continue;
                 case "Icon":
                     var previousIcon = Icon;
-                    Icon = (RenbetiaIconName)parameter.Value;
+                    Icon = (HexeIconName)parameter.Value;
                     // Icon is compared without a null check, so the previous value must never be
                     // null.
                     if (!(previousIcon.Equals(parameter.Value)))
@@ -149,8 +149,8 @@ public class NoDataPlaceholder : ComponentBase
         // no-content-data-container" with a leading space.
         __builder.AddAttribute(1, "class", (Class) + (" no-content-data-container"));
         __builder.AddAttribute(2, "style", Style);
-        __builder.OpenComponent<RenbetiaIcon>(3);
-        __builder.AddComponentParameter(4, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<RenbetiaIconName>((Icon)));
+        __builder.OpenComponent<HexeIcon>(3);
+        __builder.AddComponentParameter(4, "Icon", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<HexeIconName>((Icon)));
         __builder.AddComponentParameter(5, "Class", "renbetia-icon-rounded-background no-content-data-icon");
         __builder.CloseComponent();
         // Title and Subtitle are omitted for both null and empty strings, so no empty span is

@@ -9,7 +9,7 @@ public static class RenbetiaAnimationAssets
     /// </summary>
     private const string STYLE_PATH = $"styles/animate-{ANIMATIONS_VERSION}-{ANIMATIONS_CDN_VERSION}.css";
 
-    public static readonly RenbetiaAssets REDUCED = new()
+    public static readonly HexeAssets REDUCED = new()
     {
         LocalPath = $"_content/Telvevan.Components/{STYLE_PATH}",
         CdnPath = STYLE_PATH

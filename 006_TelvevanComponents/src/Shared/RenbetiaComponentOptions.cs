@@ -14,7 +14,7 @@ public class RenbetiaComponentOptions
     public string AntiforgeryTokenHeaderName { get; set; } = "XSRF-TOKEN";
     public string? ExportEntityEndpoint { get; set; }
     public string? ConvertCurrencyEndpoint { get; set; }
-    public List<RenbetiaRouteDefinition> Routes { get; set; } = [];
+    public List<HexeRouteDefinition> Routes { get; set; } = [];
     public string? ApplicationDarkThemeLogoUrl { get; set; }
     public string? ApplicationLightThemeLogoUrl { get; set; }
     /// <summary>
@@ -25,6 +25,6 @@ public class RenbetiaComponentOptions
     /// This character marks virtual URL segments; it defaults to '~'.
     /// </summary>
     public char VirtualUrlIdentifierChar { get; set; } = '~';
-    public RenbetiaToastPositionType ToastPosition { get; set; } = RenbetiaToastPositionType.BottomRight;
+    public HexeToastPositionType ToastPosition { get; set; } = HexeToastPositionType.BottomRight;
     public bool UseLocalNetwork { get; set; }
 }

@@ -12,7 +12,7 @@ public static class RenbetiaDefaultFontAssets
     /// <summary>
     /// The local path serves the copy shipped with this library, and the CDN path is relative.
     /// </summary>
-    public static readonly RenbetiaAssets NOTO_SANS = new ()
+    public static readonly HexeAssets NOTO_SANS = new ()
     {
         LocalPath = $"_content/Telvevan.Components/{STYLE_PATH}",
         CdnPath = STYLE_PATH

@@ -1,4 +1,3 @@
-using Telvevan.Components.Abstractions;
 using Microsoft.Extensions.Localization;
 
 namespace Telvevan.Components.Shared;

@@ -12,7 +12,7 @@ namespace Telvevan.Components.Sidenavs
         /// Gets or sets the type of the component that displays a legend for the help content.
         /// </summary>
         [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)]
-        public required Type LegendComponentType { get; init; }
+        public Type? LegendComponentType { get; init; }
 
         /// <summary>
         /// Gets or sets the parameters to pass to the legend component.

@@ -102,7 +102,7 @@ namespace Telvevan.Components.Sidenavs
         /// </summary>
         /// <param name="sidenavOptions">The configuration options used to customize the behavior and appearance of the sidenav instance. Cannot be null.</param>
         /// <param name="sidenavService">The sidenav service.</param>
-        internal HexeSidenavInstance(HexeSidenavOptions sidenavOptions, IHexeSidenavService sidenavService)
+        internal HexeSidenavInstance(RenbetiaSidenavOptions sidenavOptions, IHexeSidenavService sidenavService)
         {
             // Only Width, Class, titles and button settings are copied; the positive button always
             // starts enabled.
@@ -235,7 +235,7 @@ namespace Telvevan.Components.Sidenavs
         /// </summary>
         /// <param name="options">The configuration options for the sidenav instance.</param>
         /// <param name="sidenavService">The sidenav service.</param>
-        public HexeSidenavInstance(HexeSidenavOptions options, IHexeSidenavService sidenavService) : base(options, sidenavService)
+        public HexeSidenavInstance(RenbetiaSidenavOptions options, IHexeSidenavService sidenavService) : base(options, sidenavService)
         {
         }
     }

@@ -68,7 +68,7 @@ namespace Telvevan.Components.Sidenavs
         {
             base.OnInitialized();
             // Null arguments start hotkey handling without an initiating key event.
-            _hotKeysService.Initialize(keyboardEventArgs: null);
+            _hotKeysService.Initialize();
 
             _navigationService.OnNavigationChanged += NavigationService_OnNavigationChanged;
             _sidenavService.OnRenderRequest += StateHasChanged;
@@ -151,7 +151,7 @@ namespace Telvevan.Components.Sidenavs
             // The focus trap is only set up when something focusable was found inside the sidenav.
             if (HexeJsInterops.Dom.SetFocusOnFirstFocusableElement(sidenavInstance.ElementId))
             {
-                HexeJsInterops.FocusTrap.Initialize(sidenavInstance.ElementId, enableFocusOnScroll: false);
+                HexeJsInterops.FocusTrap.Initialize(sidenavInstance.ElementId);
             }
         }
 
@@ -246,7 +246,7 @@ namespace Telvevan.Components.Sidenavs
                 builder.AddAttribute(9, "class", "hexe-sidenav hexe-sidenav-right hexe-elevation-4 " + (sidenavInstance.IsOpen ? "opened" : "closed"));
                 // At tablet width and below the sidenav takes the full width, ignoring the
                 // configured width.
-                builder.AddAttribute(10, "style", "--hexe-sidenav-width:" + (_windowService.Breakpoint > HexeBreakpoint.Tablet ? sidenavInstance.Width : "100%"));
+                builder.AddAttribute(10, "style", "--hexe-sidenav-width:" + (_windowService.Breakpoint > HexeWindowBreakpoint.Sm ? sidenavInstance.Width : "100%"));
 
                 // The header, subtitle included, is only rendered when a non-blank title is set.
                 if (!string.IsNullOrWhiteSpace(sidenavInstance.Title))

@@ -29,7 +29,7 @@ public partial class HexeSkeleton : ComponentBase
     public HexeSkeletonType SkeletonType { get; set; }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // A pass with no changed parameters keeps the previous class string rather than rebuilding
         // it.

@@ -122,7 +122,7 @@ public partial class HexeTab : ComponentBase, IDisposable
   }
 
   [ObserveParameterChange]
-  private void OnParametersChanged(HexeParameterChanges parametersChanged)
+  private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
   {
     // Changes to ChildContent or AdditionalContent alone skip the class rebuild and parent render
     // once initialised; any other changed parameter, or the first pass, rebuilds both.

@@ -152,7 +152,7 @@ public partial class HexeTabs
     }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Classes are always built on the first parameter set, and afterwards only when an input
         // they depend on changes.

@@ -36,7 +36,7 @@ public partial class HexeTag : ComponentBase
     UpdateCssClass();
   }
 
-  [ObserveParameterChange] private void OnParametersChanged(HexeParameterChanges _)
+  [ObserveParameterChange] private void OnParametersChanged(RenbetiaParameterChanges _)
   {
     // Before initialisation the class is built here, so the first render has a class even when
     // neither observed parameter fires.

@@ -19,4 +19,9 @@ public enum AddTreeViewItemSelectionMode
     /// An <see cref="IHexeTreeViewItem"/> is currently selected so it will be added as last child of selected item.
     /// </summary>
     SiblingPlaceholder,
+
+    /// <summary>
+    /// The added <see cref="IHexeTreeViewItem"/> itself is selected, with no placeholder.
+    /// </summary>
+    Item,
 }

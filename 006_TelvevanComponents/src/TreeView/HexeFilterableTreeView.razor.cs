@@ -41,7 +41,7 @@ public class HexeFilterableTreeView<TIdentifier, TItem, TFilters, [DynamicallyAc
     where TIdentifier : struct
     where TItem : class, IFilterableTreeViewItem<TIdentifier, TFilters>
     where TFilters : ICloneableFilters<TFilters>
-    where TFiltersComponent : HexeFiltersSidenavContentComponentBase<TFilters>
+    where TFiltersComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
 {
     #region Fields
 
@@ -287,7 +287,7 @@ public class HexeFilterableTreeView<TIdentifier, TItem, TFilters, [DynamicallyAc
     {
         var result = await _filtersSidenav.ShowFiltersAsync<TFiltersComponent, TFilters>(Filters);
 
-        if (result.Kind is not HexeSidenavResultKind.Ok)
+        if (result.Kind is not HexeSidenavResultKind.Positive)
         {
             return;
         }
@@ -521,7 +521,7 @@ public class HexeFilterableTreeView<TIdentifier, TItem, TFilters, [DynamicallyAc
                             __builder2.AddComponentParameter(21, "Dot", RuntimeHelpers.TypeCheck<bool>(true));
                             __builder2.AddAttribute(22, "ChildContent", new RenderFragment((__builder3) => {
                                 __builder3.OpenComponent<HexeIconButton>(23);
-                                __builder3.AddComponentParameter(24, "Icon", RuntimeHelpers.TypeCheck<HexeIconName>(new HexeIconName(HexeWellKnownIconType.Filter)));
+                                __builder3.AddComponentParameter(24, "Icon", RuntimeHelpers.TypeCheck<HexeIconName>(new HexeIconName(HexeWellKnownIconType.FilterAlt)));
                                 __builder3.AddComponentParameter(25, "OnClick", RuntimeHelpers.TypeCheck<EventCallback>(EventCallback.Factory.Create(this, OpenFiltersAsync)));
                                 __builder3.AddComponentParameter(26, "Color", RuntimeHelpers.TypeCheck<ButtonColor>(ButtonColor.Neutral));
                                 __builder3.AddComponentParameter(27, "TabIndex", RuntimeHelpers.TypeCheck<int?>(-1));

@@ -1,10 +1,9 @@
 using Telvevan.Common.Models;
-using Telvevan.Components.Authorization;
 using Telvevan.Components.Buttons;
 using Telvevan.Components.Extensions;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Inputs;
-using Telvevan.Components.Interops.HexeJsInterops;
+using static Telvevan.Components.Interops.HexeJsInterops;
 using Telvevan.Components.Layout;
 using Telvevan.Components.Skeleton;
 using Telvevan.Components.Tooltips;
@@ -296,7 +295,7 @@ public partial class HexeTreeView<TIdentifier, TItem>
         ForceRender();
     }
 
-    private void WindowService_OnSizeChanged(Shared.HexeWindowSize _)
+    private void WindowService_OnSizeChanged(Shared.RenbetiaWindowSize _)
     {
         UpdateContainerHeight();
     }

@@ -1,11 +1,10 @@
 using Telvevan.Common.Models;
-using Telvevan.Components.Abstractions.Interfaces;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Buttons;
 using Telvevan.Components.Helpers;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Inputs;
-using Telvevan.Components.Interops.HexeJsInterops;
+using static Telvevan.Components.Interops.HexeJsInterops;
 using Telvevan.Components.Layout;
 using Telvevan.Components.Resources;
 using Telvevan.Components.Services.ComponentState;
@@ -253,9 +252,9 @@ public partial class HexeTreeView<TIdentifier, TItem> : ComponentBase, IHandleEv
                 var state = renderTreeViewItem.GetCheckState();
                 var icon = state switch
                 {
-                    HexeTriStateValue.Checked => HexeWellKnownIconType.CheckboxBackground,
+                    HexeTriStateValue.Checked => HexeWellKnownIconType.CheckBox,
                     HexeTriStateValue.Indeterminate => HexeWellKnownIconType.Minus,
-                    _ => HexeWellKnownIconType.CheckboxBlankOutline,
+                    _ => HexeWellKnownIconType.CheckBoxOutlineBlank,
                 };
                 var checkedCssClass = state switch
                 {
@@ -331,7 +330,7 @@ public partial class HexeTreeView<TIdentifier, TItem> : ComponentBase, IHandleEv
             __builder.AddAttribute(70, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ItemClickAsync(renderTreeViewPlaceholder)));
             __builder.AddEventStopPropagationAttribute(71, "onclick", true);
             __builder.OpenComponent<HexeIcon>(72);
-            __builder.AddComponentParameter(73, "Icon", new HexeIconName(HexeWellKnownIconType.Plus));
+            __builder.AddComponentParameter(73, "Icon", new HexeIconName(HexeWellKnownIconType.Add));
             __builder.CloseComponent();
             __builder.CloseElement();
             __builder.CloseElement();
@@ -378,7 +377,7 @@ public partial class HexeTreeView<TIdentifier, TItem> : ComponentBase, IHandleEv
                 __builder.AddAttribute(87, "class", "tree-view-item-actions");
                 __builder.OpenComponent<HexeIconButton>(88);
                 __builder.AddComponentParameter(89, "OnClick", EventCallback.Factory.Create(this, renderTreeViewItem.AddChildPlaceholderAsync));
-                __builder.AddComponentParameter(90, "Icon", new HexeIconName(HexeWellKnownIconType.Plus));
+                __builder.AddComponentParameter(90, "Icon", new HexeIconName(HexeWellKnownIconType.Add));
                 __builder.CloseComponent();
                 __builder.CloseElement();
             }
@@ -407,7 +406,7 @@ public partial class HexeTreeView<TIdentifier, TItem> : ComponentBase, IHandleEv
                 __builder.AddAttribute(97, "class", $"expand-button {(IsRenderTreeViewItemExpanded(renderTreeViewItem) ? " expanded" : null)}");
                 __builder.OpenComponent<HexeIconButton>(98);
                 __builder.AddComponentParameter(99, "OnClick", EventCallback.Factory.Create(this, renderTreeViewItem.ExpandCollapseAsync));
-                __builder.AddComponentParameter(100, "Icon", new HexeIconName(HexeWellKnownIconType.ChevronDown));
+                __builder.AddComponentParameter(100, "Icon", new HexeIconName(HexeWellKnownIconType.KeyboardArrowDown));
                 __builder.AddComponentParameter(101, "Class", "p-0");
                 __builder.CloseComponent();
                 __builder.CloseElement();
@@ -439,7 +438,7 @@ public partial class HexeTreeView<TIdentifier, TItem> : ComponentBase, IHandleEv
                     __builder.AddAttribute(113, "class", "tree-view-item-actions");
                     __builder.OpenComponent<HexeIconButton>(114);
                     __builder.AddComponentParameter(115, "OnClick", EventCallback.Factory.Create(this, renderTreeViewItem.AddChildPlaceholderAsync));
-                    __builder.AddComponentParameter(116, "Icon", new HexeIconName(HexeWellKnownIconType.Plus));
+                    __builder.AddComponentParameter(116, "Icon", new HexeIconName(HexeWellKnownIconType.Add));
                     __builder.CloseComponent();
                     __builder.CloseElement();
                 }
@@ -515,7 +514,7 @@ public partial class HexeTreeView<TIdentifier, TItem> : ComponentBase, IHandleEv
     /// Empty list means this runs on every tracked parameter pass, receiving whatever changed.
     /// </summary>
     [ObserveParameterChange(new string[] { })]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Comparers must be replaced before Items is rebuilt below, since the rebuild sorts with
         // them.
@@ -933,7 +932,7 @@ public partial class HexeTreeView<TIdentifier, TItem> : ComponentBase, IHandleEv
     /// Selection state exists only in Item click mode with a listener.
     /// </summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    private bool IsSelectionEnabled() => ClickMode == HexeTreeViewClickMode.Item && OnItemClick.HasDelegate;
+    private bool IsSelectionEnabled() => ClickMode == HexeTreeViewClickMode.SelectItem && OnItemClick.HasDelegate;
 
     private static HexeItemInteractionEventArgs<TItem> GetItemIteractionEventArgs(BaseRenderTreeViewElement? renderTreeViewElement)
     {
@@ -941,8 +940,8 @@ public partial class HexeTreeView<TIdentifier, TItem> : ComponentBase, IHandleEv
 
         return renderTreeViewElement switch
         {
-            RenderTreeViewPlaceholder => new(null, parentRenderTreeViewItem?.Item, IsPlaceholder: true, IsRoot: parentRenderTreeViewItem is null, HasChildren: false),
-            RenderTreeViewItem<TIdentifier, TItem> renderTreeViewItem => new(renderTreeViewItem.Item, parentRenderTreeViewItem?.Item, IsPlaceholder: false, IsRoot: parentRenderTreeViewItem is null, HasChildren: renderTreeViewItem.HasChildren),
+            RenderTreeViewPlaceholder => new(null, parentRenderTreeViewItem?.Item, isNewItem: true, isRootItem: parentRenderTreeViewItem is null, hasChildren: false),
+            RenderTreeViewItem<TIdentifier, TItem> renderTreeViewItem => new(renderTreeViewItem.Item, parentRenderTreeViewItem?.Item, isNewItem: false, isRootItem: parentRenderTreeViewItem is null, hasChildren: renderTreeViewItem.HasChildren),
             _ => default
         };
     }

@@ -4,13 +4,12 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Threading.Channels;
 using Telvevan.Common.Models;
-using Telvevan.Components.Abstractions.Interfaces;
 using Telvevan.Components.Annotations;
 using Telvevan.Components.Buttons;
 using Telvevan.Components.Extensions;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Inputs;
-using Telvevan.Components.Interops.HexeJsInterops;
+using static Telvevan.Components.Interops.HexeJsInterops;
 using Telvevan.Components.Layout;
 using Telvevan.Components.Services.ComponentState;
 using Telvevan.Components.Skeleton;
@@ -445,7 +444,7 @@ public partial class HexeTreeView<TIdentifier, TItem>
             }
         }
 
-        OnParametersChanged(new HexeParameterChanges(sectionChanges));
+        OnParametersChanged(new RenbetiaParameterChanges(sectionChanges));
 
     }
 
@@ -491,7 +490,7 @@ public partial class HexeTreeView<TIdentifier, TItem>
                     // Expand and collapse are disabled while a pass runs and when there are no
                     // root items.
                     __builder3.AddComponentParameter(23, "Disabled", (bool)(_expandCollapseAllInProgress || _renderTreeViewElements.Count == 0));
-                    __builder3.AddComponentParameter(24, "Icon", new HexeIconName(HexeWellKnownIconType.ArrowExpandVertical));
+                    __builder3.AddComponentParameter(24, "Icon", new HexeIconName(HexeWellKnownIconType.UnfoldMore));
                     __builder3.AddComponentParameter(25, "OnClick", EventCallback.Factory.Create(this, ExpandAll));
                     __builder3.AddComponentParameter(26, "TabIndex", (int?)-1);
                     __builder3.CloseComponent();
@@ -505,7 +504,7 @@ public partial class HexeTreeView<TIdentifier, TItem>
                 {
                     __builder3.OpenComponent<HexeIconButton>(31);
                     __builder3.AddComponentParameter(32, "Disabled", (bool)(_expandCollapseAllInProgress || _renderTreeViewElements.Count == 0));
-                    __builder3.AddComponentParameter(33, "Icon", new HexeIconName(HexeWellKnownIconType.ArrowCollapseVertical));
+                    __builder3.AddComponentParameter(33, "Icon", new HexeIconName(HexeWellKnownIconType.UnfoldLess));
                     __builder3.AddComponentParameter(34, "OnClick", EventCallback.Factory.Create(this, CollapseAll));
                     __builder3.AddComponentParameter(35, "TabIndex", (int?)-1);
                     __builder3.CloseComponent();

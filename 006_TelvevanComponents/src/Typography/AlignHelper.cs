@@ -1,7 +1,7 @@
 namespace Telvevan.Components.Typography;
 internal static class AlignHelper
 {
-    internal static string ToStringTypographyAlign(HexeTextAlign align) => align switch
+    internal static string ToStringTypographyAlign(this HexeTextAlign align) => align switch
     {
         HexeTextAlign.Left => "left",
         HexeTextAlign.Center => "center",

@@ -62,7 +62,7 @@ public partial class HexeLink
     public List<string>? ExceptParams { get; set; }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Rebuilds only when some parameter changed, so re-renders with equal values reuse the
         // cached class and attributes.

@@ -36,7 +36,7 @@ public partial class HexeText
     public bool Inline { get; set; }
 
     [ObserveParameterChange]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Skips rebuilding the class string when no parameter changed.
         if (parametersChanged.Count > 0)
@@ -51,7 +51,7 @@ public partial class HexeText
             .Append(" hexe-typography-").Append(Type.ToStringTypographyType());
 
         // Start is the default alignment, so it adds no class; other values add an align class.
-        if (Align is not HexeTextAlign.Start)
+        if (Align is not HexeTextAlign.Left)
         {
             _cssClassBuilder.Append(" hexe-typography-align-").Append(Align.ToStringTypographyAlign());
         }

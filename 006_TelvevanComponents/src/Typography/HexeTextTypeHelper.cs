@@ -20,7 +20,7 @@ public static class HexeTextTypeHelper
         _ => "16px",
     };
 
-    public static string ToStringTypographyType(HexeTextType textType) => textType switch
+    public static string ToStringTypographyType(this HexeTextType textType) => textType switch
     {
         HexeTextType.H1 => "h1",
         HexeTextType.H2 => "h2",

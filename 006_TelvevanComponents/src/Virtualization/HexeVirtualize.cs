@@ -107,7 +107,7 @@ public partial class HexeVirtualize<TItem> : ComponentBase, IDisposable, IOnScro
     }
 
     [ObserveParameterChange()]
-    private void OnParametersChanged(HexeParameterChanges parametersChanged)
+    private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Any parameter change requests a render; otherwise ShouldRender only allows renders this
         // component flagged itself.

@@ -14,14 +14,14 @@ public static class IServiceCollectionExtensions
     /// </summary>
     /// <param name="services">The service collection.</param>
     /// <returns>The icon provider builder.</returns>
-    public static IRenbetiaIconProviderBuilder AddRenbetiaMaterialIcons(this IServiceCollection services)
+    public static IHexeIconProviderBuilder AddRenbetiaMaterialIcons(this IServiceCollection services)
     {
         // Registered as a singleton, so the whole application shares one provider instance and its
         // name list.
-        services.AddSingleton<IRenbetiaIconProvider, MaterialIconsIconProvider>();
+        services.AddSingleton<IHexeIconProvider, MaterialIconsIconProvider>();
 
         // The core registration runs after the provider is added, and its builder is returned so
         // callers can keep configuring.
-        return services.AddRenbetiaIconProviderCore();
+        return services.AddHexeIconProviderCore();
     }
 }

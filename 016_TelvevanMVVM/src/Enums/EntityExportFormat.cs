@@ -17,5 +17,8 @@ public enum EntityExportFormat
     Pdf = 2,
 
     [Display(Name = "HTML_EnumEntityExportFormat")]
-    Html = 3
+    Html = 3,
+
+    [Display(Name = "XML_EnumEntityExportFormat")]
+    Xml = 4
 }

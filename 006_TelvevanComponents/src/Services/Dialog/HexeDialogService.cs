@@ -46,7 +46,7 @@ internal class HexeDialogService : IHexeDialogService
         // Dictionary<string, object> is passed to the nullable-value overload; this works because
         // dictionary value types are covariant only through nullability annotations, so it only
         // triggers a warning and no conversion.
-        return ShowAsync<HexeAlertDialogContent>(options, parameters);
+        return ShowAsync<RenbetiaAlertDialogContent>(options, parameters);
     }
 
     public Task<HexeDialogResultKind> ShowErrorAlertAsync(string message, string? title = null, string? positiveButtonText = null, bool useIcon = false, string width = "600px")
@@ -71,7 +71,7 @@ internal class HexeDialogService : IHexeDialogService
             { "UseIcon", useIcon }
         };
 
-        return ShowAsync<HexeAlertDialogContent>(options, parameters);
+        return ShowAsync<RenbetiaAlertDialogContent>(options, parameters);
     }
 
     public Task<HexeDialogResultKind> ShowWarningAlertAsync(string message, string? title = null, string? negativeButtonText = null, string? positiveButtonText = null, string? neutralButtonText = null, bool useIcon = false, string width = "600px")
@@ -102,7 +102,7 @@ internal class HexeDialogService : IHexeDialogService
             { "UseIcon", useIcon }
         };
 
-        return ShowAsync<HexeAlertDialogContent>(options, parameters);
+        return ShowAsync<RenbetiaAlertDialogContent>(options, parameters);
     }
 
     public Task<HexeDialogResultKind> ShowSuccessAlertAsync(string message, string? title = null, string? negativeButtonText = null, string? positiveButtonText = null, bool useIcon = false, string width = "600px")
@@ -129,7 +129,7 @@ internal class HexeDialogService : IHexeDialogService
             { "UseIcon", useIcon }
         };
 
-        return ShowAsync<HexeAlertDialogContent>(options, parameters);
+        return ShowAsync<RenbetiaAlertDialogContent>(options, parameters);
     }
 
     public Task<HexeDialogResultKind> ShowInfoAlertAsync(string message, string? title = null, string? negativeButtonText = null, string? positiveButtonText = null, bool useIcon = false, string width = "600px")
@@ -156,7 +156,7 @@ internal class HexeDialogService : IHexeDialogService
             { "UseIcon", useIcon }
         };
 
-        return ShowAsync<HexeAlertDialogContent>(options, parameters);
+        return ShowAsync<RenbetiaAlertDialogContent>(options, parameters);
     }
 
     public Task<HexeDialogResultKind> ShowProgressDialogAsync(Task<bool> taskToWait, string? title = null, string? message = null, HexeProgressDialogUpdater? updater = null, RenderFragment? content = null)
@@ -217,7 +217,7 @@ internal class HexeDialogService : IHexeDialogService
     {
         var dialogInstance = new HexeDialogInstance<TDialogContentComponent>(options, this);
 
-        var renderFragment = HexeRenderOnceWrapComponent.Wrap((builder) =>
+        var renderFragment = RenbetiaRenderOnceWrapComponent.Wrap((builder) =>
         {
             // Sequence numbers increase monotonically inside one builder callback, as the render
             // tree diffing requires; the count varies with the number of parameters, which the

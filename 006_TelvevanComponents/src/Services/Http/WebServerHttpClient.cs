@@ -25,7 +25,7 @@ namespace Telvevan.Components.Services.Http;
 public sealed partial class WebServerHttpClient : ClientBase
 {
     private readonly RenbetiaComponentOptions _options;
-    private readonly RenbetiaNavigationService _navigationService;
+    private readonly HexeNavigationService _navigationService;
     private readonly IClientApplicationConfiguration _applicationConfiguration;
     private readonly IStringLocalizer<Translations> _stringLocalizer;
 
@@ -45,7 +45,7 @@ public sealed partial class WebServerHttpClient : ClientBase
         HttpClient httpClient,
         ILogger<WebServerHttpClient> logger,
         IOptions<RenbetiaComponentOptions> options,
-        RenbetiaNavigationService navigationService,
+        HexeNavigationService navigationService,
         IClientApplicationConfiguration applicationConfiguration,
         IStringLocalizer<Translations> stringLocalizer)
         : base(logger, httpClient)
@@ -98,7 +98,7 @@ public sealed partial class WebServerHttpClient : ClientBase
         // the browser no antiforgery header is sent and no warning is logged.
         if (OperatingSystem.IsBrowser())
         {
-            var antiforgeryToken = RenbetiaJsInterops.Utility.GetCookie(_options.AntiforgeryTokenCookieName);
+            var antiforgeryToken = HexeJsInterops.Utility.GetCookie(_options.AntiforgeryTokenCookieName);
 
             // A missing or empty cookie is logged as a warning but does not stop the request; it
             // is sent without the antiforgery header.

@@ -12,18 +12,18 @@ namespace Telvevan.Components.Services.Popover
     /// Only raises events; the popover host subscribed to them does the work, and without a
     /// subscriber calls do nothing.
     /// </summary>
-    internal sealed class RenbetiaPopoverService : IRenbetiaPopoverService
+    internal sealed class RenbetiaPopoverService : IHexePopoverService
     {
         public event PopoverAddRequestEventDelegate OnPopoverAddRequest;
         public event PopoverRemoveRequestEventDelegate OnPopoverRemoveRequest;
         public event PopoverRenderRequestedEventDelegate OnRenderRequest;
 
-        public void Show(RenbetiaPopoverInstance popoverInstance)
+        public void Show(HexePopoverInstance popoverInstance)
         {
             OnPopoverAddRequest?.Invoke(popoverInstance);
         }
 
-        public void Hide(RenbetiaPopoverInstance popoverInstance)
+        public void Hide(HexePopoverInstance popoverInstance)
         {
             OnPopoverRemoveRequest?.Invoke(popoverInstance);
         }

@@ -18,7 +18,7 @@ public interface IHexeSidenavFiltersService
     /// <typeparam name="TFilters"></typeparam>
     /// <param name="startingFilters">The filters to modify</param>
     /// <returns>A task that completes with result of the proposal</returns>
-    Task<HexeSidenavResult<TFilters>> ShowFiltersAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent, TFilters>(TFilters? startingFilters)
-        where TFiltersSidenavContentComponent : HexeFiltersSidenavContentComponentBase<TFilters>
+    Task<RenbetiaSidenavResult<TFilters>> ShowFiltersAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TFiltersSidenavContentComponent, TFilters>(TFilters? startingFilters)
+        where TFiltersSidenavContentComponent : RenbetiaFiltersSidenavContentComponentBase<TFilters>
         where TFilters : ICloneableFilters<TFilters>;
 }

@@ -21,8 +21,8 @@ public interface IHexeSidenavLookupService
     /// <param name="lookupOptions">Lookup-specific options</param>
     /// <param name="selection">Optional selection to set as starting</param>
     /// <returns>A task that completes with result of the proposal</returns>
-    Task<HexeSidenavResult<TLookupItem?>> ShowSingleLookupAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(HexeLookupOptions<TLookupItem, TFilters>? lookupOptions, TLookupItem? selection = null)
-        where TLookupSidenavContentComponent : HexeSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
+    Task<RenbetiaSidenavResult<TLookupItem?>> ShowSingleLookupAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(HexeLookupOptions<TLookupItem, TFilters>? lookupOptions, TLookupItem? selection = null)
+        where TLookupSidenavContentComponent : RenbetiaSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
         where TLookupItem : class, ILookupItem<TIdentifier>
         where TFilters : IFilters, new();
 
@@ -35,7 +35,7 @@ public interface IHexeSidenavLookupService
     /// <param name="lookupOptions">Lookup-specific options</param>
     /// <param name="selection">Optional selection to set as starting</param>
     /// <returns>A task that completes with result of the proposal</returns>
-    Task<HexeSidenavResult<List<TLookupItem>?>> ShowMultiLookupAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(HexeLookupOptions<TLookupItem, TFilters>? lookupOptions, List<TLookupItem>? selection = null)
+    Task<RenbetiaSidenavResult<List<TLookupItem>?>> ShowMultiLookupAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(HexeLookupOptions<TLookupItem, TFilters>? lookupOptions, List<TLookupItem>? selection = null)
         where TLookupSidenavContentComponent : HexeMultiLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
         where TLookupItem : class, ILookupItem<TIdentifier>
         where TFilters : IFilters, new();

@@ -63,7 +63,7 @@ public interface IHexeSidenavService
     /// <param name="options"></param>
     /// <param name="parameters"></param>
     /// <returns>A task that completes with result of the proposal</returns>
-    Task<HexeSidenavResult<TResult>> ShowAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TSidenavContentComponent, TResult>(HexeSidenavOptions options, Dictionary<string, object>? parameters = null)
+    Task<RenbetiaSidenavResult<TResult>> ShowAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TSidenavContentComponent, TResult>(RenbetiaSidenavOptions options, Dictionary<string, object>? parameters = null)
         where TSidenavContentComponent : HexeSidenavContentComponentBase;
 
     /// <summary>

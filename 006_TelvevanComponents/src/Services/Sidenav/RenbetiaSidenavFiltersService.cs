@@ -15,12 +15,12 @@ namespace Telvevan.Components.Services.Sidenav
     /// <summary>
     /// Opens the filters side panel with localized texts and returns the edited filters.
     /// </summary>
-    internal class RenbetiaSidenavFiltersService : IRenbetiaSidenavFiltersService
+    internal class RenbetiaSidenavFiltersService : IHexeSidenavFiltersService
     {
-        private readonly IRenbetiaSidenavService _renbetiaSidenavService;
+        private readonly IHexeSidenavService _renbetiaSidenavService;
         private readonly IStringLocalizer<Translations> _stringLocalizer;
 
-        public RenbetiaSidenavFiltersService(IRenbetiaSidenavService renbetiaSidenavService, IStringLocalizer<Translations> stringLocalizer)
+        public RenbetiaSidenavFiltersService(IHexeSidenavService renbetiaSidenavService, IStringLocalizer<Translations> stringLocalizer)
         {
             _renbetiaSidenavService = renbetiaSidenavService;
             _stringLocalizer = stringLocalizer;

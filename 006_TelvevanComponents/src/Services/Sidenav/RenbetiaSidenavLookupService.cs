@@ -16,12 +16,12 @@ namespace Telvevan.Components.Services.Sidenav
     /// <summary>
     /// Opens single- or multi-selection lookup side panels and returns the chosen item or items.
     /// </summary>
-    internal class RenbetiaSidenavLookupService : IRenbetiaSidenavLookupService
+    internal class RenbetiaSidenavLookupService : IHexeSidenavLookupService
     {
-        private readonly IRenbetiaSidenavService _sidenavService;
+        private readonly IHexeSidenavService _sidenavService;
         private readonly IStringLocalizer<Translations> _stringLocalizer;
 
-        public RenbetiaSidenavLookupService(IRenbetiaSidenavService sidenavService, IStringLocalizer<Translations> stringLocalizer)
+        public RenbetiaSidenavLookupService(IHexeSidenavService sidenavService, IStringLocalizer<Translations> stringLocalizer)
         {
             _sidenavService = sidenavService;
             _stringLocalizer = stringLocalizer;
@@ -30,7 +30,7 @@ namespace Telvevan.Components.Services.Sidenav
         /// <summary>
         /// A null selection is passed through as is and means nothing is preselected.
         /// </summary>
-        public Task<RenbetiaSidenavResult<TLookupItem>> ShowSingleLookupAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(RenbetiaLookupOptions<TLookupItem, TFilters> lookupOptions, TLookupItem selection = null)
+        public Task<RenbetiaSidenavResult<TLookupItem>> ShowSingleLookupAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(HexeLookupOptions<TLookupItem, TFilters> lookupOptions, TLookupItem selection = null)
             where TLookupSidenavContentComponent : RenbetiaSingleLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
             where TLookupItem : class, ILookupItem<TIdentifier>
             where TFilters : IFilters, new()
@@ -51,8 +51,8 @@ namespace Telvevan.Components.Services.Sidenav
                 });
         }
 
-        public Task<RenbetiaSidenavResult<List<TLookupItem>>> ShowMultiLookupAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(RenbetiaLookupOptions<TLookupItem, TFilters> lookupOptions, List<TLookupItem> selection = null)
-            where TLookupSidenavContentComponent : RenbetiaMultiLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
+        public Task<RenbetiaSidenavResult<List<TLookupItem>>> ShowMultiLookupAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TLookupSidenavContentComponent, TLookupItem, TFilters, TIdentifier>(HexeLookupOptions<TLookupItem, TFilters> lookupOptions, List<TLookupItem> selection = null)
+            where TLookupSidenavContentComponent : HexeMultiLookupSidenavContentComponentBase<TLookupItem, TFilters, TIdentifier>
             where TLookupItem : class, ILookupItem<TIdentifier>
             where TFilters : IFilters, new()
         {

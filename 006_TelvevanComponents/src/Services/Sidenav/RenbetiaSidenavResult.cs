@@ -6,7 +6,7 @@ namespace Telvevan.Components.Services.Sidenav
     /// </summary>
     public class RenbetiaSidenavResult<T>
     {
-        public RenbetiaSidenavResultKind Kind { get; set; }
+        public HexeSidenavResultKind Kind { get; set; }
         public T Data { get; set; }
     }
 }

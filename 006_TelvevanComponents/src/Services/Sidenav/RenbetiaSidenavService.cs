@@ -17,7 +17,7 @@ namespace Telvevan.Components.Services.Sidenav
     /// Holds no panel state itself; a host component subscribes to the events and does the actual
     /// adding, removing and rendering.
     /// </summary>
-    internal class RenbetiaSidenavService : IRenbetiaSidenavService
+    internal class RenbetiaSidenavService : IHexeSidenavService
     {
         public RenbetiaSidenavService()
         {
@@ -28,10 +28,10 @@ namespace Telvevan.Components.Services.Sidenav
         public event SidenavRenderRequestedEventDelegate OnRenderRequest;
 
         public async Task<RenbetiaSidenavResult<TResult>> ShowAsync<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] TSidenavContentComponent, TResult>(RenbetiaSidenavOptions options, Dictionary<string, object> parameters = null)
-            where TSidenavContentComponent : RenbetiaSidenavContentComponentBase
+            where TSidenavContentComponent : HexeSidenavContentComponentBase
         {
             // The instance carries the options and completes its Result when the panel closes.
-            var sidenavInstance = new RenbetiaSidenavInstance<TSidenavContentComponent>(options, this);
+            var sidenavInstance = new HexeSidenavInstance<TSidenavContentComponent>(options, this);
 
             void contentRenderFragment( RenderTreeBuilder builder )
             {
@@ -74,11 +74,11 @@ namespace Telvevan.Components.Services.Sidenav
                 Kind = closeKind
             };
 
-            if (closeKind == RenbetiaSidenavResultKind.Positive)
+            if (closeKind == HexeSidenavResultKind.Positive)
             {
                 // Content not implementing the result interface gives a Positive result with
                 // default Data.
-                if (sidenavInstance.ContentInstance is IRenbetiaSidenavContentWithResult<TResult> contentWithResult)
+                if (sidenavInstance.ContentInstance is IHexeSidenavContentWithResult<TResult> contentWithResult)
                 {
                     sidenavResult.Data = contentWithResult.GetResult();
                 }
@@ -87,7 +87,7 @@ namespace Telvevan.Components.Services.Sidenav
             return sidenavResult;
         }
 
-        public async Task CloseAsync(RenbetiaSidenavInstance sidenavReference, bool skipAnimation = false)
+        public async Task CloseAsync(HexeSidenavInstance sidenavReference, bool skipAnimation = false)
         {
             // Yields first so the close happens after the current call stack, e.g. the button
             // click handler, has finished.

@@ -1,4 +1,4 @@
-using Telvevan.Components.Interops.RenbetiaJsInterops;
+using static Telvevan.Components.Interops.HexeJsInterops;
 using System.Runtime.InteropServices.JavaScript;
 
 namespace Telvevan.Components.Services.Storage

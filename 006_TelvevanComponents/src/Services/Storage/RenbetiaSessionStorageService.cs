@@ -1,4 +1,4 @@
-using Telvevan.Components.Interops.RenbetiaJsInterops;
+using static Telvevan.Components.Interops.HexeJsInterops;
 
 namespace Telvevan.Components.Services.Storage
 {

@@ -9,12 +9,12 @@ internal class HexeToastService : IHexeToastService
     private readonly HexeOverlapService _overlapService;
 
     private readonly IHexeIconProvider _iconProvider;
-    private readonly HexeComponentOptions _options;
+    private readonly RenbetiaComponentOptions _options;
 
     public HexeToastService(
         HexeOverlapService overlapService,
         IHexeIconProvider iconProvider,
-        IOptions<HexeComponentOptions> options)
+        IOptions<RenbetiaComponentOptions> options)
     {
         _overlapService = overlapService;
         _iconProvider = iconProvider;
@@ -85,10 +85,10 @@ internal class HexeToastService : IHexeToastService
         {
             HexeSeverity.Neutral => string.Empty,
 
-            HexeSeverity.Success => _iconProvider.GetIconGlyph(HexeWellKnownIconType.CircleCheck),
-            HexeSeverity.Danger => _iconProvider.GetIconGlyph(HexeWellKnownIconType.CircleXmark),
-            HexeSeverity.Info => _iconProvider.GetIconGlyph(HexeWellKnownIconType.CircleInfo),
-            HexeSeverity.Warning => _iconProvider.GetIconGlyph(HexeWellKnownIconType.TriangleExclamation),
+            HexeSeverity.Success => _iconProvider.GetIconGlyph(HexeWellKnownIconType.CheckCircle),
+            HexeSeverity.Danger => _iconProvider.GetIconGlyph(HexeWellKnownIconType.Cancel),
+            HexeSeverity.Info => _iconProvider.GetIconGlyph(HexeWellKnownIconType.Info),
+            HexeSeverity.Warning => _iconProvider.GetIconGlyph(HexeWellKnownIconType.Warning),
             _ => string.Empty,
         };
     }

@@ -10,10 +10,10 @@ internal class HexeWindowService : IHexeWindowService
     /// </summary>
     private int _requestedDocumentLockScroll;
 
-    public event Action<HexeWindowSize>? OnSizeChanged;
+    public event Action<RenbetiaWindowSize>? OnSizeChanged;
     public event Action<HexeWindowBreakpoint>? OnBreakpointChanged;
 
-    public HexeWindowSize Size { get; private set; }
+    public RenbetiaWindowSize Size { get; private set; }
     public HexeWindowBreakpoint Breakpoint { get; private set; }
 
     public void Initialize()
@@ -56,7 +56,7 @@ internal class HexeWindowService : IHexeWindowService
         }
     }
 
-    internal void OnWindowResize(HexeWindowSize windowSize)
+    internal void OnWindowResize(RenbetiaWindowSize windowSize)
     {
         // OnSizeChanged fires on every resize, while OnBreakpointChanged fires only when the width
         // moves into another range.
@@ -74,7 +74,7 @@ internal class HexeWindowService : IHexeWindowService
         }
     }
 
-    private static HexeWindowBreakpoint GetBreakpointFromSize(HexeWindowSize windowSize)
+    private static HexeWindowBreakpoint GetBreakpointFromSize(RenbetiaWindowSize windowSize)
     {
         var width = windowSize.Width;
 

@@ -11,7 +11,7 @@ public interface IHexeWindowService
     /// <summary>
     /// Fired when window width size has changed
     /// </summary>
-    event Action<HexeWindowSize> OnSizeChanged;
+    event Action<RenbetiaWindowSize> OnSizeChanged;
 
     /// <summary>
     /// Fired when window breakpoint has changed
@@ -21,7 +21,7 @@ public interface IHexeWindowService
     /// <summary>
     /// Current window size
     /// </summary>
-    HexeWindowSize Size { get; }
+    RenbetiaWindowSize Size { get; }
 
     /// <summary>
     /// Current window breakpoint

@@ -1,0 +1,5 @@
+namespace Telvevan.MVVM.ViewModels;
+
+/// <summary>Classe base dei view model</summary>
+public abstract class BaseViewModel
+{ }
