@@ -152,6 +152,9 @@ public static class Program
 
             builder.Services.Configure<Microsoft.AspNetCore.Mvc.JsonOptions>(options => ApplySerializerContexts(options.JsonSerializerOptions));
 
+            // The index endpoint renders the client's page as a Razor component.
+            builder.Services.AddRazorComponents();
+
             builder.Services.AddAntiforgery(options =>
             {
                 options.HeaderName = "X-XSRF-TOKEN";

@@ -1,10 +1,11 @@
 using System.Globalization;
-using System.Net;
 using MinoLix.Common.Shared;
 using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Http.HttpResults;
 using Microsoft.AspNetCore.Routing;
+using Telvevan.Components.MaterialIcons;
+using Telvevan.Components.Pages;
 
 namespace MinoLix.WebServer.Endpoints;
 
@@ -16,29 +17,23 @@ public static class IndexEndpointExtensions
     /// </summary>
     public static IEndpointRouteBuilder MapIndexEndpoint(this IEndpointRouteBuilder endpoints)
     {
-        endpoints.MapFallback(static (HttpContext httpContext, IWebHostEnvironment environment) =>
+        endpoints.MapFallback(static (HttpContext httpContext) =>
         {
             if (httpContext.Request.Path.StartsWithSegments(ProjectUrlsTemplates.Api.Route))
             {
                 return Results.NotFound();
             }
 
-            // TODO: render 006's IndexPage (Title "MinoLix", the request culture, ApplicationName
-            // "minolix", ApplicationVersion SERVICE_VERSION) once Telvevan.Components builds. Until
-            // then the client's own index.html is served when it is in the web root, else a shell.
-            var indexFile = environment.WebRootFileProvider.GetFileInfo("index.html");
-            if (indexFile.Exists)
+            return new RazorComponentResult<IndexPage>(new Dictionary<string, object?>
             {
-                return Results.Stream(indexFile.CreateReadStream(), "text/html; charset=utf-8");
-            }
-
-            return Results.Content($"""
-                <!DOCTYPE html>
-                <html lang="{WebUtility.HtmlEncode(CultureInfo.CurrentUICulture.Name)}">
-                <head><meta charset="utf-8" /><title>MinoLix</title></head>
-                <body><h1>MinoLix</h1><p>Version {WebUtility.HtmlEncode(Program.SERVICE_VERSION)}</p></body>
-                </html>
-                """, "text/html; charset=utf-8");
+                [nameof(IndexPage.Title)] = "MinoLix",
+                [nameof(IndexPage.Culture)] = CultureInfo.CurrentUICulture.Name,
+                [nameof(IndexPage.CdnPath)] = "",
+                [nameof(IndexPage.ApplicationName)] = "minolix",
+                [nameof(IndexPage.ApplicationVersion)] = Program.SERVICE_VERSION,
+                [nameof(IndexPage.IsLocalNetwork)] = true,
+                [nameof(IndexPage.IconAssets)] = RenbetiaMaterialIconsAssets.FULL,
+            });
         });
 
         return endpoints;
