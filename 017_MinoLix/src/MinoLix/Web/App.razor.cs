@@ -18,12 +18,12 @@ using Microsoft.Extensions.Localization;
 
 namespace MinoLix.Web;
 
-public partial class App : RenbetiaAppBase
+public partial class App : HexeAppBase
 {
     private readonly ClientApplicationConfiguration _applicationConfiguration;
     private readonly IStringLocalizer<Translations> _stringLocalizer;
-    private readonly RenbetiaNavigationService _navigationService;
-    private readonly IRenbetiaDialogService _dialogService;
+    private readonly HexeNavigationService _navigationService;
+    private readonly IHexeDialogService _dialogService;
 
     /// <summary>
     /// Skips the scroll lock on the first navigation only. After that, every navigation start adds
@@ -34,9 +34,9 @@ public partial class App : RenbetiaAppBase
 
 
     public App(
-        IRenbetiaDialogService dialogService,
+        IHexeDialogService dialogService,
         ClientApplicationConfiguration applicationConfiguration,
-        RenbetiaNavigationService navigationService,
+        HexeNavigationService navigationService,
         IStringLocalizer<Translations> stringLocalizer)
     {
         _applicationConfiguration = applicationConfiguration;
@@ -57,19 +57,19 @@ public partial class App : RenbetiaAppBase
     }
 
     /// <summary>
-    /// Pairing runs only on the first render and only while the status is not Configurated, so the
+    /// Pairing runs only on the first render and only while the status is not Paired, so the
     /// dialog opens at most once per app load.
     /// </summary>
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
-        if (!firstRender || _applicationConfiguration.MinoLixConfigurationStatus == ConfigurationStatus.Configurated)
+        if (!firstRender || _applicationConfiguration.MinoLixConfigurationStatus == ConfigurationStatus.Paired)
             return;
 
-        RenbetiaDialogResult<RequestDevicePairResultViewModel> result = await _dialogService.ShowAsync<DevicePairDialogContent, RequestDevicePairResultViewModel>(
-            new RenbetiaDialogOptions
+        HexeDialogResult<RequestDevicePairResultViewModel> result = await _dialogService.ShowAsync<DevicePairDialogContent, RequestDevicePairResultViewModel>(
+            new HexeDialogOptions
             {
                 HideTitleBar = true,
-                PositiveButton = new RenbetiaDialogOptionsButton
+                PositiveButton = new HexeDialogOptionsButton
                 {
                     Text = null
                 },
@@ -88,7 +88,7 @@ public partial class App : RenbetiaAppBase
 
         // Set before the success alert so OnChange subscribers see the configured state right
         // away.
-        _applicationConfiguration.SetMinoLixConfigurationStatus(ConfigurationStatus.Configurated);
+        _applicationConfiguration.SetMinoLixConfigurationStatus(ConfigurationStatus.Paired);
 
         await _dialogService.ShowSuccessAlertAsync(_stringLocalizer["Il dispositivo è stato associato con successo."], _stringLocalizer["Dispositivo associato"], null, null, true, "444px");
 
@@ -108,12 +108,12 @@ public partial class App : RenbetiaAppBase
             return;
         }
 
-        RenbetiaJsInterops.Dom.AddClass("main-content", "overflow-y-hidden");
+        HexeJsInterops.Dom.AddClass("main-content", "overflow-y-hidden");
     }
 
     /// <summary>
     /// Static because it uses no instance state.
     /// </summary>
     private static void OnNavigationEnd() =>
-        RenbetiaJsInterops.Dom.RemoveClass("main-content", "overflow-y-hidden");
+        HexeJsInterops.Dom.RemoveClass("main-content", "overflow-y-hidden");
 }

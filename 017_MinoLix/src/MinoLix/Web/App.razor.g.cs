@@ -124,7 +124,7 @@ using Microsoft.Extensions.Localization;
 #line default
 #line hidden
 #nullable disable
-    public partial class App : RenbetiaAppBase
+    public partial class App : HexeAppBase
     {
         #pragma warning disable 1998
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
@@ -134,7 +134,7 @@ using Microsoft.Extensions.Localization;
             __builder.AddMarkupContent(1, "\r\n\r\n");
             __builder.OpenComponent<global::Telvevan.Components.Layout.RenbetiaSidenavLayout>(2);
             __builder.AddAttribute(3, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-                __builder2.OpenComponent<global::Telvevan.Components.Routing.RenbetiaRouter>(4);
+                __builder2.OpenComponent<global::Telvevan.Components.Routing.HexeRouter>(4);
                 __builder2.AddComponentParameter(5, "OnNavigationStart", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(Microsoft.AspNetCore.Components.EventCallback.Factory.Create(this, new Action(
 #nullable restore
 #line (46, 54) - (46, 67) "E:\Progetti\minolix\MinoLix.Web\Client\Shared\App.razor"
@@ -156,7 +156,7 @@ OnNavigationEnd
                 __builder2.AddAttribute(7, "Navigating", (Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
                     __builder3.OpenElement(8, "div");
                     __builder3.AddAttribute(9, "class", "navigation-loader ignore-space");
-                    __builder3.OpenComponent<global::Telvevan.Components.Progress.RenbetiaProgressLinear>(10);
+                    __builder3.OpenComponent<global::Telvevan.Components.Progress.HexeProgressLinear>(10);
                     __builder3.AddComponentParameter(11, "IsIndeterminate", Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(
 #nullable restore
 #line (49, 89) - (49, 93) "E:\Progetti\minolix\MinoLix.Web\Client\Shared\App.razor"

@@ -34,6 +34,13 @@ public static class Program
 
         builder.Services.AddRenbetiaMaterialIcons();
 
-        await builder.Build().RunAsync();
+        WebAssemblyHost host = builder.Build();
+
+        // The WebAssembly host runs no IHostedService: start the ones AddTelleVo registers (the JS
+        // module import, then GET /api/configuration) in order, before the app renders.
+        foreach (Microsoft.Extensions.Hosting.IHostedService hostedService in host.Services.GetServices<Microsoft.Extensions.Hosting.IHostedService>())
+            await hostedService.StartAsync(CancellationToken.None);
+
+        await host.RunAsync();
     }
 }

@@ -55,8 +55,8 @@ public class ClientApplicationConfiguration : IAdminClientApplicationConfigurati
     public ConfigurationStatus MinoLixConfigurationStatus { get; private set; }
 
     /// <summary>
-    /// Every formatter dereferences this with the null-forgiving operator. It must be non-null
-    /// before any Format or TryParse call, or a NullReferenceException is thrown.
+    /// Every formatter dereferences this with the null-forgiving operator; the constructor sets it
+    /// from the default format settings.
     /// </summary>
     internal ConfigurationFormattingSettingsViewModel? FormattingSettings { get; private set; }
     
@@ -71,15 +71,15 @@ public class ClientApplicationConfiguration : IAdminClientApplicationConfigurati
     /// replaces them with texts from the current localizer, and they are null before the first
     /// call.
     /// </summary>
-    internal static RenbetiaDialogOptionsButton DIALOG_NEUTRAL_BUTTON_CANCEL { get; private set; } = null!;
+    internal static HexeDialogOptionsButton DIALOG_NEUTRAL_BUTTON_CANCEL { get; private set; } = null!;
 
-    internal static RenbetiaDialogOptionsButton DIALOG_NEUTRAL_BUTTON_CLOSE { get; private set; } = null!;
+    internal static HexeDialogOptionsButton DIALOG_NEUTRAL_BUTTON_CLOSE { get; private set; } = null!;
 
-    internal static RenbetiaDialogOptionsButton DIALOG_POSITIVE_BUTTON_SAVE { get; private set; } = null!;
+    internal static HexeDialogOptionsButton DIALOG_POSITIVE_BUTTON_SAVE { get; private set; } = null!;
 
-    internal static RenbetiaDialogOptionsButton DIALOG_POSITIVE_BUTTON_CLOSE { get; private set; } = null!;
+    internal static HexeDialogOptionsButton DIALOG_POSITIVE_BUTTON_CLOSE { get; private set; } = null!;
 
-    internal static RenbetiaDialogOptionsButton DIALOG_NEGATIVE_BUTTON_DELETE { get; private set; } = null!;
+    internal static HexeDialogOptionsButton DIALOG_NEGATIVE_BUTTON_DELETE { get; private set; } = null!;
 
 
 
@@ -98,6 +98,13 @@ public class ClientApplicationConfiguration : IAdminClientApplicationConfigurati
             Symbol = "€",
             Precision = 2
         };
+        FormattingSettings = new()
+        {
+            NumberDecimalSeparator = Telvevan.MVVM.Models.FormatSettings.Default.NumberDecimalSeparator,
+            NumberGroupSeparator = Telvevan.MVVM.Models.FormatSettings.Default.NumberGroupSeparator,
+            DateFormat = Telvevan.MVVM.Models.FormatSettings.Default.DateFormat,
+            TimeFormat = Telvevan.MVVM.Models.FormatSettings.Default.TimeFormat
+        };
 
         _serviceProvider = serviceProvider;
         _stringLocalizer = stringLocalizer;
@@ -112,8 +119,8 @@ public class ClientApplicationConfiguration : IAdminClientApplicationConfigurati
     /// </summary>
     static ClientApplicationConfiguration()
     {
-        IClientApplicationConfiguration.JSON_SERIALIZER_OPTIONS = new(Telvevan.Common.Serialization.Json.RenbetiaJsonSerializerOptions.Default);
-        IClientApplicationConfiguration.JSON_SERIALIZER_OPTIONS.TypeInfoResolverChain.Add(Telvevan.Common.Serialization.Json.RenbetiaJsonSerializerOptions.ApplyDefaults(MinoLix.Common.ViewModels.MinoLixViewModelJsonSerializerContext.Default));
+        IClientApplicationConfiguration.JSON_SERIALIZER_OPTIONS = new(Telvevan.Common.Serialization.Json.HexeJsonSerializerOptions.Default);
+        IClientApplicationConfiguration.JSON_SERIALIZER_OPTIONS.TypeInfoResolverChain.Add(Telvevan.Common.Serialization.Json.HexeJsonSerializerOptions.ApplyDefaults(MinoLix.Common.ViewModels.MinoLixViewModelJsonSerializerContext.Default));
     }
 
 
@@ -148,27 +155,27 @@ public class ClientApplicationConfiguration : IAdminClientApplicationConfigurati
 
         MenuItems.AddRange(MenuItemDefinitions.BuildMenuItems(_stringLocalizer));
 
-        DIALOG_NEUTRAL_BUTTON_CANCEL = new RenbetiaDialogOptionsButton
+        DIALOG_NEUTRAL_BUTTON_CANCEL = new HexeDialogOptionsButton
         {
             Text = _stringLocalizer["Cancel"].Value,
-            Color = ButtonColor.Default
+            Color = ButtonColor.Neutral
         };
-        DIALOG_NEUTRAL_BUTTON_CLOSE = new RenbetiaDialogOptionsButton
+        DIALOG_NEUTRAL_BUTTON_CLOSE = new HexeDialogOptionsButton
         {
             Text = _stringLocalizer["Close"].Value,
-            Color = ButtonColor.Default
+            Color = ButtonColor.Neutral
         };
-        DIALOG_POSITIVE_BUTTON_SAVE = new RenbetiaDialogOptionsButton
+        DIALOG_POSITIVE_BUTTON_SAVE = new HexeDialogOptionsButton
         {
             Text = _stringLocalizer["Save"].Value,
             Color = ButtonColor.Primary
         };
-        DIALOG_POSITIVE_BUTTON_CLOSE = new RenbetiaDialogOptionsButton
+        DIALOG_POSITIVE_BUTTON_CLOSE = new HexeDialogOptionsButton
         {
             Text = _stringLocalizer["Close"].Value,
             Color = ButtonColor.Primary
         };
-        DIALOG_NEGATIVE_BUTTON_DELETE = new RenbetiaDialogOptionsButton
+        DIALOG_NEGATIVE_BUTTON_DELETE = new HexeDialogOptionsButton
         {
             Text = _stringLocalizer["Delete"].Value,
             Color = ButtonColor.Danger
@@ -176,7 +183,7 @@ public class ClientApplicationConfiguration : IAdminClientApplicationConfigurati
 
         // The HTTP client is resolved from the provider at call time, not injected in the
         // constructor.
-        Telvevan.Common.Models.Result<GetConfigurationResultViewModel> configurationResult = await _serviceProvider.GetRequiredService<WebServerHttpClient>().GetAsync<GetConfigurationResultViewModel>(ProjectUrls.Api.Configuration);
+        Telvevan.Common.Models.Result<GetConfigurationResultViewModel> configurationResult = await _serviceProvider.GetRequiredService<WebServerHttpClient>().GetAsync<GetConfigurationResultViewModel>(ProjectUrls.Api.Configuration, CancellationToken.None);
 
         if (configurationResult.HasNonSuccessCode)
         {
@@ -190,7 +197,7 @@ public class ClientApplicationConfiguration : IAdminClientApplicationConfigurati
 
         // Read from the browser preference on every initialization, which overwrites any earlier
         // ToggleDarkMode.
-        UseDarkTheme = RenbetiaJsInterops.Utility.IsDarkThemePreferred();
+        UseDarkTheme = HexeJsInterops.Utility.IsDarkThemePreferred();
 
         IsInitialized = true;
 
@@ -208,13 +215,13 @@ public class ClientApplicationConfiguration : IAdminClientApplicationConfigurati
     }
 
     /// <summary>
-    /// Raises a MinoLix change so listeners react to the pairing status.
+    /// Raises a Configuration change so listeners react to the pairing status.
     /// </summary>
     internal void SetMinoLixConfigurationStatus(ConfigurationStatus status)
     {
         MinoLixConfigurationStatus = status;
 
-        OnChange?.Invoke(ClientApplicationConfigurationChangeType.MinoLix);
+        OnChange?.Invoke(ClientApplicationConfigurationChangeType.Configuration);
     }
 
 

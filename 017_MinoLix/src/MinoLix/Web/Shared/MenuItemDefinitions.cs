@@ -23,7 +23,7 @@ public static class MenuItemDefinitions
                 new MenuItemWithIcon
                 {
                     Id = 3000,
-                    Icon = new RenbetiaIconName("Home"),
+                    Icon = new HexeIconName("Home"),
                     Text = stringLocalizer["Dashboard"],
                     Href = RoutingPaths.Home
                 }

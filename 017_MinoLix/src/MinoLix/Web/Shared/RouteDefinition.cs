@@ -5,12 +5,12 @@ namespace MinoLix.Web.Shared;
 
 public static class RouteDefinition
 {
-    public static List<RenbetiaRouteDefinition> ROUTES { get; set; } = [];
+    public static List<HexeRouteDefinition> ROUTES { get; set; } = [];
 
     static RouteDefinition()
     {
         // Both the empty path and "/home" open Dashboard.
-        ROUTES.Add(RenbetiaRouteDefinition.Create<Pages.Dashboard.Dashboard>()
+        ROUTES.Add(HexeRouteDefinition.Create<Pages.Dashboard.Dashboard>()
             .WithTemplateUrls([string.Empty, "/home"])
             .Build());
     }

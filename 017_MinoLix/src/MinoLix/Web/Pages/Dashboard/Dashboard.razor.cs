@@ -31,8 +31,8 @@ public class Dashboard : RenbetiaRoutableComponent
         // Sequence numbers must stay fixed literals so the Blazor renderer can diff this tree
         // across renders; renumbering or computing them at runtime defeats that matching.
         builder.OpenElement(0, "div");
-        builder.OpenComponent<RenbetiaText>(1);
-        builder.AddComponentParameter(2, "Type", RenbetiaTextType.Title);
+        builder.OpenComponent<HexeText>(1);
+        builder.AddComponentParameter(2, "Type", HexeTextType.H4);
         builder.AddAttribute(3, "ChildContent", (RenderFragment)(content => content.AddMarkupContent(4, "Questa è la dashboard")));
         builder.CloseComponent();
         builder.CloseElement();

@@ -28,7 +28,7 @@ namespace MinoLix.Web.Shared.DialogContents
 	/// <summary>
 	/// Device Pair - Dialog Content
 	/// </summary>
-	public class DevicePairDialogContent : RenbetiaDialogContentComponentBase, IRenbetiaDialogContentWithResult<RequestDevicePairResultViewModel>, IRenbetiaDialogResultRequestHandler, IDisposable
+	public class DevicePairDialogContent : RenbetiaDialogContentComponentBase, IHexeDialogContentWithResult<RequestDevicePairResultViewModel>, IHexeDialogResultRequestHandler, IDisposable
 	{
 		#region Enums
 		/// <summary>
@@ -58,8 +58,8 @@ namespace MinoLix.Web.Shared.DialogContents
 		private string _subscriptionCode;
 		private int _currentStepIndex;
 		private bool _isPairingInitialLoading;
-		private RenbetiaTabs _stepperRef;
-		private RenbetiaInputText _subscriptionCodeInputRef;
+		private HexeTabs _stepperRef;
+		private HexeInputText _subscriptionCodeInputRef;
 
 		private readonly IStringLocalizer<Translations> _stringLocalizer;
 		private readonly WebServerHttpClient _httpClient;
@@ -77,7 +77,7 @@ namespace MinoLix.Web.Shared.DialogContents
 		#endregion
 
 		#region Handling methods
-		public async Task<bool> OnDialogResultRequestedAsync(RenbetiaDialogResultKind requestedResult)
+		public async Task<bool> OnDialogResultRequestedAsync(HexeDialogResultKind requestedResult)
 		{
 			// While a pairing request is pending, every dialog button is ignored.
 			if (_requestInProgressTracker.HasValue)
@@ -88,7 +88,7 @@ namespace MinoLix.Web.Shared.DialogContents
 			// Continue on the first step never closes the dialog. It validates the input and moves
 			// the stepper forward. The fetch itself is started by OnCurrentStepChangedAsync when
 			// the step changes.
-			if (_currentStepIndex == (int)DevicePairingStep.SubscriptionCode && requestedResult == RenbetiaDialogResultKind.Positive)
+			if (_currentStepIndex == (int)DevicePairingStep.SubscriptionCode && requestedResult == HexeDialogResultKind.Positive)
 			{
 				if (string.IsNullOrWhiteSpace(_subscriptionCode))
 				{
@@ -104,7 +104,7 @@ namespace MinoLix.Web.Shared.DialogContents
 				await _stepperRef.MoveToNextContentAsync();
 				return false;
 			}
-			else if (_currentStepIndex == (int)DevicePairingStep.PairingInstructions && requestedResult == RenbetiaDialogResultKind.Neutral)
+			else if (_currentStepIndex == (int)DevicePairingStep.PairingInstructions && requestedResult == HexeDialogResultKind.Neutral)
 			{
 				_countdownTimer?.Dispose();
 				_countdownTimer = null;
@@ -117,7 +117,7 @@ namespace MinoLix.Web.Shared.DialogContents
 			}
 
 			// Any other request closes the dialog only if it is Positive.
-			return requestedResult == RenbetiaDialogResultKind.Positive;
+			return requestedResult == HexeDialogResultKind.Positive;
 		}
 
 		/// <summary>
@@ -144,18 +144,18 @@ namespace MinoLix.Web.Shared.DialogContents
 		#region Private methods
 		private async Task GetDevicePairingDataAsync()
 		{
-			_requestInProgressTracker.Add(RenbetiaPageRequestInProgress.IsLoading);
+			_requestInProgressTracker.Add(HexePageRequestInProgress.Get);
 			// Back stays disabled while the request is in flight. It is re-enabled only when a
 			// usable code arrives, because the other path closes the dialog.
 			DialogInstance.SetNeutralButtonDisable(true);
 
 			// The licence code is appended to the query as entered.
-			var response = await _httpClient.GetAsync<RequestDevicePairResultViewModel>(ProjectUrls.Api.Device.RequestPair + "?subscriptionCode=" + _subscriptionCode);
+			var response = await _httpClient.GetAsync<RequestDevicePairResultViewModel>(ProjectUrls.Api.Device.RequestPair + "?subscriptionCode=" + _subscriptionCode, CancellationToken.None);
 
 			// The loading flag is cleared before the outcome check so the spinner is gone on both
 			// paths.
 			_isPairingInitialLoading = false;
-			_requestInProgressTracker.Remove(RenbetiaPageRequestInProgress.IsLoading);
+			_requestInProgressTracker.Remove(HexePageRequestInProgress.Get);
 
 			// A failed request, an already paired device or an empty pair code all close the
 			// dialog as Positive. The caller reads the outcome from IsPaired in GetResult.
@@ -164,7 +164,7 @@ namespace MinoLix.Web.Shared.DialogContents
 				// Only IsPaired is copied onto the existing result. When there is no response data
 				// it falls back to false, so a failed request reads as "not paired".
 				_pairingData.IsPaired = response.Data?.IsPaired ?? false;
-				await DialogInstance.CloseAsync(RenbetiaDialogResultKind.Positive, autoSave: false);
+				await DialogInstance.CloseAsync(HexeDialogResultKind.Positive);
 				return;
 			}
 
@@ -231,7 +231,7 @@ namespace MinoLix.Web.Shared.DialogContents
 				return;
 			}
 
-			await RenbetiaJsInterops.Utility.WriteToClipboardAsync(_pairingData.PairCode);
+			await HexeJsInterops.Utility.WriteToClipboardAsync(_pairingData.PairCode);
 		}
 
 		/// <summary>
@@ -295,7 +295,7 @@ namespace MinoLix.Web.Shared.DialogContents
 			builder.OpenElement(0, "div");
 			builder.AddAttribute(1, "style", "min-height: 100px;");
 
-			builder.OpenComponent<RenbetiaTabs>(2);
+			builder.OpenComponent<HexeTabs>(2);
 			builder.AddComponentParameter(3, "Name", "DevicePairingStepper");
 			// The tab strip itself is hidden. Only the current step's content is shown, and it is
 			// emitted below at sequence 139.
@@ -311,7 +311,7 @@ namespace MinoLix.Web.Shared.DialogContents
 			builder.AddAttribute(11, "ChildContent", (RenderFragment)RenderSteps);
 			// Sequence numbers must stay unique and constant within this builder. That is why
 			// these follow on after the numbers used by the step fragments.
-			builder.AddComponentReferenceCapture(137, value => _stepperRef = (RenbetiaTabs)value);
+			builder.AddComponentReferenceCapture(137, value => _stepperRef = (HexeTabs)value);
 			builder.CloseComponent();
 
 			// This is null on the first render, before the reference is captured, so nothing is
@@ -322,13 +322,13 @@ namespace MinoLix.Web.Shared.DialogContents
 
 		private void RenderSteps(RenderTreeBuilder builder)
 		{
-			builder.OpenComponent<RenbetiaTab>(12);
-			builder.AddComponentParameter(13, "IndicatorIcon", new RenbetiaIconName("Key"));
+			builder.OpenComponent<HexeTab>(12);
+			builder.AddComponentParameter(13, "IndicatorIcon", new HexeIconName("Key"));
 			builder.AddComponentParameter(14, "Id", (int)DevicePairingStep.SubscriptionCode);
 			builder.AddComponentParameter(15, "Title", _stringLocalizer["Step 1"].Value);
 			builder.AddAttribute(16, "ChildContent", (RenderFragment)(stepBuilder =>
 			{
-				stepBuilder.OpenComponent<RenbetiaForm<DevicePairDialogContent>>(17);
+				stepBuilder.OpenComponent<HexeForm<DevicePairDialogContent>>(17);
 				stepBuilder.AddComponentParameter(18, "Model", this);
 				stepBuilder.AddComponentParameter(19, "Class", "d-flex flex-column renbetia-section-container");
 				stepBuilder.AddAttribute(20, "ChildContent", (RenderFragment)RenderSubscriptionCodeStep);
@@ -336,8 +336,8 @@ namespace MinoLix.Web.Shared.DialogContents
 			}));
 			builder.CloseComponent();
 
-			builder.OpenComponent<RenbetiaTab>(61);
-			builder.AddComponentParameter(62, "IndicatorIcon", new RenbetiaIconName("Link"));
+			builder.OpenComponent<HexeTab>(61);
+			builder.AddComponentParameter(62, "IndicatorIcon", new HexeIconName("Link"));
 			builder.AddComponentParameter(63, "Id", (int)DevicePairingStep.PairingInstructions);
 			builder.AddComponentParameter(64, "Title", _stringLocalizer["Step 2"].Value);
 			builder.AddAttribute(65, "ChildContent", (RenderFragment)RenderPairingInstructionsStep);
@@ -346,46 +346,46 @@ namespace MinoLix.Web.Shared.DialogContents
 
 		private void RenderSubscriptionCodeStep(RenderTreeBuilder builder)
 		{
-			builder.OpenComponent<RenbetiaText>(21);
-			builder.AddComponentParameter(22, "Type", RenbetiaTextType.Caption);
+			builder.OpenComponent<HexeText>(21);
+			builder.AddComponentParameter(22, "Type", HexeTextType.Caption);
 			builder.AddComponentParameter(23, "Class", "renbetia-typography-primary-light renbetia-typography-uppercase");
 			builder.AddAttribute(24, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(25, _stringLocalizer["Passo 1 di 2"].Value)));
 			builder.CloseComponent();
 
-			builder.OpenComponent<RenbetiaText>(27);
-			builder.AddComponentParameter(28, "Type", RenbetiaTextType.H4);
+			builder.OpenComponent<HexeText>(27);
+			builder.AddComponentParameter(28, "Type", HexeTextType.H4);
 			builder.AddAttribute(29, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(30, _stringLocalizer["Associazione dispositivo"].Value)));
 			builder.CloseComponent();
 
-			builder.OpenComponent<RenbetiaText>(32);
-			builder.AddComponentParameter(33, "Type", RenbetiaTextType.Body2);
+			builder.OpenComponent<HexeText>(32);
+			builder.AddComponentParameter(33, "Type", HexeTextType.Body2);
 			builder.AddComponentParameter(34, "Class", "mt-4 renbetia-typography-muted");
 			// This text is localised through the key as it stands.
 			builder.AddAttribute(35, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(36, _stringLocalizer["Bastano pochi e semplici passaggi, ricordati di tenere aperto ZalsaTro in un altra tab del browser per semplificare il processo"].Value)));
 			builder.CloseComponent();
 
-			builder.OpenComponent<RenbetiaInputText>(38);
+			builder.OpenComponent<HexeInputText>(38);
 			builder.AddComponentParameter(39, "Label", _stringLocalizer["Codice di licenza"].Value);
 			builder.AddComponentParameter(40, "Class", "mt-24");
 			builder.AddComponentParameter(41, "IsMandatory", true);
 			builder.AddComponentParameter(42, "Value", _subscriptionCode);
 			builder.AddComponentParameter(43, "ValueChanged", EventCallback.Factory.Create<string>(this, value => _subscriptionCode = value));
 			builder.AddComponentParameter(44, "ValueExpression", (Expression<Func<string>>)(() => _subscriptionCode));
-			builder.AddComponentReferenceCapture(45, value => _subscriptionCodeInputRef = (RenbetiaInputText)value);
+			builder.AddComponentReferenceCapture(45, value => _subscriptionCodeInputRef = (HexeInputText)value);
 			builder.CloseComponent();
 
 			builder.OpenElement(47, "div");
 			builder.AddAttribute(48, "class", "d-flex flex-row align-center");
 
-			builder.OpenComponent<RenbetiaIcon>(49);
-			builder.AddComponentParameter(50, "Icon", new RenbetiaIconName("Info"));
-			builder.AddComponentParameter(51, "Variant", RenbetiaIconVariantType.Outlined);
-			builder.AddComponentParameter(52, "Size", (RenbetiaIconSizeType?)RenbetiaIconSizeType.Small);
+			builder.OpenComponent<HexeIcon>(49);
+			builder.AddComponentParameter(50, "Icon", new HexeIconName("Info"));
+			builder.AddComponentParameter(51, "Variant", HexeIconVariantType.Outlined);
+			builder.AddComponentParameter(52, "Size", (HexeIconSizeType?)HexeIconSizeType.Small);
 			builder.AddComponentParameter(53, "Style", $"color:{RenbetiaTheme.CURRENT.Palette.PrimaryLight};");
 			builder.CloseComponent();
 
-			builder.OpenComponent<RenbetiaText>(55);
-			builder.AddComponentParameter(56, "Type", RenbetiaTextType.Body2);
+			builder.OpenComponent<HexeText>(55);
+			builder.AddComponentParameter(56, "Type", HexeTextType.Body2);
 			builder.AddComponentParameter(57, "Class", "ml-4");
 			builder.AddAttribute(58, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(59, _stringLocalizer["Il codice di licenza può essere trovato all'interno di ZalsaTro"].Value)));
 			builder.CloseComponent();
@@ -398,19 +398,19 @@ namespace MinoLix.Web.Shared.DialogContents
 			builder.OpenElement(66, "div");
 			builder.AddAttribute(67, "class", "d-flex flex-column renbetia-section-container");
 
-			builder.OpenComponent<RenbetiaText>(68);
-			builder.AddComponentParameter(69, "Type", RenbetiaTextType.Caption);
+			builder.OpenComponent<HexeText>(68);
+			builder.AddComponentParameter(69, "Type", HexeTextType.Caption);
 			builder.AddComponentParameter(70, "Class", "renbetia-typography-primary-light renbetia-typography-uppercase");
 			builder.AddAttribute(71, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(72, _stringLocalizer["Passo 2 di 2"].Value)));
 			builder.CloseComponent();
 
-			builder.OpenComponent<RenbetiaText>(74);
-			builder.AddComponentParameter(75, "Type", RenbetiaTextType.H4);
+			builder.OpenComponent<HexeText>(74);
+			builder.AddComponentParameter(75, "Type", HexeTextType.H4);
 			builder.AddAttribute(76, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(77, _stringLocalizer["Completamento associazione"].Value)));
 			builder.CloseComponent();
 
-			builder.OpenComponent<RenbetiaText>(79);
-			builder.AddComponentParameter(80, "Type", RenbetiaTextType.Body2);
+			builder.OpenComponent<HexeText>(79);
+			builder.AddComponentParameter(80, "Type", HexeTextType.Body2);
 			builder.AddComponentParameter(81, "Class", "mt-4 renbetia-typography-muted");
 			builder.AddAttribute(82, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(83, _stringLocalizer["Inserisci questo codice all'interno di ZalsaTro per completare l'associazione del dispositivo"].Value)));
 			builder.CloseComponent();
@@ -420,20 +420,20 @@ namespace MinoLix.Web.Shared.DialogContents
 			// While the first code is loading, a spinner stands in for the countdown and the code.
 			if (_isPairingInitialLoading)
 			{
-				builder.OpenComponent<RenbetiaContainer>(87);
+				builder.OpenComponent<HexeContainer>(87);
 				builder.AddComponentParameter(88, "Layout", "column");
 				builder.AddComponentParameter(89, "LayoutAlignCross", "center");
 				builder.AddComponentParameter(90, "LayoutAlignMain", "center");
 				builder.AddAttribute(91, "ChildContent", (RenderFragment)(loadingBuilder =>
 				{
-					loadingBuilder.OpenComponent<RenbetiaProgressCircular>(92);
+					loadingBuilder.OpenComponent<HexeProgressCircular>(92);
 					loadingBuilder.AddComponentParameter(93, "IsIndeterminate", true);
 					loadingBuilder.AddComponentParameter(94, "Size", 40);
 					loadingBuilder.AddComponentParameter(95, "StrokeWidth", 3);
 					loadingBuilder.CloseComponent();
 
-					loadingBuilder.OpenComponent<RenbetiaText>(97);
-					loadingBuilder.AddComponentParameter(98, "Type", RenbetiaTextType.Subtitle1);
+					loadingBuilder.OpenComponent<HexeText>(97);
+					loadingBuilder.AddComponentParameter(98, "Type", HexeTextType.Subtitle1);
 					loadingBuilder.AddComponentParameter(99, "Class", "mt-8");
 					loadingBuilder.AddAttribute(100, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(101, _stringLocalizer["Caricamento del codice di associazione..."].Value)));
 					loadingBuilder.CloseComponent();
@@ -448,7 +448,7 @@ namespace MinoLix.Web.Shared.DialogContents
 				builder.OpenElement(104, "div");
 				builder.AddAttribute(105, "class", "d-flex align-center");
 				builder.AddAttribute(106, "style", "justify-content: center; position: relative;");
-				builder.OpenComponent<RenbetiaProgressCircular>(107);
+				builder.OpenComponent<HexeProgressCircular>(107);
 				builder.AddComponentParameter(108, "Value", _countdownPercentage);
 				builder.AddComponentParameter(109, "Size", 56);
 				// The ring turns to the warning colour once 20% or less of the window remains.
@@ -463,16 +463,16 @@ namespace MinoLix.Web.Shared.DialogContents
 
 				builder.OpenElement(117, "div");
 				builder.AddAttribute(118, "class", "d-flex flex-row gap-x-8 align-center");
-				builder.OpenComponent<RenbetiaText>(119);
-				builder.AddComponentParameter(120, "Type", RenbetiaTextType.H1);
+				builder.OpenComponent<HexeText>(119);
+				builder.AddComponentParameter(120, "Type", HexeTextType.H1);
 				builder.AddAttribute(121, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(122, FormatPairCode(_pairingData.PairCode))));
 				builder.CloseComponent();
-				builder.OpenComponent<RenbetiaTooltip>(124);
+				builder.OpenComponent<HexeTooltip>(124);
 				builder.AddComponentParameter(125, "Text", _stringLocalizer["Copia negli appunti"].Value);
 				builder.AddAttribute(126, "ChildContent", (RenderFragment)(tooltipBuilder =>
 				{
-					tooltipBuilder.OpenComponent<RenbetiaIconButton>(127);
-					tooltipBuilder.AddComponentParameter(128, "Icon", new RenbetiaIconName("ContentCopy"));
+					tooltipBuilder.OpenComponent<HexeIconButton>(127);
+					tooltipBuilder.AddComponentParameter(128, "Icon", new HexeIconName("ContentCopy"));
 					tooltipBuilder.AddComponentParameter(129, "OnClick", EventCallback.Factory.Create(this, CopyPairCodeToClipboardAsync));
 					// Copy is disabled once the countdown reaches zero, while the code is being
 					// replaced.
@@ -486,8 +486,8 @@ namespace MinoLix.Web.Shared.DialogContents
 			}
 			builder.CloseElement();
 
-			builder.OpenComponent<RenbetiaText>(132);
-			builder.AddComponentParameter(133, "Type", RenbetiaTextType.Body2);
+			builder.OpenComponent<HexeText>(132);
+			builder.AddComponentParameter(133, "Type", HexeTextType.Body2);
 			builder.AddComponentParameter(134, "Class", "mt-4 renbetia-typography-muted");
 			builder.AddAttribute(135, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddContent(136, _stringLocalizer["Una volta inviata la richiesta di associazione da ZalsaTro, attendere la fine del countdown per completare l'associazione"].Value)));
 			builder.CloseComponent();
