@@ -715,7 +715,7 @@ public partial class HexeSimpleDatatable<TIdentifier, TItem>
 
     private int GetAvailableMaxColumnsWidth()
     {
-        var tableWidth = HexeJsInterops.Dom.GetPropertyIntValueBySelector($"#{_tableElementId} .hexe-datatable-header", "offsetWidth")!.Value;
+        var tableWidth = HexeJsInterops.Dom.GetPropertyIntValueBySelector($"#{_tableElementId} .hexe-datatable-header", "offsetWidth").GetValueOrDefault();
         var tableBodyWidth = HexeJsInterops.Dom.GetPropertyIntValueBySelector($"#{_tableElementId} .hexe-datatable-body", "offsetWidth");
         var tableBodyScrollbarWidth = HexeJsInterops.Dom.GetPropertyIntValueBySelector($"#{_tableElementId} .hexe-datatable-body", "clientWidth");
 

@@ -338,7 +338,7 @@ public partial class HexeTabs
             return;
         }
 
-        var previousId = _currentId;
+        int previousId = _currentId;
         _currentId.Set(tabId);
 
         // The previous tab is deselected before the new one is selected, so that at most one tab

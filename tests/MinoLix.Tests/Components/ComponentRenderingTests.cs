@@ -1,0 +1,203 @@
+using System.Diagnostics.CodeAnalysis;
+using System.Numerics;
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using Telvevan.Common.Models;
+using Telvevan.Components.Buttons;
+using Telvevan.Components.Datatable;
+using Telvevan.Components.DependencyInjection;
+using Telvevan.Components.Dialogs;
+using Telvevan.Components.Icons;
+using Telvevan.Components.Inputs;
+using Telvevan.Components.MaterialIcons.DependencyInjection;
+using Telvevan.Components.Services.Dialog;
+using Telvevan.Components.Services.HotKeys;
+using Telvevan.Components.Shared;
+using Telvevan.Components.Tabs;
+using Telvevan.MVVM.Formatters;
+
+namespace MinoLix.Tests.Components;
+
+// Components of 006 rendered by bunit with the services registered as the app registers them:
+// AddTelleVo (017 Program.cs) and the Material icons of 011. Outside the browser the [JSImport]
+// wrappers of 006 return at once under its feature switch HexeJsInterops.IsStubbed, which the test
+// project sets (RuntimeHostConfigurationOption), and bunit's IJSRuntime is loose.
+public class ComponentRenderingTests : BunitContext
+{
+	public ComponentRenderingTests()
+	{
+		JSInterop.Mode = JSRuntimeMode.Loose;
+		Services.AddTelleVo<TestApplicationConfiguration>(options =>
+		{
+			options.WebServerBaseUrl = "https://localhost:5001/";
+			options.ApplicationName = "minolix";
+			options.ApplicationVersion = "1.0.0.0";
+			options.AntiforgeryTokenCookieName = "minolix-xsrf-token";
+			options.FallbackRoute = "home";
+		});
+		Services.AddRenbetiaMaterialIcons();
+	}
+
+	public sealed class Row : IIdentificable<int>
+	{
+		public int Id { get; set; }
+
+		public string Name { get; set; } = "";
+	}
+
+	[Fact]
+	public void ButtonAndIcon_RenderTheMaterialGlyphAndRaiseClicks()
+	{
+		var clicks = 0;
+		var cut = Render<HexeButton>(parameters => parameters
+			.Add(p => p.StartIcon, new HexeIconName(HexeWellKnownIconType.Minus))
+			.Add(p => p.Color, ButtonColor.Danger)
+			.Add(p => p.OnClick, () => clicks++)
+			.AddChildContent("Delete"));
+
+		var icon = cut.Find("i.hexe-button-icon-start");
+		// 011 maps the well-known icon to its Material Symbols name ("Minus" is "Remove" there).
+		Assert.Equal("remove", icon.TextContent);
+		Assert.Contains("material-symbols-outlined", icon.ClassName);
+		Assert.Contains("Delete", cut.Find("button").TextContent);
+
+		cut.Find("button").Click();
+		Assert.Equal(1, clicks);
+
+		// While loading, clicks are dropped.
+		cut.Render(parameters => parameters.Add(p => p.ShowLoading, true));
+		cut.Find("button").Click();
+		Assert.Equal(1, clicks);
+	}
+
+	[Fact]
+	public void InputText_BindsTheValueBothWays()
+	{
+		var value = "first";
+		var cut = Render<HexeInputText>(parameters => parameters
+			.Add(p => p.Value, value)
+			.Add(p => p.ValueChanged, newValue => value = newValue)
+			.Add(p => p.ValueExpression, () => value)
+			.Add(p => p.Label, "Name"));
+
+		var input = cut.Find("input");
+		Assert.Equal("first", input.GetAttribute("value"));
+
+		input.Change("second");
+		Assert.Equal("second", value);
+
+		cut.Render(parameters => parameters.Add(p => p.Value, "third"));
+		Assert.Equal("third", cut.Find("input").GetAttribute("value"));
+	}
+
+	[Fact]
+	public async Task DialogService_ShowsAnAlertInTheProviderAndReturnsTheChosenButton()
+	{
+		var provider = Render<HexeDialogProvider>();
+		var dialogs = Services.GetRequiredService<IHexeDialogService>();
+
+		Task<HexeDialogResultKind> result = null!;
+		await provider.InvokeAsync(() => { result = dialogs.ShowWarningAlertAsync("Delete the order?", "Orders", negativeButtonText: "No", positiveButtonText: "Yes"); });
+		provider.WaitForAssertion(() => Assert.Contains("Delete the order?", provider.Markup));
+		Assert.Contains("Orders", provider.Markup);
+
+		provider.FindAll("button").Single(button => button.TextContent.Contains("Yes")).Click();
+		Assert.Equal(HexeDialogResultKind.Positive, await result.WaitAsync(TimeSpan.FromSeconds(5)));
+		provider.WaitForAssertion(() => Assert.DoesNotContain("Delete the order?", provider.Markup));
+	}
+
+	[Fact]
+	public void Tabs_SelectTheFirstVisibleTabAndMoveOnHeaderClick()
+	{
+		var current = 0;
+		var cut = Render<HexeTabs>(parameters => parameters
+			.Add(p => p.Name, "settings")
+			.Add(p => p.TransitionDuration, 0)
+			.Add(p => p.CurrentTabIdChanged, id => current = id)
+			.AddChildContent<HexeTab>(tab => tab.Add(p => p.Id, 1).Add(p => p.Title, "General").Add(p => p.Disabled, true).AddChildContent("general form"))
+			.AddChildContent<HexeTab>(tab => tab.Add(p => p.Id, 2).Add(p => p.Title, "Printers").AddChildContent("printers form"))
+			.AddChildContent<HexeTab>(tab => tab.Add(p => p.Id, 3).Add(p => p.Title, "Users").AddChildContent("users form")));
+
+		// The disabled first tab is skipped on setup.
+		cut.WaitForAssertion(() => Assert.Equal("Printers", cut.Find(".hexe-tab.selected .hexe-tab-header-title").TextContent));
+		Assert.Contains("disabled", cut.FindAll(".hexe-tab")[0].ClassName);
+
+		cut.FindAll(".hexe-tab")[2].MouseDown();
+		cut.WaitForAssertion(() => Assert.Equal(3, current));
+		Assert.Equal("Users", cut.Find(".hexe-tab.selected .hexe-tab-header-title").TextContent);
+		// The page places CurrentContent where the tab's content goes.
+		Assert.Equal("users form", Render(cut.Instance.CurrentContent).Find(".hexe-tabs-content").TextContent.Trim());
+
+		// A disabled tab's header does nothing.
+		cut.FindAll(".hexe-tab")[0].MouseDown();
+		Assert.Equal(3, current);
+	}
+
+	[Fact]
+	public void SimpleDatatable_RendersARowPerItemAndReportsRowClicks()
+	{
+		Row? clicked = null;
+		var configuration = new HexeSimpleDatatableConfiguration<Row>
+		{
+			VisibleItemsCount = 5,
+			ColumnDefinitions =
+			[
+				new HexeDatatableColumnDefinition<Row> { Id = 1, Title = "Name", Content = row => builder => builder.AddContent(0, row.Name) }
+			]
+		};
+		var cut = Render<HexeSimpleDatatable<int, Row>>(parameters => parameters
+			.Add(p => p.Name, "rows")
+			.Add(p => p.Configuration, configuration)
+			.Add(p => p.Items, [new Row { Id = 1, Name = "Alpha" }, new Row { Id = 2, Name = "Beta" }])
+			.Add(p => p.OnRowClick, row => clicked = row));
+
+		Assert.Contains("Name", cut.Find(".hexe-datatable-header-cell").TextContent);
+		var cells = cut.FindAll(".hexe-datatable-cell-content").Select(cell => cell.TextContent).ToList();
+		Assert.Equal(["Alpha", "Beta"], cells);
+
+		cut.FindAll(".hexe-datatable-cell-content")[1].Click();
+		Assert.Equal(2, clicked?.Id);
+	}
+
+	// The configuration the app supplies (017 ClientApplicationConfiguration), with plain formats.
+	public sealed class TestApplicationConfiguration : IClientApplicationConfiguration
+	{
+		public event ApplicationConfigurationChange? OnChange;
+
+		public bool IsInitialized => true;
+
+		public DefaultHotKeys DefaultHotKeys { get; } = new() { Close = new HotKey(HotKeysModKey.None, HotKeysKey.Escape, "Close") };
+
+		public ValueTask<bool> InitializeAsync()
+		{
+			OnChange?.Invoke(default);
+			return ValueTask.FromResult(true);
+		}
+
+		public string? FormatDate(DateOnly? date) => date?.ToString("dd/MM/yyyy");
+
+		public string FormatDateRange(DateRange dateRange, DateRangeDaysCountFormatType dateRangeDaysCountFormatType = DateRangeDaysCountFormatType.None) => dateRange.ToString()!;
+
+		public string? FormatDateTime(DateTime? dateTime) => dateTime?.ToString("dd/MM/yyyy HH:mm");
+
+		public string FormatDateTimeRange(DateTimeRange dateTimeRange) => dateTimeRange.ToString()!;
+
+		public string? FormatTime(TimeOnly? time) => time?.ToString("HH:mm");
+
+		public string FormatTimeRange(TimeRange timeRange) => timeRange.ToString()!;
+
+		public string? FormatNumber<T>(T? value, int? decimals = null, string? suffix = null) => value is null ? null : $"{value}{suffix}";
+
+		public string FormatNumberRange<T>(IRange<T> range, int? decimals = null, string? suffix = null) where T : struct, INumber<T> => range.ToString()!;
+
+		public string? FormatCurrency(decimal? value, int? decimals = null, bool showSymbol = false, string? symbol = null) => value?.ToString("N2");
+
+		public string FormatCurrencyRange(RangeBase<decimal> range, int? decimals = null, bool showSymbol = false, string? symbol = null) => range.ToString()!;
+
+		public bool TryParseStringNumber<T>(string? text, [NotNullWhen(true)] out T? number)
+		{
+			number = default;
+			return false;
+		}
+	}
+}
