@@ -27,10 +27,13 @@ public sealed class StoredDocument(string subscriptionCode, DocumentDataViewMode
 /// <summary>
 /// All state of the stand-in behind one lock; every answer is computed from what was received before.
 /// </summary>
-public sealed class CloudState
+public sealed class CloudState(IConfiguration configuration)
 {
-    /// <summary>How long a pair code stays valid; the agent asks for a new one when it runs out.</summary>
-    public static readonly TimeSpan PAIR_CODE_TTL = TimeSpan.FromMinutes(3);
+    /// <summary>
+    /// How long a pair code stays valid; the agent asks for a new one when it runs out. Three minutes unless the stand-in
+    /// is started with the PairCodeTtl setting (`--PairCodeTtl 00:00:20` or the environment variable).
+    /// </summary>
+    private readonly TimeSpan _pairCodeTtl = configuration.GetValue("PairCodeTtl", TimeSpan.FromMinutes(3));
 
     // No 0/O or 1/I, as an operator types the code; the length is even because the UI shows it in two halves.
     private const string PAIR_CODE_ALPHABET = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
@@ -68,7 +71,7 @@ public sealed class CloudState
                 } while (_pendingPairings.Values.Any(other => other.PairCode == pairCode));
 
                 pending = new PendingPairing(key.Item1, key.Item2, requestParams.MachineName,
-                    requestParams.IpAddress, pairCode, now + PAIR_CODE_TTL);
+                    requestParams.IpAddress, pairCode, now + _pairCodeTtl);
                 _pendingPairings[key] = pending;
             }
 

@@ -1,7 +1,7 @@
 // Stand-in for the ZalsaTro cloud service that the MinoLix agent (007_MinoLixWebServer) talks to (not a rebuild of the
 // service): the four REST calls and the MinoLix SignalR hub of 002_ZalsaTroShared on https://localhost:5002 (IPv4 and
 // IPv6), state in memory, plus control endpoints under /_standin/ that play the operator's part.
-// Usage: dotnet run --project stubs/ZalsaTro.StandIn
+// Usage: dotnet run --project stubs/ZalsaTro.StandIn [-- --PairCodeTtl 00:00:20]
 // HTTPS uses the ASP.NET Core development certificate of the user running it (`dotnet dev-certs https`), or the PEM
 // given by Kestrel__Certificates__Default__Path/KeyPath; the agent trusts only what the system store trusts.
 using System.Text.Json.Serialization.Metadata;
