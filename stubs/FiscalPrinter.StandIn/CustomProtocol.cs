@@ -34,23 +34,7 @@ public static class CustomProtocol
     /// </summary>
     public static string Handle(Printer printer, string requestBody)
     {
-        PrinterReply reply;
-        try
-        {
-            var command = XDocument.Parse(requestBody).Root;
-            reply = command?.Name.LocalName switch
-            {
-                "printerFiscalReceipt" => FiscalReceipt(printer, command),
-                "printerFiscalReport" when command.Element("printZReport") != null => printer.DailyClose(),
-                "printerCommand" when command.Element("getInfo") != null => printer.Status(),
-                "printerCommand" when command.Element("resetPrinter") != null => new PrinterReply(true, "OK"),
-                _ => PrinterReply.Refused("UNKNOWN_COMMAND")
-            };
-        }
-        catch (Exception e) when (e is System.Xml.XmlException or FormatException or OverflowException)
-        {
-            reply = PrinterReply.Refused("BAD_REQUEST");
-        }
+        var reply = printer.Execute(() => XDocument.Parse(requestBody).Root, "getInfo", FiscalReceipt);
 
         var addInfo = new XElement("addInfo");
         if (reply.Document is { } document)

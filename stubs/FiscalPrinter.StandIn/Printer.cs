@@ -1,6 +1,7 @@
 // Stand-in for an Epson or Custom fiscal printer (the devices are not rebuilt): the state a printer keeps
 // (serial or registration number, receipt and closure counters, journal) and the operations it refuses.
 using System.Net;
+using System.Xml.Linq;
 
 namespace FiscalPrinter.StandIn;
 
@@ -110,6 +111,30 @@ public sealed class Printer(IPAddress address, PrinterKind kind, string identifi
             ClosureCounter++;
             _receiptCounter = 0;
             return new PrinterReply(true, "OK");
+        }
+    }
+
+    /// <summary>
+    /// Runs one command element of either protocol: a fiscal receipt, the Z report, the status query (named
+    /// <paramref name="statusCommand"/> in the protocol) or a reset. A request that cannot be read is refused.
+    /// </summary>
+    public PrinterReply Execute(Func<XElement?> readCommand, string statusCommand, Func<Printer, XElement, PrinterReply> fiscalReceipt)
+    {
+        try
+        {
+            var command = readCommand();
+            return command?.Name.LocalName switch
+            {
+                "printerFiscalReceipt" => fiscalReceipt(this, command),
+                "printerFiscalReport" when command.Element("printZReport") != null => DailyClose(),
+                "printerCommand" when command.Element(statusCommand) != null => Status(),
+                "printerCommand" when command.Element("resetPrinter") != null => new PrinterReply(true, "OK"),
+                _ => PrinterReply.Refused("UNKNOWN_COMMAND")
+            };
+        }
+        catch (Exception e) when (e is System.Xml.XmlException or FormatException or OverflowException)
+        {
+            return PrinterReply.Refused("BAD_REQUEST");
         }
     }
 
