@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components;
 
 namespace Telvevan.Components.Badges;
 
+[OptimizeSetParameters(SkipCallBaseImpl = true)]
 public partial class HexeBadge
 {
     private string? _content;

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components;
 
 namespace Telvevan.Components.BottomAppBar;
 
+[OptimizeSetParameters(SkipCallBaseImpl = true)]
 public partial class HexeBottomAppBarDefinition : ComponentBase, IDisposable
 {
     [CascadingParameter] public HexeBottomAppBar? ParentBottomAppBar { get; set; }

@@ -18,7 +18,7 @@ namespace Telvevan.Components.Shared
     /// prevent accidental deletions and provide clear feedback about dependencies. The component is designed to be
     /// reusable and supports localization.</remarks>
     [OptimizeSetParameters]
-    public class DeleteEntityReferncesDialogContent : RenbetiaDialogContentComponentBase
+    public partial class DeleteEntityReferncesDialogContent : RenbetiaDialogContentComponentBase
     {
         private readonly IStringLocalizer<Translations> _stringLocalizer;
 

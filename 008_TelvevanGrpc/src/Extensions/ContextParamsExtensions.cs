@@ -19,6 +19,7 @@ public static class ContextParamsExtensions
                 .WithCompanyId(contextParams.CompanyId)
                 .WithIsDemoCompany(contextParams.IsDemoCompany)
                 .WithIsAdministratorCompanyUser(contextParams.IsAdministratorCompanyUser)
+                .WithApiKeyId(contextParams.ApiKeyId)
             );
     }
     public static CallOptions CreateCallOptions(this ContextParams contextParams, CancellationToken cancellationToken)

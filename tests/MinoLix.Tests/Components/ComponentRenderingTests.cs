@@ -3,6 +3,8 @@ using System.Numerics;
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
 using Telvevan.Common.Models;
+using Telvevan.Components.Badges;
+using Telvevan.Components.BottomAppBar;
 using Telvevan.Components.Buttons;
 using Telvevan.Components.Datatable;
 using Telvevan.Components.DependencyInjection;
@@ -104,6 +106,57 @@ public class ComponentRenderingTests : BunitContext
 		provider.FindAll("button").Single(button => button.TextContent.Contains("Yes")).Click();
 		Assert.Equal(HexeDialogResultKind.Positive, await result.WaitAsync(TimeSpan.FromSeconds(5)));
 		provider.WaitForAssertion(() => Assert.DoesNotContain("Delete the order?", provider.Markup));
+	}
+
+	[Fact]
+	public async Task DeleteRefusedDialog_ListsTheReferencesItIsGiven()
+	{
+		var provider = Render<HexeDialogProvider>();
+		var dialogs = Services.GetRequiredService<IHexeDialogService>();
+
+		// As HexeEntityOperationService shows it when the server refuses a delete.
+		await provider.InvokeAsync(() => { _ = dialogs.ShowAsync<DeleteEntityReferncesDialogContent>(new HexeDialogOptions { Title = "Warning" },
+			new Dictionary<string, object?>
+			{
+				[nameof(DeleteEntityReferncesDialogContent.EntityDescription)] = "VAT 22%",
+				[nameof(DeleteEntityReferncesDialogContent.EntityReferences)] = new[] { "Department 1", "Receipt 1234" }
+			}); });
+
+		provider.WaitForAssertion(() => Assert.Contains("Department 1", provider.Markup));
+		Assert.Contains("Receipt 1234", provider.Markup);
+	}
+
+	[Fact]
+	public void Badge_ShowsItsCappedCountInItsColour()
+	{
+		var cut = Render<HexeBadge>(parameters => parameters
+			.Add(p => p.Content, 150)
+			.Add(p => p.Color, HexeColor.Primary)
+			.AddChildContent("Orders"));
+
+		var badge = cut.Find("span");
+		Assert.Equal("99+", badge.TextContent.Trim());
+		Assert.Contains("primary", badge.ClassName);
+	}
+
+	[Fact]
+	public void BottomAppBar_ShowsTheItemsDefinedInsideIt()
+	{
+		var cut = Render<HexeBottomAppBar>(parameters => parameters
+			.Add(p => p.Height, "56px")
+			.Add(p => p.ChildContent, builder =>
+			{
+				builder.OpenComponent<HexeBottomAppBarDefinition>(0);
+				builder.AddComponentParameter(1, nameof(HexeBottomAppBarDefinition.ChildContent), (Microsoft.AspNetCore.Components.RenderFragment)(item => item.AddContent(0, "Save")));
+				builder.CloseComponent();
+				builder.OpenComponent<HexeBottomAppBarDefinition>(2);
+				builder.AddComponentParameter(3, nameof(HexeBottomAppBarDefinition.Position), HexeBottomAppBarPosition.Left);
+				builder.AddComponentParameter(4, nameof(HexeBottomAppBarDefinition.ChildContent), (Microsoft.AspNetCore.Components.RenderFragment)(item => item.AddContent(0, "Back")));
+				builder.CloseComponent();
+			}));
+
+		cut.WaitForAssertion(() => Assert.Contains("Save", cut.Find(".hexe-bottom-app-bar").TextContent));
+		Assert.Contains("Back", cut.Find(".hexe-bottom-app-bar").TextContent);
 	}
 
 	[Fact]

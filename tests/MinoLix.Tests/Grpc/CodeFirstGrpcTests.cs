@@ -21,14 +21,14 @@ public interface IEntitiesServiceGrpc : ICheckEntitiesExistenceServiceGrpc
 {
 }
 
-// Ids above 100 do not exist; the caller's language and address come back as a not-found entry of their own.
+// Ids above 100 do not exist; the caller's language, address and API key id come back as a not-found entry of their own.
 public class EntitiesServiceGrpc : IEntitiesServiceGrpc
 {
 	public ValueTask<CheckEntitiesExistenceResponseGrpc> CheckEntitiesExistenceAsync(CheckEntitiesExistenceRequestGrpc requestParams, CallContext context)
 	{
 		ContextParams contextParams = context.CreateContextParams();
 		var notFound = requestParams.Entries.ToDictionary(entry => entry.EntityType, entry => entry.EntityIds.Where(id => id > 100).ToArray());
-		notFound[EntityExistenceEntityType.CostsRevenuesReclassification] = [(long)contextParams.Language!.Value, contextParams.IpAddress!.Length];
+		notFound[EntityExistenceEntityType.CostsRevenuesReclassification] = [(long)contextParams.Language!.Value, contextParams.IpAddress!.Length, contextParams.ApiKeyId ?? -1];
 		return ValueTask.FromResult(new CheckEntitiesExistenceResponseGrpc { NotFoundEntitiesStore = notFound });
 	}
 }
@@ -54,7 +54,7 @@ public class CodeFirstGrpcTests
 		services.AddGrpcClient<IEntitiesServiceGrpc>(new Uri($"http://localhost:{port}"), disableServiceDiscovery: true);
 		await using var provider = services.BuildServiceProvider();
 
-		var contextParams = new ContextParams { Language = LanguageType.Italian, IpAddress = "127.0.0.5" };
+		var contextParams = new ContextParams { Language = LanguageType.Italian, IpAddress = "127.0.0.5", ApiKeyId = 42 };
 		var type = EntityExistenceEntityType.ItemLevel;
 		var request = new CheckEntitiesExistenceRequestGrpc { Entries = [new EntityExistenceEntryGrpc { EntityType = type, EntityIds = [5, 101, 7, 300] }] };
 
@@ -63,6 +63,6 @@ public class CodeFirstGrpcTests
 
 		Assert.False(result.HasNonSuccessCode, result.Message);
 		Assert.Equal([101L, 300L], result.Data!.NotFoundEntitiesStore[type]);
-		Assert.Equal([(long)LanguageType.Italian, 9L], result.Data.NotFoundEntitiesStore[EntityExistenceEntityType.CostsRevenuesReclassification]);
+		Assert.Equal([(long)LanguageType.Italian, 9L, 42L], result.Data.NotFoundEntitiesStore[EntityExistenceEntityType.CostsRevenuesReclassification]);
 	}
 }
