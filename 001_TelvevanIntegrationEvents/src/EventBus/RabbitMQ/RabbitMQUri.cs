@@ -49,6 +49,11 @@ readonly struct RabbitMQUri
             return false;
         }
 
+        if (uri.Length < scheme.Length + 3)
+        {
+            return false;
+        }
+
         ReadOnlySpan<char> uriSpan = uri.AsSpan(scheme.Length + 3);
 
         bool handled = false;
@@ -134,7 +139,7 @@ readonly struct RabbitMQUri
     {
         StringBuilder sb = new StringBuilder(Scheme ?? AmqpScheme).Append("://");
 
-        sb.Append(Username ?? DefaultUsername).Append(':').Append(Password ?? DefaultPassword);
+        sb.Append(Uri.EscapeDataString(Username ?? DefaultUsername)).Append(':').Append(Uri.EscapeDataString(Password ?? DefaultPassword));
 
         sb.Append('@').Append(Host).Append(':').Append(Port ?? DefaultPort);
 
