@@ -105,11 +105,10 @@ public partial class ZalsaTroSharedViewModelJsonSerializerContext : global::Syst
         };
 
         properties[3] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info3);
-        // Description is typed as a nullable string but is marked non-nullable here, so the
-        // serializer treats a null Description as a contract violation where nullable-reference
-        // checks are enabled, instead of silently writing or reading null.
-        properties[3].IsGetNullable = false;
-        properties[3].IsSetNullable = false;
+        // Description is typed as a nullable string and is marked nullable here, so the
+        // serializer writes and reads a null Description as JSON null, as the fast-path writer does.
+        properties[3].IsGetNullable = true;
+        properties[3].IsSetNullable = true;
 
         var info4 = new global::System.Text.Json.Serialization.Metadata.JsonPropertyInfoValues<decimal>
         {
@@ -276,11 +275,11 @@ public partial class ZalsaTroSharedViewModelJsonSerializerContext : global::Syst
         };
 
         properties[11] = global::System.Text.Json.Serialization.Metadata.JsonMetadataServices.CreatePropertyInfo(options, info11);
-        // AdditionalAmountIdsToExclude is typed int[]? yet marked non-nullable here, so the
-        // metadata treats null as invalid even though the property type allows it; keep this in
+        // AdditionalAmountIdsToExclude is typed int[]? and marked nullable here, so the
+        // metadata accepts null as the property type allows; keep this in
         // step with the property's annotations if either changes.
-        properties[11].IsGetNullable = false;
-        properties[11].IsSetNullable = false;
+        properties[11].IsGetNullable = true;
+        properties[11].IsSetNullable = true;
 
         return properties;
     }
