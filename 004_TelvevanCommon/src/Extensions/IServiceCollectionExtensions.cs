@@ -53,7 +53,7 @@ public static class IServiceCollectionExtensions
     public static IServiceCollection ReplaceKeyedService<TService, [DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.PublicConstructors)] TImplementation>(this IServiceCollection services, [NotNull] object serviceKey, ServiceLifetime? lifetime = null)
     {
         // Get the current service descriptor from the dependency injection container
-        var serviceDescription = services.FirstOrDefault(serviceDescription => serviceDescription.ServiceKey == serviceKey && serviceDescription.ServiceType == typeof(TService));
+        var serviceDescription = services.FirstOrDefault(serviceDescription => Equals(serviceDescription.ServiceKey, serviceKey) && serviceDescription.ServiceType == typeof(TService));
 
         // Replaces
         services.Replace(
@@ -65,8 +65,8 @@ public static class IServiceCollectionExtensions
             )
         );
 
-        // The lookup compares keys with reference equality, so a boxed value key matches only the
-        // same instance and otherwise falls back to Singleton.
+        // The lookup compares keys with Equals, so an equal key matches the existing registration;
+        // when none is found the lifetime falls back to Singleton.
         return services;
     }
 }
