@@ -229,15 +229,19 @@ public static class FileHelper
     public static async IAsyncEnumerable<byte[]> SplitIntoChunksAsync(this Stream stream, int chunkSize = 8192, [EnumeratorCancellation] CancellationToken cancellationToken = default)
     {
         var buffer = new byte[chunkSize].AsMemory();
-        // The chunk count comes from stream.Length, so the stream must support Length and is read
-        // from its current position.
-        var chunkCount = Math.Max(1, (int)Math.Ceiling((decimal)stream.Length / chunkSize));
+        // The chunk count comes from the bytes left after stream.Position, so the stream must support
+        // Length and Position and is read from its current position.
+        var chunkCount = Math.Max(1, (int)Math.Ceiling((decimal)(stream.Length - stream.Position) / chunkSize));
 
         for (var i = 0; i < chunkCount; i++)
         {
-            // One ReadAsync call may return fewer bytes than requested, so a chunk may be shorter
-            // than chunkSize even before the end.
-            var bytesCount = await stream.ReadAsync(buffer, cancellationToken);
+            // One ReadAsync call may return fewer bytes than requested, so reads repeat until the
+            // chunk is full or the stream ends.
+            var bytesCount = 0;
+            int read;
+            while (bytesCount < chunkSize
+                   && (read = await stream.ReadAsync(buffer[bytesCount..], cancellationToken)) > 0)
+                bytesCount += read;
 
             // Each chunk is copied out because the buffer is reused on the next read.
             yield return buffer[..bytesCount].ToArray();
