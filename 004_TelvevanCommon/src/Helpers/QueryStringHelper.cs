@@ -95,7 +95,7 @@ namespace Telvevan.Common.Helpers
 						mergedQueryStringBuilder.Append(QUERYSTRING_PARAMETER_SEPARATOR_CHAR);
 						mergedQueryStringBuilder.Append(queryStringParam.Key.paramName);
 						mergedQueryStringBuilder.Append('=');
-						mergedQueryStringBuilder.Append(paramValue);
+						mergedQueryStringBuilder.Append(HttpUtility.UrlEncode(paramValue));
 					}
 				}
 			}
