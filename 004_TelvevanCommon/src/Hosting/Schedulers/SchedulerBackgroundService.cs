@@ -19,6 +19,7 @@ internal sealed partial class SchedulerBackgroundService<[DynamicallyAccessedMem
     private readonly ILogger _logger = logger;
     private readonly TimeProvider _timeProvider = timeProvider;
     private readonly string _workerName = typeof(TScheduler).Name;
+    private static readonly TimeSpan MaxDelayChunk = TimeSpan.FromMilliseconds(int.MaxValue);
     private bool _hasRunOnStartup;
 
     /// <summary>
@@ -112,7 +113,13 @@ internal sealed partial class SchedulerBackgroundService<[DynamicallyAccessedMem
                 {
                     Log.WaitForNextOccurrence(_logger, _workerName, nextOccurrence);
                     // Uses the TimeProvider overload so a fake clock can drive the wait.
-                    await Task.Delay(nextOccurrence - now, _timeProvider, cancellationToken);
+                    var remaining = nextOccurrence - now;
+                    while (remaining > TimeSpan.Zero)
+                    {
+                        var wait = remaining > MaxDelayChunk ? MaxDelayChunk : remaining;
+                        await Task.Delay(wait, _timeProvider, cancellationToken);
+                        remaining -= wait;
+                    }
                 }
 
                 Log.ExecutingScheduler(_logger, _workerName);
