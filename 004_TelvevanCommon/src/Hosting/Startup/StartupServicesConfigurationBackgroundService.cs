@@ -74,7 +74,7 @@ internal class StartupServicesConfigurationBackgroundService(
         if (!IsCompleted)
             // signal cancellation to any waiting background services, cancellation can only be triggered while awaiting a task that yields
             _taskCompletionSource.TrySetCanceled(cancellationToken);
-        return Task.CompletedTask;
+        return base.StopAsync(cancellationToken);
     }
 
     internal static async Task ConfigureStartupConfigurable(ILogger logger, IStartupConfigurable startupConfigurable, CancellationToken cancellationToken)
