@@ -47,8 +47,8 @@ public sealed class JsonSpaceSeparatedDateTimeUtcConverter : JsonConverter<DateT
 
     internal static void WriteValue(Utf8JsonWriter writer, DateTime value)
     {
-        // Kind is ignored on write, so a Local value is written as its local clock time with no
+        // A Local value is converted to UTC before writing; other kinds are written with no
         // conversion.
-        writer.WriteStringValue(value.ToString(DATE_TIME_FORMAT, CultureInfo.InvariantCulture));
+        writer.WriteStringValue((value.Kind == DateTimeKind.Local ? value.ToUniversalTime() : value).ToString(DATE_TIME_FORMAT, CultureInfo.InvariantCulture));
     }
 }
