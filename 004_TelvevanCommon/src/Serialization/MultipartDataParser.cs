@@ -209,6 +209,8 @@ public sealed class MultipartDataParser : IDisposable
                             if (boundaryStartIdx != -1)
                             {
                                 ReadOnlySpan<char> _boundarySpan = valueSpan[(boundaryStartIdx + "boundary=".Length)..];
+                                int _boundaryEndIdx = _boundarySpan.IndexOf(';');
+                                if (_boundaryEndIdx != -1) _boundarySpan = _boundarySpan[.._boundaryEndIdx];
                                 // A boundary value with one quote is unbalanced and is ignored.
                                 // The first "--" line then supplies the boundary.
                                 int _boundaryQuotesCount = ReadOnlySpanExtensions.Count(_boundarySpan, '"');
