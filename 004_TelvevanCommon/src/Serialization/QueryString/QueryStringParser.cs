@@ -172,7 +172,7 @@ internal static class QueryStringParser
 
             // The value is always unescaped, unlike the name, which is unescaped only when it
             // contains '%'.
-            queryStringPart = new QueryStringPart { Kind = QueryStringPartKind.Value, Value = Uri.UnescapeDataString(queryStringParameterValue.ToString()) };
+            queryStringPart = new QueryStringPart { Kind = QueryStringPartKind.Value, Value = Uri.UnescapeDataString(queryStringParameterValue.ToString().Replace('+', ' ')) };
         }
         else
         {
