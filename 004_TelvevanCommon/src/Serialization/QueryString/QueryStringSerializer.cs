@@ -247,9 +247,9 @@ public static class QueryStringSerializer
                 }
             }
 
-            // Set even when a list wrote nothing, so a following pair starts with '&' and the
-            // result could then lack its leading '?'.
-            first = false;
+            // Cleared after a scalar pair; a list clears it only when it wrote an item, so the
+            // result keeps its leading '?'.
+            first &= isListItem;
         }
 
         return stringBuilder.ToString();
