@@ -115,7 +115,7 @@ public sealed class XmlRpcStruct
     {
         // Values are stored without conversion. For example, an int added here is written as i4
         // and a long as i8 by WriteValue.
-        _members.Add(name, value);
+        _members[name] = value;
         return this;
     }
 }
