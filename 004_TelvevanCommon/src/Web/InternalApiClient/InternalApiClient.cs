@@ -129,9 +129,9 @@ internal partial class InternalApiClient :
         // Hash per evitare chiavi troppo lunghe
 
         string rawKey = keyBuilder.ToString();
-        // ASCII encoding turns every non-ASCII character into '?', so names or claim values
-        // differing only in such characters share one key.
-        var hash = SHA256.Default.HashToString(rawKey, Encoding.ASCII);
+        // UTF-8 encoding keeps every character, so names or claim values that differ give
+        // different keys.
+        var hash = SHA256.Default.HashToString(rawKey, Encoding.UTF8);
 
         return hash;
     }
