@@ -41,9 +41,12 @@ internal class JwtTokenService : IJwtTokenService
                 : claims
                 // これはJwtPayloadに入れられないので
                 .Where(claim => !string.IsNullOrEmpty(claim.Value))
+                .GroupBy(claim => claim.Type, StringComparer.Ordinal)
                 .ToDictionary(
-                    claim => claim.Type,
-                    claim => claim.Value as object,
+                    group => group.Key,
+                    group => group.Skip(1).Any()
+                        ? group.Select(claim => claim.Value).ToArray()
+                        : group.First().Value as object,
                     StringComparer.Ordinal),
         };
 
