@@ -97,12 +97,15 @@ public partial class HexeSplitButton : HexeButtonComponentBase
         // it. Zero means nothing was stored.
         if (_lastUsedItemId > 0)
         {
-            _currentItem = _itemDefinitions.FirstOrDefault(item => item.Id == _lastUsedItemId);
-            if (_currentItem is not null)
+            var storedItem = _itemDefinitions.FirstOrDefault(item => item.Id == _lastUsedItemId);
+            if (storedItem is not null)
             {
+                _currentItem = storedItem;
                 _lastUsedItemId = 0;
                 return;
             }
+
+            _currentItem ??= _itemDefinitions.FirstOrDefault();
         }
         else
         {
