@@ -80,6 +80,7 @@ public partial class HexeSplitButtonItem : ComponentBase, IDisposable
         }
 
         // This always re-arms rendering after parameters are set, whether or not anything changed.
+        _shouldRender = true;
         StateHasChanged();
     }
 }
