@@ -151,9 +151,9 @@ public partial class HexeCardSelector<TItem, TIdentifier> : ComponentBase
 
     public override Task SetParametersAsync(ParameterView parameters)
     {
-        // The first call skips assignment entirely and only later calls copy parameters; the flag
-        // turns on after the first pass, so the initial values are never read through this method.
-        if (_trackParameterChanges)
+        // The first call and every later tracked call copy parameters; the flag turns on after
+        // the first pass, so the initial values are also read through this method.
+        if (_trackParameterChanges || !IsInitialized)
         {
             // Collected changes are not used afterwards; the dictionary only exists to satisfy the
             // tracking signature.
