@@ -72,9 +72,9 @@ internal static class ChartHelper
 
     internal static string RoundedBarCommand(float x1, float y1, float x2, float y2, float topLeftRadius, float topRightRadius, float bottomRightRadius, float bottomLeftRadius)
     {
-        // Each corner radius is capped at the smaller side length, so a radius of 8 on a 4-wide
-        // bar becomes 4.
-        float radius = Math.Min(Math.Abs(x1 - x2), Math.Abs(y1 - y2));
+        // Each corner radius is capped at half the smaller side length, so a radius of 8 on a
+        // 4-wide bar becomes 2.
+        float radius = Math.Min(Math.Abs(x1 - x2), Math.Abs(y1 - y2)) / 2;
         topLeftRadius = Math.Min(topLeftRadius, radius);
         topRightRadius = Math.Min(topRightRadius, radius);
         bottomRightRadius = Math.Min(bottomRightRadius, radius);
