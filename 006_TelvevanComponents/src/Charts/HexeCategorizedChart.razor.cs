@@ -91,7 +91,7 @@ public class HexeCategorizedChart : HexeCategorizedChartComponentBase
 
     protected override void OnMouseMove(float x, float y)
     {
-        if (IsLoading)
+        if (IsLoading || _xAxisElements == 0)
             return;
 
         // Converts the cursor to plot-relative x, so category 0 starts at the left margin rather
@@ -199,6 +199,7 @@ public class HexeCategorizedChart : HexeCategorizedChartComponentBase
             // Keeps 0 inside the axis range, so bars, which always start at 0, grow from a visible
             // baseline.
             minValue = Math.Min(minValue, 0);
+            maxValue = Math.Max(maxValue, 0);
         }
         else
         {
@@ -397,9 +398,9 @@ public class HexeCategorizedChart : HexeCategorizedChartComponentBase
             IsComparison = isComparison,
         };
 
-        // The area spans from the bar top down to the zero baseline. It is used for mouse hit
+        // The area spans between the bar end and the zero baseline. It is used for mouse hit
         // testing and for the highlight overlay.
-        result.Area = new RectangleF(xStartPoint, result.Position.Y, result.Position.X - xStartPoint, yPoint - result.Position.Y);
+        result.Area = new RectangleF(xStartPoint, Math.Min(result.Position.Y, yPoint), result.Position.X - xStartPoint, Math.Abs(yPoint - result.Position.Y));
 
         result.Path = ChartHelper.BarCommand(xStartPoint, yPoint, result.Position.X, result.Position.Y);
 
