@@ -111,7 +111,7 @@ public abstract class HexeCategorizedChartComponentBase : HexeChartComponentBase
 
             if (textToFitWidth + insertPartWidth > maxWidth)
             {
-                float ratio = 1 - ((textToFitWidth + insertPartWidth - maxWidth) / (insertPart.width - ellipsisWidth));
+                float ratio = Math.Min(1f, 1 - ((textToFitWidth + insertPartWidth - maxWidth) / (insertPart.width - ellipsisWidth)));
                 if (result.Count == 0)
                 {
                     ratio = Math.Max(0.2f, ratio);
