@@ -231,10 +231,10 @@ namespace Telvevan.Components.Charts
                     var tooltipAngle = (renderSeries.Arc.EndAngle - renderSeries.Arc.StartAngle) / 2 + renderSeries.Arc.StartAngle;
                     var tooltipCirclePoint = GetPointOnCircle((renderSeries.Arc.OuterRadius + renderSeries.Arc.OuterRadius * Options.PlotOptions.Pie.EmptyPercentage) / 2, tooltipAngle);
 
-                    var isTop = tooltipCirclePoint.Y > _viewportSize.OuterWidth / 2;
-                    var isLeft = tooltipCirclePoint.X > _viewportSize.OuterHeight / 2;
+                    var isTop = tooltipCirclePoint.Y > _viewportSize.OuterHeight / 2;
+                    var isLeft = tooltipCirclePoint.X > _viewportSize.OuterWidth / 2;
 
-                    UpdateTooltipPosition(tooltipCirclePoint.X, tooltipCirclePoint.Y, isTop, isLeft);
+                    UpdateTooltipPosition(tooltipCirclePoint.X, tooltipCirclePoint.Y, isLeft, isTop);
                 }
 
                 _renderSeriesPoint = renderSeries;
