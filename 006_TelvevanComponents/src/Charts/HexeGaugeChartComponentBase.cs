@@ -49,6 +49,7 @@ public abstract partial class HexeGaugeChartComponentBase : ComponentBase
     private void OnMinChanged(decimal _)
     {
         UpdateLegendItems();
+        OnValueChanged(null);
         RequireRender();
     }
 
@@ -56,6 +57,7 @@ public abstract partial class HexeGaugeChartComponentBase : ComponentBase
     private void OnMaxChanged(decimal _)
     {
         UpdateLegendItems();
+        OnValueChanged(null);
         RequireRender();
     }
 
