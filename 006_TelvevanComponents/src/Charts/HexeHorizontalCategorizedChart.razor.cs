@@ -66,7 +66,7 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
     /// </summary>
     protected override void OnMouseMove(float x, float y)
     {
-        if (IsLoading) return;
+        if (IsLoading || _yAxisElements == 0) return;
         y -= _viewportSize.MarginTop;
 
         // The row index is clamped to 0.._yAxisElements - 1, so the pointer in the margins still
@@ -353,7 +353,7 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
             {
                 yield return serieBar;
 
-                if (Options.PlotOptions.ShowCompareSeries == false) continue;
+                if (Options.PlotOptions.ShowCompareSeries == false || currentSeries.CompareValue is null) continue;
 
                 if (_cacheBars.TryGetValue((currentSeries.Id, true), out var compareSerieBar))
                 {
