@@ -168,9 +168,9 @@ public partial class HexeSankeyDiagram : HexeInteractableSvgComponentBase
         // The division is integer division and happens before the 0.60 factor. Example: width 1000
         // with 2 levels gives 1000 / 2 = 500, then 500 * 0.60 = 300 (capped at 400).
         this._itemWidth = (int)Math.Min(this._totalWidth / this._levelsCount * 0.60M, 400);
-        // The gap takes all width not used by items and the two paddings. Example: 1000 - 12 - 12
-        // - 2 * 300 = 376. With one level the gap is never used to place anything.
-        this._horizontalGap = this._totalWidth - PADDING - PADDING - (this._itemWidth * this._levelsCount);
+        // The width not used by items and the two paddings is split evenly between the column pairs.
+        // Example: 1000 - 12 - 12 - 2 * 300 = 376. With one level the gap is never used to place anything.
+        this._horizontalGap = (this._totalWidth - PADDING - PADDING - (this._itemWidth * this._levelsCount)) / Math.Max(1, this._levelsCount - 1);
 
         // The height is that of the tallest column: each item counts its height, margins and one
         // padding, and the paddings above and below are added. With no elements the column height
