@@ -119,6 +119,12 @@ namespace Telvevan.Components.Currency
 
                 _currencyExchangeRateTimestamp = $"{_stringLocalizer["Al: "]}{_applicationConfiguration.FormatDateTime(result.Data.ExchangeRateTimestamp)}";
             }
+            else
+            {
+                _currencyExchangeRateTimestamp = null;
+                CurrencyExchangeRate = default;
+                CurrencyExchangeRateChanged.InvokeAsync(CurrencyExchangeRate).AndForget();
+            }
         }
 
         private void OnCurrencyExchangeRateChanged(decimal currencyExchangeRate)
