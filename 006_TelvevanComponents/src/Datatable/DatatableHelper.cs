@@ -156,7 +156,7 @@ public static class DatatableHelper
             {
                 itemsBuilder.Add(rowItemReference.ItemReference);
             }
-            else
+            else if (rowItemReference.ChildrenReferences is not null)
             {
                 AddLinearizedItemsBuilder<TIdentifier, TItem>(rowItemReference.ChildrenReferences, itemsBuilder);
             }
