@@ -9,8 +9,8 @@ public abstract class HexeDatatableColumnDefinition
 {
     private const string COL_WIDTH_CSS_VAR = "--col-width-";
     /// <summary>
-    /// Static and shared by every column and type argument, so GetCssClasses is not reentrant and
-    /// must not run on several threads at once.
+    /// Static and shared by every column and type argument, so GetCssClasses holds a lock on it
+    /// while building the class string.
     /// </summary>
     private static readonly StringBuilder _cssClassBuilder = new StringBuilder(32);
 
@@ -34,31 +34,34 @@ public abstract class HexeDatatableColumnDefinition
     /// </summary>
     internal string GetCssClasses(bool isWithinHeader = false)
     {
-        _cssClassBuilder.Clear();
-        if (isWithinHeader)
+        lock (_cssClassBuilder)
         {
-            _cssClassBuilder.Append("hexe-datatable-header-cell");
-            if (IsOrderable)
+            _cssClassBuilder.Clear();
+            if (isWithinHeader)
             {
-                _cssClassBuilder.Append(" is-orderable"); // Leading space intentional
+                _cssClassBuilder.Append("hexe-datatable-header-cell");
+                if (IsOrderable)
+                {
+                    _cssClassBuilder.Append(" is-orderable"); // Leading space intentional
+                }
             }
+            else
+            {
+                _cssClassBuilder.Append("hexe-datatable-cell");
+            }
+            // Appending null adds nothing, so left alignment adds no class.
+            _cssClassBuilder.Append(Alignment switch  // Leading space intentional
+            {
+                DatatableCellContentAlignment.Center => " align-center",
+                DatatableCellContentAlignment.Right => " align-right",
+                _ => null
+            });
+            if (NoGrow)
+            {
+                _cssClassBuilder.Append(" flex-grow-0"); // Leading space intentional
+            }
+            return _cssClassBuilder.ToString();
         }
-        else
-        {
-            _cssClassBuilder.Append("hexe-datatable-cell");
-        }
-        // Appending null adds nothing, so left alignment adds no class.
-        _cssClassBuilder.Append(Alignment switch  // Leading space intentional
-        {
-            DatatableCellContentAlignment.Center => " align-center",
-            DatatableCellContentAlignment.Right => " align-right",
-            _ => null
-        });
-        if (NoGrow)
-        {
-            _cssClassBuilder.Append(" flex-grow-0"); // Leading space intentional
-        }
-        return _cssClassBuilder.ToString();
     }
 }
 
