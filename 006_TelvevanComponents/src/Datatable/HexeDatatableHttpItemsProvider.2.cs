@@ -475,15 +475,16 @@ public class HexeDatatableHttpItemsProvider<TItem, TIdentifier, TFilters>
                     // when there is nothing to merge.
                     renderRows.RemoveAt(i);
                     i--;
+                    merged = true;
 
                     if (headerRenderRow.ItemReferences is null || headerRenderRow.ItemReferences.Length <= 0)
                     {
-                        continue;
+                        break;
                     }
                     
                     if (cachedRenderRow.ItemReferences is null)
                     {
-                        continue;
+                        break;
                     }
                     
                     var temp = ArrayPool<HexeDatatableRenderRowItemReference<TItem>>.Shared.Rent(cachedRenderRow.ItemReferences.Length + headerRenderRow.ItemReferences.Length);
