@@ -171,7 +171,7 @@ public class HexeFilterableDatatable<TIdentifier, TItem, TFilters, [DynamicallyA
 
     private void ToolbarBody(RenderTreeBuilder __builder)
     {
-        _isToolbarVisible = _showSearchInput || Configuration.ToolbarActions.Count > 0 || Configuration.AllowExportForEntity is not null;
+        _isToolbarVisible = true;
 
         if (!_isToolbarVisible)
         {
