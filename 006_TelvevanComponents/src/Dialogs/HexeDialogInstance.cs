@@ -34,7 +34,7 @@ public abstract class HexeDialogInstance
     /// </summary>
     private readonly HashSet<string> _dialogClassList = new(StringComparer.OrdinalIgnoreCase);
     /// <summary>
-    /// Completed at most once; a second SetResult would throw.
+    /// Completed at most once; a later result is ignored.
     /// </summary>
     private readonly TaskCompletionSource<HexeDialogResultKind> _resultCompletion = new();
 
@@ -84,6 +84,7 @@ public abstract class HexeDialogInstance
         // Full screen ignores Width, so the fixed width never fights the fullscreen class.
         if (options.IsFullScreen)
         {
+            _dialogClassList.Add("fullscreen");
             DialogClass = "fullscreen";
             // Returning here leaves Width null, which is the signal that no width is applied.
             return;
@@ -98,9 +99,9 @@ public abstract class HexeDialogInstance
     public virtual async Task CloseAsync(HexeDialogResultKind result, bool skipAnimation = false)
     {
         await _dialogService.CloseAsync(this, skipAnimation);
-        // A second close of the same instance reaches SetResult again and throws, because the
+        // A second close of the same instance leaves the first result in place, because the
         // completion source is already completed.
-        _resultCompletion.SetResult(result);
+        _resultCompletion.TrySetResult(result);
     }
 
     public void AddDialogClass(params string[] classes)
@@ -109,8 +110,8 @@ public abstract class HexeDialogInstance
         {
             _dialogClassList.Add(item);
         }
-        // Rebuilt from the whole set each time, so DialogClass drops the fullscreen class set by
-        // the constructor once any class is added.
+        // Rebuilt from the whole set each time, which keeps the fullscreen class set by the
+        // constructor.
         DialogClass = string.Join(' ', _dialogClassList);
         _dialogService.RequestRender();
     }
