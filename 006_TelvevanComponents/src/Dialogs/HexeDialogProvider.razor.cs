@@ -231,13 +231,13 @@ public class HexeDialogProvider : ComponentBase, IDisposable
     }
 
     /// <summary>
-    /// The hotkey and page-change closes pick the neutral result if a neutral button has text and
-    /// is enabled, otherwise the negative result under the same rule, and positive as the last
-    /// fallback. Whether a button is hidden is not considered here.
+    /// The hotkey and page-change closes pick the neutral result if a neutral button has text or
+    /// is shown with its default label, and is enabled, otherwise the negative result if it has
+    /// text and is enabled, and positive as the last fallback.
     /// </summary>
     private static HexeDialogResultKind GetDialogResultForClosing(HexeDialogInstance dialogInstance)
     {
-        if (!string.IsNullOrEmpty(dialogInstance.NeutralButton.Text) && !dialogInstance.NeutralButton.IsDisabled)
+        if ((!string.IsNullOrEmpty(dialogInstance.NeutralButton.Text) || !dialogInstance.NeutralButton.IsHidden) && !dialogInstance.NeutralButton.IsDisabled)
         {
             return HexeDialogResultKind.Neutral;
         }
