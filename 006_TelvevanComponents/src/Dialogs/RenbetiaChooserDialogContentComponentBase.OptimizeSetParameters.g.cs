@@ -41,7 +41,7 @@ namespace Telvevan.Components.Dialogs
         {
             if (!_highlightedItemIndex.HasValue)
             {
-                _highlightedItemIndex = 0;
+                _highlightedItemIndex = Items.Length > 0 ? 0 : null;
                 StateHasChanged();
                 return;
             }
@@ -73,7 +73,8 @@ namespace Telvevan.Components.Dialogs
             if (SelectedItem is null)
                 return null;
 
-            return Array.FindIndex(Items, item => GetItemIdentifier(item) == GetItemIdentifier(SelectedItem));
+            var index = Array.FindIndex(Items, item => GetItemIdentifier(item) == GetItemIdentifier(SelectedItem));
+            return index >= 0 ? (int?)index : null;
         }
 
         private Task SelectItemAsync(TItem item)
