@@ -101,8 +101,10 @@ public partial class HexeExpansionPanel : ComponentBase, IDisposable
     [ObserveParameterChange(nameof(Title), nameof(CollapsedTitle))]
     private void OnTitleChanged()
     {
-        // Until the panel is opened, the header shows CollapsedTitle and falls back to Title.
-        _renderTitle = CollapsedTitle ?? Title;
+        // While the panel is closed, the header shows CollapsedTitle and falls back to Title.
+        _renderTitle = CurrentState == TransitionState.Open || CurrentState == TransitionState.Opening
+            ? ExpandedTitle ?? Title
+            : CollapsedTitle ?? Title;
     }
 
     /// <inheritdoc/>
