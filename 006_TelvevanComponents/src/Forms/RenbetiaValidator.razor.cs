@@ -77,15 +77,16 @@ public partial class RenbetiaValidator : ComponentBase, IDisposable
 
                     foreach (var error in results.Errors)
                     {
+                        var errorFieldIdentifier = fieldIdentifier;
                         if (childModel != null)
                         {
                             // Errors are stored under "Parent.Child", e.g. "Address.Street", so a
-                            // per-field message for the sub-field can find them; this also
-                            // overwrites fieldIdentifier for later validators of the same key.
-                            fieldIdentifier = new FieldIdentifier(childModel, $"{validator.Key}.{error.PropertyName}");
+                            // per-field message for the sub-field can find them; later validators
+                            // of the same key still use the root field.
+                            errorFieldIdentifier = new FieldIdentifier(childModel, $"{validator.Key}.{error.PropertyName}");
                         }
 
-                        _validationMessageStore.Add(ref fieldIdentifier, error.ErrorMessage);
+                        _validationMessageStore.Add(ref errorFieldIdentifier, error.ErrorMessage);
                     }
                 }
             }
