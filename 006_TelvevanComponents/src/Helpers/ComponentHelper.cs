@@ -77,7 +77,7 @@ public static class ComponentHelper {
         var itemFound = false;
         // Skips non-highlightable items; with items 0..4 and only 3 highlightable, moving down
         // from 1 passes 2 and lands on 3.
-        while (currentHighlightedItemIndex != checkItemLimit) {
+        while ((checkItemLimit - currentHighlightedItemIndex) * increment > 0) {
             currentHighlightedItemIndex += increment;
             if (items[currentHighlightedItemIndex].IsHighlightable) {
                 itemFound = true;
