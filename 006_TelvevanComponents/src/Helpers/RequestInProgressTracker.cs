@@ -110,8 +110,8 @@ public class RequestInProgressTracker
     }
 
     /// <summary>
-    /// True when something other than the given kind, or sub-type, is running. The check looks only
-    /// at whether the kind is present, not at other kinds.
+    /// True when something other than the given kind, or sub-type, is running. Any other running kind
+    /// counts as well.
     /// </summary>
     public bool HasValueExcept(HexePageRequestInProgress requestInProgress, string? subType)
     {
@@ -124,8 +124,11 @@ public class RequestInProgressTracker
         bool found = _requestsInProgress.TryGetValue(requestInProgress, out HashSet<string?>? subTypes);
         if (found)
         {
-            // For a tracked kind without a sub-type this is false even if other kinds are also
-            // running.
+            // Any other running kind counts; otherwise a tracked kind without a sub-type is false.
+            if (_requestsInProgress.Count > 1)
+            {
+                return true;
+            }
             return string.IsNullOrEmpty(subType) ? false : !subTypes!.Contains(subType);
         }
 
