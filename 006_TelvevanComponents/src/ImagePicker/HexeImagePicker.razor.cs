@@ -79,6 +79,7 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
         if (parametersChanged.Contains(nameof(ImageUrl)))
         {
             _cropperDialogResult?.Dispose();
+            _cropperDialogResult = null;
             _imageUrlToShow = ImageUrl;
         }
 
@@ -120,8 +121,7 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
     /// <remarks>Una volta ottenuto il risultato, non è più necessario conservare l'istanza del componente.</remarks>
     public HexeImagePickerResult? GetPickerResult()
     {
-        // Stays null until a crop dialog is confirmed; a cancelled dialog leaves the previous
-        // result in place.
+        // Stays null until a crop dialog is confirmed; a cancelled dialog leaves no result.
         if (_cropperDialogResult == null)
             return null;
         
@@ -205,9 +205,10 @@ public partial class HexeImagePicker : ComponentBase, IDisposable
             return;
         }
 
-        // The previous result is disposed before the dialog opens, so even a cancelled dialog
-        // leaves _cropperDialogResult pointing at a disposed object.
+        // The previous result is disposed and cleared before the dialog opens, so a cancelled
+        // dialog leaves no result.
         _cropperDialogResult?.Dispose();
+        _cropperDialogResult = null;
 
         HexeDialogResult<RenbetiaCropperDialogResult> dialogResult =
             await _dialogService.ShowAsync<RenbetiaCropperDialogContent, RenbetiaCropperDialogResult>(
