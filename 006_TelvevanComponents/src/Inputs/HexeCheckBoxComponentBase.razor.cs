@@ -88,7 +88,7 @@ public abstract partial class HexeCheckBoxComponentBase : ComponentBase
     private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
         // Uses OR-assignment so a pending request from another observer is never cleared here.
-        _needUIUpdate |= parametersChanged.Contains(nameof(Disabled));
+        _needUIUpdate |= parametersChanged.Contains(nameof(Disabled)) || parametersChanged.Contains(nameof(IsReadOnly));
     }
 
     /// <summary>
