@@ -148,7 +148,7 @@ public partial class HexeDateRangePicker : HexeDatePickerComponentBase
 
     private void InvokeSuggestionAction(HexeDateRangePickerSuggestion suggestion)
     {
-        var newValue = suggestion.GetRange(Value);
+        var newValue = suggestion.GetRange(Value ?? new DateRange());
         bool hasDisabledDateInRange = false;
         
         // A suggestion with only one end is checked on that single day; one that hits a disabled
