@@ -197,6 +197,7 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
     internal void RemoveInputGroupItem(RenbetiaInputGroupItemBase<T> inputGroupItem)
     {
         _childrenInputGroupItems.Remove(inputGroupItem);
+        _highlightedInputGroupItemButtonIndex = null;
 
         if (_selectedInputGroupItem == inputGroupItem && !_isDisposing)
         {
@@ -209,6 +210,7 @@ public abstract class HexeInputGroupComponentBase<T> : ComponentBase, IDisposabl
             else
             {
                 var index = ComponentHelper.FindItemIndexToHighlight(1, _childrenInputGroupItems, null, -1);
+                SelectInputGroupItem(_childrenInputGroupItems[index]);
                 Value = _childrenInputGroupItems[index].Value;
             }
 
