@@ -150,6 +150,12 @@ public class HexeInputNumber<T> : HexeInputComponentBase<T>
                 {
                     return;
                 }
+
+                // Keep the current value when non-empty text cannot be parsed.
+                if (!string.IsNullOrEmpty(value))
+                {
+                    return;
+                }
             }
         }
         // Parse the string with the given format and culture info.
@@ -159,6 +165,12 @@ public class HexeInputNumber<T> : HexeInputComponentBase<T>
             {
                 // If the string value is null and Value is null, that's no error.
                 if (Value is null)
+                {
+                    return;
+                }
+
+                // Keep the current value when non-empty text cannot be parsed.
+                if (!string.IsNullOrEmpty(value))
                 {
                     return;
                 }
