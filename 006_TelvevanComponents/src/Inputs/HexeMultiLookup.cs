@@ -144,9 +144,9 @@ public class HexeMultiLookup<[DynamicallyAccessedMembers(DynamicallyAccessedMemb
             {
                 _preventDefault = true;
 
-                // With no selection and no list there is nothing to move to. Left at the start of
+                // With no selection and no chips there is nothing to move to. Left at the start of
                 // the text then has no effect beyond preventing the default.
-                if (_selectedItemSelectionIndex == null && Value == null)
+                if (_selectedItemSelectionIndex == null && Value is not { Count: > 0 })
                     return false;
 
                 if (_selectedItemSelectionIndex == null)
@@ -253,8 +253,8 @@ public class HexeMultiLookup<[DynamicallyAccessedMembers(DynamicallyAccessedMemb
 
         // With edit/create enabled, the search button shows only while no chip is selected. A
         // selected chip shows the view button instead.
-        return Value != null
-            && _selectedItemSelectionIndex != null;
+        return Value == null
+            || _selectedItemSelectionIndex == null;
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
