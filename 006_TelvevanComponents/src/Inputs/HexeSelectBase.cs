@@ -104,7 +104,10 @@ public abstract class HexeSelectBase<TItem, TValue> : HexeInputComponentBase<TVa
         // Matches by reference, so removing an item that is not registered does nothing.
         if (_items.FirstOrDefault(itemToCheck => itemToCheck == item) is null) return;
 
+        int removedIndex = _items.FindIndex(itemToCheck => itemToCheck == item);
         _items.Remove(item);
+        if (_highlightedListItemIndex == removedIndex) _highlightedListItemIndex = null;
+        else if (_highlightedListItemIndex > removedIndex) _highlightedListItemIndex--;
         _selectItemsChanged = true;
     }
 
