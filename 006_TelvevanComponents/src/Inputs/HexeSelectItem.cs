@@ -98,6 +98,13 @@ namespace Telvevan.Components.Inputs
             this.ElementId = this.ParentSelect.AddItem(this);
         }
 
+        [ObserveParameterChange(nameof(IsDisabled))]
+        private void OnIsDisabledChanged(bool a)
+        {
+            UpdateClasses();
+            this.ParentSelect?.OnItemVisibilityChange(this);
+        }
+
         [ObserveParameterChange(nameof(IsHidden))]
         private void OnIsHiddenChanged(bool a)
         {
@@ -119,8 +126,8 @@ namespace Telvevan.Components.Inputs
         #region Methods
 
         /// <summary>
-        /// CssClass is recomputed only here and in SetHightlighted; a change of IsDisabled or Class
-        /// alone does not refresh it.
+        /// CssClass is recomputed here, in SetHightlighted and when IsDisabled changes; a change of
+        /// Class alone does not refresh it.
         /// </summary>
         internal void SetSelected(bool value)
         {
