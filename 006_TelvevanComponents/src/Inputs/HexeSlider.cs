@@ -179,6 +179,7 @@ namespace Telvevan.Components.Inputs
             }
 
             builder.OpenElement(28, "input");
+            builder.AddAttribute(29, "id", _elementId);
             builder.AddAttribute(29, "class", "hexe-slider-input");
             builder.AddAttribute(30, "role", "slider");
             builder.AddAttribute(31, "type", "range");
