@@ -69,9 +69,9 @@ public partial class HexeTimePicker : ComponentBase
             for (var i = 0; i < 24; i++)
             {
                 var displayChar = i.ToString("00");
-                if (i > 11 && IsAMPM)
+                if (IsAMPM)
                 {
-                    displayChar = (i - 12).ToString("00");
+                    displayChar = (i % 12 == 0 ? 12 : i % 12).ToString("00");
                 }
 
                 hours.Add((i, displayChar));
