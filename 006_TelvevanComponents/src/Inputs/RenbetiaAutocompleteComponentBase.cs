@@ -415,7 +415,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : HexeInp
 
     private async ValueTask OnSearchAsync(string searchText, CancellationToken cancellationToken)
     {
-        if (string.IsNullOrWhiteSpace(searchText) || MinCharacters > 0 && searchText.Length < MinCharacters)
+        if (MinCharacters > 0 && (string.IsNullOrWhiteSpace(searchText) || searchText.Length < MinCharacters))
         {
             // reset results and return early
             ClearSearchResults();
