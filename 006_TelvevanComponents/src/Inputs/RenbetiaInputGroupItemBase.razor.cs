@@ -245,9 +245,8 @@ namespace Telvevan.Components.Inputs
         /// <returns><see langword="true"/> if disabled, <see langword="false"/> otherwise.</returns>
         protected bool IsDisabled()
         {
-            // This requires ParentGroup to be set. It throws when the item is used outside a
-            // group.
-            return Disabled || ParentGroup!.Disabled;
+            // Outside a group only the item's own Disabled flag applies.
+            return Disabled || (ParentGroup?.Disabled ?? false);
         }
 
         /// <summary>
