@@ -35,10 +35,9 @@ public partial class RenbetiaMultiSelect<T> : HexeSelectBase<T, List<T>>
                 HexeJsInterops.Dom.ScrollToElement(firstSelectedItem.ElementId, null, true, "auto", 0);
             }
         }
-        else if (_selectedItems.Count == 0)
+        else if (_selectedItems.Count == 0 && _items.Count > 0)
         {
-            // Closing with nothing selected scrolls back to the first item and assumes at least
-            // one item exists.
+            // Closing with nothing selected scrolls back to the first item, when there is one.
             HexeJsInterops.Dom.ScrollToElement(_items[0].ElementId, null, false, "auto", 0);
         }
     }
