@@ -39,9 +39,9 @@ public partial class RenbetiaSelect<T> : HexeSelectBase<T, T>
                 HexeJsInterops.Dom.ScrollToElement(_selectedItem.ElementId, null, true, "auto", 0);
             }
         }
-        else if (_selectedItem is null)
+        else if (_selectedItem is null && _items.Count > 0)
         {
-            // Closing with nothing selected scrolls back to the first item and assumes at least
+            // Closing with nothing selected scrolls back to the first item when at least
             // one item exists.
             HexeJsInterops.Dom.ScrollToElement(_items[0].ElementId, null, false, "auto", 0);
         }
