@@ -58,7 +58,7 @@ public static partial class RenbetiaJsInterops
             /// The duration is a long in C#, but it crosses the boundary as a JavaScript number.
             /// </summary>
             [JSImport($@"{NAMESPACE_PREFIX}.Dom.fadeOutAndRemoveElement", MODULE)]
-            internal static partial void FadeOutAndRemoveElement(string elementId, long transitionDuration);
+            internal static partial void FadeOutAndRemoveElement(string elementId, [JSMarshalAs<JSType.Number>] long transitionDuration);
 
             [JSImport($@"{NAMESPACE_PREFIX}.Dom.addClass", MODULE)]
             internal static partial void AddClass(string elementId, string @class);
