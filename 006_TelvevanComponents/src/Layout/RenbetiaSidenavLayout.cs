@@ -765,6 +765,8 @@ namespace Telvevan.Components.Layout
                 }
                 else
                 {
+                    _parentLayout._expandedGroup = null;
+
                     await CloseAsync();
                 }
 
