@@ -343,6 +343,8 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
         }
 
         _datatableRef?.SelectItem(entity);
+        // Copying another entity must not restore the stored state of the previous one.
+        _hasEditComponentStoredState.Set(false);
         _entityIdentifier = entity.Id;
         _isEntityCopy = true;
         _isEntitySelected = true;
@@ -418,10 +420,10 @@ public abstract class ManageEditEntityPageBase<TListItem, TEntity, TIdentifier, 
             // Set before opening so GetEditComponentParameters passes HasStoredState = true and
             // the dialog editor restores the state the inline editor left behind.
             _hasEditComponentStoredState.Set(true);
-            // A copy or an entity with the default identifier opens as a create dialog, with the
-            // Create title and without the Delete button. Any other identifier opens as an edit
-            // dialog.
-            await OpenEditEntityDialogComponentAsync(_isEntityCopy || EqualityComparer<TIdentifier>.Default.Equals(_entityIdentifier, default));
+            // A copy or an entity with the default identifier (or the "0" new-entity marker for
+            // string identifiers) opens as a create dialog, with the Create title and without the
+            // Delete button. Any other identifier opens as an edit dialog.
+            await OpenEditEntityDialogComponentAsync(_isEntityCopy || EqualityComparer<TIdentifier>.Default.Equals(_entityIdentifier, default) || (typeof(TIdentifier) == typeof(string) && Equals(_entityIdentifier, "0")));
         }
         else if (breakpoint >= HexeWindowBreakpoint.Lg && _isEntitySelected && _currentOpenDialogInstance is not null)
         {
