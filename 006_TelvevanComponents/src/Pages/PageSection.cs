@@ -30,9 +30,8 @@ public partial class PageSection : ComponentBase
             __builder.AddComponentParameter(4, "Type", HexeTextType.H6);
             __builder.AddComponentParameter(5, "ChildContent", (RenderFragment)(titleBuilder =>
             {
-                // Title is rendered as raw markup, not encoded text, so any HTML in it is emitted
-                // as-is.
-                titleBuilder.AddContent(6, (MarkupString)Title);
+                // Title is rendered as encoded text, so any HTML in it is shown as literal text.
+                titleBuilder.AddContent(6, Title);
             }));
             __builder.CloseComponent();
         }
