@@ -402,8 +402,8 @@ namespace Telvevan.Components.Planner
                   {
                      __builder.OpenElement(256, "text");
 
-                     __builder.AddAttribute(257, "cx", xPosition + 7);
-                     __builder.AddAttribute(258, "cy", ey + 17);
+                     __builder.AddAttribute(257, "x", xPosition + 7);
+                     __builder.AddAttribute(258, "y", ey + 17);
                      __builder.AddAttribute(259, "fill", "gray");
                      __builder.AddAttribute(260, "style", "text-anchor:middle; font-size:10px;");
                      __builder.AddMarkupContent(261, "\r\n                                            +\r\n                                        ");
