@@ -409,6 +409,11 @@ public partial class HexePlannerComponentBase<TItem, TItemIdentifier, TRowIdenti
             ItemsProvider.OnItemsRemoved -= RemoveRenderItems;
         }
 
+        if (Configuration != null)
+        {
+            Configuration.OnChanges -= Configuration_OnChangeAsync;
+        }
+
         GC.SuppressFinalize(this);
     }
 
