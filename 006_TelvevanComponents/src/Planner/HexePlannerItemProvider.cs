@@ -23,6 +23,7 @@ public abstract class HexePlannerItemProvider<TItem, TItemIdentifier, TRowIdenti
     private readonly PeriodicTimer _clearCacheTimer;
     private readonly Task _clearCacheTask;
     private CancellationTokenSource _cancellationTokenSource = new();
+    private readonly object _cacheLock = new();
 
     internal event Action<bool>? OnInvalidated;
     internal event Action<DateRange, PlannerDataLoadedType>? OnDataLoaded;
@@ -182,7 +183,8 @@ public abstract class HexePlannerItemProvider<TItem, TItemIdentifier, TRowIdenti
     {
         // Disposing the timer ends the cleanup loop.
         _clearCacheTimer.Dispose();
-        _clearCacheTask.Dispose();
+        if (_clearCacheTask.IsCompleted)
+            _clearCacheTask.Dispose();
         _cancellationTokenSource?.Dispose();
 
         GC.SuppressFinalize(this);
@@ -514,22 +516,38 @@ public abstract class HexePlannerItemProvider<TItem, TItemIdentifier, TRowIdenti
                     requestCancellationToken
                 );
 
-        await Task.WhenAll(
-            loadCountersTask,
-            loadDisabledAreasTask,
-            loadEventsTask,
-            loadWeatherTask,
-            loadItemsTask
-        ).ConfigureAwait(false);
+        try
+        {
+            await Task.WhenAll(
+                loadCountersTask,
+                loadDisabledAreasTask,
+                loadEventsTask,
+                loadWeatherTask,
+                loadItemsTask
+            ).ConfigureAwait(false);
+        }
+        catch (OperationCanceledException) when (requestCancellationToken.IsCancellationRequested)
+        {
+            // Continuations cancelled with the request end here and are handled just below.
+        }
 
         // A cancelled request is not recorded as loaded, so its range is fetched again next time.
         if (requestCancellationToken.IsCancellationRequested)
+        {
+            if (ReferenceEquals(_currentPeriodRequested, periodToRequest))
+            {
+                _currentPeriodRequested = null;
+                OnLoadingChanged?.Invoke(null);
+            }
+
             return;
+        }
 
         // A failed load still reaches this point, so its range counts as loaded until it is
         // invalidated or expires.
         OnLoadingChanged?.Invoke(null);
 
+        lock (_cacheLock)
         _requestHistory.Add(new RequestHistoryItem
         {
             Period = periodToRequest,
@@ -538,8 +556,11 @@ public abstract class HexePlannerItemProvider<TItem, TItemIdentifier, TRowIdenti
 
         // Requested periods are kept sorted and merged so the trimming loop above sees as few
         // ranges as possible.
-        _requestedPeriods.Add(periodToRequest);
-        MergeRequestedPeriods();
+        lock (_cacheLock)
+        {
+            _requestedPeriods.Add(periodToRequest);
+            MergeRequestedPeriods();
+        }
 
         _currentPeriodRequested = null;
     }
@@ -713,6 +734,7 @@ public abstract class HexePlannerItemProvider<TItem, TItemIdentifier, TRowIdenti
             return;
         }
 
+        lock (_cacheLock)
         UpdateCachedData(
             cachedItems,
             dataToUpdate,
@@ -932,6 +954,7 @@ public abstract class HexePlannerItemProvider<TItem, TItemIdentifier, TRowIdenti
 
             // History older than ITEM_CACHE_DEADLINE_SECONDS (300 seconds) expires, unless it
             // overlaps the range last asked for.
+            lock (_cacheLock)
             foreach (RequestHistoryItem requestHistoryItem in
                 _requestHistory
                     .Where(requestHistoryItem =>
