@@ -140,8 +140,8 @@ public class HexeValuePlanner
             __builder.OpenElement(2, "rect");
             __builder.AddAttribute(3, "x", ChartHelper.FormatNumber(renderItem.VisibleArea.X));
             __builder.AddAttribute(4, "y", ChartHelper.FormatNumber(renderItem.VisibleArea.Y));
-            // Width and height use the full area while X and Y use the visible area.
-            __builder.AddAttribute(5, "width", renderItem.Area.Width);
+            // X, Y and width use the visible area while height uses the full area.
+            __builder.AddAttribute(5, "width", renderItem.VisibleArea.Width);
             __builder.AddAttribute(6, "height", renderItem.Area.Height);
             __builder.AddAttribute(7, "fill", renderItem.BackgroundColor ?? "transparent");
             __builder.AddAttribute(8, "fill-opacity", "0.5");
@@ -199,7 +199,7 @@ public class HexeValuePlanner
                 __builder.OpenElement(32, "rect");
                 __builder.AddAttribute(33, "x", ChartHelper.FormatNumber(renderItem.VisibleArea.X));
                 __builder.AddAttribute(34, "y", ChartHelper.FormatNumber(renderItem.VisibleArea.Y));
-                __builder.AddAttribute(35, "width", renderItem.Area.Width);
+                __builder.AddAttribute(35, "width", renderItem.VisibleArea.Width);
                 __builder.AddAttribute(36, "height", "4");
                 __builder.AddAttribute(37, "fill", topBarColor);
                 __builder.CloseElement();
@@ -211,7 +211,7 @@ public class HexeValuePlanner
                 // End icons sit 16 px left of the item's right edge; start icons 2 px in from the
                 // left edge.
                 var iconX = icon.Position == HexePlannerItemIconPosition.End
-                    ? renderItem.VisibleArea.X + renderItem.Area.Width - 16
+                    ? renderItem.VisibleArea.X + renderItem.VisibleArea.Width - 16
                     : renderItem.VisibleArea.X + 2;
                 __builder.OpenComponent<HexeSvgIcon>(38);
                 __builder.AddComponentParameter(39, "X", (double)iconX);
