@@ -386,7 +386,7 @@ public class RenbetiaItemPlanner<TItem, TItemIdentifier, TRowIdentifier, TRowFil
         AppendSmoothedCurve(bottomRightArcStart, bottomRightCorner, bottomRightArcEnd);
         
         // Bottom-left corner
-        var bottomLeftFallbackFactor = -angle;
+        var bottomLeftFallbackFactor = -remainingPathAngle;
         
         if ( truncateLeft )
         {
@@ -404,13 +404,13 @@ public class RenbetiaItemPlanner<TItem, TItemIdentifier, TRowIdentifier, TRowFil
         {
             // The angles point up and down the two slanted edges of the left notch, which meet at
             // leftApex.
-            var bottomLeftCurveStart = Arc(remainingPathAngle + Math.PI / 2, leftApex);
-            var bottomLeftCurveEnd = Arc(-(remainingPathAngle + Math.PI / 2), leftApex);
+            var bottomLeftCurveStart = Arc(Math.PI / 2 + angle, leftApex);
+            var bottomLeftCurveEnd = Arc(-(Math.PI / 2 + angle), leftApex);
             AppendSmoothedCurve(bottomLeftCurveStart, leftApex, bottomLeftCurveEnd);
         }
         
         // Top-left corner
-        var topLeftFallbackFactor = angle;
+        var topLeftFallbackFactor = remainingPathAngle;
         
         if ( truncateLeft )
         {
