@@ -153,7 +153,7 @@ public partial class HexePopover : ComponentBase, IDisposable
     }
 
     private void NavigationService_OnNavigationChanged(Services.Navigation.NavigationChangedEventArgs args) => 
-        Hide();
+        Toggle(false);
 
     private void Hide(bool force = false)
     {
