@@ -500,6 +500,11 @@ namespace Telvevan.Components.Rating
                 builder.AddComponentParameter(19, "IconVariant", GetIconVariant(i));
                 builder.AddComponentParameter(20, "OnClick", EventCallback.Factory.Create(this, () =>
                 {
+                    if (Disabled)
+                    {
+                        return;
+                    }
+
                     SetValue(scopedIndex);
                     // Focus goes back to the hidden input so keyboard handling keeps working after
                     // a mouse click.
