@@ -168,14 +168,15 @@ namespace Telvevan.Components.Routing
             // Cancelling the running navigation and then awaiting it means navigations never
             // overlap: a new one starts only after the previous one has fully unwound.
             _navigationCancellationTokenSource?.Cancel();
-            await _previousNavigationTask;
-
-            _navigationCancellationTokenSource = new CancellationTokenSource();
-            var navigationCancellationToken = _navigationCancellationTokenSource.Token;
+            var previousNavigationTask = _previousNavigationTask;
             // RunContinuationsAsynchronously keeps the next queued navigation from resuming inline
             // inside this method's finally block.
             var navigateTaskCompletionSource = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
             _previousNavigationTask = navigateTaskCompletionSource.Task;
+            await previousNavigationTask;
+
+            _navigationCancellationTokenSource = new CancellationTokenSource();
+            var navigationCancellationToken = _navigationCancellationTokenSource.Token;
 
             _isNavigationInProgress = true;
             StateHasChanged();
@@ -403,9 +404,11 @@ namespace Telvevan.Components.Routing
 
         private async Task WaitTransitionAsync()
         {
-            if (_transitionTask != null)
+            var transitionTask = _transitionTask;
+            _transitionTask = null;
+            if (transitionTask != null)
             {
-                await _transitionTask;
+                await transitionTask;
                 // This removes the exiting content once the transition has completed.
                 _renderContents.RemoveAt(0);
                 _transitionCancellationTokenSource?.Dispose();
