@@ -27,10 +27,10 @@ namespace Telvevan.Components.Routing
         private const string DEFAULT_TITLE = "...";
 
         /// <summary>
-        /// One source per component instance: once cancelled on deactivation it is never recreated,
-        /// so RouteCancellationToken stays cancelled for the rest of this instance's life.
+        /// Cancelled on deactivation and recreated on the next activation, so RouteCancellationToken
+        /// follows the current activation of this instance.
         /// </summary>
-        private readonly CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
+        private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
 
         /// <summary>
         /// Marked for state preservation so a restored component shows the title it had, not the
@@ -177,8 +177,19 @@ namespace Telvevan.Components.Routing
         [EditorBrowsable(EditorBrowsableState.Never)]
         internal void InvokeRouteActivate()
         {
-            // Subscriptions are added on every activation but removed only in Dispose, so a
-            // component activated twice receives each event twice.
+            // a new activation gets a fresh cancellation source if the previous one was cancelled
+            if (_cancellationTokenSource.IsCancellationRequested)
+            {
+                _cancellationTokenSource.Dispose();
+                _cancellationTokenSource = new CancellationTokenSource();
+            }
+
+            // Any earlier subscription is removed before adding, so a component activated twice
+            // still receives each event once.
+            _dialogService.OnDialogAddRequest -= DialogService_OnDialogAddRequest;
+            _dialogService.OnDialogRemoveRequest -= DialogService_OnDialogRemoveRequest;
+            _sidenavService.OnSidenavAddRequest -= SidenavService_OnSidenavAddRequest;
+            _sidenavService.OnSidenavRemoveRequest -= SidenavService_OnSidenavRemoveRequest;
             _dialogService.OnDialogAddRequest += DialogService_OnDialogAddRequest;
             _dialogService.OnDialogRemoveRequest += DialogService_OnDialogRemoveRequest;
             _sidenavService.OnSidenavAddRequest += SidenavService_OnSidenavAddRequest;
