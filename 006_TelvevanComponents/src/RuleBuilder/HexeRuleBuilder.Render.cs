@@ -126,8 +126,8 @@ public partial class HexeRuleBuilder<
 
 				AddDropdownMenuItem(contentBuilder, 77, () => ConvertRuleToRuleGroupAsync(rule), "Crea gruppo");
 
-				// Level 0 rules also get this entry when they are first in their list.
-				if (rule.Level > 0 || rule.Position.HasFlag(PositionFlags.IsFirst))
+				// Only rules nested inside a group get this entry.
+				if (rule.Level > 0)
 					AddDropdownMenuItem(contentBuilder, 81, () => MoveRuleOutOfGroup(rule), "Rimuovi dal gruppo");
 			}
 
