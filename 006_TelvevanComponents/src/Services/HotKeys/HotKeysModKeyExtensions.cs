@@ -14,7 +14,19 @@ internal static class HotKeysModKeyExtensions
             HotKeysModKey.Control => "Ctrl",
             HotKeysModKey.Alt => "Alt",
             HotKeysModKey.Command => "Cmd",
-            _ => null
+            _ => ToCombinedJsString(modKey)
         };
+    }
+
+    private static string? ToCombinedJsString(HotKeysModKey modKey)
+    {
+        // Same order as the script builds from a key event (Ctrl, Cmd, Alt, Shift), so the strings match.
+        string? result = null;
+        foreach (var flag in new[] { HotKeysModKey.Control, HotKeysModKey.Command, HotKeysModKey.Alt, HotKeysModKey.Shift })
+        {
+            if (modKey.HasFlag(flag))
+                result = result is null ? flag.ToJsString() : result + "+" + flag.ToJsString();
+        }
+        return result;
     }
 }
