@@ -30,7 +30,7 @@ namespace Telvevan.Components.Services.Navigation
 
             // Relative input is resolved against the base; only http and https count as absolute.
             if (!IsAbsoluteUri(uri))
-                uri = ToAbsoluteUri(baseUri, uri).AbsoluteUri;
+                uri = ToAbsoluteUri(baseUri + "/", uri).AbsoluteUri;
 
             // Throws ArgumentException if the address isn't under the base address.
             var relativePart = ToBaseRelativePath(baseUri, uri).Trim('/');
@@ -50,9 +50,10 @@ namespace Telvevan.Components.Services.Navigation
                 if (queryString.Length > 0)
                 {
                     // Keys without '=' map to null; a value may contain '=' because only the first
-                    // one splits. A repeated key throws in ToDictionary.
+                    // one splits. A repeated key keeps its first value.
                     queryStringTokens = queryString.Split('&')
                         .Select(token => token.Split('=', 2))
+                        .DistinctBy(tokenParts => tokenParts[0])
                         .ToDictionary(tokenParts => tokenParts[0], tokenParts => tokenParts.Length > 1 ? tokenParts[1] : null);
                 }
             }
@@ -112,7 +113,13 @@ namespace Telvevan.Components.Services.Navigation
             {
                 if (!string.IsNullOrEmpty(virtualUrlIdentifier))
                 {
-                    clearedUrl = clearedUrl.Replace(virtualUrlIdentifier, virtualIdentifierToReplace);
+                    var indexOfEndOfPath = clearedUrl.IndexOfAny(QUERY_OR_HASH_START_CHARS);
+
+                    if (indexOfEndOfPath < 0)
+                        indexOfEndOfPath = clearedUrl.Length;
+
+                    var indexOfIdentifier = indexOfEndOfPath - virtualUrlIdentifier.Length;
+                    clearedUrl = $"{clearedUrl.Substring(0, indexOfIdentifier)}{virtualIdentifierToReplace}{clearedUrl.Substring(indexOfEndOfPath)}";
                 }
                 else
                 {
