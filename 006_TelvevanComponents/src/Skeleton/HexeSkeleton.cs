@@ -8,7 +8,7 @@ namespace Telvevan.Components.Skeleton;
 public partial class HexeSkeleton : ComponentBase
 {
     /// <summary>
-    /// Set only by UpdateClass, so it holds a value only after a parameter change has been
+    /// Set only by UpdateClass, on the first pass and whenever a parameter change has been
     /// observed.
     /// </summary>
     private string _internalClass = default!;
@@ -31,9 +31,9 @@ public partial class HexeSkeleton : ComponentBase
     [ObserveParameterChange]
     private void OnParametersChanged(RenbetiaParameterChanges parametersChanged)
     {
-        // A pass with no changed parameters keeps the previous class string rather than rebuilding
-        // it.
-        if (parametersChanged.Count > 0)
+        // After the first pass, a pass with no changed parameters keeps the previous class string
+        // rather than rebuilding it.
+        if (parametersChanged.Count > 0 || _internalClass is null)
         {
             UpdateClass();
         }
