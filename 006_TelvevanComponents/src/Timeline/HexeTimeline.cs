@@ -80,7 +80,7 @@ public partial class HexeTimeline<TItem> : ComponentBase where TItem : ITimeline
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "ul");
-        __builder.AddAttribute(1, "class", "hexe-timeline " + _classes);
+        __builder.AddAttribute(1, "class", "hexe-timeline " + (_classes ?? Type.ToString().ToKebabCase()));
         __builder.AddAttribute(2, "style", Style);
 
         // Items defaults to an empty array, so no rows render when it is unset. A null value would
