@@ -132,7 +132,7 @@ public class HexeFilterableTreeView<TIdentifier, TItem, TFilters, [DynamicallyAc
             // is only while IsLoading is false.
             _hotKeysService.Add(
                 _applicationConfiguration.DefaultHotKeys.Search,
-                () => _searchInput.Focus(false),
+                () => _searchInput?.Focus(false),
                 HotKeysExclude.None,
                 _stringLocalizer["SearchInTable"]);
         }
