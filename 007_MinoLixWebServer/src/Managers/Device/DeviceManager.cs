@@ -433,8 +433,9 @@ namespace MinoLix.WebServer.Managers.Device
 					_context.Devices.Add(deviceEntity);
 				}
 
-				// Only the addresses are refreshed on known devices; Type and SubType are set only
-				// when a device is first added.
+				// Type, sub type and addresses are refreshed on known devices as well.
+				deviceEntity.Type = deviceConfigurationData.Type;
+				deviceEntity.SubType = deviceConfigurationData.SubType;
 				deviceEntity.IpAddress = deviceConfigurationData.IpAddress;
 				deviceEntity.MacAddress = deviceConfigurationData.MacAddress;
 
