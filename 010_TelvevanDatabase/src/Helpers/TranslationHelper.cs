@@ -107,6 +107,7 @@ public static class TranslationHelper
 
 				contextDbSet.Add(translationEntity);
 				existingTranslationEntities.Add(translationEntity);
+				translationEntityByLanguageType[getTranslationModelKey(translationToUpdate)] = translationEntity;
 			}
 
 			translationEntity.Text = translationToUpdate.Text;
