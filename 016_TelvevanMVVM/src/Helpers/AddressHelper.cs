@@ -72,6 +72,7 @@ namespace Telvevan.MVVM.Helpers
                     // An existing nation id is kept even when it differs from the city's.
                     if (!addressModel.NationId.HasValue)
                         addressModel.NationId = city.Nation?.Id;
+                    address = (TAddress)addressModel;
                 }
                 else if (address is IAddressViewModel addressViewModel)
                 {
@@ -82,6 +83,7 @@ namespace Telvevan.MVVM.Helpers
                         ISOCode = city.Nation.ISOCode,
                         Name = city.Nation.Name
                     };
+                    address = (TAddress)addressViewModel;
                 }
             }
         }
@@ -112,11 +114,13 @@ namespace Telvevan.MVVM.Helpers
                     // is kept.
                     if (addressModel.NationId == city.Nation.Id)
                         addressModel.NationId = null;
+                    address = (TAddress)addressModel;
                 }
                 else if (address is IAddressViewModel addressViewModel)
                 {
                     if (addressViewModel.Nation?.Id == city.Nation.Id)
                         addressViewModel.Nation = null;
+                    address = (TAddress)addressViewModel;
                 }
             }
         }
