@@ -342,6 +342,7 @@ public static class WebApplicationBuilderExtensions
                         httpContext.Request.Path.Value,
                         monitoringExcludedPaths);
                 });
+                tracing.AddOtlpExporter();
             });
         }
 
@@ -389,7 +390,7 @@ public static class WebApplicationBuilderExtensions
         builder.Services
             .AddCodeFirstGrpc(options =>
             {
-                options.EnableDetailedErrors = true;
+                options.EnableDetailedErrors = builder.Environment.IsDevelopment();
             });
 
         if (addHealthCheck)
