@@ -41,6 +41,7 @@ public static class EntityPermissionHelper
 				// consistent with the pending changes.
 				context.Set<TEntityPermission>().Add(databaseEntityPermission);
 				entityPermissionEntities.Add(databaseEntityPermission);
+				entityPermissionEntityByType[receivedPermission.EntityType] = databaseEntityPermission;
 			}
 
 			// Runs for new and existing entries alike, so a new entity's Permissions are always
