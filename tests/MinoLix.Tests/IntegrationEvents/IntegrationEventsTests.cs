@@ -12,6 +12,7 @@ using Telvevan.IntegrationEvents.Enums;
 using Telvevan.IntegrationEvents.EventBus.RabbitMQ;
 using Telvevan.IntegrationEvents.EventBus.RabbitMQ.Queue;
 using Telvevan.IntegrationEvents.Models;
+using RabbitMQ.Client;
 
 namespace MinoLix.Tests.IntegrationEvents;
 
@@ -149,5 +150,15 @@ public class IntegrationEventsTests
 		while ((report = await healthChecks.CheckHealthAsync(timeout.Token)).Status != HealthStatus.Unhealthy)
 			await Task.Delay(100, timeout.Token);
 		Assert.NotNull(report.Entries["rabbitmq"].Exception);
+	}
+
+	[Fact]
+	public void ConnectionString_WithEscapedPassword_ReachesTheConnectionFactoryUnescaped()
+	{
+		var services = new ServiceCollection();
+		services.AddRabbitMQClient("amqp://guest:p%40ss%23@127.0.0.1:5672");
+		var factory = services.BuildServiceProvider().GetRequiredService<IConnectionFactory>();
+
+		Assert.Equal(("guest", "p@ss#", "127.0.0.1"), (factory.UserName, factory.Password, ((ConnectionFactory)factory).HostName));
 	}
 }
