@@ -52,7 +52,9 @@ public sealed class WebServerProgramFactory : WebApplicationFactory<ISettingsMan
         {
             var body = request.RequestUri!.AbsolutePath.EndsWith("fiscal-print-begin")
                 ? """{"documentId":7,"documentType":{"description":"Receipt"},"toPayTotalAmount":1.5,"details":[{"description":"Coffee","quantity":1,"grossUnitPrice":1.5,"grossTotalAmount":1.5,"vatCode":{"vatCodeId":22,"value":22}}]}"""
-                : "{}";
+                : request.RequestUri.Query == "?deviceId=990005"
+                    ? """[{"deviceId":990005,"type":2,"subType":1,"ipAddress":"127.0.0.2","macAddress":"00:00:00:00:00:05"}]"""
+                    : "{}";
             if (request.RequestUri.AbsolutePath.EndsWith("fiscal-print-complete"))
             {
                 Completions.Add(await request.Content!.ReadAsStringAsync(cancellationToken));
@@ -150,6 +152,31 @@ public sealed class WebServerProgramTests(WebServerProgramFactory factory) : ICl
             var completion = Assert.Single(factory.Cloud.Completions);
             Assert.Contains("\"isSuccess\":false", completion);
             Assert.Contains("\"error\":\"Unable to map fiscal printer vat index for vat code \\u002722\\u0027\"", completion);
+        }
+        finally
+        {
+            await RemoveDevicesAsync(ids);
+        }
+    }
+
+    [Fact]
+    public async Task DeviceManager_SyncRefreshesTypeAndSubTypeOfAKnownDevice()
+    {
+        int[] ids = [990005];
+        await RemoveDevicesAsync(ids);
+        await factory.InScopeAsync(provider =>
+        {
+            var context = provider.GetRequiredService<SyncDbContext>();
+            context.Devices.Add(new DeviceEntity { DeviceId = 990005, Type = DeviceType.MinoLix });
+            return context.SaveChangesAsync();
+        });
+        try
+        {
+            Assert.False((await factory.InScopeAsync(provider =>
+                provider.GetRequiredService<IDeviceManager>().SyncConfigurationAsync(990005, default))).HasNonSuccessCode);
+            var device = await factory.InScopeAsync(provider => provider.GetRequiredService<SyncDbContext>().Devices
+                .AsNoTracking().SingleAsync(device => device.DeviceId == 990005));
+            Assert.Equal((DeviceType.FiscalPrinter, (int?)1), (device.Type, device.SubType));
         }
         finally
         {
