@@ -40,4 +40,13 @@ public class JwtTokenServiceTests
 		var expired = _jwt.GenerateToken(SECRET, expires: DateTime.UtcNow.AddSeconds(-1));
 		Assert.False(_jwt.TryValidateToken(expired, SECRET, "", [], out _));
 	}
+
+	[Fact]
+	public void GenerateToken_AcceptsRepeatedClaimType()
+	{
+		var token = _jwt.GenerateToken(SECRET, claims: [new Claim("role", "reader"), new Claim("role", "writer")]);
+
+		Assert.True(_jwt.TryValidateToken(token, SECRET, "", [], out var claims));
+		Assert.Equal("role", Assert.Single(claims).Type);
+	}
 }
