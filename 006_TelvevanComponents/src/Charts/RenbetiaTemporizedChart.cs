@@ -1066,9 +1066,9 @@ namespace Telvevan.Components.Charts
                         SeriesPoint = point,
                     };
 
-                    // Hit box used for hover and click; its height is negative for bars below the
-                    // stack base.
-                    bar.Area = new RectangleF(offset, bar.Position.Y, Math.Max(0, bar.Position.X - offset), startYPosition - bar.Position.Y);
+                    // Hit box used for hover and click; it spans between the bar end and the stack
+                    // base, so bars below the base are hit as well.
+                    bar.Area = new RectangleF(offset, Math.Min(bar.Position.Y, startYPosition), Math.Max(0, bar.Position.X - offset), Math.Abs(startYPosition - bar.Position.Y));
                     renderSeries.Bars.Add(bar);
                     bar.Path = ChartHelper.BarCommand(offset, startYPosition, bar.Position.X, bar.Position.Y);
                 }
