@@ -182,6 +182,8 @@ public partial class HexeHorizontalCategorizedChart : HexeCategorizedChartCompon
             // Negative minimums get the same relative padding on the left, e.g. -50 with padding
             // 0.1 becomes -55.
             min -= Math.Abs(min * (decimal)Options.PlotOptions.ChartPaddingY);
+            // Keeps 0 inside the axis when every value is negative, since bars end at 0.
+            max = Math.Max(max, 0);
         }
 
         // CalculateNiceScale may change min and max through ref, so the returned limits must be
