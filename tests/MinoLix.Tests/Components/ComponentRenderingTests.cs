@@ -6,6 +6,7 @@ using Telvevan.Common.Models;
 using Telvevan.Components.Badges;
 using Telvevan.Components.BottomAppBar;
 using Telvevan.Components.Buttons;
+using Telvevan.Components.Cards;
 using Telvevan.Components.Datatable;
 using Telvevan.Components.DependencyInjection;
 using Telvevan.Components.Dialogs;
@@ -210,6 +211,19 @@ public class ComponentRenderingTests : BunitContext
 
 		cut.FindAll(".hexe-datatable-cell-content")[1].Click();
 		Assert.Equal(2, clicked?.Id);
+	}
+
+	[Fact]
+	public void CardSelector_RendersTheItemsGivenOnTheFirstRender()
+	{
+		var cut = Render<HexeCardSelector<Row, int>>(parameters => parameters
+			.Add(p => p.Items, [new Row { Id = 1, Name = "Alpha" }, new Row { Id = 2, Name = "Beta" }])
+			.Add(p => p.ItemTemplate, row => builder => builder.AddMarkupContent(0, $"<b>{row.Name}</b>"))
+			.Add(p => p.SelectedItem, new Row { Id = 2, Name = "Beta" }));
+
+		var cards = cut.FindAll(".hexe-data-card-container");
+		Assert.Equal(["Alpha", "Beta"], cards.Select(card => card.QuerySelector("b")?.TextContent).ToList());
+		Assert.Contains("selected", cards[1].ClassName);
 	}
 
 	// The configuration the app supplies (017 ClientApplicationConfiguration), with plain formats.
