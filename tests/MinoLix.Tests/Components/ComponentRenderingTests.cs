@@ -94,6 +94,19 @@ public class ComponentRenderingTests : BunitContext
 	}
 
 	[Fact]
+	public async Task InputNumber_KeepsTheValueWhenTheTextIsNotANumber()
+	{
+		int? value = 5;
+		var cut = Render<HexeInputNumber<int?>>(parameters => parameters
+			.Add(p => p.Value, value)
+			.Add(p => p.ValueChanged, newValue => value = newValue)
+			.Add(p => p.ValueExpression, () => value));
+
+		await cut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
+		Assert.Equal(5, value);
+	}
+
+	[Fact]
 	public async Task DialogService_ShowsAnAlertInTheProviderAndReturnsTheChosenButton()
 	{
 		var provider = Render<HexeDialogProvider>();
