@@ -1,6 +1,8 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
 using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
 using Telvevan.Common.Models;
 using Telvevan.Components.Badges;
@@ -237,6 +239,43 @@ public class ComponentRenderingTests : BunitContext
 		var cards = cut.FindAll(".hexe-data-card-container");
 		Assert.Equal(["Alpha", "Beta"], cards.Select(card => card.QuerySelector("b")?.TextContent).ToList());
 		Assert.Contains("selected", cards[1].ClassName);
+	}
+
+	[Fact]
+	public void Select_ConfirmsTheHighlightedItemAfterAnEarlierItemIsRemoved()
+	{
+		var hotKeys = Services.GetRequiredService<IClientApplicationConfiguration>().DefaultHotKeys;
+		hotKeys.Confirm = new HotKey(HotKeysModKey.None, HotKeysKey.Enter, "Confirm");
+		hotKeys.Toggle = new HotKey(HotKeysModKey.None, HotKeysKey.Space, "Toggle");
+		hotKeys.NavigateNext = new HotKey(HotKeysModKey.None, HotKeysKey.Tab, "Next");
+		hotKeys.MoveDown = new HotKey(HotKeysModKey.None, HotKeysKey.ArrowDown, "Down");
+		RenderFragment Items(params int[] values) => builder =>
+		{
+			foreach (var value in values)
+			{
+				builder.OpenComponent<HexeSelectItem<int>>(0);
+				builder.SetKey(value);
+				builder.AddComponentParameter(1, nameof(HexeSelectItem<int>.Value), value);
+				builder.AddComponentParameter(2, nameof(HexeSelectItem<int>.ChildContent), (RenderFragment)(content => content.AddContent(3, $"Item {value}")));
+				builder.CloseComponent();
+			}
+		};
+		var selected = 0;
+		var cut = Render<RenbetiaSelect<int>>(parameters => parameters
+			.Add(p => p.ValueChanged, value => selected = value)
+			.Add(p => p.ChildContent, Items(1, 2, 3)));
+
+		// Open, then move the highlight down to item 3.
+		cut.Find(".hexe-select").Click();
+		cut.WaitForAssertion(() => Assert.Contains("expanded", cut.Find(".select-expansion-icon").ClassName));
+		cut.Find("input").KeyDown(new KeyboardEventArgs { Key = "ArrowDown" });
+		cut.Find("input").KeyDown(new KeyboardEventArgs { Key = "ArrowDown" });
+
+		// Item 2 goes away while item 3 stays highlighted.
+		cut.Render(parameters => parameters.Add(p => p.ChildContent, Items(1, 3)));
+		cut.Find("input").KeyDown(new KeyboardEventArgs { Key = "Enter" });
+
+		Assert.Equal(3, selected);
 	}
 
 	// The configuration the app supplies (017 ClientApplicationConfiguration), with plain formats.
