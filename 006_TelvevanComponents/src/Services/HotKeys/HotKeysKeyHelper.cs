@@ -4,7 +4,7 @@ internal static class HotKeysKeyHelper
 {
     /// <summary>
     /// Returns an empty string for HotKeysModKey.None or any unmapped value, so callers can
-    /// concatenate without a null check.
+    /// concatenate without a null check. Combined modifiers are joined with "+", e.g. "Ctrl+Shift".
     /// </summary>
     internal static string GetModKeyName(HotKeysModKey modKey)
     {
@@ -19,7 +19,9 @@ internal static class HotKeysKeyHelper
 
         if (!hotKeysKeyNullable.HasValue)
         {
-            return string.Empty;
+            return string.Join("+", new[] { HotKeysModKey.Control, HotKeysModKey.Command, HotKeysModKey.Alt, HotKeysModKey.Shift }
+                .Where(flag => modKey.HasFlag(flag))
+                .Select(GetModKeyName));
         }
 
         var key = hotKeysKeyNullable.Value;
