@@ -104,6 +104,17 @@ public class NavigationServiceTests
 	}
 
 	[Fact]
+	public void NavigateTo_AnAddressWithARepeatedQueryKeyKeepsItsFirstValue()
+	{
+		var (service, manager) = Create(Base + "home~a1b2c3");
+
+		service.NavigateTo("orders?status=open&status=closed");
+		Assert.Equal(Base + "orders~a1b2c3?status=open&status=closed", manager.Navigations[^1].Uri);
+		Assert.Equal("orders", service.CurrentUri.LocationPath);
+		Assert.Equal("open", service.CurrentUri.QueryStringTokens!["status"]);
+	}
+
+	[Fact]
 	public void RouteTable_MatchesTemplatesAndParsesParameters()
 	{
 		var home = HexeRouteDefinition.Create<RenbetiaRoutableComponentDeny>().WithTemplateUrls("/home").Build();
