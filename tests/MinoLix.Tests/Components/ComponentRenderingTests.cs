@@ -15,8 +15,10 @@ using Telvevan.Components.Dialogs;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Inputs;
 using Telvevan.Components.MaterialIcons.DependencyInjection;
+using Telvevan.Components.Popovers;
 using Telvevan.Components.Services.Dialog;
 using Telvevan.Components.Services.HotKeys;
+using Telvevan.Components.Services.Navigation;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Tabs;
 using Telvevan.MVVM.Formatters;
@@ -276,6 +278,24 @@ public class ComponentRenderingTests : BunitContext
 		cut.Find("input").KeyDown(new KeyboardEventArgs { Key = "Enter" });
 
 		Assert.Equal(3, selected);
+	}
+
+	[Fact]
+	public async Task Popover_ClosedByANavigationTellsItsParent()
+	{
+		// As the user menu of the layout, which stays open while a page navigates.
+		Services.GetRequiredService<HexeNavigationService>().Initialize();
+		var changes = 0;
+		var cut = Render<HexePopover>(parameters => parameters
+			.Add(p => p.Content, builder => builder.AddContent(0, "menu"))
+			.Add(p => p.OnVisibilityChange, () => changes++));
+
+		await cut.InvokeAsync(() => cut.Instance.Toggle(true));
+		Assert.Equal(1, changes);
+
+		await cut.InvokeAsync(() => Services.GetRequiredService<Microsoft.AspNetCore.Components.NavigationManager>().NavigateTo("orders"));
+		Assert.False(cut.Instance.IsVisible);
+		cut.WaitForAssertion(() => Assert.Equal(2, changes));
 	}
 
 	// The configuration the app supplies (017 ClientApplicationConfiguration), with plain formats.
