@@ -1,4 +1,4 @@
-// Browser test of the device pairing (issue 16): headless Chromium opens the program, which must already be running
+// Browser test of the device pairing: headless Chromium opens the program, which must already be running
 // with the ZalsaTro cloud stand-in as the README's "Start" says (.ci/run starts both, the stand-in with a short
 // PairCodeTtl) and with no AccessToken stored. Run: node --test tests/ui/
 // Chromium is driven over the DevTools protocol on a pipe (--remote-debugging-pipe), so plain Node 20 is enough.
