@@ -7,7 +7,7 @@ public static class IServiceCollectionExtensions
     internal static IServiceCollection AddHexeExceptionHandling(this IServiceCollection services)
     {
         services.AddExceptionHandler<HexeApiExceptionHandler>();
-        services.AddExceptionHandler<GallaRiaelopmentExceptionHandler>();
+        services.AddExceptionHandler<HexeDevelopmentExceptionHandler>();
         services.AddExceptionHandler<HexeFallbackExceptionHandler>();
 
         return services;

@@ -4,7 +4,7 @@ using Microsoft.Extensions.Hosting;
 
 namespace Telvevan.WebServer.Diagnostics;
 
-internal sealed class GallaRiaelopmentExceptionHandler(IHostEnvironment environment)
+internal sealed class HexeDevelopmentExceptionHandler(IHostEnvironment environment)
     : IExceptionHandler
 {
     public async ValueTask<bool> TryHandleAsync(
