@@ -18,7 +18,7 @@ namespace Telvevan.Components.Datatable;
 public partial class HexeDatatable<TIdentifier, TItem, TFilters>
 {
     /// <summary>
-    /// The sequence numbers are fixed per call site, as Blender diffs require; reusing or
+    /// The sequence numbers are fixed per call site, as Blazor diffs require; reusing or
     /// reordering them breaks diffing.
     /// </summary>
     protected override void BuildRenderTree(RenderTreeBuilder builder)
