@@ -473,116 +473,116 @@ public abstract class HexeDatePickerComponentBase : ComponentBase
             switch (item.Name)
             {
                 case nameof(FirstDayOfWeek):
-                    var value_2 = (DayOfWeek)item.Value;
+                    var newFirstDayOfWeek = (DayOfWeek)item.Value;
                     
                     // Enum and nullable values are compared boxed against item.Value. An equal
                     // value is not recorded and causes no render.
                     if (FirstDayOfWeek.Equals(item.Value))
                         break;
                     
-                    var previous_2 = FirstDayOfWeek;
-                    FirstDayOfWeek = value_2;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(FirstDayOfWeek)] = previous_2;
+                    var previousFirstDayOfWeek = FirstDayOfWeek;
+                    FirstDayOfWeek = newFirstDayOfWeek;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(FirstDayOfWeek)] = previousFirstDayOfWeek;
                     renderRelevantChangeCount += 1;
                     break;
                         
                 case nameof(IsDayDisabled):
-                    var value_4 = (Func<DateOnly, bool>?)item.Value;
+                    var newIsDayDisabled = (Func<DateOnly, bool>?)item.Value;
                     
                     // Delegates are compared with Equals, so a parent that passes a new lambda
                     // instance on each render counts as a change every time.
                     if (IsDayDisabled == null && (object?)item.Value == null || IsDayDisabled != null && IsDayDisabled.Equals(item.Value))
                         break;
                     
-                    var previous_4 = IsDayDisabled;
-                    IsDayDisabled = value_4;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(IsDayDisabled)] = previous_4;
+                    var previousIsDayDisabled = IsDayDisabled;
+                    IsDayDisabled = newIsDayDisabled;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(IsDayDisabled)] = previousIsDayDisabled;
                     renderRelevantChangeCount += 1;
                     break;
                         
                 case nameof(DayStyle):
-                    var value_5 = (Func<DateOnly, string>?)item.Value;
+                    var newDayStyle = (Func<DateOnly, string>?)item.Value;
                     
                     if (DayStyle == null && (object?)item.Value == null || DayStyle != null && DayStyle.Equals(item.Value))
                         break;
                     
-                    var previous_5 = DayStyle;
-                    DayStyle = value_5;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(DayStyle)] = previous_5;
+                    var previousDayStyle = DayStyle;
+                    DayStyle = newDayStyle;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(DayStyle)] = previousDayStyle;
                     renderRelevantChangeCount += 1;
                     break;
                         
                 case nameof(DayClass):
-                    var value_6 = (Func<DateOnly, string>?)item.Value;
+                    var newDayClass = (Func<DateOnly, string>?)item.Value;
                     
                     if (DayClass == null && (object?)item.Value == null || DayClass != null && DayClass.Equals(item.Value))
                         break;
                     
-                    var previous_6 = DayClass;
-                    DayClass = value_6;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(DayClass)] = previous_6;
+                    var previousDayClass = DayClass;
+                    DayClass = newDayClass;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(DayClass)] = previousDayClass;
                     renderRelevantChangeCount += 1;
                     break;
                         
                 case nameof(Variant):
-                    var value_7 = (HexeDatePickerVariant)item.Value;
+                    var newVariant = (HexeDatePickerVariant)item.Value;
                     
                     if (Variant.Equals(item.Value))
                         break;
                     
-                    var previous_7 = Variant;
-                    Variant = value_7;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(Variant)] = previous_7;
+                    var previousVariant = Variant;
+                    Variant = newVariant;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(Variant)] = previousVariant;
                     renderRelevantChangeCount += 1;
                     break;
                         
                 case nameof(MinDate):
-                    var value_8 = (DateOnly?)item.Value;
+                    var newMinDate = (DateOnly?)item.Value;
                     
                     // MinDate and MaxDate only require a render. OnParametersChanged also forces
                     // one, because the disabled state of every day depends on them.
                     if (MinDate.HasValue == false && (object?)item.Value == null || (MinDate.HasValue && MinDate.Equals(item.Value)))
                         break;
                     
-                    var previous_8 = MinDate;
-                    MinDate = value_8;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(MinDate)] = previous_8;
+                    var previousMinDate = MinDate;
+                    MinDate = newMinDate;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(MinDate)] = previousMinDate;
                     renderRelevantChangeCount += 1;
                     break;
                         
                 case nameof(MaxDate):
-                    var value_9 = (DateOnly?)item.Value;
+                    var newMaxDate = (DateOnly?)item.Value;
                     
                     if (MaxDate.HasValue == false && (object?)item.Value == null || (MaxDate.HasValue && MaxDate.Equals(item.Value)))
                         break;
                     
-                    var previous_9 = MaxDate;
-                    MaxDate = value_9;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(MaxDate)] = previous_9;
+                    var previousMaxDate = MaxDate;
+                    MaxDate = newMaxDate;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(MaxDate)] = previousMaxDate;
                     renderRelevantChangeCount += 1;
                     break;
                         
                 case nameof(Class):
-                    var value_10 = (string?)item.Value;
+                    var newClass = (string?)item.Value;
                     
                     if (Class == null && (object?)item.Value == null || Class != null && Class.Equals(item.Value))
                         break;
                     
-                    var previous_10 = Class;
-                    Class = value_10;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(Class)] = previous_10;
+                    var previousClass = Class;
+                    Class = newClass;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(Class)] = previousClass;
                     renderRelevantChangeCount += 1;
                     break;
                         
                 case nameof(Style):
-                    var value_11 = (string?)item.Value;
+                    var newStyle = (string?)item.Value;
                     
                     if (Style == null && (object?)item.Value == null || Style != null && Style.Equals(item.Value))
                         break;
                     
-                    var previous_11 = Style;
-                    Style = value_11;
-                    (current ?? (current = new Dictionary<string, object?>()))[nameof(Style)] = previous_11;
+                    var previousStyle = Style;
+                    Style = newStyle;
+                    (current ?? (current = new Dictionary<string, object?>()))[nameof(Style)] = previousStyle;
                     renderRelevantChangeCount += 1;
                     break;
                         
