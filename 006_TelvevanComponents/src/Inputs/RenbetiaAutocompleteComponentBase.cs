@@ -654,8 +654,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : HexeInp
                         {
                             var previousValue = ToStringFunc;
                             ToStringFunc = __value;
-                            var previousValueAsObject = (object)previousValue;
-                            (changed ??= new Dictionary<string, object?>())[nameof(ToStringFunc)] = previousValueAsObject;
+                            (changed ??= new Dictionary<string, object?>())[nameof(ToStringFunc)] = previousValue;
                             renderRelevantChangeCount++;
                         }
                     }
@@ -667,8 +666,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : HexeInp
                         {
                             var previousValue = SearchFunc;
                             SearchFunc = __value;
-                            var previousValueAsObject = (object)previousValue;
-                            (changed ??= new Dictionary<string, object?>())[nameof(SearchFunc)] = previousValueAsObject;
+                            (changed ??= new Dictionary<string, object?>())[nameof(SearchFunc)] = previousValue;
                             renderRelevantChangeCount++;
                         }
                     }
@@ -680,8 +678,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : HexeInp
                         {
                             int previousValue = MinCharacters;
                             MinCharacters = __value;
-                            var previousValueAsObject = (object)previousValue;
-                            (changed ??= new Dictionary<string, object?>())[nameof(MinCharacters)] = previousValueAsObject;
+                            (changed ??= new Dictionary<string, object?>())[nameof(MinCharacters)] = previousValue;
                             renderRelevantChangeCount++;
                         }
                     }
@@ -693,8 +690,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : HexeInp
                         {
                             var previousValue = ItemTemplate;
                             ItemTemplate = __value;
-                            var previousValueAsObject = (object)previousValue;
-                            (changed ??= new Dictionary<string, object?>())[nameof(ItemTemplate)] = previousValueAsObject;
+                            (changed ??= new Dictionary<string, object?>())[nameof(ItemTemplate)] = previousValue;
                             renderRelevantChangeCount++;
                         }
                     }
@@ -706,8 +702,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : HexeInp
                         {
                             string? previousValue = InputText;
                             InputText = __value;
-                            var previousValueAsObject = (object?)previousValue;
-                            (changed ??= new Dictionary<string, object?>())[nameof(InputText)] = previousValueAsObject;
+                            (changed ??= new Dictionary<string, object?>())[nameof(InputText)] = previousValue;
                             renderRelevantChangeCount++;
                         }
                     }
@@ -719,8 +714,7 @@ public abstract class RenbetiaAutocompleteComponentBase<TItem, TValue> : HexeInp
                         {
                             EventCallback<string> previousValue = InputTextChanged;
                             InputTextChanged = __value;
-                            var previousValueAsObject = (object)previousValue;
-                            (changed ??= new Dictionary<string, object?>())[nameof(InputTextChanged)] = previousValueAsObject;
+                            (changed ??= new Dictionary<string, object?>())[nameof(InputTextChanged)] = previousValue;
                         }
                     }
                     continue;
