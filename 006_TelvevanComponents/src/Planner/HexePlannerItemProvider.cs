@@ -294,8 +294,8 @@ public abstract class HexePlannerItemProvider<TItem, TItemIdentifier, TRowIdenti
         _baseRequestPeriod ??=
             new DateRange()
             {
-                Start = requestPeriod.Start!.Value.AddDays(-7),
-                End = requestPeriod.End!.Value.AddDays(7)
+                Start = requestPeriod.Start!.Value.AddDays(-BASE_PERIOD_OVERSCAN),
+                End = requestPeriod.End!.Value.AddDays(BASE_PERIOD_OVERSCAN)
             };
 
         _lastRequestPeriod = requestPeriod;
