@@ -777,7 +777,7 @@ namespace Telvevan.Components.Charts
             __builder.AddAttribute(58, "style", "" + style + "");
             __builder.CloseElement();
 
-                        if (seriesData.Label is not null && _viewportSize.InnerWidth >= 600 && Options.ShowLegend)
+                        if (seriesData.Label is not null && _viewportSize.InnerWidth >= LEGEND_VISIBLE_BREAKPOINT && Options.ShowLegend)
                         {
             __builder.OpenElement(59, "g");
             __builder.AddAttribute(60, "class", "arc-chart-series-label");
