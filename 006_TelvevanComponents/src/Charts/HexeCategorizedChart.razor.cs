@@ -253,7 +253,7 @@ public class HexeCategorizedChart : HexeCategorizedChartComponentBase
         if (IsLoading)
             yield break;
 
-        int rowCount = 6;
+        int rowCount = (int)GRID_ROW_COUNT;
         // Each row takes an equal share of the plot height, matching the value step labelsGap.
         float rowHeight = _viewportSize.InnerHeight / rowCount;
 
