@@ -136,7 +136,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters>
         builder.OpenComponent<HexeVirtualize<HexeDatatableRenderRow<TItem>>>(50);
         builder.AddComponentParameter(51, "Name", Name);
         builder.AddComponentParameter(52, "Height", _availableHeight);
-        builder.AddComponentParameter(53, "ItemHeight", 30);
+        builder.AddComponentParameter(53, "ItemHeight", DatatableHelper.ROW_HEIGHT);
         builder.AddComponentParameter(54, "ItemsProvider", (HexeVirtualizeItemsProvider<HexeDatatableRenderRow<TItem>>)ItemsProvider);
         builder.AddComponentParameter(55, "Overscan", OVERSCAN);
         builder.AddComponentParameter(56, "PlaceholderCount", _itemsPerPage);

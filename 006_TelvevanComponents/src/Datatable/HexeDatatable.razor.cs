@@ -1144,16 +1144,16 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
                     _tableElementId) //Remove the container margin
                 - (_isToolbarVisible ? TOOLBAR_HEIGHT : 0) //Remove the toolbar height
                 - 30 //Remove the table container border
-                - 30 * footerRowsToRenderCount //Remove the footer rows height
-                - 35 //Remove the bottom bar height
+                - DatatableHelper.ROW_HEIGHT * footerRowsToRenderCount //Remove the footer rows height
+                - DatatableHelper.BOTTOMBAR_HEIGHT //Remove the bottom bar height
                 - 2; //Remove the bottom container bottom border
 
             // Rounds down, then raises the result to at least MinVisibleItemsCount.
-            _itemsPerPage = Math.Max(Configuration.MinVisibleItemsCount ?? 0, (int)(availableHeight / 30));
+            _itemsPerPage = Math.Max(Configuration.MinVisibleItemsCount ?? 0, (int)(availableHeight / DatatableHelper.ROW_HEIGHT));
         }
 
         _itemsPerPage = Math.Max(MIN_ITEMS_PER_PAGE, _itemsPerPage);
-        _availableHeight = _itemsPerPage * 30;
+        _availableHeight = _itemsPerPage * DatatableHelper.ROW_HEIGHT;
 
         return oldItemsPerPage != _itemsPerPage || oldAvailableHeight != _availableHeight;
     }
@@ -1227,7 +1227,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
         // The JS scrubber is initialized once; later calls update it only while it is visible.
         if (!_isScrollScrubberInitialized)
         {
-            HexeJsInterops.ScrollScrubber.Initialize(_scrollScrubberElementId, 30, ItemsProvider.RowsCount,
+            HexeJsInterops.ScrollScrubber.Initialize(_scrollScrubberElementId, DatatableHelper.ROW_HEIGHT, ItemsProvider.RowsCount,
                 _itemsPerPage, ItemsProvider.ItemTypes);
             _isScrollScrubberInitialized = true;
         }
@@ -1317,7 +1317,7 @@ public partial class HexeDatatable<TIdentifier, TItem, TFilters> : ComponentBase
         _columnWidthCSSVariables = DatatableHelper.ComputeColumnsWidth(_columnsToRender,
             //Remove selection checkbox width if present
             _currentAvailableMaxColumnsWidth
-            - (Configuration.AllowMultiSelection ? 28 : 0)
+            - (Configuration.AllowMultiSelection ? DatatableHelper.SELECTION_CELL_WIDTH : 0)
             - SCROLL_SCRUBBER_WIDTH //Remove the scroll scrubber width
             - DatatableHelper.GetRowActionsColumnWidth(Configuration
                 .RowActions

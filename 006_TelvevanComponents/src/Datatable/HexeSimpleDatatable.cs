@@ -589,13 +589,13 @@ public partial class HexeSimpleDatatable<TIdentifier, TItem>
                 - 35  // Footer height
                 - 2;  // To take into account borders
 
-            decimal singleRowHeight = 30; // 26px + 4px for margin and padding 
+            decimal singleRowHeight = DatatableHelper.ROW_HEIGHT; // 26px + 4px for margin and padding 
             // MinVisibleItemsCount keeps a usable number of rows when the container is very short;
             // the cast truncates so a partial row is not counted.
             _visibleItemsCount = Math.Max(Configuration.MinVisibleItemsCount ?? 0, (int)(availableHeight / singleRowHeight));
         }
 
-        var newHeight = _visibleItemsCount * 30;
+        var newHeight = _visibleItemsCount * DatatableHelper.ROW_HEIGHT;
         // The returned flag lets callers skip a render when the row count, and so the body height,
         // did not change.
         var isRenderRequired = newHeight != _height;
@@ -612,7 +612,7 @@ public partial class HexeSimpleDatatable<TIdentifier, TItem>
             DatatableHelper.ComputeColumnsWidth(
                 _columnsToRender,
                 _currentAvailableMaxColumnsWidth
-                    - (Configuration.AllowMultiSelection ? 28 : 0) // checkbox cell width
+                    - (Configuration.AllowMultiSelection ? DatatableHelper.SELECTION_CELL_WIDTH : 0) // checkbox cell width
                     - DatatableHelper.GetRowActionsColumnWidth(Configuration.RowActions.Count));
     }
 
