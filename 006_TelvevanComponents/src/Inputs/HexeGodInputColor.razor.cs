@@ -113,13 +113,11 @@ public partial class HexeInputColor
 
     private string GetPreviewStyle()
     {
-        IFormatProvider f = CultureInfo.InvariantCulture;
         // An unparsable or empty value previews as transparent instead of producing invalid CSS.
-        var b = 
-        HexeColorPickerHelper.TryParse(Value, AllowAlpha, out var c) ? c 
+        var previewColor = 
+        HexeColorPickerHelper.TryParse(Value, AllowAlpha, out var parsedColor) ? parsedColor 
             : "transparent";
-        var ruleSet = string.Create(provider: f, handler: $"--hexe-input-color-preview:{b};");
-        return ruleSet;
+        return string.Create(provider: CultureInfo.InvariantCulture, handler: $"--hexe-input-color-preview:{previewColor};");
     }
 
     private System.Threading.Tasks.Task OnPickerValueChangedAsync(string? hexColor)
