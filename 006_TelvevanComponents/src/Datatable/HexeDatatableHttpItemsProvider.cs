@@ -45,8 +45,7 @@ public class HexeDatatableHttpItemsProvider<TItem, TIdentifier, TFilters, TSumma
         // null data.
         if (result.Data is null || result.HasNonSuccessCode)
         {
-            Result valueResult = Result.Error(result);
-            return valueResult;
+            return Result.Error(result);
         }
 
         // The summary is recorded before rows are built, and only on success, so a failed request
