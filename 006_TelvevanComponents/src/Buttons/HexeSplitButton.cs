@@ -239,7 +239,7 @@ public partial class HexeSplitButton : HexeButtonComponentBase
             referenceBuilder.AddAttribute(14, "class", (_itemDefinitions.Count > 1 ? "hexe-split-button" : null) + " " + _cssClass);
             referenceBuilder.AddAttribute(15, "disabled", Disabled);
             // A disabled button is taken out of the tab order.
-            referenceBuilder.AddAttribute(16, "tabindex", (object)(Disabled ? -1 : TabIndex));
+            referenceBuilder.AddAttribute(16, "tabindex", Disabled ? -1 : TabIndex);
             referenceBuilder.AddAttribute(17, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this,
                 EventHelper.AsNonRenderingEventHandler<MouseEventArgs>(_ => InvokeItemOnClickAsync(_currentItem))));
             // Propagation is stopped so that clicking the button does not reach the dropdown
