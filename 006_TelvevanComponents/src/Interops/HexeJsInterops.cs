@@ -32,7 +32,7 @@ public static partial class HexeJsInterops
 	}
 	#endregion Feature Switches
 
-	#region R.3 Interop Serializer
+	#region Interop Serializer
 	/// <summary>
 	/// Holds one tail task per element id. Entries stay until ReleaseQueueWhenIdle finds them
 	/// finished, so ids that are never released keep their last task.
@@ -91,7 +91,7 @@ public static partial class HexeJsInterops
 
 		await jsInteropCallAsync();
 	}
-	#endregion R.3 Interop Serializer
+	#endregion Interop Serializer
 
 	[HexeInteropBundleType(HexeInteropBundleType.Full)]
 	public static partial class Cropper
