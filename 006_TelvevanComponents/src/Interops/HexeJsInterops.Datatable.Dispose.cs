@@ -6,7 +6,7 @@ namespace Telvevan.Components.Interops;
 /// Provides interoperability methods for managing datatable components in a Blazor WebAssembly application, 
 /// enabling dynamic loading and configuration of datatable resources from JavaScript or TypeScript assets.
 /// </summary>
-/// <remarks>The HexeDatatableInterops class is intended for use in Blazor WebAssembly scenarios where datatable 
+/// <remarks>The HexeJsInterops.Datatable class is intended for use in Blazor WebAssembly scenarios where datatable 
 /// components are implemented in standalone JS or TS files. It allows the application to download and load datatable 
 /// resources on demand, supporting scenarios such as feature toggling, purging unused resources, or minimizing initial 
 /// payload size. This class is typically referenced in the interop.ts file of the library, which defines the associated 

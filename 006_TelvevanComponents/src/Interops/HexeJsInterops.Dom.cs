@@ -10,7 +10,7 @@ namespace Telvevan.Components.Interops;
 /// Provides methods for interoperating with JavaScript DOM elements, enabling property access, event handling, and
 /// style manipulation from .NET code.
 /// </summary>
-/// <remarks>The HexeDomInterops class enables direct interaction with DOM elements from JavaScript using
+/// <remarks>The HexeJsInterops.Dom class enables direct interaction with DOM elements from JavaScript using
 /// strongly-typed C# methods. All operations are performed based on the element's unique identifier. Methods marked
 /// with [SupportedOSPlatform("browser")] are only available in browser environments. This class is typically used in
 /// Blazor WebAssembly applications to bridge .NET and JavaScript for UI customization and event management.</remarks>
@@ -21,7 +21,7 @@ public static partial class HexeJsInterops
     /// manipulation, and element visibility checks. Designed for interop scenarios where elements are referenced by
     /// unique identifiers.
     /// </summary>
-    /// <remarks>The HexeDomInterops class enables direct manipulation and querying of DOM elements using their
+    /// <remarks>The HexeJsInterops.Dom class enables direct manipulation and querying of DOM elements using their
     /// element IDs. All methods are thread-safe as long as operations are performed on elements from the same
     /// identifier context. These methods are intended for use in single-page applications and interop scenarios where
     /// direct DOM access is required. Methods that depend on browser capabilities are only available when running in a
@@ -725,7 +725,7 @@ public static partial class HexeJsInterops
         /// <summary>
         /// Retrieves the current size of the browser window in pixels.
         /// </summary>
-        /// <returns>An HexeWindowSize structure that contains the window's width and height, measured in pixels.</returns>
+        /// <returns>A RenbetiaWindowSize structure that contains the window's width and height, measured in pixels.</returns>
         public static RenbetiaWindowSize GetWindowSize()
         {
             // Outside the browser the fixed size is 1024 by 768.
