@@ -1,5 +1,5 @@
 // Stand-in for the Custom "third generation" fiscal printers (the devices are not rebuilt): the XML commands
-// POSTed to /xml/printer.htm and the replies the Custom driver of 013_TelvevanDevice parses.
+// POSTed to /xml/printer.htm and the replies the Custom driver of Telvevan.Device parses.
 using System.Globalization;
 using System.Text;
 using System.Xml.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the Epson and Custom fiscal printers that 013_TelvevanDevice drives (the devices are not rebuilt).
+// Stand-in for the Epson and Custom fiscal printers that Telvevan.Device drives (the devices are not rebuilt).
 // Each printer listens on port 80 of its own loopback address, as the drivers build their URLs without a port.
 // Usage: FiscalPrinter.StandIn <address>=<epson|custom>:<serial or registration number> ...
 //   e.g. FiscalPrinter.StandIn 127.0.0.2=epson:99MEY012345 127.0.0.3=custom:STMTE500271

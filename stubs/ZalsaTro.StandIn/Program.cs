@@ -1,5 +1,5 @@
-// Stand-in for the ZalsaTro cloud service that the MinoLix agent (007_MinoLixWebServer) talks to (not a rebuild of the
-// service): the four REST calls and the MinoLix SignalR hub of 002_ZalsaTroShared on https://localhost:5002 (IPv4 and
+// Stand-in for the ZalsaTro cloud service that the MinoLix agent (MinoLix.WebServer) talks to (not a rebuild of the
+// service): the four REST calls and the MinoLix SignalR hub of ZalsaTro.Shared on https://localhost:5002 (IPv4 and
 // IPv6), state in memory, plus control endpoints under /_standin/ that play the operator's part.
 // Usage: dotnet run --project stubs/ZalsaTro.StandIn [-- --PairCodeTtl 00:00:20]
 // HTTPS uses the ASP.NET Core development certificate of the user running it (`dotnet dev-certs https`), or the PEM

@@ -21,7 +21,7 @@ public class JsInteropExportsTests
 
 	private static string Root([CallerFilePath] string path = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(path)!, "../../.."));
 
-	private static string Part => Path.Combine(Root(), "006_TelvevanComponents");
+	private static string Part => Path.Combine(Root(), "Telvevan.Components");
 
 	[Fact]
 	public void EveryJsImportOfTheComponents_IsExportedByTheModuleItNames()
