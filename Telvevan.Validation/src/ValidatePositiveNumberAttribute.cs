@@ -36,6 +36,10 @@ public sealed class ValidatePositiveNumberAttribute : ValidationAttribute
         {
             result = decimalValue > 0;
         }
+        else if (value is short or ushort or byte or sbyte or uint or ulong)
+        {
+            result = Convert.ToDecimal(value) > 0;
+        }
 
         if (result == false)
         {

@@ -45,4 +45,12 @@ public class ValidationAttributeTests
 		Assert.Equal("The value '9' must be one of the values defined by the enum 'DayOfWeek'.", Error(defined, (DayOfWeek)9));
 		Assert.NotNull(Error(defined, new[] { DayOfWeek.Monday, (DayOfWeek)(-1) }));
 	}
+
+	[Fact]
+	public void PositiveNumber_JudgesShortByteAndUnsignedValues()
+	{
+		var positive = new ValidatePositiveNumberAttribute();
+		Assert.All(new object[] { (short)1, (ushort)1, (byte)1, (sbyte)1, 1u, ulong.MaxValue }, value => Assert.Null(Error(positive, value)));
+		Assert.All(new object[] { (short)-1, (ushort)0, (byte)0, (sbyte)-1, 0u, 0ul }, value => Assert.NotNull(Error(positive, value)));
+	}
 }
