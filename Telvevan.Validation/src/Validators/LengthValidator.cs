@@ -10,7 +10,7 @@ public class LengthValidator<TModel> : AbstractValidator<TModel>
         var rule = RuleFor(expression);
         IRuleBuilderOptions<TModel, string> lengthRule = default!;
 
-        if (min > 0 && max > 0 && max > min)
+        if (min > 0 && max > 0 && max >= min)
         {
             lengthRule = rule.Length(min, max);
         }

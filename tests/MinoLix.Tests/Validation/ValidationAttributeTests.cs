@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using Telvevan.Common.Models;
 using Telvevan.Validation;
+using Telvevan.Validation.Validators;
 
 namespace MinoLix.Tests.Validation;
 
@@ -52,5 +53,19 @@ public class ValidationAttributeTests
 		var positive = new ValidatePositiveNumberAttribute();
 		Assert.All(new object[] { (short)1, (ushort)1, (byte)1, (sbyte)1, 1u, ulong.MaxValue }, value => Assert.Null(Error(positive, value)));
 		Assert.All(new object[] { (short)-1, (ushort)0, (byte)0, (sbyte)-1, 0u, 0ul }, value => Assert.NotNull(Error(positive, value)));
+	}
+
+	private sealed class Named
+	{
+		public string? Name { get; init; }
+	}
+
+	[Fact]
+	public void LengthValidator_WithEqualMinAndMax_DemandsThatExactLength()
+	{
+		var exact = new LengthValidator<Named>(model => model.Name, 3, 3);
+		Assert.True(exact.Validate(new Named { Name = "abc" }).IsValid);
+		Assert.False(exact.Validate(new Named { Name = "ab" }).IsValid);
+		Assert.False(exact.Validate(new Named { Name = "abcd" }).IsValid);
 	}
 }
