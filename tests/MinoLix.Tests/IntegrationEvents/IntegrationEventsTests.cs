@@ -1,6 +1,7 @@
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json.Serialization;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Diagnostics.HealthChecks;
@@ -42,19 +43,21 @@ public class IntegrationEventsTests
 {
 	private const string Amqp = "amqp://guest:guest@127.0.0.1:5672";
 
-	private static async Task<IHost> StartParticipantAsync(IntegrationEventParticipantType participant)
+	private static async Task<IHost> StartParticipantAsync(IntegrationEventParticipantType participant, Action<IIntegrationEventsBuilder>? configure = null)
 	{
 		var builder = Host.CreateEmptyApplicationBuilder(new());
 		builder.Services.AddSingleton<HandledEvents>();
-		builder.Services
+		var events = builder.Services
 			.AddIntegrationEventsCore(builder.Configuration, o =>
 			{
 				o.ParticipantType = participant;
 				o.RegisterTypes(typeof(OrderPlaced).Assembly, IntegrationEventsTestJsonContext.Default);
-			})
+			});
+		events
 			.AddPublisher(Amqp)
 			.AddReceiver(Amqp)
 			.AddSubscription<OrderPlaced, OrderPlacedHandler>();
+		configure?.Invoke(events);
 		var host = builder.Build();
 		await host.StartAsync();
 		// Publishing needs the publisher's startup configuration; routing needs the receiver's bindings.
@@ -111,6 +114,21 @@ public class IntegrationEventsTests
 		await publisher.ConfirmIntegrationEventRepliesAsync([new() { IntegrationEventId = reply.IntegrationEventId, ParticipantType = reply.ParticipantType, DeliveryTags = [.. reply.DeliveryTags] }], CancellationToken.None);
 		Assert.False(publisher.IntegrationEventRepliesReceived.ContainsKey(sent.IntegrationEventId));
 		await Task.WhenAll(accounting.StopAsync(), analytics.StopAsync(), logging.StopAsync());
+	}
+
+	[Fact]
+	public async Task UnknownEventName_IsNacked_SoLaterEventsStillArrive()
+	{
+		// One pending message at a time, so a message left unacknowledged would hold back every later one.
+		using var registry = await StartParticipantAsync(IntegrationEventParticipantType.Registry, events => events.Options.ReceiverOptions.MaxPendingMessagesCount = 1);
+		await using (var connection = await new ConnectionFactory { Uri = new Uri(Amqp) }.CreateConnectionAsync())
+		await using (var channel = await connection.CreateChannelAsync())
+			await channel.BasicPublishAsync(string.Empty, IntegrationEventParticipantType.Registry.ToQueueName(), Encoding.UTF8.GetBytes("{}"));
+
+		var sent = new OrderPlaced { OrderNumber = "U-1" };
+		await registry.Services.GetRequiredService<IIntegrationEventPublisher>().PublishAsync(sent, IntegrationEventParticipantType.Registry, CancellationToken.None);
+		await WaitUntilAsync(() => Handled(registry, sent));
+		await registry.StopAsync();
 	}
 
 	[Fact]

@@ -152,11 +152,12 @@ internal sealed partial class RabbitMQIntegrationEventsReceiver : BackgroundServ
         {
             Log.ProcessingMessage(_logger, eventName);
 
-            // An unknown event name returns without ack or nack, so the message stays
-            // unacknowledged.
+            // An unknown event name is nacked without requeue, so the message does not stay
+            // unacknowledged and hold a prefetch slot.
             if (!_eventBusSubscriptionInfo.EventTypes.TryGetValue(eventName, out var eventType))
             {
                 Log.ResolveEventTypeError(_logger, eventName);
+                await _channel!.BasicNackAsync(eventArgs.DeliveryTag, false, false, cancellationToken);
                 return;
             }
 
