@@ -1,6 +1,7 @@
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Text.Json.Serialization;
 using Microsoft.Extensions.DependencyInjection;
@@ -34,6 +35,23 @@ public class OrderPlacedHandler(HandledEvents handled) : IIntegrationEventHandle
 		handled.Enqueue(integrationEvent);
 		return ValueTask.CompletedTask;
 	}
+}
+
+// Forwards every call to the wrapped object, except those the override answers with a result.
+public class Forwarder : DispatchProxy
+{
+	private object _target = null!;
+	private Func<MethodInfo, object?[]?, object?> _override = null!;
+
+	public static T Wrap<T>(T target, Func<MethodInfo, object?[]?, object?> @override) where T : class
+	{
+		var proxy = Create<T, Forwarder>();
+		((Forwarder)(object)proxy)._target = target;
+		((Forwarder)(object)proxy)._override = @override;
+		return proxy;
+	}
+
+	protected override object? Invoke(MethodInfo? method, object?[]? args) => _override(method!, args) ?? method!.Invoke(_target, args);
 }
 
 // Runs against the RabbitMQ server on 127.0.0.1:5672 (guest/guest). Each host is one participant
@@ -129,6 +147,45 @@ public class IntegrationEventsTests
 		await registry.Services.GetRequiredService<IIntegrationEventPublisher>().PublishAsync(sent, IntegrationEventParticipantType.Registry, CancellationToken.None);
 		await WaitUntilAsync(() => Handled(registry, sent));
 		await registry.StopAsync();
+	}
+
+	// Gives the receiver a channel on which every publish fails, so no reply can be sent.
+	private sealed class FailingRepliesConnectionFactory : IRabbitMQConnectionFactory, IDisposable
+	{
+		private IConnection? _connection;
+
+		public ValueTask<IConnection> CreateAsync(CancellationToken cancellationToken) => CreateAsync(false, cancellationToken);
+
+		public async ValueTask<IConnection> CreateAsync(bool requireNew, CancellationToken cancellationToken)
+		{
+			var connection = _connection = await new ConnectionFactory { Uri = new Uri(Amqp) }.CreateConnectionAsync(cancellationToken);
+			return Forwarder.Wrap(connection, (method, args) => method.Name == nameof(IConnection.CreateChannelAsync) ? FailingChannelAsync(connection, args!) : null);
+		}
+
+		private static async Task<IChannel> FailingChannelAsync(IConnection connection, object?[] args)
+			=> Forwarder.Wrap(await connection.CreateChannelAsync((CreateChannelOptions?)args[0], (CancellationToken)args[1]!),
+				(method, _) => method.Name == nameof(IChannel.BasicPublishAsync) ? ValueTask.FromException(new IOException("Reply refused")) : null);
+
+		public void Dispose() => _connection?.Dispose();
+	}
+
+	[Fact]
+	public async Task FailedReply_AfterTheAck_LeavesTheReceiverConsuming()
+	{
+		using var reservation = await StartParticipantAsync(IntegrationEventParticipantType.Reservation,
+			events => events.Services.AddKeyedSingleton<IRabbitMQConnectionFactory, FailingRepliesConnectionFactory>("receiver"));
+		var publisher = reservation.Services.GetRequiredService<IIntegrationEventPublisher>();
+
+		var first = new OrderPlaced { OrderNumber = "R-1" };
+		await publisher.PublishAsync(first, IntegrationEventParticipantType.Reservation, CancellationToken.None);
+		await WaitUntilAsync(() => Handled(reservation, first));
+		// Leaves the broker time to close the channel, had the failed reply nacked the acked message.
+		await Task.Delay(500);
+
+		var second = new OrderPlaced { OrderNumber = "R-2" };
+		await publisher.PublishAsync(second, IntegrationEventParticipantType.Reservation, CancellationToken.None);
+		await WaitUntilAsync(() => Handled(reservation, second));
+		await reservation.StopAsync();
 	}
 
 	[Fact]

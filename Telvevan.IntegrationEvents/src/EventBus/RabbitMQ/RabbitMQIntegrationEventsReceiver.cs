@@ -148,6 +148,8 @@ internal sealed partial class RabbitMQIntegrationEventsReceiver : BackgroundServ
             eventName = eventName[..separatorIndex];
         }
 
+        var acked = false;
+
         try
         {
             Log.ProcessingMessage(_logger, eventName);
@@ -188,6 +190,7 @@ internal sealed partial class RabbitMQIntegrationEventsReceiver : BackgroundServ
             // Ack comes only after every handler finished; a handler exception skips it and falls
             // to the nack below.
             await _channel!.BasicAckAsync(eventArgs.DeliveryTag, false, cancellationToken);
+            acked = true;
 
             // A reply is sent only after the ack, and carries an empty body with the request's
             // correlation id and this participant's type header.
@@ -216,8 +219,13 @@ internal sealed partial class RabbitMQIntegrationEventsReceiver : BackgroundServ
         {
             Log.ProcessMessageError(_logger, ex, message);
 
-            // Requeue is false, so a failed message is not redelivered to this queue.
-            await _channel!.BasicNackAsync(eventArgs.DeliveryTag, false, false, cancellationToken);
+            // Requeue is false, so a failed message is not redelivered to this queue. A message
+            // already acked (only its reply failed) is not nacked, as the broker would close the
+            // channel for the unknown delivery tag.
+            if (!acked)
+            {
+                await _channel!.BasicNackAsync(eventArgs.DeliveryTag, false, false, cancellationToken);
+            }
         }
     }
 
