@@ -18,6 +18,11 @@ public class ValidateValidRangeAttribute<T> : ValidationAttribute
 
     protected override ValidationResult? IsValid(object? value, ValidationContext validationContext)
     {
+        if (value is null)
+        {
+            return ValidationResult.Success;
+        }
+
         bool? isValid = default;
 
         if (value is IRange<T> range)

@@ -25,12 +25,13 @@ public class ValidationAttributeTests
 		Assert.Equal("Range is not valid", Error(both, new DateRange { Start = Day }));
 		Assert.NotNull(Error(plain, "2025-03-01"));
 
-		// The generic form takes any IRange<T>, and null is not a range.
+		// The generic form takes any IRange<T>, and an optional range left null passes as with the plain form.
 		var generic = new ValidateValidRangeAttribute<DateOnly> { RequireBothValues = true };
 		Assert.Null(Error(generic, new DateRange { Start = Day, End = Day.AddDays(1) }));
 		Assert.Equal("Range is not valid", Error(generic, new DateRange { End = Day }));
 		Assert.Equal("Range is not valid", Error(generic, new DateRange { Start = Day.AddDays(1), End = Day }));
-		Assert.Equal("The type to validate isn't a range", Error(generic, null));
+		Assert.Null(Error(generic, null));
+		Assert.Equal("The type to validate isn't a range", Error(generic, "2025-03-01"));
 	}
 
 	[Fact]
