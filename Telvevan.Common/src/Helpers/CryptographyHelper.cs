@@ -98,9 +98,10 @@ public static class CryptographyHelper
         }
 
         currentKeyField = GetKeyFromPemFields(pemBytes, pemFields);
-        if (currentKeyField != null)
+        if (currentKeyField != null && !keys.TryAdd(currentKeyField.Value.keyKind, currentKeyField.Value.keyBytes))
         {
-            keys.Add(currentKeyField.Value.keyKind, currentKeyField.Value.keyBytes);
+            error = "Pem content must have a certificate and a private key, not two blocks of the same kind.";
+            return false;
         }
 
         // Labels other than the three known ones make GetKeyFromPemFields return null, so such a
@@ -111,8 +112,8 @@ public static class CryptographyHelper
             return false;
         }
 
-        // A duplicate key kind in the second block makes Dictionary.Add throw, so only distinct
-        // kinds reach this point.
+        // A duplicate key kind in the second block returns above, so only distinct kinds reach
+        // this point.
         if (keys.Count == 1)
         {
             error = "Pem content doesn't contain private key.";

@@ -1,6 +1,9 @@
 using System.Security.Claims;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Microsoft.Extensions.DependencyInjection;
+using Telvevan.Common.Helpers;
 using Telvevan.Common.Web.Jwt;
 
 namespace MinoLix.Tests.Common;
@@ -48,5 +51,21 @@ public class JwtTokenServiceTests
 
 		Assert.True(_jwt.TryValidateToken(token, SECRET, "", [], out var claims));
 		Assert.Equal("role", Assert.Single(claims).Type);
+	}
+
+	private static string SelfSignedPem(RSA key) =>
+		new CertificateRequest("CN=minolix", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+			.CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1)).ExportCertificatePem() + "\n";
+
+	[Fact]
+	public void PemWithKey_ReturnsAnErrorForACertificateFollowedByAnother()
+	{
+		using var rsa = RSA.Create(2048);
+		var pem = SelfSignedPem(rsa);
+		Assert.True(CryptographyHelper.TryParseCertificateFromPemWithKey(pem + rsa.ExportPkcs8PrivateKeyPem(), out var certificate, out _));
+		Assert.True(certificate.HasPrivateKey);
+
+		Assert.False(CryptographyHelper.TryParseCertificateFromPemWithKey(pem + pem, out _, out var error));
+		Assert.NotNull(error);
 	}
 }
