@@ -120,21 +120,29 @@ public static class CryptographyHelper
             return false;
         }
 
-        using RSA rsa = RSA.Create();
-        // At this point the dictionary holds the public key and exactly one private key kind.
-        var firstKeyPair = keys.FirstOrDefault(key => key.Key != CertificateKeyKinds.PublicKey);
-        if (firstKeyPair.Key == CertificateKeyKinds.Pkcs8)
+        try
         {
-            rsa.ImportPkcs8PrivateKey(firstKeyPair.Value.AsSpan(), out _);
+            using RSA rsa = RSA.Create();
+            // At this point the dictionary holds the public key and exactly one private key kind.
+            var firstKeyPair = keys.FirstOrDefault(key => key.Key != CertificateKeyKinds.PublicKey);
+            if (firstKeyPair.Key == CertificateKeyKinds.Pkcs8)
+            {
+                rsa.ImportPkcs8PrivateKey(firstKeyPair.Value.AsSpan(), out _);
+            }
+            else if (firstKeyPair.Key == CertificateKeyKinds.RsaPrivateKey)
+            {
+                rsa.ImportRSAPrivateKey(firstKeyPair.Value.AsSpan(), out _);
+            }
+
+            certificate = X509CertificateLoader.LoadCertificate(publicKey).CopyWithPrivateKey(rsa);
+
+            return true;
         }
-        else if (firstKeyPair.Key == CertificateKeyKinds.RsaPrivateKey)
+        catch (Exception e)
         {
-            rsa.ImportRSAPrivateKey(firstKeyPair.Value.AsSpan(), out _);
+            error = e.Message;
+            return false;
         }
-
-        certificate = X509CertificateLoader.LoadCertificate(publicKey).CopyWithPrivateKey(rsa);
-
-        return true;
     }
 
     public static bool TryParseCertificateFromPfx(string base64PfxContent, string password, [NotNullWhen(true)] out X509Certificate2? certificate, [NotNullWhen(false)] out string? error)

@@ -68,4 +68,19 @@ public class JwtTokenServiceTests
 		Assert.False(CryptographyHelper.TryParseCertificateFromPemWithKey(pem + pem, out _, out var error));
 		Assert.NotNull(error);
 	}
+
+	[Fact]
+	public void PemWithKey_ReturnsAnErrorForANonRsaOrNotMatchingKey()
+	{
+		using var rsa = RSA.Create(2048);
+		using var other = RSA.Create(2048);
+		using var ec = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+		var pem = SelfSignedPem(rsa);
+
+		foreach (var key in new[] { ec.ExportPkcs8PrivateKeyPem(), other.ExportPkcs8PrivateKeyPem(), other.ExportRSAPrivateKeyPem() })
+		{
+			Assert.False(CryptographyHelper.TryParseCertificateFromPemWithKey(pem + key, out _, out var error));
+			Assert.NotNull(error);
+		}
+	}
 }
