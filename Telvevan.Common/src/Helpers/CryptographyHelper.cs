@@ -303,10 +303,14 @@ public static class CryptographyHelper
             {
                 if (bytes.Length == 0) return string.Empty;
 
-                // Reads the bytes as unsigned big-endian, so leading zero bytes are lost. Example:
-                // [0x00, 0x01] encodes like [0x01], and a round trip returns one byte.
-                BigInteger number = new BigInteger(bytes, true, true);
-                return EncodeNumber(number);
+                // Reads the bytes as unsigned big-endian, which drops leading zero bytes, so each one
+                // is written as a leading first alphabet char. Example: [0x00, 0x01] encodes as "AB"
+                // in Base32, and [0x01] as "B".
+                var zeroCount = bytes.IndexOfAnyExcept((byte)0);
+                if (zeroCount == -1) return new string(_alphabet[0], bytes.Length);
+
+                BigInteger number = new BigInteger(bytes[zeroCount..], true, true);
+                return new string(_alphabet[0], zeroCount) + EncodeNumber(number);
             }
 
             private string EncodeNumber(BigInteger number)
@@ -445,9 +449,12 @@ public static class CryptographyHelper
                     result = (result * radix) + character;
                 }
 
-                // Big-endian unsigned, so this mirrors Encode. An all-zero-digit string decodes to
-                // a single zero byte.
-                return result.ToByteArray(true, true);
+                // Big-endian unsigned, so this mirrors Encode: each leading first alphabet char
+                // decodes to a leading zero byte.
+                var zeroCount = characters.IndexOfAnyExcept(alphabet[0]);
+                if (zeroCount == -1) return new byte[characters.Length];
+
+                return [.. new byte[zeroCount], .. result.ToByteArray(true, true)];
             }
         }
     }

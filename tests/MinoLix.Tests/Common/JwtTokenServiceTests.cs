@@ -83,4 +83,16 @@ public class JwtTokenServiceTests
 			Assert.NotNull(error);
 		}
 	}
+
+	[Fact]
+	public void AlphabetEncoding_KeepsLeadingZeroBytes()
+	{
+		byte[] data = [0, 0, 1, 2];
+		foreach (var encoder in new CryptographyHelper.Encoding.AlphabetEncoder[] { CryptographyHelper.Encoding.Base32.Default, CryptographyHelper.Encoding.Base62.Default })
+		{
+			Assert.Equal(data, encoder.DecodeToArray(encoder.EncodeToString(data)));
+			Assert.Equal(new byte[2], encoder.DecodeToArray(encoder.EncodeToString(new byte[2])));
+		}
+		Assert.Equal("AAIC", CryptographyHelper.Encoding.Base32.Default.EncodeToString(data));
+	}
 }
