@@ -86,6 +86,16 @@ public class XmlSerializationTests
 	}
 
 	[Fact]
+	public void XmlRpcResponse_ReadsUntypedValuesAsStrings()
+	{
+		const string ok = "<methodResponse><params><param><value><struct><member><name>name</name><value>plain</value></member></struct></value></param></params></methodResponse>";
+		Assert.Equal("plain", XmlRpcSerializer.DeserializeResponse<Receipt>(Utf8(ok)).Value.Name);
+
+		const string fault = "<methodResponse><fault><value>Too many parameters.</value></fault></methodResponse>";
+		Assert.Equal("Too many parameters.", XmlRpcSerializer.DeserializeResponse(Utf8(fault)).FaultString);
+	}
+
+	[Fact]
 	public void XmlSerializer_WritesEmptyInsteadOfNilAndReadsYesNo()
 	{
 		var serializer = new XmlSerializer(typeof(Document));

@@ -667,8 +667,8 @@ public static class XmlRpcSerializer
     #pragma warning disable IDE0028
     /// <summary>
     /// The reader may be positioned on a value element or before one. The result is a string, int,
-    /// long, bool, double, DateTime, byte[], List&lt;object&gt; or case-insensitive Dictionary, or
-    /// null when no typed content is found.
+    /// long, bool, double, DateTime, byte[], List&lt;object&gt; or case-insensitive Dictionary, the
+    /// text of a value with no type element (a string in XML-RPC), or null when no content is found.
     /// </summary>
     private static object ReadValue(XmlReader reader)
     {
@@ -694,6 +694,7 @@ public static class XmlRpcSerializer
 
         // note: we capture the depth so that we know which terminator elements to expect
         var entryDepth = reader.Depth;
+        string? text = null;
 
         while (reader.Read())
         {
@@ -701,6 +702,9 @@ public static class XmlRpcSerializer
             {
                 if (reader.NodeType == XmlNodeType.EndElement && reader.Depth <= entryDepth)
                     break;
+
+                if (reader.NodeType is XmlNodeType.Text or XmlNodeType.CDATA)
+                    text += reader.Value;
 
                 continue;
             }
@@ -789,7 +793,7 @@ public static class XmlRpcSerializer
             }
         }
 
-        return null;
+        return text;
     }
     #pragma warning restore IDE0028
 
