@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -50,6 +51,27 @@ public class XmlSerializationTests
 		var members = values[4].Elements("member").ToDictionary(m => m.Element("name")!.Value, m => m.Element("value")!.Elements().Single());
 		Assert.Equal("i8:2", $"{members["qty"].Name}:{members["qty"].Value}");
 		Assert.Equal("x", members["tags"].Element("data")!.Element("value")!.Element("string")!.Value);
+	}
+
+	[Fact]
+	public void XmlRpcRequest_WritesNegativeIntegersWithAnAsciiMinus()
+	{
+		var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		culture.NumberFormat.NegativeSign = "\u2212";
+		var previous = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = culture;
+		using var stream = new MemoryStream();
+		try
+		{
+			XmlRpcSerializer.SerializeRequest(new XmlRpcRequest("m").AddNumber(-5).AddNumber(-6L), stream);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = previous;
+		}
+
+		var values = XDocument.Parse(Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF')).Root!.Descendants("value").Select(v => v.Value);
+		Assert.Equal(["-5", "-6"], values);
 	}
 
 	[Fact]

@@ -469,15 +469,15 @@ public static class XmlRpcSerializer
             // int maps to "i4" (a.k.a. "int")
             case int intValue:
             {
-                // int and long use the current culture's ToString, unlike double, which forces the
-                // invariant culture.
-                output.WriteElementString("i4", intValue.ToString());
+                // int and long use the invariant culture, like double, so a negative number keeps the
+                // ASCII minus sign whatever the current culture.
+                output.WriteElementString("i4", intValue.ToString(CultureInfo.InvariantCulture));
                 break;
             }
 
             case long longValue:
             {
-                output.WriteElementString("i8", longValue.ToString());
+                output.WriteElementString("i8", longValue.ToString(CultureInfo.InvariantCulture));
                 break;
             }
 
