@@ -27,7 +27,6 @@ public sealed class MultipartDataParser : IDisposable
     private byte[] _endBoundaryBytes;
     private bool _isReadEndBoundary;
 
-    private readonly byte[] _newLineBytes;
     private readonly MultipartDataParserOptions _options;
     private readonly Encoding _encoding;
     private readonly Reader _reader;
@@ -101,9 +100,6 @@ public sealed class MultipartDataParser : IDisposable
 
         if (!enableSeek) stream.Seek(0, SeekOrigin.Begin);
 
-        // Section bodies get these bytes back between lines, so the result uses the platform
-        // newline rather than the CRLF that was in the stream.
-        _newLineBytes = _encoding.GetBytes(Environment.NewLine);
         _reader = new Reader(stream, _encoding, options.BufferSize);
     }
 
@@ -387,6 +383,7 @@ public sealed class MultipartDataParser : IDisposable
     private bool TryParseSectionBody([NotNullWhen(true)] out MemoryStream dataStream)
     {
         dataStream = new MemoryStream();
+        byte[]? newLineBytes = null;
 
         while (true)
         {
@@ -417,13 +414,15 @@ public sealed class MultipartDataParser : IDisposable
                 break;
             }
 
-            // Newlines go only between lines, so the body never ends with a trailing newline.
-            if (dataStream.Length > 0 && !_options.InlineContent)
+            // A line's own line break goes back only when another body line follows, since the
+            // line break before a boundary belongs to the boundary.
+            if (newLineBytes != null && !_options.InlineContent)
             {
-                dataStream.Write(_newLineBytes);
+                dataStream.Write(newLineBytes);
             }
 
             dataStream.Write(bytesSpan);
+            newLineBytes = _reader.LastNewLineBytes;
         }
 
         dataStream.Seek(0, SeekOrigin.Begin);
@@ -519,6 +518,7 @@ public sealed class MultipartDataParser : IDisposable
 
         private readonly byte[] _newLineRBytes;
         private readonly byte[] _newLineNBytes;
+        private readonly byte[] _newLineRNBytes;
 
         private readonly int _bufferSize;
         private readonly Encoding _encoding;
@@ -528,6 +528,7 @@ public sealed class MultipartDataParser : IDisposable
         {
             _newLineRBytes = encoding.GetBytes(['\r']);
             _newLineNBytes = encoding.GetBytes(['\n']);
+            _newLineRNBytes = encoding.GetBytes(['\r', '\n']);
 
             _bufferSize = bufferSize;
             _encoding = encoding;
@@ -537,6 +538,12 @@ public sealed class MultipartDataParser : IDisposable
         public bool EndOfStream => _bufferLength == 0;
 
         public long Position => _binaryReader.BaseStream.Position;
+
+        /// <summary>
+        /// The CR, LF or CRLF bytes that the last ReadLineBytes consumed, empty when its line ended
+        /// the stream.
+        /// </summary>
+        public byte[] LastNewLineBytes { get; private set; } = [];
 
         public void Dispose()
         {
@@ -561,6 +568,7 @@ public sealed class MultipartDataParser : IDisposable
 
             byte[] stack = null;
             int stackLength = 0;
+            LastNewLineBytes = [];
 
             while (true)
             {
@@ -576,10 +584,12 @@ public sealed class MultipartDataParser : IDisposable
                     int resultLength = isNewLineR ? newLineRIdx : newLineNIdx;
 
                     _bufferPosition += resultLength + (isNewLineR ? _newLineRBytes.Length : _newLineNBytes.Length);
+                    LastNewLineBytes = isNewLineR ? _newLineRBytes : _newLineNBytes;
 
                     if (isNewLineR && newLineNIdx == newLineRIdx + _newLineRBytes.Length)
                     {
                         _bufferPosition += _newLineNBytes.Length; // \r\n signature
+                        LastNewLineBytes = _newLineRNBytes;
                     }
 
                     byte[] result;
@@ -612,6 +622,7 @@ public sealed class MultipartDataParser : IDisposable
                             {
                                 // There is an \r\n signature
                                 _bufferPosition += _newLineNBytes.Length; // Skipping \n because we have read it
+                                LastNewLineBytes = _newLineRNBytes;
                             }
                         }
                     }

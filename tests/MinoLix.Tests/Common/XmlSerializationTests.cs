@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using Telvevan.Common.Serialization;
 using Telvevan.Common.Serialization.Xml;
 using Telvevan.Common.Serialization.XmlRpc;
 
@@ -129,5 +130,20 @@ public class XmlSerializationTests
 
 		var read = (Document)serializer.Deserialize(new StringReader("<Document><Number>12</Number><Missing></Missing><Paid>y</Paid></Document>"))!;
 		Assert.Equal((12, false, 0, true), ((int)read.Number, read.Missing.HasValue, (int)read.Missing, (bool)read.Paid));
+	}
+
+	[Fact]
+	public void MultipartDataParser_KeepsTheLineBreakBytesOfAFile()
+	{
+		byte[] file = [13, 10, 97, 13, 98, 10, 99, 13, 10, 0, 10];
+		byte[] body = [.. Encoding.ASCII.GetBytes("--b\r\nContent-Disposition: form-data; name=\"f\"; filename=\"f.bin\"\r\n\r\n"),
+			.. file, .. Encoding.ASCII.GetBytes("\r\n--b--\r\n")];
+		// A one-byte buffer also splits each CRLF across two reads.
+		foreach (var bufferSize in new[] { 1024, 1 })
+		{
+			using var result = MultipartDataParser.Parse(new MemoryStream(body), new MultipartDataParserOptions { BufferSize = bufferSize });
+			var section = Assert.Single(result.Sections);
+			Assert.Equal(file, ((MemoryStream)section.Data).ToArray());
+		}
 	}
 }
