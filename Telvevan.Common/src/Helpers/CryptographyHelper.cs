@@ -98,9 +98,10 @@ public static class CryptographyHelper
         }
 
         currentKeyField = GetKeyFromPemFields(pemBytes, pemFields);
-        if (currentKeyField != null)
+        if (currentKeyField != null && !keys.TryAdd(currentKeyField.Value.keyKind, currentKeyField.Value.keyBytes))
         {
-            keys.Add(currentKeyField.Value.keyKind, currentKeyField.Value.keyBytes);
+            error = "Pem content must have a certificate and a private key, not two blocks of the same kind.";
+            return false;
         }
 
         // Labels other than the three known ones make GetKeyFromPemFields return null, so such a
@@ -111,29 +112,37 @@ public static class CryptographyHelper
             return false;
         }
 
-        // A duplicate key kind in the second block makes Dictionary.Add throw, so only distinct
-        // kinds reach this point.
+        // A duplicate key kind in the second block returns above, so only distinct kinds reach
+        // this point.
         if (keys.Count == 1)
         {
             error = "Pem content doesn't contain private key.";
             return false;
         }
 
-        using RSA rsa = RSA.Create();
-        // At this point the dictionary holds the public key and exactly one private key kind.
-        var firstKeyPair = keys.FirstOrDefault(key => key.Key != CertificateKeyKinds.PublicKey);
-        if (firstKeyPair.Key == CertificateKeyKinds.Pkcs8)
+        try
         {
-            rsa.ImportPkcs8PrivateKey(firstKeyPair.Value.AsSpan(), out _);
+            using RSA rsa = RSA.Create();
+            // At this point the dictionary holds the public key and exactly one private key kind.
+            var firstKeyPair = keys.FirstOrDefault(key => key.Key != CertificateKeyKinds.PublicKey);
+            if (firstKeyPair.Key == CertificateKeyKinds.Pkcs8)
+            {
+                rsa.ImportPkcs8PrivateKey(firstKeyPair.Value.AsSpan(), out _);
+            }
+            else if (firstKeyPair.Key == CertificateKeyKinds.RsaPrivateKey)
+            {
+                rsa.ImportRSAPrivateKey(firstKeyPair.Value.AsSpan(), out _);
+            }
+
+            certificate = X509CertificateLoader.LoadCertificate(publicKey).CopyWithPrivateKey(rsa);
+
+            return true;
         }
-        else if (firstKeyPair.Key == CertificateKeyKinds.RsaPrivateKey)
+        catch (Exception e)
         {
-            rsa.ImportRSAPrivateKey(firstKeyPair.Value.AsSpan(), out _);
+            error = e.Message;
+            return false;
         }
-
-        certificate = X509CertificateLoader.LoadCertificate(publicKey).CopyWithPrivateKey(rsa);
-
-        return true;
     }
 
     public static bool TryParseCertificateFromPfx(string base64PfxContent, string password, [NotNullWhen(true)] out X509Certificate2? certificate, [NotNullWhen(false)] out string? error)
@@ -294,10 +303,14 @@ public static class CryptographyHelper
             {
                 if (bytes.Length == 0) return string.Empty;
 
-                // Reads the bytes as unsigned big-endian, so leading zero bytes are lost. Example:
-                // [0x00, 0x01] encodes like [0x01], and a round trip returns one byte.
-                BigInteger number = new BigInteger(bytes, true, true);
-                return EncodeNumber(number);
+                // Reads the bytes as unsigned big-endian, which drops leading zero bytes, so each one
+                // is written as a leading first alphabet char. Example: [0x00, 0x01] encodes as "AB"
+                // in Base32, and [0x01] as "B".
+                var zeroCount = bytes.IndexOfAnyExcept((byte)0);
+                if (zeroCount == -1) return new string(_alphabet[0], bytes.Length);
+
+                BigInteger number = new BigInteger(bytes[zeroCount..], true, true);
+                return new string(_alphabet[0], zeroCount) + EncodeNumber(number);
             }
 
             private string EncodeNumber(BigInteger number)
@@ -436,9 +449,12 @@ public static class CryptographyHelper
                     result = (result * radix) + character;
                 }
 
-                // Big-endian unsigned, so this mirrors Encode. An all-zero-digit string decodes to
-                // a single zero byte.
-                return result.ToByteArray(true, true);
+                // Big-endian unsigned, so this mirrors Encode: each leading first alphabet char
+                // decodes to a leading zero byte.
+                var zeroCount = characters.IndexOfAnyExcept(alphabet[0]);
+                if (zeroCount == -1) return new byte[characters.Length];
+
+                return [.. new byte[zeroCount], .. result.ToByteArray(true, true)];
             }
         }
     }

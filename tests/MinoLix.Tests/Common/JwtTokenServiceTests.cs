@@ -1,6 +1,9 @@
 using System.Security.Claims;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Microsoft.Extensions.DependencyInjection;
+using Telvevan.Common.Helpers;
 using Telvevan.Common.Web.Jwt;
 
 namespace MinoLix.Tests.Common;
@@ -48,5 +51,48 @@ public class JwtTokenServiceTests
 
 		Assert.True(_jwt.TryValidateToken(token, SECRET, "", [], out var claims));
 		Assert.Equal("role", Assert.Single(claims).Type);
+	}
+
+	private static string SelfSignedPem(RSA key) =>
+		new CertificateRequest("CN=minolix", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+			.CreateSelfSigned(DateTimeOffset.UtcNow, DateTimeOffset.UtcNow.AddDays(1)).ExportCertificatePem() + "\n";
+
+	[Fact]
+	public void PemWithKey_ReturnsAnErrorForACertificateFollowedByAnother()
+	{
+		using var rsa = RSA.Create(2048);
+		var pem = SelfSignedPem(rsa);
+		Assert.True(CryptographyHelper.TryParseCertificateFromPemWithKey(pem + rsa.ExportPkcs8PrivateKeyPem(), out var certificate, out _));
+		Assert.True(certificate.HasPrivateKey);
+
+		Assert.False(CryptographyHelper.TryParseCertificateFromPemWithKey(pem + pem, out _, out var error));
+		Assert.NotNull(error);
+	}
+
+	[Fact]
+	public void PemWithKey_ReturnsAnErrorForANonRsaOrNotMatchingKey()
+	{
+		using var rsa = RSA.Create(2048);
+		using var other = RSA.Create(2048);
+		using var ec = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+		var pem = SelfSignedPem(rsa);
+
+		foreach (var key in new[] { ec.ExportPkcs8PrivateKeyPem(), other.ExportPkcs8PrivateKeyPem(), other.ExportRSAPrivateKeyPem() })
+		{
+			Assert.False(CryptographyHelper.TryParseCertificateFromPemWithKey(pem + key, out _, out var error));
+			Assert.NotNull(error);
+		}
+	}
+
+	[Fact]
+	public void AlphabetEncoding_KeepsLeadingZeroBytes()
+	{
+		byte[] data = [0, 0, 1, 2];
+		foreach (var encoder in new CryptographyHelper.Encoding.AlphabetEncoder[] { CryptographyHelper.Encoding.Base32.Default, CryptographyHelper.Encoding.Base62.Default })
+		{
+			Assert.Equal(data, encoder.DecodeToArray(encoder.EncodeToString(data)));
+			Assert.Equal(new byte[2], encoder.DecodeToArray(encoder.EncodeToString(new byte[2])));
+		}
+		Assert.Equal("AAIC", CryptographyHelper.Encoding.Base32.Default.EncodeToString(data));
 	}
 }

@@ -1,6 +1,8 @@
+using System.Globalization;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using Telvevan.Common.Serialization;
 using Telvevan.Common.Serialization.Xml;
 using Telvevan.Common.Serialization.XmlRpc;
 
@@ -53,6 +55,27 @@ public class XmlSerializationTests
 	}
 
 	[Fact]
+	public void XmlRpcRequest_WritesNegativeIntegersWithAnAsciiMinus()
+	{
+		var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		culture.NumberFormat.NegativeSign = "\u2212";
+		var previous = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = culture;
+		using var stream = new MemoryStream();
+		try
+		{
+			XmlRpcSerializer.SerializeRequest(new XmlRpcRequest("m").AddNumber(-5).AddNumber(-6L), stream);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = previous;
+		}
+
+		var values = XDocument.Parse(Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF')).Root!.Descendants("value").Select(v => v.Value);
+		Assert.Equal(["-5", "-6"], values);
+	}
+
+	[Fact]
 	public void XmlRpcResponse_BindsStructWithConversionsAndReadsFaults()
 	{
 		const string ok = """
@@ -86,6 +109,16 @@ public class XmlSerializationTests
 	}
 
 	[Fact]
+	public void XmlRpcResponse_ReadsUntypedValuesAsStrings()
+	{
+		const string ok = "<methodResponse><params><param><value><struct><member><name>name</name><value>plain</value></member></struct></value></param></params></methodResponse>";
+		Assert.Equal("plain", XmlRpcSerializer.DeserializeResponse<Receipt>(Utf8(ok)).Value.Name);
+
+		const string fault = "<methodResponse><fault><value>Too many parameters.</value></fault></methodResponse>";
+		Assert.Equal("Too many parameters.", XmlRpcSerializer.DeserializeResponse(Utf8(fault)).FaultString);
+	}
+
+	[Fact]
 	public void XmlSerializer_WritesEmptyInsteadOfNilAndReadsYesNo()
 	{
 		var serializer = new XmlSerializer(typeof(Document));
@@ -97,5 +130,20 @@ public class XmlSerializationTests
 
 		var read = (Document)serializer.Deserialize(new StringReader("<Document><Number>12</Number><Missing></Missing><Paid>y</Paid></Document>"))!;
 		Assert.Equal((12, false, 0, true), ((int)read.Number, read.Missing.HasValue, (int)read.Missing, (bool)read.Paid));
+	}
+
+	[Fact]
+	public void MultipartDataParser_KeepsTheLineBreakBytesOfAFile()
+	{
+		byte[] file = [13, 10, 97, 13, 98, 10, 99, 13, 10, 0, 10];
+		byte[] body = [.. Encoding.ASCII.GetBytes("--b\r\nContent-Disposition: form-data; name=\"f\"; filename=\"f.bin\"\r\n\r\n"),
+			.. file, .. Encoding.ASCII.GetBytes("\r\n--b--\r\n")];
+		// A one-byte buffer also splits each CRLF across two reads.
+		foreach (var bufferSize in new[] { 1024, 1 })
+		{
+			using var result = MultipartDataParser.Parse(new MemoryStream(body), new MultipartDataParserOptions { BufferSize = bufferSize });
+			var section = Assert.Single(result.Sections);
+			Assert.Equal(file, ((MemoryStream)section.Data).ToArray());
+		}
 	}
 }
