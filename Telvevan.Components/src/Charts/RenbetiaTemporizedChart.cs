@@ -1124,18 +1124,19 @@ namespace Telvevan.Components.Charts
                                     // (ElementAtOrDefault(pointIndex)), not by date. It matches
                                     // the x slot only when each series has a point at every date.
                                     stakedOffset = chartSeries.Take(seriesIndex)
-                                        .Where(series => series.ForecastPoints != null)
+                                        .Where(series => series.ForecastPoints != null && !series.IsHidden)
                                         .Sum(series => series.ForecastPoints.ElementAtOrDefault(pointIndex)?.Value ?? 0);
                                 }
                                 else if (renderSeries.Type == RenderSeriesType.Compare)
                                 {
                                     stakedOffset = chartSeries.Take(seriesIndex)
-                                        .Where(series => series.ComparePoints != null)
+                                        .Where(series => series.ComparePoints != null && !series.IsHidden)
                                         .Sum(series => series.ComparePoints.ElementAtOrDefault(pointIndex)?.Value ?? 0);
                                 }
                                 else
                                 {
                                     stakedOffset = chartSeries.Take(seriesIndex)
+                                        .Where(series => !series.IsHidden)
                                         .Sum(series => series.Points.ElementAtOrDefault(pointIndex)?.Value ?? 0);
                                 }
                             }

@@ -9,6 +9,7 @@ using Telvevan.Components.Badges;
 using Telvevan.Components.BottomAppBar;
 using Telvevan.Components.Buttons;
 using Telvevan.Components.Cards;
+using Telvevan.Components.Charts;
 using Telvevan.Components.Datatable;
 using Telvevan.Components.DependencyInjection;
 using Telvevan.Components.Dialogs;
@@ -296,6 +297,28 @@ public class ComponentRenderingTests : BunitContext
 		await cut.InvokeAsync(() => Services.GetRequiredService<Microsoft.AspNetCore.Components.NavigationManager>().NavigateTo("orders"));
 		Assert.False(cut.Instance.IsVisible);
 		cut.WaitForAssertion(() => Assert.Equal(2, changes));
+	}
+
+	[Fact]
+	public void TemporizedChart_StacksAVisibleLineOnlyOnVisibleSeries()
+	{
+		HexeChartTemporizedPoint[] Points(params decimal[] values) =>
+			[.. values.Select((value, index) => new HexeChartTemporizedPoint { Date = new DateTime(2024, 1, 1).AddDays(index), Value = value })];
+		HexeChartTemporizedSeries Series(string name, string color, params decimal[] values) =>
+			new() { Name = name, Color = color, RenderType = HexeChartRenderType.Line, Points = Points(values) };
+		var options = new HexeChartOptions { ShowLegend = true, PlotOptions = new HexeChartPlotOptions { StakedSeries = true } };
+
+		var alone = Render<RenbetiaTemporizedChart>(parameters => parameters
+			.Add(p => p.Options, options)
+			.Add(p => p.Data, [Series("Sales", "#000080", 5, 8, 6)]));
+		// The brighter series is drawn first, so it is the stack base of the darker one.
+		var cut = Render<RenbetiaTemporizedChart>(parameters => parameters
+			.Add(p => p.Options, options)
+			.Add(p => p.Data, [Series("Returns", "#FFEE00", 10, 20, 30), Series("Sales", "#000080", 5, 8, 6)]));
+
+		cut.FindAll(".legend-item-content")[0].Click();
+
+		Assert.Equal(alone.Find("path.line-chart-series").GetAttribute("d"), cut.Find("path.line-chart-series").GetAttribute("d"));
 	}
 
 	// The configuration the app supplies (017 ClientApplicationConfiguration), with plain formats.
