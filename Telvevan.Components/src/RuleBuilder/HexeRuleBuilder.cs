@@ -340,6 +340,8 @@ public partial class HexeRuleBuilder<
 				}
 
 				StateHasChanged();
+
+				await NotifyRulesChangedAsync();
 				return;
 			}
 		}
