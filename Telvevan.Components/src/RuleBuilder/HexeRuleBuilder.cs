@@ -311,13 +311,13 @@ public partial class HexeRuleBuilder<
 	/// <summary>
 	/// Adds a new rule or updates an existing rule in the rule builder.
 	/// If the ruleModel has an Id and a temporary rule ID is set, the method updates the rule with the matching identifier.
-	/// Otherwise, a new rule group is created and the rule is added as a child of the new group. The method then triggers a UI update and notifies any rule change listeners.
+	/// Otherwise, the rule is added to the group it was created in: on its own after a single-rule creation, or as a child of a new group after a group creation. The method then triggers a UI update and notifies any rule change listeners.
 	/// </summary>
 	/// <param name="ruleModel">The rule model to be added or updated.</param>
 	public async Task AddOrUpdateRuleAsync(TRuleModel ruleModel)
 	{
 		// An update happens only when the model has an Id and a temporary id is stored. Otherwise
-		// the call falls through to insertion, which needs a pending group.
+		// the call falls through to insertion.
 		if(ruleModel.Id is not null && _tempRuleId.Get() is not null)
 		{
 			var rule = SearchRuleById((RulesGroup)_ruleRenderItems, _tempRuleId.Get()!);
@@ -348,10 +348,26 @@ public partial class HexeRuleBuilder<
 
 		var newGroupRuleRenderItem = _newGroupRuleRenderItem.Get();
 
-		// Insertion only works after CreateNewRuleGroupAsync, because a plain CreateNewRuleAsync
-		// leaves the pending group null and this throws.
+		// A plain CreateNewRuleAsync leaves the pending group null, so the rule is added on its own
+		// to the group recorded at creation.
 		if(newGroupRuleRenderItem is null)
-			throw new NullReferenceException($"{nameof(newGroupRuleRenderItem)} instance is null.");
+		{
+			SearchRulesGroupById(_ruleRenderItems.Get()!, _createOperationRuleGroupId.Get()!)!.Add(new RuleRenderItem
+			{
+				Id = ruleModel.Id,
+				ConditionType = ruleModel.ConditionType,
+				Rule = ruleModel
+			});
+
+			_createOperationRuleGroupId.Set(default);
+
+			UpdateRulesPositionFlags();
+
+			StateHasChanged();
+
+			await NotifyRulesChangedAsync();
+			return;
+		}
 
 		// The pending placeholder is not inserted. A fresh group node wraps the rule, and it takes
 		// its level from the placeholder's level.
