@@ -399,6 +399,8 @@ public partial class HexeRuleBuilder<
 		_newGroupRuleRenderItem.Set(null);
 		_createOperationRuleGroupId.Set(default);
 
+		UpdateRulesPositionFlags();
+
 		StateHasChanged();
 
 		await NotifyRulesChangedAsync();
