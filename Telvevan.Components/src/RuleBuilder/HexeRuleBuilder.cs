@@ -352,7 +352,7 @@ public partial class HexeRuleBuilder<
 		// to the group recorded at creation.
 		if(newGroupRuleRenderItem is null)
 		{
-			SearchRulesGroupById(_ruleRenderItems.Get()!, _createOperationRuleGroupId.Get()!)!.Add(new RuleRenderItem
+			SearchRulesGroupById((RulesGroup)_ruleRenderItems, _createOperationRuleGroupId.Get()!)!.Add(new RuleRenderItem
 			{
 				Id = ruleModel.Id,
 				ConditionType = ruleModel.ConditionType,
