@@ -58,6 +58,15 @@ public partial class HexeRuleBuilder<
 	private readonly EqualityComparer<TIdentifier> _defaultIdentifierEqualityComparer = EqualityComparer<TIdentifier>.Default;
 	private readonly IStringLocalizer<Resources.Translations> _stringLocalizer;
 	
+	public HexeRuleBuilder(IStringLocalizer<Resources.Translations> stringLocalizer)
+	{
+		_stringLocalizer = stringLocalizer;
+		_selectedRuleRenderItem = new(null);
+		_newGroupRuleRenderItem = new(null);
+		_createOperationRuleGroupId = new(default);
+		_tempRuleId = new(default);
+		_ruleRenderItems = new(new RulesGroup());
+	}
 
 	/// <summary>
 	/// This is the display node for the tree. Exactly one of Rule or RuleGroup is set, and a group

@@ -17,6 +17,7 @@ using Telvevan.Components.Icons;
 using Telvevan.Components.Inputs;
 using Telvevan.Components.MaterialIcons.DependencyInjection;
 using Telvevan.Components.Popovers;
+using Telvevan.Components.RuleBuilder;
 using Telvevan.Components.Services.Dialog;
 using Telvevan.Components.Services.HotKeys;
 using Telvevan.Components.Services.Navigation;
@@ -51,6 +52,23 @@ public class ComponentRenderingTests : BunitContext
 		public int Id { get; set; }
 
 		public string Name { get; set; } = "";
+	}
+
+	public enum Junction { And, Or }
+
+	public sealed class Rule : IHexeRuleBuilderRule<Junction, Rule>, IIdentificable<int>
+	{
+		public int Id { get; set; }
+
+		public string Name { get; set; } = "";
+
+		public int Order { get; set; }
+
+		public Junction ConditionType { get; set; }
+
+		public List<Rule> ChildrenRules { get; set; } = [];
+
+		public bool IsDisabled { get; set; }
 	}
 
 	[Fact]
@@ -319,6 +337,58 @@ public class ComponentRenderingTests : BunitContext
 		cut.FindAll(".legend-item-content")[0].Click();
 
 		Assert.Equal(alone.Find("path.line-chart-series").GetAttribute("d"), cut.Find("path.line-chart-series").GetAttribute("d"));
+	}
+
+	private IRenderedComponent<HexeRuleBuilder<Rule, Junction, int>> RenderRuleBuilder(List<Rule> rules, Action<List<Rule>> rulesChanged, Action<Rule> selected) =>
+		Render<HexeRuleBuilder<Rule, Junction, int>>(parameters => parameters
+			.Add(p => p.Name, "filters")
+			.Add(p => p.Rules, rules)
+			.Add(p => p.RulesChanged, rulesChanged)
+			.Add(p => p.OnSelectedItem, selection => selected(selection!.Value.Rule))
+			.Add(p => p.ItemContent, rule => builder => builder.AddMarkupContent(0, $"<b>{rule.Name}</b>"))
+			.Add(p => p.IsGroup, rule => rule.ChildrenRules.Count > 0)
+			.Add(p => p.Configuration, new RenbetiaRuleBuilderConfiguration<Junction>
+			{
+				ConditionsTypes = [new(Junction.And, "#336699", "and"), new(Junction.Or, "#993366", "or")]
+			}));
+
+	[Fact]
+	public async Task RuleBuilder_AddsANewRuleAndUpdatesItWhenEdited()
+	{
+		List<Rule>? changed = null;
+		Rule? selected = null;
+		var cut = RenderRuleBuilder([new Rule { Id = 1, Name = "Stock" }], rules => changed = rules, rule => selected = rule);
+
+		// "Add" selects a new empty rule; the host fills it in and hands it back.
+		cut.Find(".rule-group-actions button").Click();
+		selected!.Name = "Price";
+		await cut.InvokeAsync(() => cut.Instance.AddOrUpdateRuleAsync(selected));
+		Assert.Equal(["Stock", "Price"], changed?.Select(rule => rule.Name));
+
+		// The new rule, not saved yet, keeps the default Id; handed back edited, it is updated in place.
+		cut.FindAll(".rule-element")[1].Click();
+		await cut.InvokeAsync(() => cut.Instance.AddOrUpdateRuleAsync(new Rule { Id = selected.Id, Name = "Cost" }));
+		Assert.Equal(["Stock", "Cost"], changed?.Select(rule => rule.Name));
+	}
+
+	[Fact]
+	public async Task RuleBuilder_OffersMovesAfterANewGroupIsAdded()
+	{
+		var popovers = Render<HexePopoverProvider>();
+		Rule? selected = null;
+		var cut = RenderRuleBuilder([new Rule { Id = 1, Name = "Stock" }], _ => { }, rule => selected = rule);
+
+		cut.Find(".hexe-split-button-toggle").Click();
+		popovers.FindAll(".hexe-selectable-list-item").Single(item => item.TextContent.Contains("Add group")).Click();
+		selected!.Id = 2;
+		selected.Name = "Price";
+		await cut.InvokeAsync(() => cut.Instance.AddOrUpdateRuleAsync(selected));
+
+		// "Stock" is no longer last and has the new group below it.
+		cut.Find(".rule-element button").Click();
+		var menu = popovers.FindAll(".hexe-dropdown-menu-content").Last().TextContent;
+		Assert.Contains("Move down", menu);
+		Assert.Contains("Sposta nel gruppo sotto", menu);
 	}
 
 	// The configuration the app supplies (017 ClientApplicationConfiguration), with plain formats.
