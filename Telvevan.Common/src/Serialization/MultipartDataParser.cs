@@ -513,6 +513,7 @@ public sealed class MultipartDataParser : IDisposable
     {
         private int _bufferPosition;
         private int _bufferLength;
+        private long _bufferCharStreamPosition;
         private char[] _bufferChar;
         private byte[] _bufferByte;
 
@@ -808,6 +809,7 @@ public sealed class MultipartDataParser : IDisposable
             }
 
             _bufferPosition = 0;
+            _bufferCharStreamPosition = _binaryReader.BaseStream.Position;
             _bufferLength = _binaryReader.Read(_bufferChar, 0, _bufferSize);
 
             return _bufferLength > 0;
@@ -817,10 +819,11 @@ public sealed class MultipartDataParser : IDisposable
         {
             if (_bufferChar != null) // This means that read by ReadCharBuffer()
             {
-                // The byte count is worked out by re-encoding the unread chars. This matches the
-                // stream only if the encoding round-trips those bytes exactly.
-                int moveBackBytes = _encoding.GetByteCount(_bufferChar, _bufferPosition, _bufferLength - _bufferPosition);
-                _binaryReader.BaseStream.Seek(-moveBackBytes, SeekOrigin.Current);
+                // The stream goes back to where the char buffer was read, plus the bytes of the chars
+                // already consumed (boundary and header text), so unread bytes that the encoding
+                // does not round-trip, such as a binary file's, are read again as they are.
+                int consumedBytes = _encoding.GetByteCount(_bufferChar, 0, _bufferPosition);
+                _binaryReader.BaseStream.Seek(_bufferCharStreamPosition + consumedBytes, SeekOrigin.Begin);
 
                 ArrayPool<char>.Shared.Return(_bufferChar);
                 _bufferChar = null;

@@ -133,9 +133,9 @@ public class XmlSerializationTests
 	}
 
 	[Fact]
-	public void MultipartDataParser_KeepsTheLineBreakBytesOfAFile()
+	public void MultipartDataParser_KeepsTheBytesOfABinaryFile()
 	{
-		byte[] file = [13, 10, 97, 13, 98, 10, 99, 13, 10, 0, 10];
+		byte[] file = [13, 10, 97, 13, 98, 10, 99, 13, 10, 0, 255, 216, 10];
 		byte[] body = [.. Encoding.ASCII.GetBytes("--b\r\nContent-Disposition: form-data; name=\"f\"; filename=\"f.bin\"\r\n\r\n"),
 			.. file, .. Encoding.ASCII.GetBytes("\r\n--b--\r\n")];
 		// A one-byte buffer also splits each CRLF across two reads.
