@@ -211,7 +211,7 @@ namespace Telvevan.Components.Dialogs
             __builder.OpenComponent<Telvevan.Components.Typography.HexeText>(6);
             __builder.AddComponentParameter(7, "Align", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Telvevan.Components.Typography.HexeTextAlign>(AlertType is not null && UseIcon ? Telvevan.Components.Typography.HexeTextAlign.Center : Telvevan.Components.Typography.HexeTextAlign.Left));
             __builder.AddAttribute(8, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-                __builder2.AddContent(9, (MarkupString)ContentText);
+                __builder2.AddContent(9, ContentText);
             }
             ));
             __builder.CloseComponent();

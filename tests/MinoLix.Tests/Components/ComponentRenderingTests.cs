@@ -127,6 +127,19 @@ public class ComponentRenderingTests : BunitContext
 	}
 
 	[Fact]
+	public async Task DialogService_ShowsTheAlertTextAsTextNotAsMarkup()
+	{
+		var provider = Render<HexeDialogProvider>();
+		var dialogs = Services.GetRequiredService<IHexeDialogService>();
+
+		// As a server message that quotes what a user typed.
+		await provider.InvokeAsync(() => { _ = dialogs.ShowErrorAlertAsync("Name <img src=x onerror=alert(1)> is taken"); });
+		provider.WaitForAssertion(() => Assert.Contains("is taken", provider.Markup));
+		Assert.Empty(provider.FindAll("img"));
+		Assert.Contains("Name &lt;img src=x onerror=alert(1)&gt; is taken", provider.Markup);
+	}
+
+	[Fact]
 	public async Task DeleteRefusedDialog_ListsTheReferencesItIsGiven()
 	{
 		var provider = Render<HexeDialogProvider>();
