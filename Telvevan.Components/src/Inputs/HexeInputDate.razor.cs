@@ -87,10 +87,10 @@ namespace Telvevan.Components.Inputs
         private async ValueTask TrySetValueFromStringAsync(string? value)
         {
             // The value is left unchanged, and the text reset, when the text fails to parse while
-            // the value is empty, when it parses to empty while the value is empty, or when it
-            // parses to the same date already held. A failed parse with a non-empty value falls
-            // through and raises ValueChanged with whatever parsedValue holds.
-            if (DateTimeFormatter.TryParseString(value, out DateOnly? parsedValue) == false && Value == null ||
+            // the value is empty or the text is not empty, when it parses to empty while the value
+            // is empty, or when it parses to the same date already held. Empty text with a
+            // non-empty value falls through and raises ValueChanged with an empty value.
+            if (DateTimeFormatter.TryParseString(value, out DateOnly? parsedValue) == false && (Value == null || !string.IsNullOrEmpty(value)) ||
                 (parsedValue == null && Value == null) ||
                 (parsedValue != null && Value != null && parsedValue.Value == Value.Value))
             {
@@ -105,9 +105,8 @@ namespace Telvevan.Components.Inputs
                 _inputText = string.Empty;
                 RequireRender();
                 StateHasChanged();
-                // parsedValue is either empty or equal to Value here, so this redisplays the
-                // current value in the configured format.
-                _inputText = FormatValueAsString(parsedValue);
+                // This redisplays the current value in the configured format.
+                _inputText = FormatValueAsString(Value);
                 RequireRender();
                 StateHasChanged();
                 return;

@@ -111,6 +111,24 @@ public class ComponentRenderingTests : BunitContext
 	}
 
 	[Fact]
+	public async Task InputDate_KeepsTheDateWhenTheTextIsNotADate()
+	{
+		DateOnly? value = new DateOnly(2025, 3, 1);
+		var cut = Render<HexeInputDate>(parameters => parameters
+			.Add(p => p.Value, value)
+			.Add(p => p.ValueChanged, newValue => value = newValue)
+			.Add(p => p.ValueExpression, () => value));
+
+		await cut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
+		Assert.Equal(new DateOnly(2025, 3, 1), value);
+		cut.WaitForAssertion(() => Assert.Equal(new DateOnly(2025, 3, 1).ToString("dd/MM/yyyy"), cut.Find("input").GetAttribute("value")));
+
+		// Emptying the text still clears the date.
+		await cut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "" });
+		Assert.Null(value);
+	}
+
+	[Fact]
 	public async Task DialogService_ShowsAnAlertInTheProviderAndReturnsTheChosenButton()
 	{
 		var provider = Render<HexeDialogProvider>();
