@@ -88,9 +88,9 @@ public abstract partial class HexeInputComponentBase<TValue>
         _validationMessageStore?.Clear();
         OnValueChanged();
 
-        // Always notifies while the component is not yet initialized; after that, only a non-null
-        // value notifies, so clearing the value to null leaves the edit context unnotified.
-        if (!IsInitialized || Value is not null)
+        // Always notifies once the component is initialized, so clearing the value to null is
+        // validated too; while initializing, only a non-null value notifies.
+        if (IsInitialized || Value is not null)
             NotifyEditContextFieldChanged();
     }
     

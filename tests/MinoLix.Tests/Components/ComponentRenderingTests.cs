@@ -1,7 +1,9 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
 using Bunit;
+using FluentValidation;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
 using Telvevan.Common.Models;
@@ -12,6 +14,7 @@ using Telvevan.Components.Cards;
 using Telvevan.Components.Datatable;
 using Telvevan.Components.DependencyInjection;
 using Telvevan.Components.Dialogs;
+using Telvevan.Components.Forms;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Inputs;
 using Telvevan.Components.MaterialIcons.DependencyInjection;
@@ -22,6 +25,8 @@ using Telvevan.Components.Services.Navigation;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Tabs;
 using Telvevan.MVVM.Formatters;
+using Telvevan.Validation.Abstractions;
+using Telvevan.Validation.Validators;
 
 namespace MinoLix.Tests.Components;
 
@@ -126,6 +131,36 @@ public class ComponentRenderingTests : BunitContext
 		// Emptying the text still clears the date.
 		await cut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "" });
 		Assert.Null(value);
+	}
+
+	public sealed class Order : IValidatable
+	{
+		public int? Quantity { get; set; } = 5;
+
+		public IEnumerable<KeyValuePair<string, IValidator[]>> GetValidators() =>
+			[new(nameof(Quantity), [new NotNullValidator<Order, int?>(order => order.Quantity)])];
+	}
+
+	[Fact]
+	public async Task Input_ClearedByTheUserIsValidatedByTheForm()
+	{
+		var order = new Order();
+		var editContext = new EditContext(order);
+		var cut = Render<CascadingValue<EditContext>>(parameters => parameters
+			.Add(p => p.Value, editContext)
+			.AddChildContent<RenbetiaValidator>()
+			.AddChildContent<HexeInputNumber<int?>>(input => input
+				.Add(p => p.Value, order.Quantity)
+				.Add(p => p.ValueChanged, newValue => order.Quantity = newValue)
+				.Add(p => p.ValueExpression, () => order.Quantity)
+				.Add(p => p.IsMandatory, true)));
+
+		await cut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "" });
+		Assert.Null(order.Quantity);
+		// The form passes the cleared value back, as @bind-Value does.
+		cut.FindComponent<HexeInputNumber<int?>>().Render(parameters => parameters.Add(p => p.Value, order.Quantity));
+
+		Assert.NotEmpty(editContext.GetValidationMessages(editContext.Field(nameof(Order.Quantity))));
 	}
 
 	[Fact]
