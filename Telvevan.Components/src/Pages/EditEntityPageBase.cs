@@ -211,6 +211,13 @@ public abstract class EditEntityPageBase<
                 // already loaded.
                 _entityIdentifier = response.Data.EntityId;
 
+                if (_entity is IIdentificable<TIdentifier> identificableEntity)
+                {
+                    // The key is written back so the next save from this page updates the record
+                    // instead of creating another.
+                    identificableEntity.Id = response.Data.EntityId;
+                }
+
                 if (_entity is IConcurrencyStampEntity concurrencyStampEntity)
                 {
                     // The stamp is refreshed so the next save from this page is not rejected as a

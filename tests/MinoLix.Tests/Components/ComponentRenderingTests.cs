@@ -1,11 +1,14 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
+using System.Reflection;
 using Bunit;
 using FluentValidation;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Localization;
 using Telvevan.Common.Models;
 using Telvevan.Components.Badges;
 using Telvevan.Components.BottomAppBar;
@@ -18,13 +21,20 @@ using Telvevan.Components.Forms;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Inputs;
 using Telvevan.Components.MaterialIcons.DependencyInjection;
+using Telvevan.Components.Pages;
 using Telvevan.Components.Popovers;
+using Telvevan.Components.Resources;
+using Telvevan.Components.Routing;
+using Telvevan.Components.Services;
 using Telvevan.Components.Services.Dialog;
 using Telvevan.Components.Services.HotKeys;
+using Telvevan.Components.Services.Http;
 using Telvevan.Components.Services.Navigation;
+using Telvevan.Components.Services.Toast;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Tabs;
 using Telvevan.MVVM.Formatters;
+using Telvevan.MVVM.ViewModels;
 using Telvevan.Validation.Abstractions;
 using Telvevan.Validation.Validators;
 
@@ -362,6 +372,58 @@ public class ComponentRenderingTests : BunitContext
 		await cut.InvokeAsync(() => Services.GetRequiredService<Microsoft.AspNetCore.Components.NavigationManager>().NavigateTo("orders"));
 		Assert.False(cut.Instance.IsVisible);
 		cut.WaitForAssertion(() => Assert.Equal(2, changes));
+	}
+
+	// A page that stays open after saving, with the server's answer in place of the web API.
+	public sealed class EditRowPage(WebServerHttpClient httpClient, IStringLocalizer<Translations> stringLocalizer, IHexeToastService toastService,
+		HexeEntityOperationService entityOperationService, IClientApplicationConfiguration applicationConfiguration)
+		: EditEntityPageBase<Row, int>(httpClient, stringLocalizer, toastService, entityOperationService, applicationConfiguration)
+	{
+		public List<int> SavedIds { get; } = [];
+
+		public Task SaveAsync() => EditEntityAsync();
+
+		protected override string EntityIdRouteParameterName => "id";
+		protected override int GetEntityIdentifier(Row entity) => entity.Id;
+		protected override string GetEntityDescriptionForTitle() => _entity.Name;
+		protected override string GetEntityDescriptionForDeletion() => _entity.Name;
+		protected override string GetEntityDeletionConfirmMessage() => "Delete?";
+		protected override string GetLoadEntityApiUrl() => "rows/get";
+		protected override string GetEditEntityApiUrl() => "rows/edit";
+		protected override string GetDeleteEntityApiUrl() => "rows/delete";
+
+		protected override Task<Result<EditEntityResultViewModel<int>>> ExecuteEditEntityRequestAsync()
+		{
+			SavedIds.Add(_entity.Id);
+			return Task.FromResult(Result.Success(new EditEntityResultViewModel<int> { EntityId = 7 }));
+		}
+
+		protected override void OnAfterEntityEdited()
+		{
+		}
+
+		protected override void BuildRenderTree(RenderTreeBuilder builder)
+		{
+			builder.OpenComponent<HexeForm<Row>>(0);
+			builder.AddComponentParameter(1, nameof(HexeForm<Row>.Model), _entity);
+			builder.AddComponentParameter(2, nameof(HexeForm<Row>.ChildContent), (RenderFragment)(_ => { }));
+			builder.AddComponentReferenceCapture(3, form => _entityFormRef = (HexeForm<Row>)form);
+			builder.CloseComponent();
+		}
+	}
+
+	[Fact]
+	public async Task EditEntityPage_SavingANewEntityTwiceUpdatesTheRecordItCreated()
+	{
+		var navigation = Services.GetRequiredService<HexeNavigationService>();
+		var routeData = (HexeRouteData)Activator.CreateInstance(typeof(HexeRouteData), BindingFlags.Instance | BindingFlags.NonPublic, null,
+			[navigation.ParseUri("rows/new"), null, new Dictionary<string, object>(), false], null)!;
+		var cut = Render<EditRowPage>(parameters => parameters.Add(p => p.RouteData, routeData));
+
+		await cut.InvokeAsync(cut.Instance.SaveAsync);
+		await cut.InvokeAsync(cut.Instance.SaveAsync);
+
+		Assert.Equal([0, 7], cut.Instance.SavedIds);
 	}
 
 	// The configuration the app supplies (017 ClientApplicationConfiguration), with plain formats.
