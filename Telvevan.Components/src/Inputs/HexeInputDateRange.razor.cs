@@ -154,8 +154,9 @@ public partial class HexeInputDateRange : HexeInputComponentBase<DateRange>
 			DateOnly? newValue = null;
 
 			// The box is reset when the parsed date equals the current value, or when the text
-			// does not parse and there was no value. In both cases ValueChanged carries no change,
-			// so nothing else would rewrite the box text.
+			// does not parse and there was no value or the text is not empty. In both cases
+			// newValue is the current value and ValueChanged carries no change, so nothing else
+			// would rewrite the box text.
 			var mustBeCleared = false;
 			if (DateTimeFormatter.TryParseString(inputText, out newValue))
 			{
@@ -164,8 +165,9 @@ public partial class HexeInputDateRange : HexeInputComponentBase<DateRange>
 					mustBeCleared = true;
 				}
 			}
-			else if (currentValue.HasValue == false)
+			else if (currentValue.HasValue == false || !string.IsNullOrEmpty(inputText))
 			{
+				newValue = currentValue;
 				mustBeCleared = true;
 			}
 
@@ -190,8 +192,8 @@ public partial class HexeInputDateRange : HexeInputComponentBase<DateRange>
 
 				if (!isEndDate)
 				{
-					// For unparsable text newValue is null here, so the box ends up empty rather
-					// than showing the rejected input.
+					// For unparsable text newValue is the current value here, so the box shows it
+					// again rather than the rejected input.
 					_startDateInputText = FormatDateAsString(newValue);
 				}
 				else

@@ -58,12 +58,14 @@ public class HexeInputTime : HexeInputComponentBase<TimeOnly?>
     private async ValueTask TrySetValueFromStringAsync(string? value)
     {
         // Handles typed text that leaves Value unchanged: it parses to the current value, or fails
-        // to parse while Value is null. The field is then rewritten so the display matches the
-        // normalised form.
+        // to parse while Value is null or the text is not empty. The field is then rewritten so
+        // the display matches the normalised form of the held value.
         if (DateTimeFormatter.TryParseString(value, out TimeOnly? parsedValue)
             ? Value == parsedValue
-            : !Value.HasValue)
+            : !Value.HasValue || !string.IsNullOrEmpty(value))
         {
+            parsedValue = Value;
+
             // Yields first so the render with empty text and the render with formatted text happen
             // after the current event, forcing the input element to take the new value even when
             // it equals the previous one.
@@ -78,8 +80,8 @@ public class HexeInputTime : HexeInputComponentBase<TimeOnly?>
             StateHasChanged();
         }
 
-        // ValueChanged is raised without awaiting, also when parsing failed, in which case
-        // parsedValue is passed on as the parsed result.
+        // ValueChanged is raised without awaiting, also after the reset above, in which case the
+        // held value is passed on; empty text with a held value passes on null.
         ValueChanged.InvokeAsync(parsedValue).AndForget();
     }
 

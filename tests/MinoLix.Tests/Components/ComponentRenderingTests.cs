@@ -143,6 +143,28 @@ public class ComponentRenderingTests : BunitContext
 		Assert.Null(value);
 	}
 
+	[Fact]
+	public async Task InputTimeAndDateRange_KeepTheValueWhenTheTextIsNotATimeOrADate()
+	{
+		TimeOnly? time = new TimeOnly(12, 30);
+		var timeCut = Render<HexeInputTime>(parameters => parameters
+			.Add(p => p.Value, time)
+			.Add(p => p.ValueChanged, newValue => time = newValue)
+			.Add(p => p.ValueExpression, () => time));
+		await timeCut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
+		Assert.Equal(new TimeOnly(12, 30), time);
+		timeCut.WaitForAssertion(() => Assert.Equal("12:30", timeCut.Find("input").GetAttribute("value")));
+
+		var range = new DateRange { Start = new DateOnly(2025, 3, 1), End = new DateOnly(2025, 3, 9) };
+		var rangeCut = Render<HexeInputDateRange>(parameters => parameters
+			.Add(p => p.Value, range)
+			.Add(p => p.ValueChanged, newValue => range = newValue)
+			.Add(p => p.ValueExpression, () => range));
+		await rangeCut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
+		Assert.Equal(new DateOnly(2025, 3, 1), range?.Start);
+		rangeCut.WaitForAssertion(() => Assert.Equal(new DateOnly(2025, 3, 1).ToString("dd/MM/yyyy"), rangeCut.Find("input").GetAttribute("value")));
+	}
+
 	public sealed class Order : IValidatable
 	{
 		public int? Quantity { get; set; } = 5;
