@@ -66,8 +66,8 @@ public partial class RenbetiaValidator : ComponentBase, IDisposable
                 foreach (var validatorInstance in validator.Value)
                 {
                     object childModel = null;
-                    // A child validator still validates the parent model; the child model is only
-                    // used to attach errors to the nested sub-field.
+                    // A child validator still validates the parent model; the child model only
+                    // marks that its errors belong to the nested sub-field.
                     if (validatorInstance is IChildValidator childValidator)
                     {
                         childModel = childValidator.GetChildModel(fieldIdentifier.Model);
@@ -80,10 +80,11 @@ public partial class RenbetiaValidator : ComponentBase, IDisposable
                         var errorFieldIdentifier = fieldIdentifier;
                         if (childModel != null)
                         {
-                            // Errors are stored under "Parent.Child", e.g. "Address.Street", so a
-                            // per-field message for the sub-field can find them; later validators
-                            // of the same key still use the root field.
-                            errorFieldIdentifier = new FieldIdentifier(childModel, $"{validator.Key}.{error.PropertyName}");
+                            // Errors are stored on the root model under "Parent.Child", e.g.
+                            // "Address.Street", as the sub-field's input identifies it, so its
+                            // per-field message can find them; later validators of the same key
+                            // still use the root field.
+                            errorFieldIdentifier = new FieldIdentifier(fieldIdentifier.Model, $"{validator.Key}.{error.PropertyName}");
                         }
 
                         _validationMessageStore.Add(ref errorFieldIdentifier, error.ErrorMessage);
@@ -112,6 +113,8 @@ public partial class RenbetiaValidator : ComponentBase, IDisposable
 
             // Stays empty when no rule set matches, so the field ends up with no messages.
             var validators = Array.Empty<FluentValidation.IValidator>();
+            // The root model, or for a child field the child object its rules are written for.
+            object validatedModel = fieldIdentifier.Model;
             foreach (var validator in validatableModel.GetValidators())
             {
                 if (childMarkerIndex == -1)
@@ -135,8 +138,8 @@ public partial class RenbetiaValidator : ComponentBase, IDisposable
                             // Removes every "Address." occurrence from the name, leaving "Street"
                             // as the key in the child's rule set.
                             var childMemberToValidate = fieldIdentifier.FieldName.Replace($"{parentMember}.", null);
-                            validators = childValidator
-                                .GetChildModel(CurrentEditContext.Model)
+                            validatedModel = childValidator.GetChildModel(CurrentEditContext.Model);
+                            validators = ((IValidatable)validatedModel)
                                 .GetValidators()
                                 .FirstOrDefault(propertyValidators => propertyValidators.Key == childMemberToValidate).Value ??
                                 [];
@@ -151,9 +154,9 @@ public partial class RenbetiaValidator : ComponentBase, IDisposable
 
             foreach (var validator in validators)
             {
-                // For a child field, fieldIdentifier.Model is the child object, so child rules run
-                // against it.
-                var results = validator.Validate(new FluentValidation.ValidationContext<object>(fieldIdentifier.Model));
+                // For a child field, fieldIdentifier.Model is the root model, so the child rules run
+                // against the child object instead.
+                var results = validator.Validate(new FluentValidation.ValidationContext<object>(validatedModel));
 
                 foreach (var error in results.Errors)
                 {

@@ -195,6 +195,45 @@ public class ComponentRenderingTests : BunitContext
 		Assert.NotEmpty(editContext.GetValidationMessages(editContext.Field(nameof(Order.Quantity))));
 	}
 
+	public sealed class Address : IValidatable
+	{
+		public string Street { get; set; } = "Main Street";
+
+		public IEnumerable<KeyValuePair<string, IValidator[]>> GetValidators() =>
+			[new(nameof(Street), [new NotEmptyValidator<Address, string>(address => address.Street)])];
+	}
+
+	public sealed class Customer : IValidatable
+	{
+		public Address Address { get; set; } = new();
+
+		public IEnumerable<KeyValuePair<string, IValidator[]>> GetValidators() =>
+			[new(nameof(Address), [new ChildValidator<Customer, Address>(customer => customer.Address)])];
+	}
+
+	[Fact]
+	public async Task Input_OnAChildFieldIsValidatedByTheFormWithTheChildRules()
+	{
+		var customer = new Customer();
+		var editContext = new EditContext(customer);
+		var cut = Render<CascadingValue<EditContext>>(parameters => parameters
+			.Add(p => p.Value, editContext)
+			.AddChildContent<RenbetiaValidator>()
+			.AddChildContent<HexeInputText>(input => input
+				.Add(p => p.Value, customer.Address.Street)
+				.Add(p => p.ValueChanged, newValue => customer.Address.Street = newValue)
+				.Add(p => p.ValueExpression, () => customer.Address.Street)));
+		var street = new FieldIdentifier(customer, "Address.Street");
+
+		cut.Find("input").Change("");
+		// The form passes the new value back, as @bind-Value does.
+		cut.FindComponent<HexeInputText>().Render(parameters => parameters.Add(p => p.Value, customer.Address.Street));
+		Assert.NotEmpty(editContext.GetValidationMessages(street));
+
+		Assert.False(await cut.InvokeAsync(editContext.Validate));
+		Assert.NotEmpty(editContext.GetValidationMessages(street));
+	}
+
 	[Fact]
 	public async Task DialogService_ShowsAnAlertInTheProviderAndReturnsTheChosenButton()
 	{
