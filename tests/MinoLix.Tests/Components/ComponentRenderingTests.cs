@@ -1,9 +1,14 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
+using System.Reflection;
 using Bunit;
+using FluentValidation;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Localization;
 using Telvevan.Common.Models;
 using Telvevan.Components.Badges;
 using Telvevan.Components.BottomAppBar;
@@ -13,17 +18,27 @@ using Telvevan.Components.Charts;
 using Telvevan.Components.Datatable;
 using Telvevan.Components.DependencyInjection;
 using Telvevan.Components.Dialogs;
+using Telvevan.Components.Forms;
 using Telvevan.Components.Icons;
 using Telvevan.Components.Inputs;
 using Telvevan.Components.MaterialIcons.DependencyInjection;
+using Telvevan.Components.Pages;
 using Telvevan.Components.Popovers;
 using Telvevan.Components.RuleBuilder;
+using Telvevan.Components.Resources;
+using Telvevan.Components.Routing;
+using Telvevan.Components.Services;
 using Telvevan.Components.Services.Dialog;
 using Telvevan.Components.Services.HotKeys;
+using Telvevan.Components.Services.Http;
 using Telvevan.Components.Services.Navigation;
+using Telvevan.Components.Services.Toast;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Tabs;
 using Telvevan.MVVM.Formatters;
+using Telvevan.MVVM.ViewModels;
+using Telvevan.Validation.Abstractions;
+using Telvevan.Validation.Validators;
 
 namespace MinoLix.Tests.Components;
 
@@ -130,6 +145,115 @@ public class ComponentRenderingTests : BunitContext
 	}
 
 	[Fact]
+	public async Task InputDate_KeepsTheDateWhenTheTextIsNotADate()
+	{
+		DateOnly? value = new DateOnly(2025, 3, 1);
+		var cut = Render<HexeInputDate>(parameters => parameters
+			.Add(p => p.Value, value)
+			.Add(p => p.ValueChanged, newValue => value = newValue)
+			.Add(p => p.ValueExpression, () => value));
+
+		await cut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
+		Assert.Equal(new DateOnly(2025, 3, 1), value);
+		cut.WaitForAssertion(() => Assert.Equal(new DateOnly(2025, 3, 1).ToString("dd/MM/yyyy"), cut.Find("input").GetAttribute("value")));
+
+		// Emptying the text still clears the date.
+		await cut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "" });
+		Assert.Null(value);
+	}
+
+	[Fact]
+	public async Task InputTimeAndDateRange_KeepTheValueWhenTheTextIsNotATimeOrADate()
+	{
+		TimeOnly? time = new TimeOnly(12, 30);
+		var timeCut = Render<HexeInputTime>(parameters => parameters
+			.Add(p => p.Value, time)
+			.Add(p => p.ValueChanged, newValue => time = newValue)
+			.Add(p => p.ValueExpression, () => time));
+		await timeCut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
+		Assert.Equal(new TimeOnly(12, 30), time);
+		timeCut.WaitForAssertion(() => Assert.Equal("12:30", timeCut.Find("input").GetAttribute("value")));
+
+		var range = new DateRange { Start = new DateOnly(2025, 3, 1), End = new DateOnly(2025, 3, 9) };
+		var rangeCut = Render<HexeInputDateRange>(parameters => parameters
+			.Add(p => p.Value, range)
+			.Add(p => p.ValueChanged, newValue => range = newValue)
+			.Add(p => p.ValueExpression, () => range));
+		await rangeCut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
+		Assert.Equal(new DateOnly(2025, 3, 1), range?.Start);
+		rangeCut.WaitForAssertion(() => Assert.Equal(new DateOnly(2025, 3, 1).ToString("dd/MM/yyyy"), rangeCut.Find("input").GetAttribute("value")));
+	}
+
+	public sealed class Order : IValidatable
+	{
+		public int? Quantity { get; set; } = 5;
+
+		public IEnumerable<KeyValuePair<string, IValidator[]>> GetValidators() =>
+			[new(nameof(Quantity), [new NotNullValidator<Order, int?>(order => order.Quantity)])];
+	}
+
+	[Fact]
+	public async Task Input_ClearedByTheUserIsValidatedByTheForm()
+	{
+		var order = new Order();
+		var editContext = new EditContext(order);
+		var cut = Render<CascadingValue<EditContext>>(parameters => parameters
+			.Add(p => p.Value, editContext)
+			.AddChildContent<RenbetiaValidator>()
+			.AddChildContent<HexeInputNumber<int?>>(input => input
+				.Add(p => p.Value, order.Quantity)
+				.Add(p => p.ValueChanged, newValue => order.Quantity = newValue)
+				.Add(p => p.ValueExpression, () => order.Quantity)
+				.Add(p => p.IsMandatory, true)));
+
+		await cut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "" });
+		Assert.Null(order.Quantity);
+		// The form passes the cleared value back, as @bind-Value does.
+		cut.FindComponent<HexeInputNumber<int?>>().Render(parameters => parameters.Add(p => p.Value, order.Quantity));
+
+		Assert.NotEmpty(editContext.GetValidationMessages(editContext.Field(nameof(Order.Quantity))));
+	}
+
+	public sealed class Address : IValidatable
+	{
+		public string Street { get; set; } = "Main Street";
+
+		public IEnumerable<KeyValuePair<string, IValidator[]>> GetValidators() =>
+			[new(nameof(Street), [new NotEmptyValidator<Address, string>(address => address.Street)])];
+	}
+
+	public sealed class Customer : IValidatable
+	{
+		public Address Address { get; set; } = new();
+
+		public IEnumerable<KeyValuePair<string, IValidator[]>> GetValidators() =>
+			[new(nameof(Address), [new ChildValidator<Customer, Address>(customer => customer.Address)])];
+	}
+
+	[Fact]
+	public async Task Input_OnAChildFieldIsValidatedByTheFormWithTheChildRules()
+	{
+		var customer = new Customer();
+		var editContext = new EditContext(customer);
+		var cut = Render<CascadingValue<EditContext>>(parameters => parameters
+			.Add(p => p.Value, editContext)
+			.AddChildContent<RenbetiaValidator>()
+			.AddChildContent<HexeInputText>(input => input
+				.Add(p => p.Value, customer.Address.Street)
+				.Add(p => p.ValueChanged, newValue => customer.Address.Street = newValue)
+				.Add(p => p.ValueExpression, () => customer.Address.Street)));
+		var street = new FieldIdentifier(customer, "Address.Street");
+
+		cut.Find("input").Change("");
+		// The form passes the new value back, as @bind-Value does.
+		cut.FindComponent<HexeInputText>().Render(parameters => parameters.Add(p => p.Value, customer.Address.Street));
+		Assert.NotEmpty(editContext.GetValidationMessages(street));
+
+		Assert.False(await cut.InvokeAsync(editContext.Validate));
+		Assert.NotEmpty(editContext.GetValidationMessages(street));
+	}
+
+	[Fact]
 	public async Task DialogService_ShowsAnAlertInTheProviderAndReturnsTheChosenButton()
 	{
 		var provider = Render<HexeDialogProvider>();
@@ -143,6 +267,19 @@ public class ComponentRenderingTests : BunitContext
 		provider.FindAll("button").Single(button => button.TextContent.Contains("Yes")).Click();
 		Assert.Equal(HexeDialogResultKind.Positive, await result.WaitAsync(TimeSpan.FromSeconds(5)));
 		provider.WaitForAssertion(() => Assert.DoesNotContain("Delete the order?", provider.Markup));
+	}
+
+	[Fact]
+	public async Task DialogService_ShowsTheAlertTextAsTextNotAsMarkup()
+	{
+		var provider = Render<HexeDialogProvider>();
+		var dialogs = Services.GetRequiredService<IHexeDialogService>();
+
+		// As a server message that quotes what a user typed.
+		await provider.InvokeAsync(() => { _ = dialogs.ShowErrorAlertAsync("Name <img src=x onerror=alert(1)> is taken"); });
+		provider.WaitForAssertion(() => Assert.Contains("is taken", provider.Markup));
+		Assert.Empty(provider.FindAll("img"));
+		Assert.Contains("Name &lt;img src=x onerror=alert(1)&gt; is taken", provider.Markup);
 	}
 
 	[Fact]
@@ -389,6 +526,58 @@ public class ComponentRenderingTests : BunitContext
 		var menu = popovers.FindAll(".hexe-dropdown-menu-content").Last().TextContent;
 		Assert.Contains("Move down", menu);
 		Assert.Contains("Sposta nel gruppo sotto", menu);
+	}
+
+	// A page that stays open after saving, with the server's answer in place of the web API.
+	public sealed class EditRowPage(WebServerHttpClient httpClient, IStringLocalizer<Translations> stringLocalizer, IHexeToastService toastService,
+		HexeEntityOperationService entityOperationService, IClientApplicationConfiguration applicationConfiguration)
+		: EditEntityPageBase<Row, int>(httpClient, stringLocalizer, toastService, entityOperationService, applicationConfiguration)
+	{
+		public List<int> SavedIds { get; } = [];
+
+		public Task SaveAsync() => EditEntityAsync();
+
+		protected override string EntityIdRouteParameterName => "id";
+		protected override int GetEntityIdentifier(Row entity) => entity.Id;
+		protected override string GetEntityDescriptionForTitle() => _entity.Name;
+		protected override string GetEntityDescriptionForDeletion() => _entity.Name;
+		protected override string GetEntityDeletionConfirmMessage() => "Delete?";
+		protected override string GetLoadEntityApiUrl() => "rows/get";
+		protected override string GetEditEntityApiUrl() => "rows/edit";
+		protected override string GetDeleteEntityApiUrl() => "rows/delete";
+
+		protected override Task<Result<EditEntityResultViewModel<int>>> ExecuteEditEntityRequestAsync()
+		{
+			SavedIds.Add(_entity.Id);
+			return Task.FromResult(Result.Success(new EditEntityResultViewModel<int> { EntityId = 7 }));
+		}
+
+		protected override void OnAfterEntityEdited()
+		{
+		}
+
+		protected override void BuildRenderTree(RenderTreeBuilder builder)
+		{
+			builder.OpenComponent<HexeForm<Row>>(0);
+			builder.AddComponentParameter(1, nameof(HexeForm<Row>.Model), _entity);
+			builder.AddComponentParameter(2, nameof(HexeForm<Row>.ChildContent), (RenderFragment)(_ => { }));
+			builder.AddComponentReferenceCapture(3, form => _entityFormRef = (HexeForm<Row>)form);
+			builder.CloseComponent();
+		}
+	}
+
+	[Fact]
+	public async Task EditEntityPage_SavingANewEntityTwiceUpdatesTheRecordItCreated()
+	{
+		var navigation = Services.GetRequiredService<HexeNavigationService>();
+		var routeData = (HexeRouteData)Activator.CreateInstance(typeof(HexeRouteData), BindingFlags.Instance | BindingFlags.NonPublic, null,
+			[navigation.ParseUri("rows/new"), null, new Dictionary<string, object>(), false], null)!;
+		var cut = Render<EditRowPage>(parameters => parameters.Add(p => p.RouteData, routeData));
+
+		await cut.InvokeAsync(cut.Instance.SaveAsync);
+		await cut.InvokeAsync(cut.Instance.SaveAsync);
+
+		Assert.Equal([0, 7], cut.Instance.SavedIds);
 	}
 
 	// The configuration the app supplies (017 ClientApplicationConfiguration), with plain formats.
