@@ -121,8 +121,10 @@ public partial class
                 isTimeReset = true;
             }
         }
-        else if (!currentTime.HasValue)
+        else if (!currentTime.HasValue || !string.IsNullOrEmpty(inputText))
         {
+            // Text that is not a time keeps and shows the held time again.
+            time = currentTime;
             isTimeReset = true;
         }
 

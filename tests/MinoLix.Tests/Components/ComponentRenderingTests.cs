@@ -163,7 +163,7 @@ public class ComponentRenderingTests : BunitContext
 	}
 
 	[Fact]
-	public async Task InputTimeAndDateRange_KeepTheValueWhenTheTextIsNotATimeOrADate()
+	public async Task InputTimeAndRanges_KeepTheValueWhenTheTextIsNotATimeOrADate()
 	{
 		TimeOnly? time = new TimeOnly(12, 30);
 		var timeCut = Render<HexeInputTime>(parameters => parameters
@@ -182,6 +182,15 @@ public class ComponentRenderingTests : BunitContext
 		await rangeCut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
 		Assert.Equal(new DateOnly(2025, 3, 1), range?.Start);
 		rangeCut.WaitForAssertion(() => Assert.Equal(new DateOnly(2025, 3, 1).ToString("dd/MM/yyyy"), rangeCut.Find("input").GetAttribute("value")));
+
+		var times = new TimeRange { Start = new TimeOnly(8, 0), End = new TimeOnly(18, 0) };
+		var timesCut = Render<HexeInputTimeRange>(parameters => parameters
+			.Add(p => p.Value, times)
+			.Add(p => p.ValueChanged, newValue => times = newValue)
+			.Add(p => p.ValueExpression, () => times));
+		await timesCut.Find("input").ChangeAsync(new Microsoft.AspNetCore.Components.ChangeEventArgs { Value = "abc" });
+		Assert.Equal(new TimeOnly(8, 0), times?.Start);
+		timesCut.WaitForAssertion(() => Assert.Equal("08:00", timesCut.Find("input").GetAttribute("value")));
 	}
 
 	public sealed class Order : IValidatable
