@@ -360,9 +360,10 @@ public class ComponentRenderingTests : BunitContext
 
 		cut.FindAll(".hexe-tab")[2].MouseDown();
 		cut.WaitForAssertion(() => Assert.Equal(3, current));
-		Assert.Equal("Users", cut.Find(".hexe-tab.selected .hexe-tab-header-title").TextContent);
+		// The tab and its content render after the change event, once the switch has yielded.
+		cut.WaitForAssertion(() => Assert.Equal("Users", cut.Find(".hexe-tab.selected .hexe-tab-header-title").TextContent));
 		// The page places CurrentContent where the tab's content goes.
-		Assert.Equal("users form", Render(cut.Instance.CurrentContent).Find(".hexe-tabs-content").TextContent.Trim());
+		cut.WaitForAssertion(() => Assert.Equal("users form", Render(cut.Instance.CurrentContent).Find(".hexe-tabs-content").TextContent.Trim()));
 
 		// A disabled tab's header does nothing.
 		cut.FindAll(".hexe-tab")[0].MouseDown();
