@@ -249,6 +249,11 @@ public static class CryptographyHelper
                 return string.IsNullOrEmpty(text) ? [] : Convert.FromBase64String(text);
             }
 
+            public override byte[] DecodeToArray(in ReadOnlySpan<byte> bytes)
+            {
+                return DecodeToArray(System.Text.Encoding.UTF8.GetString(bytes));
+            }
+
             public override bool TryDecodeToUInt64(in ReadOnlySpan<char> text, out ulong number)
             {
                 throw new InvalidOperationException($"Base64 decoding for numbers (int, long, etc..) is not supported.");

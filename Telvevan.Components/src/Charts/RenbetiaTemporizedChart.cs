@@ -410,7 +410,7 @@ namespace Telvevan.Components.Charts
         {
             // Computed from all series, including hidden ones, so hiding every bar series does not
             // move line points back to slot edges.
-            _centerLabels = Data.Any(series => series.RenderType == HexeChartRenderType.Bar);
+            _centerLabels = (Data ?? []).Any(series => series.RenderType == HexeChartRenderType.Bar);
 
             _cacheBars.Clear();
             _cacheLines.Clear();
@@ -788,7 +788,7 @@ namespace Telvevan.Components.Charts
             {
                 // Groups are ordered by the enum value of the render type, which sets the paint
                 // order between bars and lines.
-                foreach (var seriesGroup in Data.GroupBy(data => data.RenderType).OrderBy(series => series.Key))
+                foreach (var seriesGroup in (Data ?? []).GroupBy(data => data.RenderType).OrderBy(series => series.Key))
                 {
                     switch (seriesGroup.Key)
                     {

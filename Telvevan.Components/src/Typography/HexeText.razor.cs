@@ -50,8 +50,8 @@ public partial class HexeText
         _cssClassBuilder.Clear().Append("hexe-typography")
             .Append(" hexe-typography-").Append(Type.ToStringTypographyType());
 
-        // Start is the default alignment, so it adds no class; other values add an align class.
-        if (Align is not HexeTextAlign.Left)
+        // Inherit is the default alignment, so it adds no class; other values add an align class.
+        if (Align is not HexeTextAlign.Inherit)
         {
             _cssClassBuilder.Append(" hexe-typography-align-").Append(Align.ToStringTypographyAlign());
         }

@@ -94,5 +94,6 @@ public class JwtTokenServiceTests
 			Assert.Equal(new byte[2], encoder.DecodeToArray(encoder.EncodeToString(new byte[2])));
 		}
 		Assert.Equal("AAIC", CryptographyHelper.Encoding.Base32.Default.EncodeToString(data));
+		Assert.Equal(data, CryptographyHelper.Encoding.Base64.Default.DecodeToArray("AAABAg=="u8));
 	}
 }

@@ -35,6 +35,7 @@ using Telvevan.Components.Services.Navigation;
 using Telvevan.Components.Services.Toast;
 using Telvevan.Components.Shared;
 using Telvevan.Components.Tabs;
+using Telvevan.Components.Typography;
 using Telvevan.MVVM.Formatters;
 using Telvevan.MVVM.ViewModels;
 using Telvevan.Validation.Abstractions;
@@ -484,6 +485,21 @@ public class ComponentRenderingTests : BunitContext
 		cut.FindAll(".legend-item-content")[0].Click();
 
 		Assert.Equal(alone.Find("path.line-chart-series").GetAttribute("d"), cut.Find("path.line-chart-series").GetAttribute("d"));
+	}
+
+	[Fact]
+	public void TemporizedChart_RendersANullDataAsEmpty()
+	{
+		var cut = Render<RenbetiaTemporizedChart>(parameters => parameters.Add(p => p.Data, null));
+
+		Assert.Empty(cut.FindAll("path.line-chart-series"));
+	}
+
+	[Fact]
+	public void Text_AddsAnAlignClassForEveryAlignmentButTheInheritedDefault()
+	{
+		Assert.DoesNotContain("hexe-typography-align", Render<HexeText>().Markup);
+		Assert.Contains("hexe-typography-align-left", Render<HexeText>(parameters => parameters.Add(p => p.Align, HexeTextAlign.Left)).Markup);
 	}
 
 	private IRenderedComponent<HexeRuleBuilder<Rule, Junction, int>> RenderRuleBuilder(List<Rule> rules, Action<List<Rule>> rulesChanged, Action<Rule> selected) =>
